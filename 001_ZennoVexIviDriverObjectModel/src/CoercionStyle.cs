@@ -1,0 +1,12 @@
+namespace ZennoVex.IviDriver.ObjectModel
+{
+  /// <summary>
+  /// None is the first member and so is the default value.
+  /// </summary>
+  public enum CoercionStyle
+  {
+    None,
+    Up,
+    Down
+  }
+}

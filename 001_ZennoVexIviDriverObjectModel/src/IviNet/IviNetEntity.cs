@@ -1,0 +1,9 @@
+namespace ZennoVex.IviDriver.ObjectModel.IviNet
+{
+    /// <summary>
+    /// Serves as the base class for all IVI.NET entities.
+    /// </summary>
+    public abstract class IviNetEntity : Entity
+    {
+    }
+}

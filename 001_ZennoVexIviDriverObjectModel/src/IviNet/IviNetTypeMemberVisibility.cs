@@ -1,0 +1,17 @@
+using ZennoVex.Utility;
+
+namespace ZennoVex.IviDriver.ObjectModel.IviNet
+{
+    /// <summary>
+    /// Public is the default value, so an unassigned visibility reads as public.
+    /// </summary>
+    public enum IviNetTypeMemberVisibility
+    {
+        Public,
+        Private,
+        Protected,
+        Internal,
+        ProtectedInternal,
+        ProtectedPrivate
+    }
+}

@@ -1,0 +1,13 @@
+using ZennoVex.Utility;
+
+namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+{
+    /// <summary>
+    /// BigEndian is the default value, so an unset byte order means big endian.
+    /// </summary>
+    public enum ByteOrder
+    {
+        BigEndian,
+        LittleEndian
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+{
+    /// <summary>
+    /// Length is signed 64-bit; the two flags tell when Length is not a fixed count.
+    /// </summary>
+    public interface IPrintfArrayToken : IPrintfToken
+    {
+        Int64 Length { get; set; }
+        bool LengthIsUnspecified { get; }
+        bool LengthIsVariable { get; }
+    }
+}

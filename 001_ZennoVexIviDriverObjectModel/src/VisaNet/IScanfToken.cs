@@ -1,0 +1,10 @@
+namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+{
+    /// <summary>
+    /// Invalid is the default kind of an unset token.
+    /// </summary>
+    public interface IScanfToken
+    {
+        ScanfTokenType TokenType { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using ZennoVex.Utility;
+
+namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+{
+    /// <summary>
+    /// Definite is the default value of an unset field.
+    /// </summary>
+    public enum PrintfBinaryBlockType
+    {
+        Definite,
+        Indefinite
+    }
+}

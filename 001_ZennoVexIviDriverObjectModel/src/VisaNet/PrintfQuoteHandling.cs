@@ -1,0 +1,14 @@
+using ZennoVex.Utility;
+
+namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+{
+    /// <summary>
+    /// None is the default value of an unset field.
+    /// </summary>
+    public enum PrintfQuoteHandling
+    {
+        None,
+        SingleQuotes,
+        DoubleQuotes
+    }
+}

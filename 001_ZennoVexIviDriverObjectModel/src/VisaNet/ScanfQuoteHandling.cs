@@ -1,0 +1,13 @@
+using ZennoVex.Utility;
+
+namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+{
+    /// <summary>
+    /// None is the default value of an unset field.
+    /// </summary>
+    public enum ScanfQuoteHandling
+    {
+        None,
+        Quoted
+    }
+}

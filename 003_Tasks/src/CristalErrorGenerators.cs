@@ -1,0 +1,8 @@
+using Microsoft.Cci.MutableCodeModel;
+using ZennoVex.Nimbus.Build.Tasks;
+using ZennoVex.Nimbus.ObjectModel;
+
+/// <summary>
+/// Converts a double into a boxed or wrapped object value.
+/// </summary>
+internal delegate object DoubleToObjectConverter(double value);

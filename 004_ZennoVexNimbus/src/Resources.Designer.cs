@@ -1,0 +1,83 @@
+namespace ZennoVex.Nimbus {
+    
+    
+    /// <summary>
+    ///   A strongly-typed resource class, for looking up localized strings, etc.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        private static global::System.Globalization.CultureInfo resourceCulture;
+
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources() {
+        }
+        
+        /// <summary>
+        ///   Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ZennoVex.Nimbus.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   Overrides the current thread's CurrentUICulture property for all
+        ///   resource lookups using this strongly typed resource class.
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        internal static string CompileChmBatchFileTemplate {
+            get {
+                return ResourceManager.GetString("CompileChmBatchFileTemplate", resourceCulture);
+            }
+        }
+        
+        internal static string CompileHlpBatchFileTemplate {
+            get {
+                return ResourceManager.GetString("CompileHlpBatchFileTemplate", resourceCulture);
+            }
+        }
+        
+        internal static string ReplaceAllScriptTagsWith0 {
+            get {
+                return ResourceManager.GetString("ReplaceAllScriptTagsWith0", resourceCulture);
+            }
+        }
+        
+        internal static string RunHtmlHelpBatchFileTemplate {
+            get {
+                return ResourceManager.GetString("RunHtmlHelpBatchFileTemplate", resourceCulture);
+            }
+        }
+        
+        internal static string RunWinHlp32BatchFileTemplate {
+            get {
+                return ResourceManager.GetString("RunWinHlp32BatchFileTemplate", resourceCulture);
+            }
+        }
+        
+        internal static string RunWinHlp32TemplateX64 {
+            get {
+                return ResourceManager.GetString("RunWinHlp32TemplateX64", resourceCulture);
+            }
+        }
+    }
+}

@@ -1,0 +1,320 @@
+namespace ZennoVex.Nimbus {
+    /// <summary>
+    /// Contains help summary text for Item Templates.
+    /// </summary>
+    public static class HelpSummaries {
+
+        /// <summary>
+        /// Defines help for IviNet constructor.
+        /// </summary>
+        public static readonly string IviNetConstructor;
+
+        /// <summary>
+        /// Defines help for IviNet constructor.
+        /// </summary>
+        public static readonly string IviNetConstructorResourceNameParameter;
+
+        /// <summary>
+        /// Defines help for IviNet constructor.
+        /// </summary>
+        public static readonly string IviNetConstructorIdQueryParameter;
+
+        /// <summary>
+        /// Defines help for IviNet constructor.
+        /// </summary>
+        public static readonly string IviNetConstructorResetParameter;
+
+        /// <summary>
+        /// Defines help for IviNet constructor.
+        /// </summary>
+        public static readonly string IviNetConstructorLockTypeParameter;
+
+        /// <summary>
+        /// Defines help for IviNet constructor.
+        /// </summary>
+        public static readonly string IviNetConstructorAccessKeyParameter;
+
+        /// <summary>
+        /// Defines help for IviNet constructor.
+        /// </summary>
+        public static readonly string IviNetConstructorOptionsParameter;
+
+        /// <summary>
+        /// Defines the help for IviNet Interface.
+        /// </summary>
+        public static readonly string IviNetInterface;
+
+        /// <summary>
+        /// Defines the help for the RepCap Extension class.
+        /// </summary>
+        public static readonly string IviNetRepCapCollectionClass;
+
+        /// <summary>
+        /// Defines the help for RepCap Collection Interface.
+        /// </summary>
+        public static readonly string IviNetRepCapCollectionInterface;
+
+        /// <summary>
+        /// Defines the help for the RepCap Extension Interface.
+        /// </summary>
+        public static readonly string IviNetRepCapInterface;
+
+        /// <summary>
+        /// Defines the help for the RepCap Extension class.
+        /// </summary>
+        public static readonly string IviNetRepCapClass;
+
+        /// <summary>
+        /// Defines help for RepCap Count property.
+        /// </summary>
+        public static readonly string IviNetRepCapCountProperty;
+
+        /// <summary>
+        /// Defines help for the RepCap GetRepCapName method.
+        /// </summary>
+        public static readonly string IviNetRepCapGetNameMethod;
+
+        /// <summary>
+        /// Defines help for the return value of the RepCap GetRepCapName method.
+        /// </summary>
+        public static readonly string IviNetRepCapGetNameMethod_retVal;
+
+        /// <summary>
+        /// Defines help for the RepCap GetRepCapName method identifier parameter.
+        /// </summary>
+        public static readonly string IviNetRepCapIdentifierParameter;
+
+        /// <summary>
+        /// Defines help for the RepCap GetRepCapName method index parameter.
+        /// </summary>
+        public static readonly string IviNetRepCapIndexParameter;
+
+        /// <summary>
+        /// Defines the help for Selector property.
+        /// </summary>
+        public static readonly string IviNetRepCapSelectorProperty;
+
+        /// <summary>
+        /// Defines help for IviNet Interface property.
+        /// </summary>
+        public static readonly string IviNetInterfaceReferenceProperty;
+
+        /// <summary>
+        /// Defines help for IviNet Main Driver class.
+        /// </summary>
+        public static readonly string IviNetMainDriverClass;
+
+        /// <summary>
+        /// Defines help for IviNet root interface
+        /// </summary>
+        public static readonly string IviNetRootInterface;
+
+        /// <summary>
+        /// Defines help for IDisposable.Dispose method.
+        /// </summary>
+        public static readonly string IDisposable_Dispose;
+
+        /// <summary>
+        /// Defines help for IServiceProvider.GetService method.
+        /// </summary>
+        public static readonly string IServiceProvder_GetService;
+
+        /// <summary>
+        /// Defines help for IServiceProvider.GetService
+        /// method's serviceType parameter.
+        /// </summary>
+        public static readonly string IServiceProvder_GetService_serviceType;
+
+        /// <summary>
+        /// Defines help for IServiceProvider.GetService
+        /// method's return value.
+        /// </summary>
+        public static readonly string IServiceProvder_GetService_retVal;
+
+        /// <summary>
+        /// Defines help for IEnumerable.GetEnumerator method.
+        /// </summary>
+        public static readonly string IEnumerable_GetEnumerator;
+
+        /// <summary>
+        /// Defines help for IEnumerable.GetEnumerator method's
+        /// return value.
+        /// </summary>
+        public static readonly string IEnumerable_GetEnumerator_retVal;
+
+        /// <summary>
+        /// Defines help for IviCom class.
+        /// </summary>
+        public static readonly string IviComClass;
+
+        /// <summary>
+        /// Defines help for IviCom interface.
+        /// </summary>
+        public static readonly string IviComInterface;
+
+        /// <summary>
+        /// Defines help for IviCom InterfaceReference property.
+        /// </summary>
+        public static readonly string IviComInterfaceReferenceProperty;
+
+        /// <summary>
+        /// Defines help for IviCom RepCapCount property.
+        /// </summary>
+        public static readonly string IviComRepCapCountProperty;
+
+        /// <summary>
+        /// Defines help for IviCom RepCapIdentifier parameter.
+        /// </summary>
+        public static readonly string IviComRepCapIdentifierParameter;
+
+        /// <summary>
+        /// Defines help for IviCom RepCapItemName parameter.
+        /// </summary>
+        public static readonly string IviComRepCapItemNameParameter;
+
+        /// <summary>
+        /// Defines help for IviCom RepCapItem property.
+        /// </summary>
+        public static readonly string IviComRepCapItemProperty;
+
+        /// <summary>
+        /// Defines help for IviCom RepCapNameIndex parameter.
+        /// </summary>
+        public static readonly string IviComRepCapNameIndexParameter;
+
+        /// <summary>
+        /// Defines help for IviCom RepCap Name property.
+        /// </summary>
+        public static readonly string IviComRepCapNameProperty;
+
+        /// <summary>
+        /// Defines help for IviCom Selector property.
+        /// </summary>
+        public static readonly string IviComRepCapSelectorProperty;
+
+        /// <summary>
+        /// Defines help for IviC RepCapIdentifier parameter.
+        /// </summary>
+        public static readonly string IviCRepCapIdentifierParameter;
+
+        /// <summary>
+        /// Defines help for IviC RepCapName function.
+        /// </summary>
+        public static readonly string IviCRepCapNameFunction;
+
+        /// <summary>
+        /// Defines help for IviC RepCapNameIndex parameter.
+        /// </summary>
+        public static readonly string IviCRepCapNameIndexParameter;
+
+        /// <summary>
+        /// Defines help for IviC RepCapName parameter.
+        /// </summary>
+        public static readonly string IviCRepCapNameNameParameter;
+
+        /// <summary>
+        /// Defines help for IviC RepCapSelector attribute.
+        /// </summary>
+        public static readonly string IviCRepCapSelectorAttribute;
+
+        /// <summary>
+        /// Defines help for IviC RepCapSelector function.
+        /// </summary>
+        public static readonly string IviCRepCapSelectorFunction;
+        
+        /// <summary>
+        /// Defines help for IviC RepCapSelector name parameter.
+        /// </summary>
+        public static readonly string IviCRepCapSelectorNameParameter;
+
+        /// <summary>
+        /// Defines help for IviC actual size parameter.
+        /// </summary>
+        public static readonly string IviCActualSizeParameter;
+
+        /// <summary>
+        /// Defines help for IviC buffer size parameter.
+        /// </summary>
+        public static readonly string IviCBufferSizeParameter;
+
+        /// <summary>
+        /// Defines help for IviC attribute accessor.
+        /// </summary>
+        public static readonly string IviCAttributeAccessor;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCSessionParameter"/>
+        /// </summary>
+        public static readonly string IviCSessionParameter;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCAttributeIdParameter"/>
+        /// </summary>
+        public static readonly string IviCAttributeIdParameter;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCAttributeValueParameter"/>
+        /// </summary>
+        public static readonly string IviCAttributeValueParameter;
+
+        /// <summary/>
+        static HelpSummaries() {
+            // Each field is set only once, here, when the class is first used; since the fields
+            // are readonly, changing a text means editing the matching resource accessor.
+            IviNetConstructor = HelpSummaryResources.D();
+            IviNetConstructorResourceNameParameter = HelpSummaryResources.J();
+            IviNetConstructorIdQueryParameter = HelpSummaryResources.F();
+            IviNetConstructorResetParameter = HelpSummaryResources.I();
+            IviNetConstructorLockTypeParameter = HelpSummaryResources.G();
+            IviNetConstructorAccessKeyParameter = HelpSummaryResources.E();
+            IviNetConstructorOptionsParameter = HelpSummaryResources.H();
+            IviNetInterface = HelpSummaryResources.K();
+            IviNetRepCapCollectionClass = HelpSummaryResources.O();
+            IviNetRepCapCollectionInterface = HelpSummaryResources.P();
+            IviNetRepCapInterface = HelpSummaryResources.V();
+            IviNetRepCapClass = HelpSummaryResources.N();
+            IviNetRepCapCountProperty = HelpSummaryResources.Q();
+            IviNetRepCapGetNameMethod = HelpSummaryResources.R();
+            IviNetRepCapGetNameMethod_retVal = HelpSummaryResources.S();
+            IviNetRepCapIdentifierParameter = HelpSummaryResources.T();
+            IviNetRepCapIndexParameter = HelpSummaryResources.W();
+            // This line and the line before it both read W, so the selector property and the index
+            // parameter get the same help text.
+            IviNetRepCapSelectorProperty = HelpSummaryResources.W();
+            IviNetInterfaceReferenceProperty = HelpSummaryResources.L();
+            IviNetMainDriverClass = HelpSummaryResources.M();
+            IviNetRootInterface = HelpSummaryResources.X();
+            IDisposable_Dispose = HelpSummaryResources.a();
+            IServiceProvder_GetService = HelpSummaryResources.d();
+            IServiceProvder_GetService_serviceType = HelpSummaryResources.f();
+            IServiceProvder_GetService_retVal = HelpSummaryResources.e();
+            IEnumerable_GetEnumerator = HelpSummaryResources.b();
+            IEnumerable_GetEnumerator_retVal = HelpSummaryResources.c();
+            IviComClass = HelpSummaryResources.l();
+            IviComInterface = HelpSummaryResources.m();
+            IviComInterfaceReferenceProperty = HelpSummaryResources.n();
+            IviComRepCapCountProperty = HelpSummaryResources.o();
+            IviComRepCapIdentifierParameter = HelpSummaryResources.p();
+            IviComRepCapItemNameParameter = HelpSummaryResources.q();
+            IviComRepCapItemProperty = HelpSummaryResources.r();
+            IviComRepCapNameIndexParameter = HelpSummaryResources.s();
+            IviComRepCapNameProperty = HelpSummaryResources.t();
+            IviComRepCapSelectorProperty = HelpSummaryResources.u();
+            IviCRepCapIdentifierParameter = HelpSummaryResources.v();
+            IviCRepCapNameFunction = HelpSummaryResources.w();
+            IviCRepCapNameIndexParameter = HelpSummaryResources.x();
+            IviCRepCapNameNameParameter = HelpSummaryResources.y();
+            IviCRepCapSelectorAttribute = HelpSummaryResources.z();
+            IviCRepCapSelectorFunction = HelpSummaryResources.A();
+            IviCRepCapSelectorNameParameter = HelpSummaryResources.B();
+            IviCActualSizeParameter = HelpSummaryResources.g();
+            IviCBufferSizeParameter = HelpSummaryResources.k();
+            IviCAttributeAccessor = HelpSummaryResources.h();
+            // Each resource accessor is linked to its field only by this assignment, so fields
+            // must not be reordered or renamed without checking these pairs.
+            IviCSessionParameter = HelpSummaryResources.C();
+            IviCAttributeIdParameter = HelpSummaryResources.i();
+            IviCAttributeValueParameter = HelpSummaryResources.j();
+        }
+    }
+}

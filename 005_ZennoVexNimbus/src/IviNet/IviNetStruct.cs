@@ -1,0 +1,40 @@
+using System;
+using FG.Utilities;
+using ZennoVex.Utility;
+using ZennoVex.Nimbus.Basic;
+using ZennoVex.Nimbus.IviDotNet;
+using ZennoVex.Nimbus.IviDotNet.VisitingVisitor;
+using ZennoVex.Nimbus.VisitingVisitor;
+
+namespace ZennoVex.Nimbus.IviNet {
+    public sealed class IviNetStruct : IviNetTypeMemberImplementer {
+        #region Constructor
+
+        public IviNetStruct(params string[] genericParamName) : base(genericParamName) {}
+
+        public IviNetStruct(Type importedType) : base(importedType) {}
+
+        #endregion
+
+        #region Properties
+
+        public override EntityType EntityType => EntityType.IviNetStruct;
+
+        /// <summary>
+        /// Hides the base property with a narrower return type; the cast assumes the base generic
+        /// definition of a struct is itself an IviNetStruct, and throws InvalidCastException
+        /// otherwise.
+        /// </summary>
+        public new IviNetStruct GenericTypeDefinition => (IviNetStruct) base.GenericTypeDefinition;
+
+        protected override bool InternalIsImplementationType => false;
+
+        /// <summary>
+        /// C.Type is used as-is; the value comes from C, not this class.
+        /// </summary>
+        public override string CSharpDeclarationKeyword => C.Type;
+
+        #endregion
+
+    } // class IviNetStruct
+} // namespace ZennoVex.Nimbus.IviNet
