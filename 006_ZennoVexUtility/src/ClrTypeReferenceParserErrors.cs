@@ -109,5 +109,16 @@ namespace ZennoVex.Utility
                 return ResourceManager.GetString("Error_ExtraCharAtEnd", resourceCulture);
             }
         }
+
+        internal static string ParserErrorMessage()
+        {
+            return ResourceManager.GetString("ParserErrorMessage", resourceCulture);
+        }
+
+        internal static string GenericArgumentMatchError()
+        {
+            // The result holds {0} for the expected and {1} for the given generic argument count.
+            return ResourceManager.GetString("GenericArgumentMatchError", resourceCulture);
+        }
     }
 }

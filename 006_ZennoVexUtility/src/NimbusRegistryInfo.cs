@@ -34,6 +34,14 @@ namespace ZennoVex.Utility
             return Registry.LocalMachine.OpenSubKey(RegistryPaths.Root);
         }
 
+        /// <summary>
+        /// Gets a string value under the Nimbus root key; empty when the key or value is absent.
+        /// </summary>
+        public static string GetValue(string name)
+        {
+            return GetStringOptionValue(name);
+        }
+
         internal static string GetStringOptionValue(string option)
         {
             string value = string.Empty;
