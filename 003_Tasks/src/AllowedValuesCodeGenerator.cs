@@ -19,7 +19,7 @@ internal class AllowedValuesCodeGenerator : PropertyCodeGeneratorBase
 
     protected override ITypeDefinition CciAttributeType
     {
-        get { return DriverContext.CciDriverTypes.AllowedValuesAttribute(); }
+        get { return DriverContext.CciDriverTypes.AllowedValuesAttribute; }
     }
 
     /// <summary>
@@ -42,7 +42,7 @@ internal class AllowedValuesCodeGenerator : PropertyCodeGeneratorBase
     /// </summary>
     protected virtual IList GetAllowedValues(CustomAttributeBase attrProperties)
     {
-        return ((NumericListAttributeView)attrProperties).GetCoordinates().OrderBy(v => v).ToList();
+        return ((NumericListAttributeView)attrProperties).GetCoordinates.OrderBy(v => v).ToList();
     }
 
     /// <param name="allowedValues">List of range attribute constant values.</param>
@@ -224,7 +224,7 @@ internal class AllowedValuesCodeGenerator : PropertyCodeGeneratorBase
             IMethodDefinition coerceMethod;
             // The same parameter list is used to find both the coerce method and the check method,
             // so both must take exactly (double, property type, property-type array).
-            ITypeReference[] coerceMethodParams = new ITypeReference[] { SystemFloat64, propertyDef.Type, vector };
+            ITypeReference[] coerceMethodParams = new ITypeReference[] { DriverContext.MsCorLib.SystemFloat64, propertyDef.Type, vector };
             ITypeDefinition containingTypeDef = ResolveDriverType(method.ContainingTypeDefinition.ResolvedType);
             CoercionStyle coercionStyle = rangeCheck.Coercion; 
             // Any coercion style other than Up or Down skips coercion, and the raw assigned value
@@ -410,7 +410,7 @@ internal class AllowedValuesCodeGenerator : PropertyCodeGeneratorBase
     {
         var rangeCheck = new AllowedValueCheck();
         rangeCheck.AttributeName = attributeName;
-        rangeCheck.Coercion = attributeProps.GetCoercionStyle();
+        rangeCheck.Coercion = attributeProps.CoercionStyle;
         rangeCheck.AllowedValues = GetAllowedValues(attributeProps);
 
         return rangeCheck;

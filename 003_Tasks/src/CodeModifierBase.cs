@@ -10,7 +10,7 @@ using Microsoft.Cci.MutableCodeModel;
 /// Base for the generators that rewrite a driver member's IL; Modify filters out members that must
 /// stay untouched before handing off to GenerateCode.
 /// </summary>
-internal abstract class CodeModifierBase
+internal abstract partial class CodeModifierBase
 {
 	private readonly TaskLoggingHelper _log;
 
@@ -84,7 +84,7 @@ internal abstract class CodeModifierBase
 			foreach (var customAttribute in customAttributes)
 			{
 				var noCodeGenAttribute = new FlagAttributeView(customAttribute);
-				if (noCodeGenAttribute.Flag())
+				if (noCodeGenAttribute.Flag)
 				{
 					return true;
 				}

@@ -247,7 +247,7 @@ internal class ConfigStoreGenerator
         {
             TypeNameAttributeView view = new TypeNameAttributeView(ca);
             string simpleName = view.SimpleName;
-            bool isDefault = view.IsDefault;
+            bool isDefault = view.Flag;
             foreach (var name in view.Alias.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()))
             {
                 if (!String.IsNullOrEmpty(name))
@@ -278,7 +278,7 @@ internal class ConfigStoreGenerator
             foreach (ICustomAttribute ca in typeEntry.PhysicalNameAttributes)
             {
                 ValueFlagAttributeView view = new ValueFlagAttributeView(ca);
-                bool isDefault = view.IsDefault;
+                bool isDefault = view.Flag;
                 foreach (var name in view.Label.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()))
                 {
                     if (!String.IsNullOrEmpty(name))
@@ -542,9 +542,9 @@ internal class ConfigStoreGenerator
             ConfigurationAttributeView view = new ConfigurationAttributeView(ca);
             string name = view.Name;
             string comment = view.Comment;
-            string detail = view.Detail;
+            string detail = view.Options;
             bool enabled = view.Enabled;
-            bool shared = view.Shared;
+            bool shared = view.Checked;
             bool hidden = view.Hidden;
             bool isReadonly = view.Readonly;
             bool optional = view.Optional;
@@ -693,11 +693,11 @@ internal class ConfigStoreGenerator
         foreach (ICustomAttribute ca in MetadataAttributeExtensions.WhereAttributeType(this.Input.Assembly.AssemblyAttributes, attributeType))
         {
             TypedAttributeView view = new TypedAttributeView(ca);
-            string name = view.Name;
+            string name = view.ModelName;
             object data = view.Data;
             ArgumentKind kind = view.Kind;
             string group = view.Group;
-            int order = view.Order;
+            int order = view.Index;
             string description = view.Description;
             DataComponentType dataType = DataComponentType.Unknown;
             // An entry is kept only when it has a name, its data maps to a known component type,

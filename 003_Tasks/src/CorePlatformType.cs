@@ -35,4 +35,20 @@ internal sealed class CorePlatformType : PlatformType
     {
         return CreateReference(CoreAssemblyRef, isValueType, numberOfGenericParameters, typeCode, names);
     }
+
+    /// <summary>The core-library type named by the namespace parts and the type name.</summary>
+    public INamespaceTypeReference GetType(params string[] names)
+    {
+        return GetTypeReference(names);
+    }
+
+    public INamespaceTypeReference GetTypeByName(string[] names)
+    {
+        return GetTypeReference(names);
+    }
+
+    public INamespaceTypeReference ResolveTypeReference(string[] names)
+    {
+        return GetTypeReference(names);
+    }
 }

@@ -1,6 +1,5 @@
 using Microsoft.Cci.MutableCodeModel;
 using ZennoVex.Nimbus.Build.Tasks;
-using ZennoVex.Nimbus.ObjectModel;
 
 /// <summary>
 /// Converts a double into a boxed or wrapped object value.

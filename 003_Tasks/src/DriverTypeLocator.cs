@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Cci;
 
-internal class DriverTypeLocator
+internal partial class DriverTypeLocator
 {
     #region Construction
 

@@ -1,5 +1,4 @@
 using Microsoft.Cci;
-using ZennoVex.Nimbus.ObjectModel;
 
 internal sealed class FnvHasher {
   internal static uint ComputeHash(string name) {

@@ -271,11 +271,11 @@ internal abstract class InstrumentationCodeGenerator : CodeModifierBase {
             if (returnOperations.Count > 0) {
                 foreach (var op in returnOperations) {  
                     // Wipe out the original op by making it a no-op
-                    ((op as Operation).Copy(new Operation {
+                    (op as Operation).Copy(new Operation {
                         OperationCode = OperationCode.Nop,
                         Offset = op.Offset,
                         Location = op.Location
-                    }, null));
+                    }, null);
 
                     // Insert the op after the no-op
                     var opIndex = operations.IndexOf(op) + 1;

@@ -4,8 +4,6 @@ using System.Linq;
 using Microsoft.Build.Utilities;
 using Microsoft.Cci;
 using Microsoft.Cci.MutableCodeModel;
-using ZennoVex.Nimbus.LicenseManager;
-using ZennoVex.Nimbus.ObjectModel.Build.CciExtensions;
 
 /// <summary>
 /// Adds prologue code to instance property accessors. Getters and setters share the same init-state

@@ -129,7 +129,7 @@ internal class PropertyAccessorInjector : CodeGeneratorBase
         {
             ListAttributeView itemInspector = new ListAttributeView(customAttribute);
 
-            foreach (string name in itemInspector.Values())
+            foreach (string name in itemInspector.Values)
             {
                 // Empty names are skipped here, so the empty check in GenerateCode only holds when
                 // this method is overridden.

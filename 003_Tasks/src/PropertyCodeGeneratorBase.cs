@@ -7,7 +7,7 @@ using Microsoft.Cci.MutableCodeModel;
 /// <summary>
 /// Provides a base implementation for code generators that inject checks into property setters.
 /// </summary>
-internal abstract class PropertyCodeGeneratorBase : CodeGeneratorBase
+internal abstract partial class PropertyCodeGeneratorBase : CodeGeneratorBase
 {
     private IPropertyDefinition DriverOptionsProperty { get; set; }
 

@@ -135,6 +135,32 @@ internal sealed class PropertyGetterRewriter : CodeGeneratorBase
         methodBody.MaxStack += 2;
     }
 
+    /// <summary>
+    /// Rewrites the getter of an instance property that carries the property getter attribute:
+    /// when the driver's providers say so, the getter returns the value read through the type the
+    /// attribute names instead of running its own body.
+    /// </summary>
+    protected override void GenerateCode(MethodBody methodBody, List<IOperation> operations, IMethodDefinition method, ITypeDefinitionMember memberDef)
+    {
+        var property = memberDef as PropertyDefinition;
+        if (property == null || !IsInstanceProperty(property, method) || property.Getter == null || property.Getter.ResolvedMethod != method || operations.Count == 0)
+        {
+            return;
+        }
+
+        var attribute = MetadataAttributeExtensions.WhereAttributeType(property.Attributes, Host.CciDriverTypes.PropertyGetterAttribute).FirstOrDefault();
+        if (attribute == null)
+        {
+            return;
+        }
+
+        var view = new GenericAttributeView(attribute);
+        var newInstructions = new List<Operation>();
+        var idx = 0;
+        AddReturnOpCode(methodBody, newInstructions, ref idx, method, property, view.TypeName, property.Name.Value);
+        AddMethodBody(methodBody, operations, newInstructions);
+    }
+
     private bool IsInstanceProperty(IPropertyDefinition getter, IMethodDefinition setter)
     {
         if (getter == null || PropertyDefinitionExtensions.IsStaticProperty(getter))

@@ -43,7 +43,7 @@ internal sealed class RangeAttributeGenerator : PropertyCodeGeneratorBase
         var typeSpecificProperties = ConversionOpcodes.GetOpcodeSet(propertyDef.Type.ResolvedType);
         // Each range spec is checked in turn; with no matching attribute only the success label is
         // inserted and the setter behaves as before.
-        foreach (var rangeSpec in CollectMatchingAttributes(propertyDef, CciAttributeType, attribute => new RangeAttributeView(attribute), (attributeName, rangeView) => new RangeSpec { Name = attributeName, Minimum = rangeView.Minimum, Maximum = rangeView.Maximum, MinimumInclusive = rangeView.Inclusive, MaximumInclusive = rangeView.Exclusive }))
+        foreach (var rangeSpec in CollectMatchingAttributes(propertyDef, CciAttributeType, attribute => new RangeAttributeView(attribute), (attributeName, rangeView) => new RangeSpec { Name = attributeName, Minimum = rangeView.MinValue, Maximum = rangeView.MaxValue, MinimumInclusive = rangeView.Inclusive, MaximumInclusive = rangeView.Exclusive }))
         {
             // Target for skipping this range, either because the accessor returned false or
             // because the value lies within range; it is appended after the throw so the next

@@ -8,7 +8,7 @@ internal class StringOperationMap : TypeOpcodeTable
 {
     internal StringOperationMap(IDriverContext codeGeneratorHost) : base(codeGeneratorHost)
     {
-        SupportedTypes.Add(codeGeneratorHost.MsCorLib.SystemString.ResolvedType);
+        NumericTypes.Add(codeGeneratorHost.MsCorLib.SystemString.ResolvedType);
         OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemString.ResolvedType, new ConversionOpcodeSet
                                                                              {
                                                                                  LoadOpcode = OperationCode.Ldstr,

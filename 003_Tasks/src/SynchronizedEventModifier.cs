@@ -39,12 +39,12 @@ internal class SynchronizedEventModifier : InstrumentationCodeGenerator
 		}
 
 		var eventSinkLockAttribute = new FlagsAttributeView(customAttribute);
-		useLock = eventSinkLockAttribute.IsAllowed();
+		useLock = eventSinkLockAttribute.IsAllowed;
 		// The disposal check and error polling are on when the corresponding attribute values are
 		// false, so an attribute with all values false still enables both.
-		performObjectDisposedCheck = !eventSinkLockAttribute.Inherited();
-		lockTimeout = Convert.ToDouble(eventSinkLockAttribute.LockTimeout());
-		pollInstrumentErrors = !eventSinkLockAttribute.Debuggable();
+		performObjectDisposedCheck = !eventSinkLockAttribute.Inherited;
+		lockTimeout = Convert.ToDouble(eventSinkLockAttribute.Timeout);
+		pollInstrumentErrors = !eventSinkLockAttribute.Debuggable;
 
 		// Non-short-circuit OR; the method is rewritten if any one of the three behaviours is
 		// enabled.

@@ -70,10 +70,10 @@ internal class SynchronizedMethodModifier : InstrumentationCodeGenerator
 
 		if (customAttribute != null)
 		{
-			useLock = methodLockAttribute.IsAllowed();
-			performObjectDisposedCheck = !methodLockAttribute.Inherited();
-			lockTimeout = Convert.ToDouble(methodLockAttribute.LockTimeout());
-			pollInstrumentErrors = !methodLockAttribute.Debuggable();
+			useLock = methodLockAttribute.IsAllowed;
+			performObjectDisposedCheck = !methodLockAttribute.Inherited;
+			lockTimeout = Convert.ToDouble(methodLockAttribute.Timeout);
+			pollInstrumentErrors = !methodLockAttribute.Debuggable;
 		}
 
 		// Locking is turned off for methods that implement or override either overload of that

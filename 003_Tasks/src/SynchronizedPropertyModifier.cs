@@ -39,12 +39,12 @@ internal class SynchronizedPropertyModifier : InstrumentationCodeGenerator
 		}
 
 		var pollingSynchronizedAttribute = new ConditionalAttributeView(customAttribute);
-		useLock = pollingSynchronizedAttribute.IsAllowed();
+		useLock = pollingSynchronizedAttribute.IsAllowed;
 		// As with events and methods, the disposal check and error polling are enabled when those
 		// attribute values are false.
-		performObjectDisposedCheck = !pollingSynchronizedAttribute.Inherited();
-		lockTimeout = Convert.ToDouble(pollingSynchronizedAttribute.LockTimeout());
-		pollInstrumentErrors = !pollingSynchronizedAttribute.Debuggable();
+		performObjectDisposedCheck = !pollingSynchronizedAttribute.Inherited;
+		lockTimeout = Convert.ToDouble(pollingSynchronizedAttribute.Timeout);
+		pollInstrumentErrors = !pollingSynchronizedAttribute.Debuggable;
 
 		// The property is rewritten if any one of the three behaviours is enabled.
 		return useLock |

@@ -1,5 +1,4 @@
 using Microsoft.Cci;
-using ZennoVex.Nimbus.ObjectModel;
 using System;
 
 namespace ZennoVex.Nimbus.Build.Tasks {

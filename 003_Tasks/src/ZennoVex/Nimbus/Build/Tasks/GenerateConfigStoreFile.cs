@@ -19,7 +19,7 @@ namespace ZennoVex.Nimbus.Build.Tasks
 			//
 			var generator = new ConfigStoreGenerator (new AssemblyInput (InputAssemblyPath));
 			// Text is built entirely in memory before the file is written.
-			var text = generator.GenerateText ();
+			var text = generator.GenerateXmlFromConfigStoreContract ();
 
 			// An existing file is overwritten; a failure here throws out of the task instead of
 			// returning false.
