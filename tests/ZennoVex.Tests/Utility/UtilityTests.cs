@@ -1,6 +1,8 @@
 namespace ZennoVex.Tests.Utility
 {
     using System.IO;
+    using System.Linq;
+    using System.Resources;
     using Xunit;
     using ZennoVex.Utility;
 
@@ -12,6 +14,26 @@ namespace ZennoVex.Tests.Utility
             Assert.Equal(
                 Path.GetFullPath(Path.Combine(RepoPaths.Examples, "install")),
                 Path.GetFullPath(NimbusPaths.InstallDir));
+        }
+
+        [Fact]
+        public void MalformedTypeNameIsRefusedWithTheParserMessage()
+        {
+            string expected = new ResourceManager("ZennoVex.Utility.ClrTypeReferenceParserErrors", typeof(ClrTypeReference).Assembly).GetString("ParserErrorMessage");
+
+            Assert.False(ClrTypeReference.TryParse("System..Int32]", out ClrTypeReference type, out string message));
+            Assert.Null(type);
+            Assert.Equal(expected, message);
+        }
+
+        [Fact]
+        public void GenericTypeNameIsParsedIntoItsParts()
+        {
+            Assert.True(ClrTypeReference.TryParse("System.Collections.Generic.Dictionary`2[[System.String, mscorlib],System.Int32]", out ClrTypeReference type));
+            Assert.Equal("Dictionary", type.BaseName);
+            Assert.Equal("System.Collections.Generic", type.Namespace);
+            Assert.Equal(new[] { "System.String", "System.Int32" }, type.GenericArguments.Select(a => a.NamespaceQualifiedName));
+            Assert.Equal("mscorlib", type.GenericArguments[0].AssemblyName.Name);
         }
     }
 }
