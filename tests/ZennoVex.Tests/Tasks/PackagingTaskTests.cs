@@ -1,0 +1,58 @@
+namespace ZennoVex.Tests.Tasks
+{
+    using System.IO;
+    using System.IO.Compression;
+    using System.Linq;
+    using Microsoft.Build.Framework;
+    using Microsoft.Build.Utilities;
+    using Xunit;
+    using ZennoVex.Nimbus.Build.Tasks;
+
+    public class PackagingTaskTests
+    {
+        [Fact]
+        public void ZipFolderZipsTheExampleFolderFromMSBuild()
+        {
+            var outFolder = TaskHost.NewFolder();
+            var run = TaskHost.RunExample("ZipFolder", outFolder);
+
+            Assert.True(run.ExitCode == 0, run.Output);
+            using (var zip = ZipFile.OpenRead(Path.Combine(outFolder, "Example.zip")))
+            {
+                Assert.Equal(new[] { "driver.ini", "readme.txt" }, zip.Entries.Select(e => e.FullName).OrderBy(n => n));
+            }
+        }
+
+        [Fact]
+        public void ZipFolderFailsOnAMissingFolder()
+        {
+            var host = new TaskHost();
+            var folder = TaskHost.NewFolder();
+            var task = new ZipFolder { BuildEngine = host, InputFolderPath = Path.Combine(folder, "missing"), OutputFilePath = Path.Combine(folder, "x.zip") };
+
+            Assert.False(task.Execute());
+            Assert.Contains("not found", Assert.Single(host.Errors));
+        }
+
+        [Fact]
+        public void UpdateFileRewritesTheMatchesInTwoFiles()
+        {
+            var folder = TaskHost.NewFolder();
+            var files = new[] { "AssemblyInfo.cs", "Driver.rc" }.Select(name =>
+            {
+                var path = Path.Combine(folder, name);
+                File.Copy(Path.Combine(RepoPaths.Examples, "update", name), path);
+                return (ITaskItem)new TaskItem(path);
+            }).ToArray();
+            var task = new UpdateFile { BuildEngine = new TaskHost(), Files = files, Regex = @"0\.0\.0\.0", ReplacementText = "1.2.3.4" };
+
+            Assert.True(task.Execute());
+            foreach (var file in files)
+            {
+                var text = File.ReadAllText(file.ItemSpec);
+                Assert.Contains("1.2.3.4", text);
+                Assert.DoesNotContain("0.0.0.0", text);
+            }
+        }
+    }
+}
