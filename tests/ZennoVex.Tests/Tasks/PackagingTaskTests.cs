@@ -3,6 +3,7 @@ namespace ZennoVex.Tests.Tasks
     using System.IO;
     using System.IO.Compression;
     using System.Linq;
+    using System.Xml.Linq;
     using Microsoft.Build.Framework;
     using Microsoft.Build.Utilities;
     using Xunit;
@@ -53,6 +54,16 @@ namespace ZennoVex.Tests.Tasks
                 Assert.Contains("1.2.3.4", text);
                 Assert.DoesNotContain("0.0.0.0", text);
             }
+        }
+
+        [Fact]
+        public void InstallConfigurationToDefaultMasterMergesTheExampleStoreFromMSBuild()
+        {
+            var run = TaskHost.RunExample("InstallConfigurationToDefaultMaster", TaskHost.NewFolder());
+
+            Assert.True(run.ExitCode == 0, run.Output);
+            var master = XDocument.Load(ConfigStoreUtility.ConfigStoreUtility.MasterStorePath);
+            Assert.Contains(master.Root.Element("SoftwareModules").Elements(), e => (string)e.Element("Name") == "ExampleDriver");
         }
     }
 }
