@@ -248,29 +248,26 @@ namespace ZennoVex.Utility
         internal static class NativeMethods
         {
             /// <summary>
-            /// These entry points are in mscoree.dll and need the .NET Framework runtime on the
-            /// machine.
+            /// These entry points are mscoree.dll's, which only the .NET Framework on Windows has; here
+            /// they hand on to its stand-in (stubs/mscoree).
             /// </summary>
-            [DllImport("mscoree.dll", EntryPoint = "StrongNameTokenFromPublicKey")]
-            internal static extern bool StrongNameTokenFromPublicKey(
+            internal static bool StrongNameTokenFromPublicKey(
                 [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] byte[] publicKeyBlob,
                 int publicKeyBlobSize,
                 out IntPtr strongNameToken,
-                [MarshalAs(UnmanagedType.U4)] out int strongNameTokenSize);
+                [MarshalAs(UnmanagedType.U4)] out int strongNameTokenSize) => Mscoree.StrongName.StrongNameTokenFromPublicKey(publicKeyBlob, publicKeyBlobSize, out strongNameToken, out strongNameTokenSize);
 
-            [DllImport("mscoree.dll", EntryPoint = "StrongNameGetPublicKey", CharSet = CharSet.Unicode)]
-            internal static extern bool StrongNameGetPublicKey(
+            internal static bool StrongNameGetPublicKey(
                 [MarshalAs(UnmanagedType.LPWStr)] string keyContainer,
                 [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] byte[] keyBlob,
                 int keyBlobSize,
                 out IntPtr publicKeyBlob,
-                [MarshalAs(UnmanagedType.U4)] out int publicKeyBlobSize);
+                [MarshalAs(UnmanagedType.U4)] out int publicKeyBlobSize) => Mscoree.StrongName.StrongNameGetPublicKey(keyContainer, keyBlob, keyBlobSize, out publicKeyBlob, out publicKeyBlobSize);
 
             /// <summary>
             /// Every buffer returned by the two calls above must be passed here exactly once.
             /// </summary>
-            [DllImport("mscoree.dll", EntryPoint = "StrongNameFreeBuffer")]
-            internal static extern void StrongNameFreeBuffer(IntPtr buffer);
+            internal static void StrongNameFreeBuffer(IntPtr buffer) => Mscoree.StrongName.StrongNameFreeBuffer(buffer);
         }
     }
 }

@@ -35,5 +35,12 @@ namespace ZennoVex.Tests.Utility
             Assert.Equal(new[] { "System.String", "System.Int32" }, type.GenericArguments.Select(a => a.NamespaceQualifiedName));
             Assert.Equal("mscorlib", type.GenericArguments[0].AssemblyName.Name);
         }
+
+        [Fact]
+        public void PublicKeyTokenIsComputedFromTheKeyPairFile()
+        {
+            // The token that the C# compiler gives an assembly signed with this key.
+            Assert.Equal("1735B7FD96AE5A84", KeyUtility.CreateTokenStringFromPrivateKeyFile(Path.Combine(RepoPaths.Examples, "Example.snk")));
+        }
     }
 }
