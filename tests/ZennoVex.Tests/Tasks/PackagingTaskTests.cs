@@ -65,5 +65,28 @@ namespace ZennoVex.Tests.Tasks
             var master = XDocument.Load(ConfigStoreUtility.ConfigStoreUtility.MasterStorePath);
             Assert.Contains(master.Root.Element("SoftwareModules").Elements(), e => (string)e.Element("Name") == "ExampleDriver");
         }
+
+        [Fact]
+        public void MakeCabWritesACabinetThatGcabListsFromMSBuild()
+        {
+            var outFolder = TaskHost.NewFolder();
+            var run = TaskHost.RunExample("MakeCab", outFolder);
+
+            Assert.True(run.ExitCode == 0, run.Output);
+            var list = TaskHost.Run("gcab", "-t", Path.Combine(outFolder, "Example.cab"));
+            Assert.Equal("Example.inf", list.Output.Trim());
+        }
+
+        [Fact]
+        public void SignFileSignsTheExampleFileThroughTheSignToolStandInFromMSBuild()
+        {
+            var outFolder = TaskHost.NewFolder();
+            var run = TaskHost.RunExample("SignFile", outFolder);
+
+            Assert.True(run.ExitCode == 0, run.Output);
+            var verify = TaskHost.Run("osslsigncode", "verify", "-CAfile", Path.Combine(RepoPaths.Examples, "signing", "ExampleSigning.crt"),
+                "-in", Path.Combine(outFolder, "sign", "ZennoVex.Nimbus.Build.Tasks.dll"));
+            Assert.Contains("Signature verification: ok", verify.Output);
+        }
     }
 }

@@ -33,8 +33,20 @@ namespace ZennoVex.Tests.Tasks
 
         /// <summary>
         /// Runs `dotnet msbuild examples/Example.proj -t:target` with the example's outputs sent to
-        /// outFolder; returns the exit code and the output.
+        /// outFolder, and stubs/makecab on PATH as the README says; returns the exit code and the
+        /// output.
         /// </summary>
+        /// <summary>Runs a program and returns its exit code and output.</summary>
+        public static (int ExitCode, string Output) Run(string fileName, params string[] arguments)
+        {
+            var startInfo = new ProcessStartInfo(fileName) { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            foreach (var argument in arguments)
+            {
+                startInfo.ArgumentList.Add(argument);
+            }
+            return Run(startInfo);
+        }
+
         public static (int ExitCode, string Output) RunExample(string target, string outFolder, params string[] properties)
         {
             var startInfo = new ProcessStartInfo("dotnet")
@@ -43,6 +55,7 @@ namespace ZennoVex.Tests.Tasks
                 RedirectStandardError = true,
                 UseShellExecute = false,
             };
+            startInfo.Environment["PATH"] = Path.Combine(RepoPaths.Root, "stubs", "makecab") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
             foreach (var argument in new[] { "msbuild", Path.Combine(RepoPaths.Examples, "Example.proj"),
                 "-t:" + target, "-nologo", "-nr:false", "-p:ExampleOut=" + outFolder + "/" })
             {
@@ -52,6 +65,11 @@ namespace ZennoVex.Tests.Tasks
             {
                 startInfo.ArgumentList.Add("-p:" + property);
             }
+            return Run(startInfo);
+        }
+
+        private static (int ExitCode, string Output) Run(ProcessStartInfo startInfo)
+        {
             using (var process = Process.Start(startInfo))
             {
                 var output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();

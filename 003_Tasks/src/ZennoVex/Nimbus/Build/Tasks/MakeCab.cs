@@ -47,10 +47,11 @@ namespace ZennoVex.Nimbus.Build.Tasks
                 {
                     using (var process = Process.Start(startInfo))
                     {
-                        // Standard output is read to the end before ExitCode is checked, which
-                        // also waits for the process to exit; checking ExitCode before the process
-                        // ends would throw.
+                        // Standard output is read to the end, then the process is waited for:
+                        // the end of its output can come before it exits, and checking ExitCode
+                        // before the process ends would throw.
                         var standardOutput = process.StandardOutput.ReadToEnd();
+                        process.WaitForExit();
                         if (process.ExitCode != 0)
                         {
                             Log.LogError("An error occurred while running makecab.exe. " +

@@ -154,9 +154,10 @@ namespace ZennoVex.Nimbus.Build.Tasks
 
             using (var process = Process.Start(startInfo))
             {                
-                // The output is read before ExitCode, which waits for the tool to exit; this is
-                // needed because redirected output must be drained first.
+                // The redirected output is drained first, then the tool is waited for before
+                // ExitCode is read.
                 var standardOutput = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
                 if (commandLineArguments.ToLower().Contains("/ns") && process.ExitCode == 200)
                 {
                     //Naturally the exit code is indicating failure, but this actually means the Namespace was already there, so the

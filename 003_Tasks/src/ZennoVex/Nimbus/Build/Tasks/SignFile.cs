@@ -77,9 +77,10 @@ namespace ZennoVex.Nimbus.Build.Tasks
                     {
                         using (var process = Process.Start(startInfo))
                         {
-                            // Only standard error is redirected, and it is read to the end before
-                            // ExitCode, which waits for SignTool to exit.
+                            // Only standard error is redirected; it is read to the end, and
+                            // SignTool is waited for before ExitCode is read.
                             var standardError = process.StandardError.ReadToEnd();
+                            process.WaitForExit();
                             if (process.ExitCode != 0)
                             {
                                 Log.LogError("An error occurred while running SignTool.exe. " +
