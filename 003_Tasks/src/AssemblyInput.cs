@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -16,9 +17,13 @@ internal sealed class AssemblyInput
         Assembly = Context.GetModule();
         Types = Assembly.GetAllTypes().ToList();
         KnownTypes = new DriverTypeLocator(Assembly);
-        // The driver class is the concrete class assignable to the driver base class; null when the
-        // assembly has none.
+        // The driver class is the concrete class assignable to the driver base class; without one
+        // there is nothing to describe.
         DriverType = Types.FirstOrDefault(KnownTypes.IsCciDriverClass);
+        if (DriverType == null)
+        {
+            throw new InvalidOperationException(string.Format("The assembly '{0}' defines no driver class.", assemblyPath));
+        }
     }
 
     /// <summary>The host that read the assembly, with its symbols.</summary>

@@ -2,21 +2,21 @@ namespace ZennoVex.Nimbus.Build.Tasks
 {
     /// <summary>
     /// The resource script of the version-id DLL: a VERSIONINFO resource whose @...@ tokens
-    /// GenerateVersionIdFile fills from the input assembly.
+    /// GenerateVersionIdFile fills from the input assembly. The resource id and the VS_VERSION_INFO,
+    /// VOS_NT_WINDOWS32, VFT_DLL and VFT2_UNKNOWN values are written as numbers, so the script needs
+    /// no header.
     /// </summary>
     internal static class IviVersionIdFileTemplate
     {
         internal const string FileText =
-@"#include <winver.h>
-
-VS_VERSION_INFO VERSIONINFO
+@"1 VERSIONINFO
  FILEVERSION @FILEMAJORVERSION@,@FILEMINORVERSION@,@FILEBUILDVERSION@,@VERSIONCODE@
  PRODUCTVERSION @FILEMAJORVERSION@,@FILEMINORVERSION@,@FILEBUILDVERSION@,@VERSIONCODE@
  FILEFLAGSMASK 0x3fL
  FILEFLAGS 0x0L
- FILEOS VOS_NT_WINDOWS32
- FILETYPE VFT_DLL
- FILESUBTYPE VFT2_UNKNOWN
+ FILEOS 0x40004L
+ FILETYPE 0x2L
+ FILESUBTYPE 0x0L
 BEGIN
     BLOCK ""StringFileInfo""
     BEGIN

@@ -128,7 +128,7 @@ namespace Microsoft.Cci
         /// <summary>Reads the assembly again into new objects (the deep copy's source).</summary>
         internal Assembly Read(string path)
         {
-            var parameters = new C.ReaderParameters(C.ReadingMode.Immediate)
+            var parameters = new C.ReaderParameters(C.ReadingMode.Deferred)
             {
                 AssemblyResolver = resolver,
                 InMemory = true
@@ -158,7 +158,9 @@ namespace Microsoft.Cci
             {
                 return assembly.Cecil;
             }
-            foreach (var directory in loadedByPath.Keys.Select(Path.GetDirectoryName).Distinct())
+            // Beside the loaded assemblies first, then the running framework's own folder.
+            var frameworkDirectory = Path.GetDirectoryName(typeof(object).Assembly.Location);
+            foreach (var directory in loadedByPath.Keys.Select(Path.GetDirectoryName).Concat(new[] { frameworkDirectory }).Distinct())
             {
                 var candidate = Path.Combine(directory, name.Name + ".dll");
                 if (File.Exists(candidate))

@@ -331,6 +331,7 @@ namespace ZennoVex.Nimbus.Build.Tasks
                 // ReSharper disable once PossibleNullReferenceException
                 // ReSharper disable once AssignNullToNotNullAttribute
                 var output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
                 exitCode = process.ExitCode;
                 // Output is kept only on failure, so a successful run leaves message empty.
                 if (exitCode != 0)
