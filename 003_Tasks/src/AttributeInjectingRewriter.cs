@@ -117,8 +117,8 @@ internal sealed class AttributeInjectingRewriter : MetadataRewriter , IDriverCon
         OpenFinallyBlocks = new Stack<ExceptionRegion>();
         FinallyBlocksAwaitingHandling = new List<ExceptionRegion>();
 
-        // The core library is loaded from the running framework so that platform types resolve.
-        this.host.LoadAssembly( new AssemblyIdentity( this.host.CoreAssemblySymbolicIdentity , typeof ( object ).Assembly.Location ) );
+        // The core library is the driver's own, loaded among its references, so that platform types resolve.
+        this.host.LoadAssembly( new AssemblyIdentity( this.host.CoreAssemblySymbolicIdentity , this.host.CoreAssemblySymbolicIdentity.Location ) );
 
         MsCorLib = new CorePlatformType( this.host );
 
