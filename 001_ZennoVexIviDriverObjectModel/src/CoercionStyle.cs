@@ -1,4 +1,4 @@
-namespace ZennoVex.IviDriver.ObjectModel
+namespace ZennoVex.Nimbus
 {
   /// <summary>
   /// None is the first member and so is the default value.

@@ -3,9 +3,9 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using Microsoft.Win32;
-using ZennoVex.IviDriver.ObjectModel.IviCom;
+using ZennoVex.Nimbus.IviCom;
 
-namespace ZennoVex.IviDriver.ObjectModel
+namespace ZennoVex.Nimbus
 {
     /// <summary>
     /// This class holds all IviCom specific calls to memebers of the

@@ -1,7 +1,6 @@
 using ZennoVex.Nimbus.IviC;
 using ZennoVex.Nimbus.IviCom;
 using ZennoVex.Nimbus.IviNet;
-using ZennoVex.Nimbus.IviNet.CodeDom;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -95,7 +95,7 @@ namespace ZennoVex.Nimbus
                                                              // this check on its own tests just the plain string
                                                              // token type and its quote handling.
                                                              var formatAsString = d.Format as PrintfStringToken;
-                                                             return (formatAsString != null) && (formatAsString.QuoteHandling != QuoteHandling.None);
+                                                             return (formatAsString != null) && (formatAsString.QuoteHandling != PrintfQuoteHandling.None);
                                                          });
 
             if (tagWithStringList != null)

@@ -53,7 +53,7 @@ namespace ZennoVex.Nimbus {
         param_tag = this.ParamTags.FirstOrDefault(
             p => 
             p.Format as ScanfStringNoWhiteSpaceToken != null && 
-            (p.Format as ScanfStringNoWhiteSpaceToken).QuoteHandling != StringQuoteHandling.None);
+            (p.Format as ScanfStringNoWhiteSpaceToken).QuoteHandling != ScanfQuoteHandling.None);
         // The string-list check runs before this one, so a specifier that fails both is reported
         // with the string-list message only.
         if (param_tag != null) {

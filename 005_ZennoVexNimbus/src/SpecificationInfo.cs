@@ -14,6 +14,16 @@ namespace ZennoVex.Nimbus
     [DebuggerDisplay(@"\{Name = {Name} Version = {Version}}")]
     public abstract class SpecificationInfo
     {
+        /// <summary>
+        /// The specification name of the inherent IVI-C capabilities (shared by every IVI-C driver).
+        /// </summary>
+        public const string IviCInherentSpecificationName = "IviCInherent";
+
+        /// <summary>
+        /// The specification name of the inherent capabilities; the same as <see cref="IviCInherentSpecificationName"/>.
+        /// </summary>
+        public const string InherentName = IviCInherentSpecificationName;
+
         #region Private Data
 
         private string name;

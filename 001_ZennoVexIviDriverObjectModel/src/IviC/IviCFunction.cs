@@ -2,33 +2,27 @@ using System;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using ZennoVex.Utility;
-using ZennoVex.IviDriver.ObjectModel.IviCom;
+using ZennoVex.Nimbus.IviCom;
 
-namespace ZennoVex.IviDriver.ObjectModel.IviC
+namespace ZennoVex.Nimbus.IviC
 {
   /// <summary>
   /// IVI-C function
   /// </summary>
   [DebuggerDisplay("\\{DisplayName = {DisplayName}}")]
-  public sealed class IviCFunction : IviCNode
+  public sealed class IviCFunction : IviCFunctionAndAttributeBase
   {
     // private data members
-    private string _name;
     private NamedItemCollection<IviCFunctionParameter> _functionParameters;
     private FunctionKind _functionKind;
-    private RepeatedCapability _associatedRepeatedCapability;
-    private bool _excluded;
-    private bool _published;
-    private CapabilityGroup _capabilityGroup;
     private IviComMethodAndPropertyBase _iviComMethodOrProperty;
-    private ImplementationStyle _implementationStyle;
+    private ModelSpecificCollection<MethodInstrumentCommandInfo> _instrumentCommandMap;
 
     /// <summary>
     /// Constructor
     /// </summary>
     public IviCFunction()
     {
-      _name = String.Empty;
 
       // Parameters are keyed by name through this selector, which Clone relies on when it relinks
       // size parameters by name.
@@ -37,6 +31,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
       // IVI-COM methods and properties will get their return values converted to
       // ViStatus, so the style is implicitly the same as the others.
       ImplementationStyle = ImplementationStyle.Manual;
+      InstrumentCommandMap = new ModelSpecificCollection<MethodInstrumentCommandInfo>();
     }
 
     private static string FunctionParameterNameSelector(IviCFunctionParameter fp)
@@ -52,32 +47,17 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
       get { return EntityType.IviCFunction; }
     }
 
-    /// <summary>
-    /// The name of the function
-    /// </summary>
-    public string Name
-    {
-      get { return _name; }
-
-      set
-      {
-        if (value == null)
-          throw new ArgumentNullException(Strings.STR_NAME);
-
-        _name = value;
-      }
-    }
 
     /// <summary>
     /// The name of the function with the prefix
     /// </summary>
-    public string PrefixedName
+    public override string PrefixedName
     {
       get
       {
         // Unlike errors and enum members, the prefix is used as-is, without upper-casing, since C
         // function names keep their case.
-        return ParentLibrary.Prefix + "_" + Name;
+        return Library.Prefix + "_" + Name;
       }
     }
 
@@ -121,35 +101,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
       get { return false; }
     }
 
-    /// <summary>
-    /// The associated repeated capability if this function is
-    /// part of a dual interface.  Returns null is this function is
-    /// not part of a dual interface.
-    /// </summary>
-    public RepeatedCapability AssociatedRepeatedCapability
-    {
-      get { return _associatedRepeatedCapability; }
-      set { _associatedRepeatedCapability = value; }
-    }
 
-    /// <summary>
-    /// This function is excluded from the final driver
-    /// </summary>
-    public bool Excluded
-    {
-      get { return _excluded; }
-      set { _excluded = value; }
-    }
 
-    /// <summary>
-    /// This function is published in the final driver, as opposed to
-    /// being just available for internal use by the driver.
-    /// </summary>
-    public bool Published
-    {
-      get { return _published; }
-      set { _published = value; }
-    }
 
     /// <summary>
     /// Returns true if this function is part of the dual interface
@@ -164,17 +117,6 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
       }
     }
 
-    /// <summary>
-    /// The corresponding IVI-COM capability group, or null if this
-    /// IVI-C function does not have a corresponding IVI-COM method
-    /// or property (such as if it is from IviDmm, or if the IVI-COM
-    /// category is not defined).
-    /// </summary>
-    public CapabilityGroup CapabilityGroup
-    {
-      get { return _capabilityGroup; }
-      set { _capabilityGroup = value; }
-    }
 
     /// <summary>
     /// The corresponding IVI-COM method or property, or null if this
@@ -188,14 +130,74 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
       set { _iviComMethodOrProperty = value; }
     }
 
+
+
     /// <summary>
-    /// Whether this function is automatically created or is manually
-    /// implemented in the final driver.
+    /// Gets or sets the IVI.NET method this function was made for.
     /// </summary>
-    public ImplementationStyle ImplementationStyle
+    public ZennoVex.Nimbus.IviNet.IviNetMethod IviNetMethod { get; set; }
+
+    /// <summary>
+    /// Gets the instrument commands of the function, one entry per model or family.
+    /// </summary>
+    public ModelSpecificCollection<MethodInstrumentCommandInfo> InstrumentCommandMap
     {
-      get { return _implementationStyle; }
-      set { _implementationStyle = value; }
+      get { return _instrumentCommandMap; }
+      private set { _instrumentCommandMap = value; }
+    }
+
+    public override bool IsRepeatedCapabilityManagementFunctionOrAttribute
+    {
+      get { return IsRepeatedCapabilityManagementFunction; }
+    }
+
+    /// <summary>
+    /// Gets whether the function is one of the direct IO functions (made for a direct IO method).
+    /// </summary>
+    public override bool IsDirectIOFunctionOrAttribute
+    {
+      get { return IviNetMethod != null && IviNetMethod.IsDirectIOMember; }
+    }
+
+    /// <summary>
+    /// Transforms the tokens of the function's commands that pass the selector; with apply false
+    /// only the list of changes is given.
+    /// </summary>
+    public override System.Collections.Generic.IList<InstrumentCommandChange> TransformCommands<TToken>(bool apply, Predicate<TToken> selector, Func<TToken, string> transform)
+    {
+      var changes = new System.Collections.Generic.List<InstrumentCommandChange>();
+      foreach (var pair in InstrumentCommandMap)
+      {
+        string transformed = InstrumentCommandOrResponseParser<IviCInstrumentCommandSpecifier, IviCInstrumentCommandParamTag, ZennoVex.Nimbus.VisaNet.PrintfToken, IviCFunctionParameter, IviCType, ZennoVex.Nimbus.VisaNet.PrintfNumericToken, ZennoVex.Nimbus.VisaNet.ScanfStringToken>.Transform<TToken>(pair.Value.Command, selector, transform);
+        if (transformed != pair.Value.Command)
+        {
+          string old = pair.Value.Command;
+          if (apply)
+            pair.Value.Command = transformed;
+          changes.Add(new InstrumentCommandChange(pair.Key, old, transformed, InstrumentCommandChangeKind.MethodCommand));
+        }
+      }
+      return changes;
+    }
+
+    /// <summary>
+    /// Transforms the tokens of the function's responses, as TransformCommands does.
+    /// </summary>
+    public override System.Collections.Generic.IList<InstrumentCommandChange> TransformResponses<TToken>(bool apply, Predicate<TToken> selector, Func<TToken, string> transform)
+    {
+      var changes = new System.Collections.Generic.List<InstrumentCommandChange>();
+      foreach (var pair in InstrumentCommandMap)
+      {
+        string transformed = InstrumentCommandOrResponseParser<IviCInstrumentResponseSpecifier, IviCInstrumentResponseParamTag, ZennoVex.Nimbus.VisaNet.ScanfToken, IviCFunctionParameter, IviCType, ZennoVex.Nimbus.VisaNet.ScanfNumericToken, ZennoVex.Nimbus.VisaNet.ScanfStringToken>.Transform<TToken>(pair.Value.Response, selector, transform);
+        if (transformed != pair.Value.Response)
+        {
+          string old = pair.Value.Response;
+          if (apply)
+            pair.Value.Response = transformed;
+          changes.Add(new InstrumentCommandChange(pair.Key, old, transformed, InstrumentCommandChangeKind.MethodResponse));
+        }
+      }
+      return changes;
     }
 
     /// <summary>
@@ -211,7 +213,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
     /// Returns true if the specified IVI-C type is used by
     /// any of the function's parameters.
     /// </summary>
-    public bool IsTypeInUse(IviCType type)
+    public override bool IsTypeInUse(IviCType type)
     {
       if (type == null)
         throw new ArgumentNullException("type");
@@ -250,7 +252,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
       if (iviCDisplayName == null)
         throw new ArgumentNullException("iviCDisplayName");
 
-      return TextUtility.SentenceToPascalCase(iviCDisplayName);
+      return TextUtil.SentenceToPascalCase(iviCDisplayName);
     }
 
     /// <summary>
@@ -291,7 +293,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
       if (iviCFuncName == null)
         throw new ArgumentNullException("iviCFuncName");
 
-      return TextUtility.PascalCaseToSentence(iviCFuncName);
+      return TextUtil.PascalCaseToSentence(iviCFuncName);
     }
 
     /// <summary>
@@ -322,7 +324,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
 
         if (firstParam.Kind == ParameterKind.Normal &&
             firstParam.Type == IviCPrimitiveType.Session &&
-            firstParam.Direction == Direction.In)
+            firstParam.Direction == ParameterDirection.In)
         {
           return firstParam;
         }
@@ -430,7 +432,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         throw new ArgumentNullException("baseName");
 
       // A candidate is accepted only when no existing parameter has that name ignoring case.
-      return TextUtility.GetUniqueName(
+      return TextUtil.GetUniqueName(
         baseName,
         delegate(string name) { return FindParameterByName(name, true) == null; });
     }
@@ -545,6 +547,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
       IviCFunction clone = (IviCFunction)base.Clone();
 
       clone.Parameters = new NamedItemCollection<IviCFunctionParameter>(FunctionParameterNameSelector);
+      clone.InstrumentCommandMap = (ModelSpecificCollection<MethodInstrumentCommandInfo>)InstrumentCommandMap.Clone();
 
       foreach (IviCFunctionParameter param in Parameters)
       {

@@ -4,9 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using ZennoVex.IviDriver.ObjectModel.IviCom;
+using ZennoVex.Nimbus.IviCom;
 
-namespace ZennoVex.IviDriver.ObjectModel.IviC
+namespace ZennoVex.Nimbus.IviC
 {
     /// <summary>
     /// The doubled backslashes escape the outer braces, so they show as literal braces in the
@@ -103,6 +103,26 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
         {
             get { return this.myIviComParameter; }
             set { this.myIviComParameter = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the IVI.NET parameter this parameter was made for.
+        /// </summary>
+        public ZennoVex.Nimbus.IviNet.IviNetParameter IviNetParameter { get; set; }
+
+        /// <summary>
+        /// Makes the "Vi" session parameter that every IVI-C function takes first (FindSessionParameter finds it).
+        /// </summary>
+        public static IviCFunctionParameter CreateSessionParameter(IviCFunction parentFunction)
+        {
+            IviCFunctionParameter param = new IviCFunctionParameter();
+            param.Name = "Vi";
+            param.Type = IviCPrimitiveType.Session;
+            param.Direction = ParameterDirection.In;
+            param.Kind = ParameterKind.Normal;
+            param.HelpSummary = HelpSummaries.IviCSessionParameter;
+            param.ParentFunction = parentFunction;
+            return param;
         }
 
         public bool AllowNull

@@ -1,4 +1,4 @@
-namespace ZennoVex.IviDriver.ObjectModel.IviCom
+namespace ZennoVex.Nimbus.IviCom
 {
     using System;
     using System.Globalization;
@@ -85,6 +85,29 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
             IntPtr elemDescPtr = new IntPtr(funcDesc.lprgelemdescParam.ToInt64() + (paramIndex * Marshal.SizeOf(typeof(ELEMDESC))));
             ELEMDESC elemDesc = (ELEMDESC)Marshal.PtrToStructure(elemDescPtr, typeof(ELEMDESC));
             return elemDesc;
+        }
+    
+        internal static Guid GetTypeLibGuid(ITypeLib typeLib)
+        {
+            IntPtr attrPtr;
+            typeLib.GetLibAttr(out attrPtr);
+            try
+            {
+                return ((TYPELIBATTR)Marshal.PtrToStructure(attrPtr, typeof(TYPELIBATTR))).guid;
+            }
+            finally
+            {
+                typeLib.ReleaseTLibAttr(attrPtr);
+            }
+        }
+
+        internal static string GetTypeLibName(ITypeLib typeLib)
+        {
+            string name, docString, helpFile;
+            int helpContext;
+            // Index -1 documents the library itself.
+            typeLib.GetDocumentation(-1, out name, out docString, out helpContext, out helpFile);
+            return name;
         }
     }
 }

@@ -11,7 +11,7 @@ using System.Reflection;
 using System.Text;
 using ZennoVex.Utility;
 
-namespace ZennoVex.IviDriver.ObjectModel.IviNet {
+namespace ZennoVex.Nimbus.IviNet {
 	/// <summary>
 	/// Represents an assembly.
 	/// </summary>
@@ -543,7 +543,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet {
 				// Imported types are looked up through a static cache shared by all imported
 				// assemblies. A name defined in another imported assembly can therefore also be
 				// found through this one.
-				return IviNetTypeCache.LookupImportedType(name); // imported assemblies have all of their types cached in a shared type cache
+				return IviNetTypeCache.GetImportedType(name); // imported assemblies have all of their types cached in a shared type cache
 			} else {
 				return this.TypeCache.LookupType(name);
 			}
@@ -744,7 +744,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet {
 			// Only collection-style repeated capabilities have their own class. Any other style
 			// returns null without searching. SingleOrDefault throws if two classes are associated
 			// with the same repeated capability.
-			if (repCap.Style == RepeatedCapabilityStyle.Collection) return this.Classes.SingleOrDefault(c => c.GetAssociatedRepCap() == repCap);
+			if (repCap.Style == RepCapStyle.Collection) return this.Classes.SingleOrDefault(c => c.GetAssociatedRepCap() == repCap);
 
 			return null;
 		}
@@ -759,7 +759,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet {
 		public IviNetClass FindRepCapCollectionClass(RepeatedCapability repCap) {
 			if (repCap == null) throw new System.ArgumentNullException("repCap");
 
-			if (repCap.Style == RepeatedCapabilityStyle.Collection) {
+			if (repCap.Style == RepCapStyle.Collection) {
 				// The interface lookup searches referenced assemblies, but the implementing class
 				// is looked up only in this assembly. The result is null if the implementer found
 				// is a struct.
@@ -897,7 +897,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet {
 		public IviNetProperty FindRepCapCountProperty(RepeatedCapability repCap, bool searchReferencedAssemblies) {
 			if (repCap == null) throw new System.ArgumentNullException("repCap");
 
-			if (repCap.Style == RepeatedCapabilityStyle.Collection) {
+			if (repCap.Style == RepCapStyle.Collection) {
 				IviNetInterface intf = this.FindRepCapCollectionInterface(repCap, false);
 				// A collection-style repeated capability takes its Count property from the first
 				// base interface of its collection interface. Other base interfaces are never
@@ -1135,7 +1135,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet {
 
 			// The name is free only if no type in this assembly already uses it as its base name.
 			// The suffixes are chosen by the shared text utility.
-			return TextUtility.GetUniqueName(baseName, name => {
+			return TextUtil.GetUniqueName(baseName, name => {
 				// Does there exist a type with the specified unique type name base? If so, this name is taken, so return false.
 				return !this.GetTypes().Any(t => t.BaseName == name);
 			});
@@ -1239,11 +1239,11 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet {
 			if (processedTypes.Contains(type)) return;
 			// Types owned by other assemblies are named but not expanded, so the dump describes
 			// only what this assembly defines.
-			if (!ReferenceEquals(type.ParentAssembly, this)) return;
+			if (!ReferenceEquals(type.Assembly, this)) return;
 			// A generic instance whose definition lives in another assembly is treated like a
 			// foreign type and not expanded, even though the instance itself has this assembly as
 			// its parent.
-			if (type.GenericTypeDefinition != null && !ReferenceEquals(type.GenericTypeDefinition.ParentAssembly, this)) return;
+			if (type.GenericTypeDefinition != null && !ReferenceEquals(type.GenericTypeDefinition.Assembly, this)) return;
 
 			// The type is marked as processed before its base types are visited, so a base type
 			// chain that leads back to this type stops instead of recursing forever.

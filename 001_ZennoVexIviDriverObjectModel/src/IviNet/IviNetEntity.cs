@@ -1,4 +1,4 @@
-namespace ZennoVex.IviDriver.ObjectModel.IviNet
+namespace ZennoVex.Nimbus.IviNet
 {
     /// <summary>
     /// Serves as the base class for all IVI.NET entities.

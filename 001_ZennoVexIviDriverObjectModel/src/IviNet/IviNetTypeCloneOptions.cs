@@ -1,6 +1,6 @@
 using System;
 
-namespace ZennoVex.IviDriver.ObjectModel.IviNet
+namespace ZennoVex.Nimbus.IviNet
 {
     /// <summary>
     /// Flags enum, so values combine bitwise; each new option needs its own unused power of two.

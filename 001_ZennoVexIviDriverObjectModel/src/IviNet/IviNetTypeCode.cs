@@ -1,7 +1,7 @@
 using System;
 using ZennoVex.Utility;
 
-namespace ZennoVex.IviDriver.ObjectModel.IviNet
+namespace ZennoVex.Nimbus.IviNet
 {
     /// <summary>
     /// Unknown is first, so it is the default value of an unset field.

@@ -1,6 +1,6 @@
 using ZennoVex.Utility;
 
-namespace ZennoVex.IviDriver.ObjectModel.IviNet
+namespace ZennoVex.Nimbus.IviNet
 {
     /// <summary>
     /// Public is the default value, so an unassigned visibility reads as public.

@@ -1,4 +1,4 @@
-namespace ZennoVex.IviDriver.ObjectModel.IviNet
+namespace ZennoVex.Nimbus.IviNet
 {
     /// <summary>
     /// Full type names written into saved projects; changing a string breaks matching against

@@ -1,4 +1,4 @@
-namespace ZennoVex.IviDriver.ObjectModel.Serialization
+namespace ZennoVex.Nimbus.Serialization
 {
 	using System;
 	using System.Diagnostics;
@@ -8,15 +8,15 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 	using System.Xml;
 	using System.Xml.Schema;
 
-	using ZennoVex.IviDriver.ObjectModel.IviC;
-	using ZennoVex.IviDriver.ObjectModel.IviCom;
-	using ZennoVex.IviDriver.ObjectModel.IviNet;
+	using ZennoVex.Nimbus.IviC;
+	using ZennoVex.Nimbus.IviCom;
+	using ZennoVex.Nimbus.IviNet;
 	using ZennoVex.Utility;
 
 	/// <summary>
 	/// Represents an instrument class driver XML importer.
 	/// </summary>
-	public class InstrumentClassXmlImporter : XmlImporterBase
+	public class InstrumentClassXmlImporter : XmlImporter
 	{
 		/// <summary>
 		/// The schema is loaded once per process and shared by every importer instance; a failure
@@ -39,7 +39,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 		{
 			Assembly asm = Assembly.GetExecutingAssembly();
 			using (StreamReader sr = new StreamReader(
-				asm.GetManifestResourceStream("ZennoVex.IviDriver.ObjectModel.Serialization.InstrumentClassDriverSchema.xsd")))
+				asm.GetManifestResourceStream("ZennoVex.Nimbus.Serialization.InstrumentClassDriverSchema.xsd")))
 			{
 				// Environment and registry variables in the schema text are expanded before
 				// parsing, so the schema can depend on the machine it is loaded on.
@@ -55,7 +55,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 		/// Initializes a new instance of the <see cref="InstrumentClassXmlImporter"/> class.
 		/// </summary>
 		public InstrumentClassXmlImporter()
-			: base(schema, "ZennoVex.IviDriver.ObjectModel.Serialization.InstrumentClassDriverSchema.xsd",
+			: base(schema, "ZennoVex.Nimbus.Serialization.InstrumentClassDriverSchema.xsd",
 				"http://www.example.example/schemas/InstrumentClassDriver") { }
 
 		DriverTypes DriverTypesToImport
@@ -194,7 +194,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 					// The Version constructor throws if the attribute is missing or not a dotted
 					// number, so a malformed reference aborts the import.
 					Version version = new Version(reader.GetAttribute("Version"));
-					IviNetAssembly asm = Driver.IviNetTypeCache.ResolveAssemblyReference(name, version);
+					IviNetAssembly asm = Driver.IviNetTypeCache.GetAssembly(name, version);
 
 					// When the type cache already knows the assembly, the element is consumed
 					// here; otherwise the base reader handles it and raises its own error when the
@@ -242,7 +242,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 					string name = reader.GetAttribute("Name");
 					// Mirrors the IVI-NET case: a cached type library is taken as is, and anything
 					// else falls back to the base reader.
-					IviComTypeLibrary typeLib = Driver.IviComTypeCache.ResolveTypeLibReference(name);
+					IviComTypeLibrary typeLib = Driver.IviComTypeCache.TryGetTypeLibrary(name);
 
 					if (typeLib != null)
 					{
@@ -290,11 +290,11 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 			if (reader == null)
 				throw new ArgumentNullException("reader");
 
-			Driver.ProjectName = reader.GetAttribute("ProjectName");
+			Driver.Name = reader.GetAttribute("ProjectName");
 			// The Guid constructor and Enum.Parse below throw on missing or malformed values, so
 			// these attributes are effectively required.
-			Driver.ProjectId = new Guid(reader.GetAttribute("ProjectId"));
-			Driver.DriverVendor = reader.GetAttribute("DriverVendor");
+			Driver.Id = new Guid(reader.GetAttribute("ProjectId"));
+			Driver.Vendor = reader.GetAttribute("DriverVendor");
 			Driver.Copyright = reader.GetAttribute("Copyright");
 			Driver.HelpSupportEmail = reader.GetAttribute("HelpSupportEmail");
 			// Enum.Parse is case-sensitive here and also accepts numeric strings, including values
@@ -338,7 +338,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 		/// </summary>
 		/// <param name="reader">The XML reader to use for reading.</param>
 		/// <param name="info">Object model for information applicable to various targets.</param>
-		protected override void ReadDriverAttributes(XmlReader reader, DriverInfo info)
+		protected override void ReadDriverAttributes(XmlReader reader, DriverInfoBase info)
 		{
 			Debug.Assert(reader != null);
 			if (reader == null)
@@ -348,7 +348,6 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 				throw new ArgumentNullException("info");
 
 			info.Version = new Version(reader.GetAttribute("Version"));
-			info.MinimalIviVersion = new Version(reader.GetAttribute("MinimalIviVersion"));
 			info.SetupUpgradeCode = new Guid(reader.GetAttribute("SetupUpgradeCode"));
 			info.Description = reader.GetAttribute("Description");
 		}
@@ -381,7 +380,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 			CapabilityGroup capGroup = new CapabilityGroup();
 			// The parent name is copied when the group is read, so ProjectName must already be
 			// set; the attributes are read before the child elements, which makes this hold.
-			capGroup.ParentInstrumentClassName = cpgDrv.ProjectName;
+			capGroup.ParentInstrumentClassName = cpgDrv.Name;
 			capGroup.Name = reader.GetAttribute("Name");
 			capGroup.Description = reader.GetAttribute("Description");
 
@@ -415,7 +414,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 
 			base.ReadIviComPropertyAttributes(reader, prop);
 			// Read after the base attributes; a missing Coercion attribute makes Enum.Parse throw.
-			prop.Coercion = (CoercionStyle) Enum.Parse(typeof(CoercionStyle), reader.GetAttribute("Coercion"));
+			prop.Coercion = (CoercionStyleEx)(CoercionStyle) Enum.Parse(typeof(CoercionStyle), reader.GetAttribute("Coercion"));
 		}
 
 		/// <summary>
@@ -435,7 +434,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 				throw new ArgumentNullException("attr");
 
 			base.ReadIviCAttributeAttributes(reader, attr);
-			attr.Coercion = (CoercionStyle) Enum.Parse(typeof(CoercionStyle), reader.GetAttribute("Coercion"));
+			attr.Coercion = (CoercionStyleEx)(CoercionStyle) Enum.Parse(typeof(CoercionStyle), reader.GetAttribute("Coercion"));
 		}
 
 		/// <summary>
@@ -496,7 +495,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 			// passed on to the cache lookup but does not take part in the redirect decision.
 			if (assemblyName.Name == "MyIvi.DependencyDriver")
 			{
-				IviNetAssembly asm = Driver.IviNetTypeCache.ResolveAssemblyReference(assemblyName.Name, assemblyName.Version);
+				IviNetAssembly asm = Driver.IviNetTypeCache.GetAssembly(assemblyName.Name, assemblyName.Version);
 
 				// Assembly found in the referred type cache, so return it
 				if (asm != null)
@@ -509,7 +508,8 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 					InstrumentClass dependencyDriver = InstrumentClass.Load(
 						"MyIvi.DependencyDriver",
 						Driver,
-						ObjModel);
+						this.DriverTypesToImport,
+						default(Version));
 					this.DependencyInstrClassDriver = dependencyDriver;
 				}
 				// Returns the loaded driver's assembly even when it is null; the reference is not
@@ -524,7 +524,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 		{
 			// User type libraries belong to the project itself, so their references are not
 			// resolved again.
-			if (Driver.IviComTypeCache.IsUserTypeLib(typeLib))
+			if (!typeLib.IsImported)
 			{
 				return;
 			}
@@ -542,8 +542,8 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 			if (refTypeLib == null)
 				throw new ArgumentNullException("refTypeLib");
 
-			XmlImporterBase.IviComUnresolvedTypeLibrary iviComUnresolvedTypeLibrary =
-				refTypeLib as XmlImporterBase.IviComUnresolvedTypeLibrary;
+			XmlImporter.IviComUnresolvedTypeLibrary iviComUnresolvedTypeLibrary =
+				refTypeLib as XmlImporter.IviComUnresolvedTypeLibrary;
 
 			// Was type library created as a standard type library?
 			if (iviComUnresolvedTypeLibrary == null)
@@ -562,7 +562,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 			// If already loaded, just return it.
 			if (iviComUnresolvedTypeLibrary.Name == "MyIvi.DependencyDriverTypeLib")
 			{
-				IviComTypeLibrary typeLib = Driver.IviComTypeCache.ResolveTypeLibReference(refTypeLib.Name);
+				IviComTypeLibrary typeLib = Driver.IviComTypeCache.TryGetTypeLibrary(refTypeLib.Name);
 
 				// TypeLib found in the referred type cache, so return it
 				if (typeLib != null)
@@ -573,7 +573,8 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 					InstrumentClass dependencyDriver = InstrumentClass.Load(
 						"MyIvi.DependencyDriver",
 						Driver,
-						ObjModel);
+						this.DriverTypesToImport,
+						default(Version));
 					this.DependencyInstrClassDriver = dependencyDriver;
 				}
 				return this.DependencyInstrClassDriver.IviCom.TypeLib;

@@ -1,6 +1,6 @@
 using ZennoVex.Utility;
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// BigEndian is the default value, so an unset byte order means big endian.

@@ -1,4 +1,4 @@
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// None is the default value, meaning no numeric format was given.

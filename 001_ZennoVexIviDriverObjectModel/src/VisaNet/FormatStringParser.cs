@@ -1,9 +1,8 @@
-using ZennoVex.IviDriver.ObjectModel.Ieee488;
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// Represents a binary floating point printf token.
@@ -77,7 +76,7 @@ namespace ZennoVex.IviDriver.ObjectModel.VisaNet
 
             builder.Append('%');
 
-            if (this.Alignment == TruncationAlignment.Right)
+            if (this.Alignment == PrintfAlignment.LeftJustified)
                 builder.Append('-');
 
             if (!this.WidthIsUnspecified)
@@ -134,7 +133,7 @@ namespace ZennoVex.IviDriver.ObjectModel.VisaNet
 
             builder.Append('%');
 
-            if (this.Alignment == TruncationAlignment.Right)
+            if (this.Alignment == PrintfAlignment.LeftJustified)
                 builder.Append('-');
 
             if (!this.WidthIsUnspecified)
@@ -191,35 +190,7 @@ namespace ZennoVex.IviDriver.ObjectModel.VisaNet
 
         #endregion // IPrintfArrayTokenMembers
     }
-
-    /// <summary>
-    /// Represents a C-style format specifier (e.g., '%n', '%3s', etc.) which appears in an
-    /// IVI-COM format string in the message-based IO layer.
-    /// </summary>
-    /// <remarks>
-    /// This abstract class is used for a IVI format specifier token that represents a scalar
-    /// scanf argument.
-    /// </remarks>
-    public abstract class ScanfToken : FormatStringToken, IScanfToken
-    {
-        protected ScanfToken(ScanfTokenType type, Match match)
-            : base(match)
-        {
-            this.TokenType = type;
-        }
-
-        /// <summary>
-        /// Gets/sets whether this token is an IEEE-488 extensions token which has
-        /// an assignment-suppression flag ('*') modifier.
-        /// </summary>
-        public bool SuppressAssignment { get; set; }
-
-        #region ISpecifierToken Members
-
-        public ScanfTokenType TokenType { get; set; }
-
-        #endregion
-    }
+    // ScanfToken is built from 005 (VisaNet/ScanfToken.cs).
 
     public abstract class ScanfBinaryToken : ScanfToken, IScanfArrayToken
     {
@@ -311,35 +282,7 @@ namespace ZennoVex.IviDriver.ObjectModel.VisaNet
         }
     }
 
-    /// <summary>
-    /// Represents a C-style format specifier (e.g., '%n', '%3s', etc.) which appears in an
-    /// IVI-COM format string in the message-based IO layer.
-    /// </summary>
-    /// <remarks>
-    /// This abstract class is used for a IVI format specifier token that represents a scalar
-    /// character scanf argument.
-    /// </remarks>
-    public abstract class ScanfStringToken : ScanfToken
-    {
-        protected ScanfStringToken(
-            ScanfTokenType tokenType,
-            Match match)
-            : base(tokenType, match)
-        {
-            this.Width = -2;
-        }
-
-        /// <summary>
-        /// Gets/sets the width specified or calculated for this token.
-        /// </summary>
-        /// <remarks>This value will be -2 when represents and unspecified
-        /// width.</remarks>
-        public long Width { get; set; }
-
-        public bool WidthIsUnspecified { get { return this.Width == -2; } }
-
-        public bool WidthIsVariable { get { return this.Width == -1; } }
-    }
+    // ScanfStringToken is built from 005 (VisaNet/ScanfStringToken.cs).
 
     /// <summary>
     /// Represents a C-style format specifier which appears in an IVI-COM format string in the

@@ -1,6 +1,6 @@
 using System;
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// Length is signed 64-bit; the two flags tell when Length is not a fixed count.

@@ -1,6 +1,6 @@
 using System;
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// Both properties are settable, so a token's kind and data type can change after creation.

@@ -1,4 +1,4 @@
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// Invalid is the default kind of an unset token.

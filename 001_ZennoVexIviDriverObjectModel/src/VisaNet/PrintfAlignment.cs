@@ -1,6 +1,6 @@
 using ZennoVex.Utility;
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// LeftJustified is the default value of an unset field.

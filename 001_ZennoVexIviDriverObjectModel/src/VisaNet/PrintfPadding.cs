@@ -1,6 +1,6 @@
 using ZennoVex.Utility;
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// Zeroes is the default value, so unset padding fills with zeroes.

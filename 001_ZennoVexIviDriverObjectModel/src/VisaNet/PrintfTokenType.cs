@@ -1,7 +1,7 @@
 using System;
 using ZennoVex.Utility;
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// Invalid is first, so a zeroed token type reads as Invalid.

@@ -1,6 +1,6 @@
 #define CODE_ANALYSIS
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet {
+namespace ZennoVex.Nimbus.VisaNet {
 	using System;
 	using System.Collections.Generic;
 	using System.Globalization;

@@ -1,4 +1,4 @@
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet {
+namespace ZennoVex.Nimbus.VisaNet {
 	using System.Text;
 	using System.Text.RegularExpressions;
 

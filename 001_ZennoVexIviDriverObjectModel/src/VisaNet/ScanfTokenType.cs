@@ -1,7 +1,7 @@
 using System;
 using ZennoVex.Utility;
 
-namespace ZennoVex.IviDriver.ObjectModel.VisaNet
+namespace ZennoVex.Nimbus.VisaNet
 {
     /// <summary>
     /// Invalid is first; strings split by whether white space ends them.

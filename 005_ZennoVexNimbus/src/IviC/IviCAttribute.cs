@@ -297,7 +297,7 @@ namespace ZennoVex.Nimbus.IviC
         // against the shared primitive instance.
         return Name == IviSpecification.IviC.DirectIOSessionAttributeName &&
           ReferenceEquals(Type, IviCPrimitiveType.Session) &&
-          Kind == AttributeKind.Other &&
+          Kind == AttributeKind.Normal &&
           ParentBranch != null && ParentBranch.DisplayName == IviSpecification.IviC.DirectIOElementDisplayName;
       }
     }
@@ -317,7 +317,7 @@ namespace ZennoVex.Nimbus.IviC
         // checked in the same way as the Session attribute.
         return Name == IviSpecification.IviC.DirectIOTimeoutAttributeName &&
           ReferenceEquals(Type, IviCPrimitiveType.Int32) &&
-          Kind == AttributeKind.Other &&
+          Kind == AttributeKind.Normal &&
           ParentBranch != null && ParentBranch.DisplayName == IviSpecification.IviC.DirectIOElementDisplayName;
       }
     }

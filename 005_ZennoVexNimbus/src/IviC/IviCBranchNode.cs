@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using ZennoVex.Nimbus.IviC.Tab;
 using EvneVex.Utility;
 
 namespace ZennoVex.Nimbus.IviC

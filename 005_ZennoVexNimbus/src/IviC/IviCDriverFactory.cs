@@ -19,7 +19,7 @@ namespace ZennoVex.Nimbus.IviC
         public static ZennoVex.Nimbus.IviC.IviCDriver CreateDriver(string projectName, string prefix,
             string instrumentModel, string driverVendor, string instrumentManufacturer,
             string instrClassName,
-            ZennoVex.Nimbus.IviC.IOProvider ioProvider, bool generateDirectIO, bool generateSimulationCode, LxiCapabilities lxiCapabilities)
+            IOProvider ioProvider, bool generateDirectIO, bool generateSimulationCode, LxiCapabilities lxiCapabilities)
         {
             if (projectName == null)
                 throw new ArgumentNullException("projectName");
@@ -97,7 +97,7 @@ namespace ZennoVex.Nimbus.IviC
             if (driver.GenerateSimulationCode)
                 foreach (IviCAttribute attribute in driver.IviC.Library.GetAllAttributes().Where(attribute => attribute.CanSimulate))
                 {
-                    attribute.Simulation.Style = attribute.IsWritable ? ZennoVex.Nimbus.SimulationStyle.NiAndSoftProviders : ZennoVex.Nimbus.SimulationStyle.SoftProvider;
+                    attribute.Simulation.Style = attribute.IsWritable ? ZennoVex.Nimbus.SimulationStyle.LastValueSet : ZennoVex.Nimbus.SimulationStyle.FixedValue;
                     attribute.Simulation.DataMap.Clear();
                     attribute.Simulation.DataMap.Add(String.Empty, new ZennoVex.Nimbus.SimulationData() { Value = ZennoVex.Nimbus.DriverBase.GetFactoryDefaultValueForSimulatedAttribute(attribute) });
                 }           

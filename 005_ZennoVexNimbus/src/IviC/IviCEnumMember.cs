@@ -322,13 +322,13 @@ namespace ZennoVex.Nimbus.IviC
             // name's prefix, and the comparison ignores case. The trailing underscore is required,
             // so a member whose name only begins with the enum's letters (no separator) is
             // returned unchanged.
-            string oldPrefix = oldParentEnumName.PascalCaseToUppercase();
+            string oldPrefix = StringUtility.PascalCaseToUppercase(oldParentEnumName);
             if (memberName.StartsWith(oldPrefix + "_", StringComparison.OrdinalIgnoreCase))
             {
                 // Only the prefix's length is cut, so the underscore and the rest of the name are
                 // kept after the new prefix. Example: old prefix "TRIGGER_SOURCE" on
                 // "TRIGGER_SOURCE_EXTERNAL" with new enum "ArmSource" gives "ARM_SOURCE_EXTERNAL".
-                return newParentEnumName.PascalCaseToUppercase() + memberName.Substring(oldPrefix.Length);
+                return StringUtility.PascalCaseToUppercase(newParentEnumName) + memberName.Substring(oldPrefix.Length);
             }
 
             // No matching prefix means the name is returned as given, not re-prefixed with the new
@@ -350,7 +350,7 @@ namespace ZennoVex.Nimbus.IviC
 
             // The IVI-COM prefix is dropped and the rest is converted to uppercase, so the result
             // carries no enum-name prefix of its own.
-            return iviComMember.NameWithoutPrefix.PascalCaseToUppercase();
+            return StringUtility.PascalCaseToUppercase(iviComMember.NameWithoutPrefix);
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace ZennoVex.Nimbus.IviC
             // is prefixed with the enum name. Example: enum "TriggerSource" and member "External"
             // combine to "TriggerSourceExternal" before conversion. ParentEnum must be set or this
             // throws.
-            return (iviNetMember.ParentEnum.Name + iviNetMember.Name).PascalCaseToUppercase();
+            return StringUtility.PascalCaseToUppercase(iviNetMember.ParentEnum.Name + iviNetMember.Name);
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace ZennoVex.Nimbus.IviC
 
             // The uppercase member name is turned back into Pascal case, so that it can be
             // compared with the Pascal-case enum name passed in.
-            string displayName = member.Name.UppercaseToPascalCase();
+            string displayName = StringUtility.UppercaseToPascalCase(member.Name);
             // The prefix is stripped only when something remains after it, so a member named
             // exactly like its enum keeps its whole name instead of becoming empty. The comparison
             // is case-sensitive.
@@ -406,7 +406,7 @@ namespace ZennoVex.Nimbus.IviC
 
             // Trimming happens before the sentence conversion, so stray spaces do not reach the
             // result.
-            displayName = displayName.Trim().PascalCaseToSentence();
+            displayName = StringUtility.PascalCaseToSentence(displayName.Trim());
 
             return displayName;
         }
@@ -432,7 +432,7 @@ namespace ZennoVex.Nimbus.IviC
             // This mirrors the pattern that GetNameWithNewPrefix removes: the enum name in
             // uppercase, an underscore, then the display name in uppercase. An empty display name
             // leaves a trailing underscore.
-            return parentEnum.Name.PascalCaseToUppercase() + "_" + displayName.PascalCaseToUppercase();
+            return StringUtility.PascalCaseToUppercase(parentEnum.Name) + "_" + StringUtility.PascalCaseToUppercase(displayName);
         }
 
         /// <summary>

@@ -23,6 +23,30 @@ namespace ZennoVex.Nimbus.IviC
             this.Prefix = string.Empty;
         }
 
+        /// <summary>
+        /// Gets the name of the built-in direct IO session attribute.
+        /// </summary>
+        public string DirectIOSessionAttributeName
+        {
+            get { return "IOSessionHandle"; }
+        }
+
+        /// <summary>
+        /// Gets the name of the built-in direct IO timeout attribute.
+        /// </summary>
+        public string DirectIOTimeoutAttributeName
+        {
+            get { return "IOTimeout"; }
+        }
+
+        /// <summary>
+        /// Gets the display name of the branch that holds the direct IO attributes.
+        /// </summary>
+        public string DirectIOElementDisplayName
+        {
+            get { return "System"; }
+        }
+
         public string Prefix
         {
             get

@@ -254,7 +254,7 @@ namespace ZennoVex.Nimbus.IviC
             // traversal and the result does not track later changes.
             List<IviCFunction> list = new List<IviCFunction>();
 
-            RootNode.AddAllFunctionDescendants(list);
+            RootNode.GetAllDescendantFunctions(list);
 
             return list;
         }
@@ -267,7 +267,7 @@ namespace ZennoVex.Nimbus.IviC
         {
             List<IviCAttribute> list = new List<IviCAttribute>();
 
-            RootNode.AddAllAttributeDescendants(list);
+            RootNode.GetAllDescendantAttributes(list);
 
             return list;
         }
@@ -282,7 +282,7 @@ namespace ZennoVex.Nimbus.IviC
 
             // The root itself is included first, ahead of all descendant branches.
             list.Add(RootNode);
-            RootNode.AddAllBranchDescendants(list);
+            RootNode.GetAllDescendantBranches(list);
 
             // An array copy is returned so callers cannot add to the internal list.
             return list.ToArray();
@@ -899,7 +899,7 @@ namespace ZennoVex.Nimbus.IviC
             }
             if (!attr.IsReadable)
             {
-                throw new ArgumentException(SR.AttributeMustBeReadable, nameof(attr));
+                throw new ArgumentException(Resources.AttributeMustBeReadable, nameof(attr));
             }
 
             IviCType type = attr.Type;
@@ -934,15 +934,15 @@ namespace ZennoVex.Nimbus.IviC
             // returns null.
             switch (type.Name)
             {
-                case IviCPrimitiveType.NameInt32:
+                case IviCPrimitiveTypeNames.Int32:
                     return FindFunctionByName("IviDCPwrAttributeGetViInt32", false);
-                case IviCPrimitiveType.NameInt64:
+                case IviCPrimitiveTypeNames.Int64:
                     return FindFunctionByName("IviDCPwrAttributeGetViInt64", false);
-                case IviCPrimitiveType.NameReal64:
+                case IviCPrimitiveTypeNames.Real64:
                     return FindFunctionByName("IviDCPwrAttributeGetViReal64", false);
-                case IviCPrimitiveType.NameString:
+                case IviCPrimitiveTypeNames.String:
                     return FindFunctionByName("IviDCPwrAttributeGetViString", false);
-                case IviCPrimitiveType.NameBoolean:
+                case IviCPrimitiveTypeNames.Boolean:
                     return FindFunctionByName("IviDCPwrAttributeGetViBoolean", false);
                 default:
                     return null;
@@ -968,7 +968,7 @@ namespace ZennoVex.Nimbus.IviC
             }
             if (!attr.IsWritable)
             {
-                throw new ArgumentException(SR.AttributeMustBeWriteable, nameof(attr));
+                throw new ArgumentException(Resources.AttributeMustBeWriteable, nameof(attr));
             }
 
             IviCType type = attr.Type;
@@ -998,15 +998,15 @@ namespace ZennoVex.Nimbus.IviC
             // return null.
             switch (type.Name)
             {
-                case IviCPrimitiveType.NameInt32:
+                case IviCPrimitiveTypeNames.Int32:
                     return FindFunctionByName("IviDCPwrAttributeSetViInt32", false);
-                case IviCPrimitiveType.NameInt64:
+                case IviCPrimitiveTypeNames.Int64:
                     return FindFunctionByName("IviDCPwrAttributeSetViInt64", false);
-                case IviCPrimitiveType.NameReal64:
+                case IviCPrimitiveTypeNames.Real64:
                     return FindFunctionByName("IviDCPwrAttributeSetViReal64", false);
-                case IviCPrimitiveType.NameString:
+                case IviCPrimitiveTypeNames.String:
                     return FindFunctionByName("IviDCPwrAttributeSetViString", false);
-                case IviCPrimitiveType.NameBoolean:
+                case IviCPrimitiveTypeNames.Boolean:
                     return FindFunctionByName("IviDCPwrAttributeSetViBoolean", false);
                 default:
                     return null;
@@ -1082,11 +1082,11 @@ namespace ZennoVex.Nimbus.IviC
             // yields null here but a type from ParseFunctionParameterTypeName.
             if (type != null && type is IviCEnum == false)
             {
-                if ((type.Name != IviCPrimitiveType.NameInt32) &&
-                    (type.Name != IviCPrimitiveType.NameInt64) &&
-                    (type.Name != IviCPrimitiveType.NameReal64) &&
-                    (type.Name != IviCPrimitiveType.NameString) &&
-                    (type.Name != IviCPrimitiveType.NameBoolean))
+                if ((type.Name != IviCPrimitiveTypeNames.Int32) &&
+                    (type.Name != IviCPrimitiveTypeNames.Int64) &&
+                    (type.Name != IviCPrimitiveTypeNames.Real64) &&
+                    (type.Name != IviCPrimitiveTypeNames.String) &&
+                    (type.Name != IviCPrimitiveTypeNames.Boolean))
                 {
                     type = null;
                 }

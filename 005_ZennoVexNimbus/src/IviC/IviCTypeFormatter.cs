@@ -77,7 +77,7 @@ namespace ZennoVex.Nimbus.IviC {
 				// Return Status is the only name whose result depends on direction: ViStatus for
 				// input, a ViInt32 pointer for anything else.
 				case "Return Status":
-					if (direction == ParameterDirection.Input) {
+					if (direction == ParameterDirection.In) {
 						return "ViStatus";
 					}
 
@@ -194,7 +194,7 @@ namespace ZennoVex.Nimbus.IviC {
 			// The star is added only for a non-input scalar that is not a string; arrays and
 			// strings get brackets from GetCppArray instead, so the two modifiers never both
 			// apply.
-			if ((param.Direction != ParameterDirection.Input) &&
+			if ((param.Direction != ParameterDirection.In) &&
 				(!param.IsArray) &&
 				(param.Type != IviCPrimitiveType.String)) {
 				sb.Append("*");
@@ -225,7 +225,7 @@ namespace ZennoVex.Nimbus.IviC {
 
 			// Keep this condition matching GetCppPointer: a non-input string gets brackets in
 			// place of a star.
-			if (param.IsArray || ((param.Direction != ParameterDirection.Input) && (param.Type == IviCPrimitiveType.String))) {
+			if (param.IsArray || ((param.Direction != ParameterDirection.In) && (param.Type == IviCPrimitiveType.String))) {
 				sb.Append("[ ]");
 			}
 
@@ -256,7 +256,7 @@ namespace ZennoVex.Nimbus.IviC {
 
 			StringBuilder sb = new StringBuilder();
 
-			if (param.IsArray || ((param.Direction != ParameterDirection.Input) && (param.Type == IviCPrimitiveType.String))) {
+			if (param.IsArray || ((param.Direction != ParameterDirection.In) && (param.Type == IviCPrimitiveType.String))) {
 				// The invariant culture keeps the size written as plain digits, for example
 				// "[256]", whatever the machine's regional settings.
 				sb.Append(String.Format(CultureInfo.InvariantCulture, "[{0}]", arraySize));

@@ -214,7 +214,7 @@ namespace ZennoVex.Nimbus.IviCom
             // Writable properties simulate by returning the last value set, and read-only ones
             // return a constant. Any existing data is cleared and replaced with one entry under an
             // empty key holding the factory default.
-            prop.Simulation.Style = prop.IsWritable ? SimulationStyle.ChangeFromSetToGet : SimulationStyle.Constant;
+            prop.Simulation.Style = prop.IsWritable ? SimulationStyle.LastValueSet : SimulationStyle.FixedValue;
             prop.Simulation.DataMap.Clear();
             prop.Simulation.DataMap.Add( String.Empty, new SimulationData { Value = DriverBase.GetFactoryDefaultValueForSimulatedProperty( prop ) } );
             }

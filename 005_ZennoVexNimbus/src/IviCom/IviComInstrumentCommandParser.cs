@@ -501,7 +501,7 @@ namespace ZennoVex.Nimbus.IviCom
             }
             else if (flags.Contains(Resources.aBo))
             {
-                tag.Padding = IviComInstrumentCommandParamPadding.Zeroes;
+                tag.Padding = IviComInstrumentCommandParamPadding.Zeros;
             }
 
             // The sign flag is checked independently of alignment and padding.

@@ -9,6 +9,17 @@ namespace ZennoVex.Nimbus.IviCom
     /// <threadsafety static="true" instance="false"/>
     public class IviComInstrumentResponseParser : IviComInstrumentCommandOrResponseParser
     {
+
+        // The patterns of a response: parameter tags ("<name>" or "<name:format>") and the string
+        // and numeric formats of a tag.
+        private const string ParamMatchGroup = "param";
+        private const string ResponseFormatParseRegex =
+            @"(?<param> < \s* (?<paramName>[A-Za-z_][A-Za-z0-9_]*) \s* (?<paramFormat> : [^>]*)? > )";
+        private const string ResponseStringParamTagFormatParseRegex =
+            @"^ \s* (?<width>\d+)? \s* (?<listsep> \( \s* [^)\s] \s* \) | , )? \s* (?<listsize>\d+)? \s* (?<quote>[qQ])? \s* (?<charset> \[ [^\]]* \] )? \s* s \s* $";
+        private const string ResponseNumericParamTagFormatParseRegex =
+            @"^ \s* (?: (?<ascii> (?<ieee>\#[123HQB])? (?<width>\d+)? (?<precision>\.\d+)? (?<separator> \( \s* [^)\s] \s* \) | , )? (?<size>\d+)? (?<typeCode>[dioxXeEfgG]) ) | (?<definite> \#b (?<size>\d+)? ) | (?<raw> \#r (?<size>\d+)? (?<byteOrder>[<>])? ) ) \s* $";
+
         #region Constructors
 
         /// <summary>Parses an instrument response format but does not validate it against
@@ -181,7 +192,7 @@ namespace ZennoVex.Nimbus.IviCom
         /// </summary>
         protected override bool ValidateParamDirection(IviComParameter param, out string message) {
             message = string.Empty;
-            if (param.Direction == IviComParameterDirection.None) {
+            if (!Enum.IsDefined(typeof(ParameterDirection), param.Direction)) {
                 message = string.Format(CultureInfo.CurrentCulture, Resources.ParamTagForNonParam, param.Name);
                 return false;
             }

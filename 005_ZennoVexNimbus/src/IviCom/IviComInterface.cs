@@ -230,7 +230,7 @@ namespace ZennoVex.Nimbus.IviCom
 
             // A match of another style still leaves its rep cap in repCap; if there is no parent,
             // that rep cap is returned.
-            if (IsRepCapInterface(out repCap) && repCap.Style == RepeatedCapabilityStyle.Collection)
+            if (IsRepCapInterface(out repCap) && repCap.Style == RepCapStyle.Collection)
                 return repCap;
 
             IviComInterface parentInterface = GetParentInterfaces().FirstOrDefault();
@@ -519,7 +519,7 @@ namespace ZennoVex.Nimbus.IviCom
                 {
                     if (property.AssociatedRepeatedCapability != null)
                     {
-                        if (property.AssociatedRepeatedCapability.Style == RepeatedCapabilityStyle.Collection)
+                        if (property.AssociatedRepeatedCapability.Style == RepCapStyle.Collection)
                         {
                             if (property.Kind == AttributeKind.RepCapCount)
                                 foundCount = true;

@@ -11,11 +11,13 @@ namespace ZennoVex.Nimbus.IviCom
     {
         private Dictionary<string, IviComTypeLibrary> _PathToTypeLibrary;
         private HashSet<IviComTypeLibrary> _TypeLibraries;
+        private HashSet<IviComTypeLibrary> _ResolvedTypeLibraries;
 
         public IviComTypeCache()
         {
             _PathToTypeLibrary = new Dictionary<string, IviComTypeLibrary>();
             _TypeLibraries = new HashSet<IviComTypeLibrary>();
+            _ResolvedTypeLibraries = new HashSet<IviComTypeLibrary>();
         }
 
         /// <summary>
@@ -73,6 +75,29 @@ namespace ZennoVex.Nimbus.IviCom
                 throw new ArgumentNullException("typeLib");
 
             return _TypeLibraries.Contains(typeLib);
+        }
+    
+        /// <summary>
+        /// Finishes the resolution of a type library. COM type libraries hold no generic types, so
+        /// this only records the library as resolved (see IsAlreadyResolved).
+        /// </summary>
+        internal void ResolveGenericTypes(IviComTypeLibrary typeLib)
+        {
+            if (typeLib == null)
+                throw new ArgumentNullException("typeLib");
+
+            _ResolvedTypeLibraries.Add(typeLib);
+        }
+
+        /// <summary>
+        /// Gets whether the references of a type library have been resolved already.
+        /// </summary>
+        internal bool IsAlreadyResolved(IviComTypeLibrary typeLib)
+        {
+            if (typeLib == null)
+                throw new ArgumentNullException("typeLib");
+
+            return _ResolvedTypeLibraries.Contains(typeLib);
         }
     }
 }

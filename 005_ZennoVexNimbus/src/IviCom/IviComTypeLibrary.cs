@@ -741,7 +741,7 @@ namespace ZennoVex.Nimbus.IviCom
         public IviComClass FindRepCapClass(RepeatedCapability repCap)
         {
             if (repCap == null) throw new ArgumentNullException("repCap");
-            if (repCap.Style == RepeatedCapabilityStyle.PerInstanceItems)
+            if (repCap.Style == RepCapStyle.Collection)
             {
                 IviComProperty prop = this.FindRepCapItemProperty(repCap, false);
                 if (prop == null)
@@ -768,7 +768,7 @@ namespace ZennoVex.Nimbus.IviCom
         public IviComInterface FindRepCapInterface(RepeatedCapability repCap, bool searchReferencedTypeLibs)
         {
             if (repCap == null) throw new ArgumentNullException("repCap");
-            if (repCap.Style == RepeatedCapabilityStyle.PerInstanceItems)
+            if (repCap.Style == RepCapStyle.Collection)
             {
                 IviComProperty prop = this.FindRepCapItemProperty(repCap, searchReferencedTypeLibs);
                 if (prop != null)

@@ -82,7 +82,7 @@ namespace ZennoVex.Nimbus.IviCom
                 importedTypeLibraries.Add(iviComTypeLibrary.LibraryUuid, iviComTypeLibrary);
                 // Loading straight from a file does not need the library to be registered, unlike
                 // the libid overloads, which query the registry first.
-                var typeLib = NativeMethods.LoadTypeLib(path);
+                var typeLib = IviComTypeLibraryNativeMethods.LoadTypeLib(path);
                 Import(iviComTypeLibrary, typeLib, path, importedTypeLibraries);
                 return iviComTypeLibrary;
             }
@@ -95,8 +95,8 @@ namespace ZennoVex.Nimbus.IviCom
 
         private static void Import(IviComTypeLibrary iviComTypeLibrary, Guid libid, int versionMajor, int versionMinor, Dictionary<Guid, IviComTypeLibrary> importedTypeLibraries)
         {
-            var libraryPath = NativeMethods.QueryPathOfRegTypeLib(libid, versionMajor, versionMinor);
-            var typeLib = NativeMethods.LoadTypeLib(libraryPath);
+            var libraryPath = IviComTypeLibraryNativeMethods.GetTypeLibraryPath(libid, versionMajor, versionMinor);
+            var typeLib = IviComTypeLibraryNativeMethods.LoadTypeLib(libraryPath);
             Import(iviComTypeLibrary, typeLib, libraryPath, importedTypeLibraries);
         }
         private static void Import(IviComTypeLibrary iviComTypeLibrary, ITypeLib typeLib, Dictionary<Guid, IviComTypeLibrary> importedTypeLibraries)
@@ -107,7 +107,7 @@ namespace ZennoVex.Nimbus.IviCom
             // Resolves the on-disk path from the registry using the library's own GUID and
             // version, so a referenced library reached through an ITypeLib is recorded with the
             // file it was registered from.
-            var path = NativeMethods.QueryPathOfRegTypeLib(typeLibAttr.guid, typeLibAttr.wMajorVerNum, typeLibAttr.wMinorVerNum);
+            var path = IviComTypeLibraryNativeMethods.GetTypeLibraryPath(typeLibAttr.guid, typeLibAttr.wMajorVerNum, typeLibAttr.wMinorVerNum);
             // The attribute block is native memory owned by the type library; it is released as
             // soon as the GUID and version have been read, before recursing.
             typeLib.ReleaseTLibAttr(typeLibAttrPtr);
@@ -217,7 +217,7 @@ namespace ZennoVex.Nimbus.IviCom
                 case TYPEKIND.TKIND_MAX:
                     break;
                 default:
-                    throw new IviComTypeLibraryImportException(String.Format(CultureInfo.CurrentCulture, Resources.UnassignableTypeMessage, Marshal.GetTypeInfoName(typeInfo), Marshal.GetTypeLibName(NativeMethods.GetContainingTypeLib(typeInfo))));
+                    throw new IviComTypeLibraryImportException(String.Format(CultureInfo.CurrentCulture, Resources.UnassignableTypeMessage, Marshal.GetTypeInfoName(typeInfo), IviComTypeLibraryNativeMethods.GetTypeLibName(IviComTypeLibraryNativeMethods.GetContainingTypeLib(typeInfo))));
             }
 
             typeInfo.ReleaseTypeAttr(typeAttrPtr);
@@ -284,10 +284,10 @@ namespace ZennoVex.Nimbus.IviCom
         {
             IviComEnum iviComEnum =  null;
             var enumName = Marshal.GetTypeInfoName(typeInfo);
-            var typeLib = NativeMethods.GetContainingTypeLib(typeInfo);
+            var typeLib = IviComTypeLibraryNativeMethods.GetContainingTypeLib(typeInfo);
             // An enum that belongs to a referenced library is taken from that library's model, so
             // both libraries share one instance instead of holding a copy.
-            if (Marshal.GetTypeLibGuid(typeLib) != iviComTypeLibrary.LibraryUuid) // Imported enums may be inside the importedClass so this information is important to maintain
+            if (IviComTypeLibraryNativeMethods.GetTypeLibGuid(typeLib) != iviComTypeLibrary.LibraryUuid) // Imported enums may be inside the importedClass so this information is important to maintain
             {
                 var importedIviComTypeLibrary = AssignImportedTypeLibrary(iviComTypeLibrary, typeLib, importedTypeLibraries);
                 iviComEnum = importedIviComTypeLibrary.Enums[enumName];
@@ -390,10 +390,10 @@ namespace ZennoVex.Nimbus.IviCom
         {
             IviComInterface iviComInterface =  null;
             var interfaceName = Marshal.GetTypeInfoName(typeInfo);
-            var typeLib = NativeMethods.GetContainingTypeLib(typeInfo);
+            var typeLib = IviComTypeLibraryNativeMethods.GetContainingTypeLib(typeInfo);
             // An interface in another library is never built here; it is taken from the model of
             // that library, which is imported in full first if it has not been seen.
-            if (Marshal.GetTypeLibGuid(typeLib) != iviComTypeLibrary.LibraryUuid)
+            if (IviComTypeLibraryNativeMethods.GetTypeLibGuid(typeLib) != iviComTypeLibrary.LibraryUuid)
             {
                 var importedIviComTypeLibrary = AssignImportedTypeLibrary(iviComTypeLibrary, typeLib, importedTypeLibraries);
                 iviComInterface = importedIviComTypeLibrary.Interfaces[interfaceName];
@@ -452,7 +452,7 @@ namespace ZennoVex.Nimbus.IviCom
                 IntPtr funcDescPtr;
                 typeInfo.GetFuncDesc(funcDescIndex, out funcDescPtr);
                 var funcDescStruct = (FUNCDESC)Marshal.PtrToStructure(funcDescPtr, typeof(FUNCDESC));
-                var memberName = NativeMethods.GetMemberName(typeInfo, funcDescStruct.memid);
+                var memberName = IviComTypeLibraryNativeMethods.GetFunctionName(typeInfo, funcDescStruct.memid);
 
                 switch (funcDescStruct.invkind)
                 {
@@ -517,7 +517,7 @@ namespace ZennoVex.Nimbus.IviCom
 
             for (var paramIndex = 0; paramIndex < funcDescStruct.cParams; paramIndex++)
             {
-                var elementDesc = NativeMethods.GetElementDesc(funcDescStruct, paramIndex);
+                var elementDesc = IviComTypeLibraryNativeMethods.GetElemDesc(funcDescStruct, paramIndex);
                 var isArray = false;
                 var iviComType = AssignType(iviComTypeLibrary, typeInfo, elementDesc.tdesc, importedTypeLibraries, out isArray);
                 // The retval parameter becomes the return type and is not listed as a parameter.
@@ -528,7 +528,7 @@ namespace ZennoVex.Nimbus.IviCom
                 }
                 else
                 {
-                    var parameterName = NativeMethods.GetParameterName(typeInfo, funcDescStruct, paramIndex);
+                    var parameterName = IviComTypeLibraryNativeMethods.GetParamName(typeInfo, funcDescStruct, paramIndex);
                     AssignParameter(iviComMethod, parameterName, elementDesc, isArray, iviComType);
                 }
             }
@@ -557,7 +557,7 @@ namespace ZennoVex.Nimbus.IviCom
 
             for (var paramIndex = 0; paramIndex < funcDescStruct.cParams; paramIndex++)
             {
-                var elementDesc = NativeMethods.GetElementDesc(funcDescStruct, paramIndex);
+                var elementDesc = IviComTypeLibraryNativeMethods.GetElemDesc(funcDescStruct, paramIndex);
                 var isArray = false;
                 var iviComType = AssignType(iviComTypeLibrary, typeInfo, elementDesc.tdesc, importedTypeLibraries, out isArray);
                 // By convention the last parameter carries the value; for example, with four
@@ -570,7 +570,7 @@ namespace ZennoVex.Nimbus.IviCom
                 }
                 else
                 {
-                    var parameterName = NativeMethods.GetParameterName(typeInfo, funcDescStruct, paramIndex);
+                    var parameterName = IviComTypeLibraryNativeMethods.GetParamName(typeInfo, funcDescStruct, paramIndex);
                     AssignParameter(iviComProperty, parameterName, elementDesc, isArray, iviComType);
                 }
             }
@@ -599,7 +599,7 @@ namespace ZennoVex.Nimbus.IviCom
 
             for (var paramIndex = 0; paramIndex < funcDescStruct.cParams; paramIndex++)
             {
-                var elementDesc = NativeMethods.GetElementDesc(funcDescStruct, paramIndex);
+                var elementDesc = IviComTypeLibraryNativeMethods.GetElemDesc(funcDescStruct, paramIndex);
                 var isArray = false;
                 var iviComType = AssignType(iviComTypeLibrary, typeInfo, elementDesc.tdesc, importedTypeLibraries, out isArray);
                 if (paramIndex == funcDescStruct.cParams - 1) //propput p(a,b,c,propertyValue) -> the property value is at the end
@@ -609,7 +609,7 @@ namespace ZennoVex.Nimbus.IviCom
                 }
                 else
                 {
-                    var parameterName = NativeMethods.GetParameterName(typeInfo, funcDescStruct, paramIndex);
+                    var parameterName = IviComTypeLibraryNativeMethods.GetParamName(typeInfo, funcDescStruct, paramIndex);
                     AssignParameter(iviComProperty, parameterName, elementDesc, isArray, iviComType);
                 }
             }
@@ -753,7 +753,7 @@ namespace ZennoVex.Nimbus.IviCom
 
         private static IviComTypeLibrary AssignImportedTypeLibrary(IviComTypeLibrary typeLibrary, ITypeLib referencedTypeInfo, Dictionary<Guid, IviComTypeLibrary> importedTypeLibraries)
         {
-            var guid = Marshal.GetTypeLibGuid(referencedTypeInfo);
+            var guid = IviComTypeLibraryNativeMethods.GetTypeLibGuid(referencedTypeInfo);
             IviComTypeLibrary importedTypeLibrary;
             // A referenced library is registered in the dictionary before it is imported, so
             // mutual references terminate and every referrer shares one model.

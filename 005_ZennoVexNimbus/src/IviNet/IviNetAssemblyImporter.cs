@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Xml.Serialization;
 using ZennoVex.Utility;
 using System.Globalization;
-using ZennoVex.Nimbus.Utility;
 using System.Security;
 using System.ComponentModel;
 
@@ -47,7 +46,7 @@ namespace ZennoVex.Nimbus.IviNet {
 
 			// A cached assembly has already been imported and resolved, so it is returned as it is
 			// and the member map is left alone.
-			IviNetAssembly iviNetAssembly = IviNetTypeCache.GetCachedAssembly(asm);
+			IviNetAssembly iviNetAssembly = IviNetTypeCache.GetImportedAssembly(asm);
 			if (iviNetAssembly != null) {
 				// This assembly has already been imported.
 				return iviNetAssembly;
@@ -119,7 +118,7 @@ namespace ZennoVex.Nimbus.IviNet {
 		/// <param name="asm">Assembly. Cannot be null.</param>
 		/// <returns>Assembly information.</returns>
 		private static IviNetAssembly ImportAssembly(Assembly asm) {
-			IviNetAssembly iviNetAssembly = IviNetTypeCache.GetCachedAssembly(asm);
+			IviNetAssembly iviNetAssembly = IviNetTypeCache.GetImportedAssembly(asm);
 			if (iviNetAssembly == null) {
 				iviNetAssembly = ImportAssemblyInternal(asm);
 			}
@@ -135,7 +134,7 @@ namespace ZennoVex.Nimbus.IviNet {
 
 			// NOTE: Immediately cache in case referenced assemblies use this assembly in their dependency graph
 			// without this driver cached.
-			IviNetTypeCache.CacheAssembly(iviNetAssembly);
+			IviNetTypeCache.AddImportedAssembly(iviNetAssembly);
 
 			// Referenced assemblies are imported before this assembly's exported types. Types from
 			// those assemblies are then already cached when signatures here point at them. The
@@ -200,7 +199,7 @@ namespace ZennoVex.Nimbus.IviNet {
 				return null;
 			}
 
-			IviNetType iviNetType = IviNetTypeCache.GetCachedType(type);
+			IviNetType iviNetType = IviNetTypeCache.GetImportedType(type);
 			if (iviNetType != null) {
 				return iviNetType;
 			}
@@ -275,18 +274,18 @@ namespace ZennoVex.Nimbus.IviNet {
 			IviNetClass iviNetClass = new IviNetClass(type);
 			// The array, by-ref or pointer type is cached before its element type is imported. An
 			// element type that refers back to it then finds it in the cache.
-			IviNetTypeCache.CacheType(iviNetClass);
+			IviNetTypeCache.AddImportedType(iviNetClass);
 			IviNetType elementType = ImportTypeInternal(type.GetElementType());
 			if (type.IsArray == true) {
 				Type baseType = typeof(Array);
 				// Make sure that the base type is imported.
 				ImportTypeInternal(baseType);
 
-				elementType.AddArray(iviNetClass);
+				elementType.MakeArrayType(iviNetClass);
 			} else if (type.IsByRef == true) {
-				elementType.AddByRef(iviNetClass);
+				elementType.MakeByRefType(iviNetClass);
 			} else if (type.IsPointer == true) {
-				elementType.AddPointer(iviNetClass);
+				elementType.MakePointerType(iviNetClass);
 			} else {
 				throw new IviNetAssemblyImportException(string.Format(CultureInfo.CurrentCulture,
 					Resources.IviNetAssemblyImporter_UnsupportedType, type.GetElementType().ToString()));
@@ -301,7 +300,7 @@ namespace ZennoVex.Nimbus.IviNet {
 				// types don't have the type parameters applied (i.e. List<T> instead of List<Int32>).)
 				iviNetInterface.Assembly = ImportAssembly(type.Assembly);
 			}
-			IviNetTypeCache.CacheType(iviNetInterface);
+			IviNetTypeCache.AddImportedType(iviNetInterface);
 			return iviNetInterface;
 		}
 
@@ -312,7 +311,7 @@ namespace ZennoVex.Nimbus.IviNet {
 				// types don't have the type parameters applied (i.e. List<T> instead of List<Int32>).)
 				iviNetEnum.Assembly = ImportAssembly(type.Assembly);
 			}
-			IviNetTypeCache.CacheType(iviNetEnum);
+			IviNetTypeCache.AddImportedType(iviNetEnum);
 			// The underlying type is imported after caching the enum, so the enum already exists
 			// if that import reaches back to it.
 			iviNetEnum.UnderlyingType = ImportTypeInternal(type.GetEnumUnderlyingType());
@@ -328,7 +327,7 @@ namespace ZennoVex.Nimbus.IviNet {
 				// types don't have the type parameters applied (i.e. List<T> instead of List<Int32>).)
 				iviNetStruct.Assembly = ImportAssembly(type.Assembly);
 			}
-			IviNetTypeCache.CacheType(iviNetStruct);
+			IviNetTypeCache.AddImportedType(iviNetStruct);
 			return iviNetStruct;
 		}
 
@@ -346,7 +345,7 @@ namespace ZennoVex.Nimbus.IviNet {
 				// types don't have the type parameters applied (i.e. List<T> instead of List<Int32>).)
 				iviNetClass.Assembly = ImportAssembly(type.Assembly);
 			}
-			IviNetTypeCache.CacheType(iviNetClass);
+			IviNetTypeCache.AddImportedType(iviNetClass);
 			// For Object, BaseType is null and ImportTypeInternal returns null, so BaseClass stays
 			// null.
 			iviNetClass.BaseClass = ImportClass(type.BaseType);
@@ -357,7 +356,7 @@ namespace ZennoVex.Nimbus.IviNet {
 			IviNetGenericParameter iviNetGenericParameter = new IviNetGenericParameter(type) {
 				Assembly = ImportAssembly(type.Assembly)
 			};
-			IviNetTypeCache.CacheType(iviNetGenericParameter);
+			IviNetTypeCache.AddImportedType(iviNetGenericParameter);
 			iviNetGenericParameter.DeclaringType = ImportTypeInternal(type.DeclaringType);
 			return iviNetGenericParameter;
 		}
@@ -711,7 +710,7 @@ namespace ZennoVex.Nimbus.IviNet {
 			driverAsm.IsResolved = true;
 			// Put into an array in case IviNetTypeCache adds types as we are enumerating.
 			IviNetType[] iviNetTypes =
-				IviNetTypeCache.GetAllCachedTypes().Where(d => d.IsTypeDefinition == true && d.Assembly.ImportedAssembly == driverAsm.ImportedAssembly).ToArray();
+				IviNetTypeCache.GetAllImportedTypes().Where(d => d.IsTypeDefinition == true && d.Assembly.ImportedAssembly == driverAsm.ImportedAssembly).ToArray();
 
 			// Classes are resolved first, then interfaces, structs, delegates, exceptions and
 			// enums. Delegates and exceptions are IviNetClass subclasses, so they are excluded
@@ -987,7 +986,7 @@ namespace ZennoVex.Nimbus.IviNet {
 		}
 
 		private static IviNetType ResolveTypeNoAdd(Type type) {
-			IviNetType iviNetType = IviNetTypeCache.GetCachedType(type);
+			IviNetType iviNetType = IviNetTypeCache.GetImportedType(type);
 			if (iviNetType == null) {
 				// Every type reached during resolution must already be in the cache from the
 				// import phase, otherwise the import stops here.

@@ -78,6 +78,17 @@ namespace ZennoVex.Nimbus.IviNet
 		}
 
 		/// <summary>
+		/// This is true for a plain class: delegates and exceptions, which are classes as well, are not.
+		/// </summary>
+		public bool IsConcreteClass
+		{
+			get
+			{
+				return !(this is IviNetDelegate) && !(this is IviNetException);
+			}
+		}
+
+		/// <summary>
 		/// This is true if the class derives from IIviRepeatedCapabilityIdentification
 		/// </summary>
 		public bool IsRepCapClass
@@ -210,7 +221,7 @@ namespace ZennoVex.Nimbus.IviNet
 			base.ReplaceGenericParameters(argMap, visitedTypes, typeCache);
 
 			if(BaseClass != null)
-				BaseClass = (IviNetClass)((IviNetType) BaseClass).ResolveGenericParameters(argMap, visitedTypes, typeCache);
+				BaseClass = (IviNetClass)((IviNetType) BaseClass).ReplaceGenericParametersInType(argMap, visitedTypes, typeCache);
 		}
 
 		protected override void ReplaceTypeReferences(IviNetType oldType, IviNetType newType, HashSet<IviNetType> visitedTypes, IviNetTypeCache typeCache, out bool replacedType)
@@ -230,7 +241,7 @@ namespace ZennoVex.Nimbus.IviNet
 
 			// Classes with an element type never have a base class set, so they are skipped.
 			if(BaseClass != null && HasElementType == false)
-				BaseClass = (IviNetClass)BaseClass.ReplaceTypeReferences(oldType, newType, visitedTypes, typeCache);
+				BaseClass = (IviNetClass)BaseClass.ReplaceTypeReferencesInType(oldType, newType, visitedTypes, typeCache);
 		}
 
 		/// <summary>
@@ -422,7 +433,7 @@ namespace ZennoVex.Nimbus.IviNet
 
 			// Need to do special processing for BaseClass
 			if(BaseClass != null && BaseClass.ContainsGenericParameters == true)
-				newClass._baseClass = (IviNetClass) CloneType(typeCache, BaseClass, clonedTypeCache);
+				newClass._baseClass = (IviNetClass) GetCloneType(typeCache, BaseClass, clonedTypeCache);
 
 			return newClass;
 		}

@@ -36,14 +36,14 @@ namespace ZennoVex.Nimbus.IviNet
 		{
 			// The cast fails with InvalidCastException if the cache returns a different kind of
 			// model for the imported type.
-			exception = new Lazy<IviNetClass>(() => (IviNetClass)IviNetTypeCache.GetBaseTypeForImport(typeof(System.Exception), true));
-			multiCastDelegate = new Lazy<IviNetClass>(() => (IviNetClass)IviNetTypeCache.GetBaseTypeForImport(typeof(System.MulticastDelegate), true));
-			iDisposable = new Lazy<IviNetInterface>(() => (IviNetInterface)IviNetTypeCache.GetBaseTypeForImport(typeof(System.IDisposable), true));
-			iEnumerable = new Lazy<IviNetInterface>(() => (IviNetInterface)IviNetTypeCache.GetBaseTypeForImport(typeof(System.Collections.IEnumerable), true));
+			exception = new Lazy<IviNetClass>(() => (IviNetClass)IviNetTypeCache.GetImportedType(typeof(System.Exception), true));
+			multiCastDelegate = new Lazy<IviNetClass>(() => (IviNetClass)IviNetTypeCache.GetImportedType(typeof(System.MulticastDelegate), true));
+			iDisposable = new Lazy<IviNetInterface>(() => (IviNetInterface)IviNetTypeCache.GetImportedType(typeof(System.IDisposable), true));
+			iEnumerable = new Lazy<IviNetInterface>(() => (IviNetInterface)IviNetTypeCache.GetImportedType(typeof(System.Collections.IEnumerable), true));
 			// The open generic IEnumerable<> is imported here, not a constructed type.
-			iEnumerableT = new Lazy<IviNetInterface>(() => (IviNetInterface)IviNetTypeCache.GetBaseTypeForImport(typeof(System.Collections.Generic.IEnumerable<>), true));
-			iServiceProvider = new Lazy<IviNetInterface>(() => (IviNetInterface)IviNetTypeCache.GetBaseTypeForImport(typeof(System.IServiceProvider), true));
-			timeSpan = new Lazy<IviNetStruct>(() => (IviNetStruct)IviNetTypeCache.GetBaseTypeForImport(typeof(System.TimeSpan), true));
+			iEnumerableT = new Lazy<IviNetInterface>(() => (IviNetInterface)IviNetTypeCache.GetImportedType(typeof(System.Collections.Generic.IEnumerable<>), true));
+			iServiceProvider = new Lazy<IviNetInterface>(() => (IviNetInterface)IviNetTypeCache.GetImportedType(typeof(System.IServiceProvider), true));
+			timeSpan = new Lazy<IviNetStruct>(() => (IviNetStruct)IviNetTypeCache.GetImportedType(typeof(System.TimeSpan), true));
 		}
 
 		/// <summary>

@@ -376,7 +376,7 @@ namespace ZennoVex.Nimbus.IviNet
                     // The simulation style follows writability: a writable property gets
                     // ReadWrite, and any other gets ReadOnly.
                     simulatedProp.Simulation.Style = simulatedProp.IsWritable ?
-                     SimulationStyle.ReadWrite : SimulationStyle.ReadOnly;
+                     SimulationStyle.LastValueSet : SimulationStyle.FixedValue;
                     // Clearing the map before the add leaves exactly one entry, whatever the map
                     // held before.
                     simulatedProp.Simulation.DataMap.Clear();
@@ -397,7 +397,7 @@ namespace ZennoVex.Nimbus.IviNet
                     foreach ( var simulatedAtt in simulatedAtts )
                     {
                         simulatedAtt.Simulation.Style = simulatedAtt.IsWritable ?
-                         SimulationStyle.ReadWrite : SimulationStyle.ReadOnly;
+                         SimulationStyle.LastValueSet : SimulationStyle.FixedValue;
                         simulatedAtt.Simulation.DataMap.Clear();
                         simulatedAtt.Simulation.DataMap.Add( String.Empty,
                          new SimulationData

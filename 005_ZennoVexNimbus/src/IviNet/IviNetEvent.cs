@@ -83,12 +83,12 @@ namespace ZennoVex.Nimbus.IviNet
         public override string GetCSharpSignature(FormatOptions options)
         {
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
-            if (options.HasOption(FormatOptions.ReturnType))
+            if (options.Any(FormatOptions.ReturnType))
             {
                 builder.Append(this.Delegate.GetCSharpName(options));
                 builder.Append(' ');
             }
-            if (options.HasOption(FormatOptions.ParentType))
+            if (options.Any(FormatOptions.ParentType))
             {
                 builder.Append(this.ParentType.GetCSharpName(options));
                 builder.Append('.');
@@ -129,7 +129,7 @@ namespace ZennoVex.Nimbus.IviNet
         {
             // Replaces the delegate with its substituted form, e.g. a generic handler of T closed
             // to a concrete argument. The cast assumes the substitution returns a delegate.
-            this.Delegate = (IviNetDelegate)this.Delegate.ReplaceGenericParameters(argMap, visitedTypes, typeCache);
+            this.Delegate = (IviNetDelegate)this.Delegate.ReplaceGenericParametersInType(argMap, visitedTypes, typeCache);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using ZennoVex.Nimbus.ObjectModel;
 
 namespace ZennoVex.Nimbus.IviNet
 {

@@ -434,7 +434,7 @@ namespace ZennoVex.Nimbus.IviNet
             RepeatedCapability repCap;
             // A rep cap interface of another style does not stop the climb; the search moves on to
             // the parent.
-            if (this.IsRepCapInterface(out repCap) && repCap.Style == RepeatedCapabilityStyle.Collection)
+            if (this.IsRepCapInterface(out repCap) && repCap.Style == RepCapStyle.Collection)
             {
                 return repCap;
             }
@@ -526,7 +526,7 @@ namespace ZennoVex.Nimbus.IviNet
             RepeatedCapability repCap;
             // Collection-style rep cap interfaces are reached through an indexer, not a reference
             // property, so they are looked up separately.
-            if (this.IsRepCapInterface(out repCap) && repCap.Style == RepeatedCapabilityStyle.Collection)
+            if (this.IsRepCapInterface(out repCap) && repCap.Style == RepCapStyle.Collection)
             {
                 return this.Assembly.FindRepCapIndexer(repCap, false);
             }

@@ -252,7 +252,7 @@ namespace ZennoVex.Nimbus.IviNet
          }
          // Parentheses are written whenever parameter types or names are asked for, so a method
          // without parameters shows "()".
-         if (options.Overlaps(FormatOptions.ParameterTypes | FormatOptions.ParameterNames))
+         if (options.Some(FormatOptions.ParameterTypes | FormatOptions.ParameterNames))
          {
             // We always include the parentheses and a space after each comma regardless of the contents, 
             // because otherwise getters look like they don't take parameters. It's an edge case and 
@@ -817,9 +817,9 @@ namespace ZennoVex.Nimbus.IviNet
       {
          foreach (IviNetParameter p in Parameters)
          {
-            p.Type = p.Type.ReplaceGenericParameters(argMap, visitedTypes, typeCache);
+            p.Type = p.Type.ReplaceGenericParametersInType(argMap, visitedTypes, typeCache);
          }
-         this.ReturnValueType = this.ReturnValueType.ReplaceGenericParameters(argMap, visitedTypes, typeCache);
+         this.ReturnValueType = this.ReturnValueType.ReplaceGenericParametersInType(argMap, visitedTypes, typeCache);
       }
 
       internal object Clone(bool generic, IviNetTypeCache typeCache)
@@ -865,13 +865,13 @@ namespace ZennoVex.Nimbus.IviNet
             {
                foreach (var param in method.Parameters.Where(p => p.Type.GetContainedGenericParameters().Any(g => g.DeclaringMethod != null)))
                {
-                  param.Type = IviNetType.Clone(typeCache, param.Type, clonedTypeCache);
+                  param.Type = IviNetType.GetCloneType(typeCache, param.Type, clonedTypeCache);
                }
             }
 
             if (method.ReturnValueType.GetContainedGenericParameters().Any(g => g.DeclaringMethod != null))
             {
-               method.ReturnValueType = IviNetType.Clone(typeCache, method.ReturnValueType, clonedTypeCache);
+               method.ReturnValueType = IviNetType.GetCloneType(typeCache, method.ReturnValueType, clonedTypeCache);
             }
          }
          else

@@ -1,10 +1,5 @@
 using System;
-using FG.Utilities;
 using ZennoVex.Utility;
-using ZennoVex.Nimbus.Basic;
-using ZennoVex.Nimbus.IviDotNet;
-using ZennoVex.Nimbus.IviDotNet.VisitingVisitor;
-using ZennoVex.Nimbus.VisitingVisitor;
 
 namespace ZennoVex.Nimbus.IviNet {
     public sealed class IviNetStruct : IviNetTypeMemberImplementer {
@@ -30,9 +25,9 @@ namespace ZennoVex.Nimbus.IviNet {
         protected override bool InternalIsImplementationType => false;
 
         /// <summary>
-        /// C.Type is used as-is; the value comes from C, not this class.
+        /// The C# keyword that declares a structure.
         /// </summary>
-        public override string CSharpDeclarationKeyword => C.Type;
+        public override string CSharpDeclarationKeyword => "struct";
 
         #endregion
 

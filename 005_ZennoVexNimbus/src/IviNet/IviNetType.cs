@@ -1915,7 +1915,7 @@ namespace ZennoVex.Nimbus.IviNet
                 if (typeArguments.All(q => q.IsImported))
                 {
                     string key = GetNameForList(this, false, false) + CreateGenericArgumentList(typeArguments);
-                    throwAwayConstructedType = IviNetTypeCache.LookupImportedMscorlibType(key);
+                    throwAwayConstructedType = IviNetTypeCache.GetImportedType(key);
                     // The mscorlib lookup result is overwritten on the next line, so the importer
                     // always decides the constructed type for all-imported arguments; the key and
                     // lookup have no effect on the return value.
@@ -1924,7 +1924,7 @@ namespace ZennoVex.Nimbus.IviNet
                 }
             }
 
-            throwAwayConstructedType = typeCache.LookupConstructedGenericType(this, typeArguments);
+            throwAwayConstructedType = typeCache.LookupClosedConstructedType(this, typeArguments);
             if (throwAwayConstructedType != null)
             {
                 return throwAwayConstructedType;
@@ -2022,7 +2022,7 @@ namespace ZennoVex.Nimbus.IviNet
                 // instance.
                 this.ElementType = this.ElementType.ReplaceGenericParametersInType(argMap, visitedTypes, typeCache);
 
-                IviNetType cachedType = typeCache.LookupConstructedGenericType(this.ElementType, GetCompoundTypeSuffix());
+                IviNetType cachedType = typeCache.LookupClosedConstructedType(IviNetTypeCache.GetKey(this));
                 if (cachedType != null)
                 {
                     return cachedType;
@@ -2041,7 +2041,7 @@ namespace ZennoVex.Nimbus.IviNet
                 // the definition plus the new argument list.
                 this.ReplaceGenericParameters(argMap, visitedTypes, typeCache);
 
-                IviNetType cachedType = typeCache.LookupConstructedGenericType(this.GenericTypeDefinition, this.GenericArguments);
+                IviNetType cachedType = typeCache.LookupClosedConstructedType(this.GenericTypeDefinition, this.GenericArguments);
                 if (cachedType != null)
                 {
                     return cachedType;

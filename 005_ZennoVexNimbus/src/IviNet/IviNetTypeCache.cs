@@ -12,6 +12,36 @@ namespace ZennoVex.Nimbus.IviNet
     /// </summary>
     public class IviNetTypeCache
     {
+        // Names of the IVI.NET shared-component types (Ivi.Driver) and of the Nimbus class library
+        // types that IviNetInherentTypes looks up.
+        internal const string AutoName = "Ivi.Driver.Auto";
+        internal const string ErrorQueryResultName = "Ivi.Driver.ErrorQueryResult";
+        internal const string IIviComponentIdentityName = "Ivi.Driver.IIviComponentIdentity";
+        internal const string IIviDriverIdentityName = "Ivi.Driver.IIviDriverIdentity";
+        internal const string IIviDriverName = "Ivi.Driver.IIviDriver";
+        internal const string IIviDriverOperationName = "Ivi.Driver.IIviDriverOperation";
+        internal const string IIviDriverUtilityName = "Ivi.Driver.IIviDriverUtility";
+        internal const string IIviRepeatedCapabilityCollectionName = "Ivi.Driver.IIviRepeatedCapabilityCollection`1";
+        internal const string IIviRepeatedCapabilityIdentificationName = "Ivi.Driver.IIviRepeatedCapabilityIdentification";
+        internal const string IMemorySpectrumName = "Ivi.Driver.IMemorySpectrum`1";
+        internal const string IMemoryWaveformName = "Ivi.Driver.IMemoryWaveform`1";
+        internal const string IOTimeoutException = "Ivi.Driver.IOTimeoutException";
+        internal const string ISpectrumName = "Ivi.Driver.ISpectrum`1";
+        internal const string IWaveformName = "Ivi.Driver.IWaveform`1";
+        internal const string LockTypeName = "Ivi.Driver.LockType";
+        internal const string PrecisionDateTimeName = "Ivi.Driver.PrecisionDateTime";
+        internal const string PrecisionTimeSpanName = "Ivi.Driver.PrecisionTimeSpan";
+        internal const string SelfTestResultName = "Ivi.Driver.SelfTestResult";
+        internal const string SlopeName = "Ivi.Driver.Slope";
+        internal const string BandName = ClassLibrary.NamespaceQualifiedNames.Band;
+        internal const string FrequencyGainName = ClassLibrary.NamespaceQualifiedNames.FrequencyGain;
+        internal const string FrequencyPowerName = ClassLibrary.NamespaceQualifiedNames.FrequencyPower;
+        internal const string LockManagerName = ClassLibrary.NamespaceQualifiedNames.LockManager;
+        internal const string MarkerInfoName = ClassLibrary.NamespaceQualifiedNames.MarkerInfo;
+        internal const string MinMaxWaveformName = ClassLibrary.NamespaceQualifiedNames.MinMaxWaveform;
+        internal const string SpectrumName = ClassLibrary.NamespaceQualifiedNames.Spectrum;
+        internal const string WaveformName = ClassLibrary.NamespaceQualifiedNames.Waveform;
+
         private Dictionary<string, IviNetType> dictionary;
         private Dictionary<string, IviNetAssembly> assemblyDictionary;
         private IviNetInherentTypes inherentTypes;
@@ -122,8 +152,8 @@ namespace ZennoVex.Nimbus.IviNet
             importedAssemblyDictionary = new Dictionary<System.Reflection.Assembly, IviNetAssembly>();
             importedTypeDictionary = new Dictionary<Type, IviNetType>();
 
-            IviNetPrimitiveType.ClearCachedPrimitiveTypes();
-            IviNetCommonType.ClearCachedCommonTypes();
+            IviNetPrimitiveType.Initialize();
+            IviNetCommonType.Initialize();
         }
 
         internal IEnumerable<IviNetType> GetAllTypes()

@@ -49,7 +49,7 @@ namespace ZennoVex.Nimbus.IviNet
 				{
 					// Without a cache, only external types can be resolved; the cast throws if the
 					// name resolves to a type that is not a T.
-					return (T)IviNetTypeCache.LookupExternalType(name);
+					return (T)IviNetTypeCache.GetImportedType(name);
 				}
 				else
 				{
@@ -113,7 +113,7 @@ namespace ZennoVex.Nimbus.IviNet
 
 				if(this.TypeCacheIsNull)
 				{
-					IviNetTypeCache.CacheSimulatableType((IviNetType)item, false);
+					IviNetTypeCache.AddImportedType((IviNetType)item, false);
 				}
 				else
 				{
@@ -153,7 +153,7 @@ namespace ZennoVex.Nimbus.IviNet
 			{
 				// The item is taken out of the cache before it leaves the list, so a failure here
 				// leaves the collection unchanged.
-				this.TypeCache.RemoveType((IviNetType)this[index], false);
+				this.TypeCache.RemoveNonImportedType((IviNetType)this[index], false);
 
 				base.RemoveItem(index);
 			}

@@ -317,7 +317,7 @@ namespace ZennoVex.Nimbus.IviNet
                 // Base interfaces are replaced in place, index by index, because substitution may
                 // return a different interface instance.
                 this.BaseInterfaces[i]
-                    = (IviNetInterface)this.BaseInterfaces[i].SubstituteGenericParameters(argMap, visitedTypes,
+                    = (IviNetInterface)this.BaseInterfaces[i].ReplaceGenericParametersInType(argMap, visitedTypes,
                                                                                           typeCache);
             }
 
@@ -355,7 +355,7 @@ namespace ZennoVex.Nimbus.IviNet
             for (var i = 0; i < this.BaseInterfaces.Count; ++i)
             {
                 this.BaseInterfaces[i]
-                    = (IviNetInterface)this.BaseInterfaces[i].ReplaceTypeReferences(oldType, newType,
+                    = (IviNetInterface)this.BaseInterfaces[i].ReplaceTypeReferencesInType(oldType, newType,
                                                                                     visitedTypes, typeCache);
             }
 
@@ -369,9 +369,9 @@ namespace ZennoVex.Nimbus.IviNet
             {
                 foreach (var param in meth.Parameters)
                 {
-                    param.Type = param.Type.ReplaceTypeReferences(oldType, newType, visitedTypes, typeCache);
+                    param.Type = param.Type.ReplaceTypeReferencesInType(oldType, newType, visitedTypes, typeCache);
                 }
-                meth.ReturnValueType = meth.ReturnValueType.ReplaceTypeReferences(oldType, newType,
+                meth.ReturnValueType = meth.ReturnValueType.ReplaceTypeReferencesInType(oldType, newType,
                                                                                        visitedTypes, typeCache);
             }
             
@@ -379,14 +379,14 @@ namespace ZennoVex.Nimbus.IviNet
             {
                 foreach (var param in prop.Parameters)
                 {
-                    param.Type = param.Type.ReplaceTypeReferences(oldType, newType, visitedTypes, typeCache);
+                    param.Type = param.Type.ReplaceTypeReferencesInType(oldType, newType, visitedTypes, typeCache);
                 }
-                prop.Type = prop.Type.ReplaceTypeReferences(oldType, newType, visitedTypes, typeCache);
+                prop.Type = prop.Type.ReplaceTypeReferencesInType(oldType, newType, visitedTypes, typeCache);
             }
 
             foreach (var evt in Events)
             {
-                evt.Delegate = (IviNetDelegate)evt.Delegate.ReplaceTypeReferences(oldType, newType,
+                evt.Delegate = (IviNetDelegate)evt.Delegate.ReplaceTypeReferencesInType(oldType, newType,
                                                                                        visitedTypes, typeCache);
             }
         }
@@ -755,6 +755,16 @@ namespace ZennoVex.Nimbus.IviNet
                 Methods.Count, Properties.Count, Events.Count);
         }
 
+        private static void ValidateDerivedType(IviNetType type, HashSet<IviNetType> validatedTypes, DriverBase driver)
+        {
+            type.Validate(validatedTypes, driver);
+        }
+
+        private void ValidateMemberType(IviNetTypeMember member, HashSet<IviNetType> validatedTypes, DriverBase driver)
+        {
+            member.Validate(validatedTypes, this, driver);
+        }
+
         protected override void InternalValidate(HashSet<IviNetType> validatedTypes, DriverBase driver)
         {
             foreach (var interfaceType in BaseInterfaces)
@@ -912,7 +922,7 @@ namespace ZennoVex.Nimbus.IviNet
             foreach (var p in paramsWithGenericParams)
             {
                 clonedMethod.Parameters[p.Name].Type
-                    = IviNetType.CloneForContext(typeCache, p.Type,
+                    = IviNetType.GetCloneType(typeCache, p.Type,
                                                             clonedTypesCache);
             }
 
@@ -920,7 +930,7 @@ namespace ZennoVex.Nimbus.IviNet
                 .Except(meth.GenericArguments).Any())
             {
                 clonedMethod.ReturnValueType
-                    = IviNetType.CloneForContext(typeCache, meth.ReturnValueType,
+                    = IviNetType.GetCloneType(typeCache, meth.ReturnValueType,
                                                             clonedTypesCache);
             }
 
@@ -947,12 +957,12 @@ namespace ZennoVex.Nimbus.IviNet
             // parameters. Closed types are kept as they are.
             foreach (var p in prop.Parameters.Where(p => p.Type.ContainsGenericParameters))
             {
-                clonedProperty.Parameters[p.Name].Type = IviNetType.CloneForContext(typeCache, p.Type, clonedTypesCache);
+                clonedProperty.Parameters[p.Name].Type = IviNetType.GetCloneType(typeCache, p.Type, clonedTypesCache);
             }
 
             if (prop.Type.ContainsGenericParameters)
             {
-                clonedProperty.Type = IviNetType.CloneForContext(typeCache, prop.Type, clonedTypesCache);
+                clonedProperty.Type = IviNetType.GetCloneType(typeCache, prop.Type, clonedTypesCache);
             }
 
             return clonedProperty;
@@ -977,7 +987,7 @@ namespace ZennoVex.Nimbus.IviNet
             // The delegate is recloned only when it contains generic parameters.
             if (evt.Delegate.ContainsGenericParameters)
             {
-                clonedEvent.Delegate = (IviNetDelegate)IviNetType.CloneForContext(typeCache, evt.Delegate, clonedTypesCache);
+                clonedEvent.Delegate = (IviNetDelegate)IviNetType.GetCloneType(typeCache, evt.Delegate, clonedTypesCache);
             }
 
             return clonedEvent;
@@ -996,7 +1006,7 @@ namespace ZennoVex.Nimbus.IviNet
 
                 if (iface.ContainsGenericParameters)
                 {
-                    clonedInterface = (IviNetInterface) IviNetType.CloneForContext(typeCache, iface, clonedTypesCache);
+                    clonedInterface = (IviNetInterface) IviNetType.GetCloneType(typeCache, iface, clonedTypesCache);
                 }
                 
                 clonedType.BaseInterfaces.Add(clonedInterface);

@@ -1,7 +1,5 @@
 #region Using directives
 
-using ZennoVex.Nimbus.ObjectModel;
-using ZennoVex.Nimbus.ObjectModel.Xml;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -264,7 +262,7 @@ namespace ZennoVex.Nimbus.IviNet
 
 			// The clone is repointed at this type and linked back to the interface method it
 			// implements.
-			var method = (IviNetMethod)intfMeth.CloneInternal(true, typeCache);
+			var method = (IviNetMethod)intfMeth.Clone(true, typeCache);
 			method.ParentType = this;
 			method.ImplementedInterfaceMembers.Add(intfMeth);
 			// The IVI-C mappings are cleared, so the clone does not carry the interface's function

@@ -302,7 +302,7 @@ namespace ZennoVex.Nimbus.Serialization
 			// Default behavior
 			base.WriteIviComPropertyAttributes(writer, prop);
 
-			if (prop.Coercion != IviComCoercion.PassThrough)
+			if (prop.Coercion != CoercionStyleEx.None)
 			{
 				writer.WriteAttributeString(EmbeddedResources.Common.IviComPropertyCoercionAttribute, prop.Coercion.ToString());
 			}

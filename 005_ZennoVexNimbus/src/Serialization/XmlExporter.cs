@@ -997,7 +997,7 @@ namespace ZennoVex.Nimbus.Serialization
             writer.WriteAttributeString("ReturnValueType", GetIviNetTypeReference(meth.ReturnValueType));
             // Visibility, Kind and ImplementationStyle are written only when they differ from
             // Normal or Manual.
-            if (meth.Visibility != IviNetVisibility.Normal) {
+            if (meth.Visibility != IviNetTypeMemberVisibility.Public) {
                 writer.WriteAttributeString("Visibility", meth.Visibility.ToString());
             }
             if (meth.IviCFunction != null) {
@@ -1006,7 +1006,7 @@ namespace ZennoVex.Nimbus.Serialization
             if (meth.ReturnValueIviCParameter != null) {
                 writer.WriteAttributeString("ReturnValueIviCParameter", GetIviCFunctionParameterReference(meth.ReturnValueIviCParameter));
             }
-            if (meth.Kind != MethodKind.Normal) {
+            if (meth.Kind != FunctionKind.Normal) {
                 writer.WriteAttributeString("Kind", meth.Kind.ToString());
             }
             if (meth.ReturnValueHelpSummary.Length > 0) {
@@ -1260,10 +1260,10 @@ namespace ZennoVex.Nimbus.Serialization
             WriteIviNetMethodAndPropertyBaseAttributes(writer, prop);
 
             writer.WriteAttributeString("Type", GetIviNetTypeReference(prop.Type));
-            if (prop.GetterVisibility != IviNetVisibility.Normal) {
+            if (prop.GetterVisibility != IviNetTypeMemberVisibility.Public) {
                 writer.WriteAttributeString("GetterVisibility", prop.GetterVisibility.ToString());
             }
-            if (prop.SetterVisibility != IviNetVisibility.Normal) {
+            if (prop.SetterVisibility != IviNetTypeMemberVisibility.Public) {
                 writer.WriteAttributeString("SetterVisibility", prop.SetterVisibility.ToString());
             }
             if (prop.IviCAttribute != null) {
@@ -1273,7 +1273,7 @@ namespace ZennoVex.Nimbus.Serialization
             if (prop.Access != PropertyAccess.ReadWrite) {
                 writer.WriteAttributeString("Access", prop.Access.ToString());
             }
-            if (prop.Kind != PropertyKind.Normal) {
+            if (prop.Kind != AttributeKind.Normal) {
                 writer.WriteAttributeString("Kind", prop.Kind.ToString());
             }
 
@@ -1347,7 +1347,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // An event always names its delegate type, so Delegate must be set.
             writer.WriteAttributeString("Delegate", GetIviNetTypeReference(evt.Delegate));
-            if (evt.Visibility != IviNetVisibility.Normal) {
+            if (evt.Visibility != IviNetTypeMemberVisibility.Public) {
                 writer.WriteAttributeString("Visibility", evt.Visibility.ToString());
             }
 
@@ -2273,7 +2273,7 @@ namespace ZennoVex.Nimbus.Serialization
             if (meth.ReturnValueIsArray) {
                 writer.WriteAttributeString("ReturnValueIsArray", meth.ReturnValueIsArray.ToString());
             }
-            if (meth.Kind != MethodKind.Normal) {
+            if (meth.Kind != FunctionKind.Normal) {
                 writer.WriteAttributeString("Kind", meth.Kind.ToString());
             }
             // -1 means "no IDL index" and is left out. Any real index, including 0, is written.
@@ -2375,7 +2375,7 @@ namespace ZennoVex.Nimbus.Serialization
             if (prop.IsArray) {
                 writer.WriteAttributeString("IsArray", prop.IsArray.ToString());
             }
-            if (prop.Kind != PropertyKind.Normal) {
+            if (prop.Kind != AttributeKind.Normal) {
                 writer.WriteAttributeString("Kind", prop.Kind.ToString());
             }
             // As with methods, -1 marks an unset getter or setter IDL index.
@@ -2399,7 +2399,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
 
             // None is the default coercion and is left out.
-            if (prop.Coercion != CoercionStyle.None) {
+            if (prop.Coercion != CoercionStyleEx.None) {
                 writer.WriteAttributeString("Coercion", prop.Coercion.ToString());
             }
             if (prop.HelpContextId != 0) {
@@ -2516,7 +2516,7 @@ namespace ZennoVex.Nimbus.Serialization
                 writer.WriteAttributeString("IviCSetterParameter", GetIviCFunctionParameterReference(param.IviCSetterParameter));
             }
 
-            if (param.Direction != Direction.In) {
+            if (param.Direction != ParameterDirection.In) {
                 writer.WriteAttributeString("Direction", param.Direction.ToString());
             }
             if (param.IsArray) {
@@ -2809,7 +2809,7 @@ namespace ZennoVex.Nimbus.Serialization
             WriteIviCFunctionAndAttributeBaseAttributes(writer, func);
 
             writer.WriteAttributeString("DisplayName", func.DisplayName);
-            if (func.Kind != IviCFunctionKind.Normal) {
+            if (func.Kind != FunctionKind.Normal) {
                 writer.WriteAttributeString("Kind", func.Kind.ToString());
             }
 
@@ -2848,7 +2848,7 @@ namespace ZennoVex.Nimbus.Serialization
             // IVI-C types are referenced by their bare name.
             writer.WriteAttributeString("Type", GetIviCTypeReference(param.Type));
 
-            if (param.Direction != Direction.In) {
+            if (param.Direction != ParameterDirection.In) {
                 writer.WriteAttributeString("Direction", param.Direction.ToString());
             }
             if (param.IsArray) {
@@ -2923,7 +2923,7 @@ namespace ZennoVex.Nimbus.Serialization
             if (attr.Access != PropertyAccess.ReadWrite) {
                 writer.WriteAttributeString("Access", attr.Access.ToString());
             }
-            if (attr.Kind != IviCAttributeKind.Normal) {
+            if (attr.Kind != AttributeKind.Normal) {
                 writer.WriteAttributeString("Kind", attr.Kind.ToString());
             }
 
@@ -3348,7 +3348,7 @@ namespace ZennoVex.Nimbus.Serialization
             // A range check is default only when all five settings are at their empty or None
             // values. Setting any one of them causes the whole RangeCheck element to be written.
             return
-                (info.Style == RangeCheckStyle.None) &&
+                (info.Style == RangeCheckStyleEx.None) &&
                 (info.DataMap.Count == 0) &&
                 (info.CustomRangeCheckFunction.Length == 0) &&
                 (info.CustomCoercionFunction.Length == 0) && 
@@ -3366,7 +3366,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             writer.WriteStartElement("RangeCheck", Namespace);
 
-            if (info.Style != RangeCheckStyle.None) {
+            if (info.Style != RangeCheckStyleEx.None) {
                 writer.WriteAttributeString("Style", info.Style.ToString());
             }
             if (info.CoercionStyle != CoercionStyleEx.None) {
@@ -3521,7 +3521,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // Simulation is left out only when the style is None and there is no per-model data.
             return
-                (info.Style == SimulationStyle.None) &&
+                (info.Style == SimulationStyle.Manual) &&
                 (info.DataMap.Count == 0);
         }
 
@@ -3536,7 +3536,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             writer.WriteStartElement("SimulationInfo", Namespace);
 
-            if (info.Style != SimulationStyle.None) {
+            if (info.Style != SimulationStyle.Manual) {
                 writer.WriteAttributeString("Style", info.Style.ToString());
             }
 
@@ -3600,7 +3600,7 @@ namespace ZennoVex.Nimbus.Serialization
             bool isImported = type.Assembly.IsImported && !ImportedAssembliesToEmbed.Contains(type.Assembly);
             // Generic type definitions are qualified without their arguments. Every other type,
             // including a closed generic, is qualified with them.
-            return IviNetType.QualifiedName(type, !type.IsGenericTypeDefinition, false, isImported);
+            return IviNetType.GetNameForList(type, !type.IsGenericTypeDefinition, false, isImported);
         }
 
         protected virtual string GetIviNetTypeMemberReference(IviNetTypeMember member)

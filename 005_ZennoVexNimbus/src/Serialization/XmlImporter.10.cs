@@ -204,7 +204,7 @@ namespace ZennoVex.Nimbus.Serialization
             // lookup below is done with an empty name.
             ParseIviComFullTypeMemberName(fullName, out typeLibName, out typeName, out memberName);
 
-            var typeLib = Driver.IviComTypeCache.GetTypeLibrary(typeLibName);
+            var typeLib = Driver.IviComTypeCache.TryGetTypeLibrary(typeLibName);
 
             if (typeLib != null)
             {
@@ -246,7 +246,7 @@ namespace ZennoVex.Nimbus.Serialization
                     if (typeLibName.Length > 0)
                     {
                         // non-primitive type
-                        var typeLib = Driver.IviComTypeCache.GetTypeLibrary(typeLibName);
+                        var typeLib = Driver.IviComTypeCache.TryGetTypeLibrary(typeLibName);
 
                         if (typeLib != null)
                         {
@@ -292,7 +292,7 @@ namespace ZennoVex.Nimbus.Serialization
 
                 if (typeLibName.Length > 0 && typeName.Length > 0)
                 {
-                    var typeLib = Driver.IviComTypeCache.GetTypeLibrary(typeLibName);
+                    var typeLib = Driver.IviComTypeCache.TryGetTypeLibrary(typeLibName);
 
                     if (typeLib != null)
                     {
@@ -484,7 +484,7 @@ namespace ZennoVex.Nimbus.Serialization
         protected class IviNetTypeReference : IviNetType, IIviNetTypeReference
         {
             public IviNetTypeReference(string reference)
-                : base(null)
+                : base((Type)null)
             {
                 IsResolved = false;
                 BaseName = reference;

@@ -7,7 +7,6 @@ namespace ZennoVex.Nimbus.Serialization
     using System.Linq;
     using System.Xml;
 
-    using ZennoVex.Nimbus.Capabilities;
     using ZennoVex.Nimbus.IviNet;
 
     #endregion
@@ -298,7 +297,7 @@ namespace ZennoVex.Nimbus.Serialization
                 IviNetAssembly asm = null;
 
                 // If this assembly has not been parsed before, read into the driver's assembly. Otherwise, read into a separate one.
-                if (this.Driver.IviNetTypeCache.FindAssembly(info.Assembly.Name, info.Assembly.Version) == null)
+                if (this.Driver.IviNetTypeCache.GetAssembly(info.Assembly.Name, info.Assembly.Version) == null)
                 {
                     asm = info.Assembly;
                 }
@@ -401,7 +400,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // The assembly is added to the cache only after all of its types have been read. The
             // types themselves are registered one at a time while they are read.
-            Driver.IviNetTypeCache.AddAssembly(asm);
+            Driver.IviNetTypeCache.AddDriverAssembly(asm);
         }
 
         /// <summary>

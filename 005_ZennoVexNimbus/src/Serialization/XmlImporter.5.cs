@@ -43,7 +43,7 @@ namespace ZennoVex.Nimbus.Serialization {
 					// the cache already has this name, a new detached instance is read instead, so
 					// info.TypeLib is left unchanged and the freshly read library is handed to the
 					// cache.
-					if (Driver.IviComTypeCache.GetTypeLibrary(info.TypeLib.Name) == null) {
+					if (Driver.IviComTypeCache.TryGetTypeLibrary(info.TypeLib.Name) == null) {
 						typeLib = info.TypeLib;
 					} else {
 						typeLib = new ZennoVex.Nimbus.IviCom.IviComTypeLibrary();
@@ -77,7 +77,7 @@ namespace ZennoVex.Nimbus.Serialization {
 			ReadIviComTypeLibraryElements(reader, typeLib);
 
 			// Add the type library to the cache.
-			Driver.IviComTypeCache.AddIviComTypeLibrary(typeLib);
+			Driver.IviComTypeCache.AddTypeLibrary(typeLib);
 		}
 
 

@@ -149,7 +149,7 @@ namespace ZennoVex.Nimbus.Serialization
 				asm.RootClass = (IviNetClass) this.ResolveIviNetTypeReference(asm.RootClass, asm.RootClass, null);
 
 			// Resolve the type references in the concrete types in the assembly
-			var concreteTypes = asm.GetTypes().Where(type => type.IsConcreteType).ToArray();
+			var concreteTypes = asm.GetTypes().Where(type => type.IsTypeDefinition).ToArray();
 			// Delegates and exceptions are classes as well; the IsConcreteClass filter and the
 			// IsResolved checks in their own methods keep each one from being walked twice.
 			foreach (var cls in concreteTypes.OfType<IviNetClass>().Where(type => type.IsConcreteClass))
@@ -215,7 +215,7 @@ namespace ZennoVex.Nimbus.Serialization
 
 				// A published module is looked up by name and version only, so two cached
 				// assemblies that differ only in culture or key cannot be told apart here.
-				asm = this.Driver.IviNetTypeCache.GetAssemblyByIdentity(name.Name, name.Version);
+				asm = this.Driver.IviNetTypeCache.GetAssembly(name.Name, name.Version);
 				// Cached assemblies are resolved on first use only; the IsResolved flag keeps
 				// mutually referencing assemblies from looping.
 				if (asm != null && !asm.IsResolved)
@@ -367,10 +367,10 @@ namespace ZennoVex.Nimbus.Serialization
 			intfMemberName = memberName.Substring(lastDotIndex + 1);
 
 			// Lookup the interface in the two caches if this is a standard library interface
-			intf = (IviNetInterface) this.Driver.IviNetTypeCache.GetTypeByNameWithGenericArguments(intfName);
+			intf = (IviNetInterface) this.Driver.IviNetTypeCache.LookupClosedConstructedType(intfName);
 			if (intf == null)
 			{
-				intf = (IviNetInterface) IviNetTypeCache.GetGlobalTypeByNameWithGenericArguments(intfName);
+				intf = (IviNetInterface) IviNetTypeCache.GetImportedType(intfName);
 				if (intf == null)
 				{
 					// Lookup the const XML project interface
@@ -853,7 +853,7 @@ namespace ZennoVex.Nimbus.Serialization
 				throw new ArgumentNullException(c.a("ᓍᓎᓌᓕᓊᓛᓒᓗᓐᒽᓢᓙᓎ"));
 
 			// Attempt to lookup the .NET type in the global cache
-			IviNetType type = this.Driver.IviNetTypeCache.GetTypeByNameWithGenericArguments(reference);
+			IviNetType type = this.Driver.IviNetTypeCache.LookupClosedConstructedType(reference);
 			if (type != null)
 			{
 				// The type was resolved only partially the first time around, it needs to be resolved fully here.
@@ -865,7 +865,7 @@ namespace ZennoVex.Nimbus.Serialization
 				// The driver cache is searched first, then the global cache, then generic
 				// parameters of the declaring method and type, then project provisions; the first
 				// hit wins, so a driver type shadows a global type with the same name.
-				type = IviNetTypeCache.GetGlobalTypeByNameWithGenericArguments(reference);
+				type = IviNetTypeCache.GetImportedType(reference);
 				if (type == null)
 				{
 					type = LookupIviNetGenericParameter(reference, declaringType, declaringMethod);
@@ -873,7 +873,7 @@ namespace ZennoVex.Nimbus.Serialization
 					{
 						// Attempt to lookup project-specfic provisions
 						type =
-							this.Driver.IviNetTypeCache.GetProvisionedTypeForNamespaceQualifiedNameWithGenericArguments(reference, declaringType, declaringMethod);
+							this.Driver.IviNetTypeCache.LookupSolutionGenericParameterType(reference, declaringType, declaringMethod);
 
 						if (type == null)
 						{

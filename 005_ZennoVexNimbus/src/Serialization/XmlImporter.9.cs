@@ -18,7 +18,11 @@ namespace ZennoVex.Nimbus.Serialization
     public abstract partial class XmlImporter
     {
     
-        private void ResolveIviNetType( IviNetType unresolvedType )
+        /// <summary>
+        /// Resolves a type that was only partly resolved when first read, by its kind. (XmlImporter.8
+        /// holds ResolveIviNetType, the first step that each kind's resolver takes.)
+        /// </summary>
+        private void ResolveIviNetTypeFully( IviNetType unresolvedType )
         {
             // Returning early for types that are already resolved stops repeated work and stops
             // recursion when types refer to each other.
@@ -46,7 +50,7 @@ namespace ZennoVex.Nimbus.Serialization
             // as not found.
             throw new XmlImportUnresolvedReferenceException( string.Format( CultureInfo.CurrentCulture, Resources.XmlImportIviNetTypeNotFound, unresolvedType.Name ) );
         }
-        
+
         
         //
         //	Functions below are available for deriving classes to override as needed.
@@ -122,7 +126,7 @@ namespace ZennoVex.Nimbus.Serialization
             // The base type is resolved before the cache is checked because resolving it can
             // itself register this composite reference. The later lookup then returns that
             // instance instead of creating a second one.
-            IviNetType returnType = Driver.IviNetTypeCache.GetUnresolvedType( reference, declaringType, declaringMethod );
+            IviNetType returnType = Driver.IviNetTypeCache.LookupType( reference, declaringType, declaringMethod );
             if ( returnType != null )
             {
                 return returnType;
@@ -158,7 +162,7 @@ namespace ZennoVex.Nimbus.Serialization
             string baseReference = reference.Substring( 0, ( reference.Length - 1 ) );
             IviNetType baseArgument = ResolveIviNetTypeReference( baseReference, declaringType, declaringMethod );
         
-            IviNetType returnType = Driver.IviNetTypeCache.GetUnresolvedType( reference, declaringType, declaringMethod );
+            IviNetType returnType = Driver.IviNetTypeCache.LookupType( reference, declaringType, declaringMethod );
             if ( returnType != null )
             {
                 return returnType;
@@ -188,7 +192,7 @@ namespace ZennoVex.Nimbus.Serialization
             string baseReference = reference.Substring( 0, ( reference.Length - 1 ) );
             IviNetType baseArgument = ResolveIviNetTypeReference( baseReference, declaringType, declaringMethod );
         
-            IviNetType returnType = Driver.IviNetTypeCache.GetUnresolvedType( reference, declaringType, declaringMethod );
+            IviNetType returnType = Driver.IviNetTypeCache.LookupType( reference, declaringType, declaringMethod );
             if ( returnType != null )
             {
                 return returnType;
@@ -232,7 +236,7 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new XmlImportUnresolvedReferenceException( string.Format( CultureInfo.CurrentCulture, Resources.XmlImportIviNetTypeNotFound, clrTypeReference.AssemblyQualifiedName ) );
             }
         
-            IviNetType returnType = Driver.IviNetTypeCache.GetUnresolvedType( reference, declaringType, declaringMethod );
+            IviNetType returnType = Driver.IviNetTypeCache.LookupType( reference, declaringType, declaringMethod );
             if ( returnType != null )
             {
                 return returnType;
@@ -255,7 +259,7 @@ namespace ZennoVex.Nimbus.Serialization
             // The cache is checked again because resolving the type arguments can recursively
             // build this same generic reference. Returning that instance keeps one object per
             // reference string.
-            returnType = Driver.IviNetTypeCache.GetUnresolvedType( reference, declaringType, declaringMethod );
+            returnType = Driver.IviNetTypeCache.LookupType( reference, declaringType, declaringMethod );
             if ( returnType != null )
             {
                 return returnType;
@@ -362,12 +366,12 @@ namespace ZennoVex.Nimbus.Serialization
                 // them in the cache.
                 returnTypeLib = IviComTypeLibraryImporter.Import( refTypeLib.LibraryUuid, refTypeLib.VersionMajor, refTypeLib.VersionMinor );
                 returnTypeLib.IsImported = true;
-                Driver.IviComTypeCache.Add( returnTypeLib );
+                Driver.IviComTypeCache.AddTypeLibrary( returnTypeLib );
                 Driver.IviComTypeCache.ResolveGenericTypes( returnTypeLib );
             }
             else
             {
-                returnTypeLib = Driver.IviComTypeCache.Find( refTypeLib.Name );
+                returnTypeLib = Driver.IviComTypeCache.TryGetTypeLibrary( refTypeLib.Name );
                 // A library found in the cache is resolved only once. The IsAlreadyResolved check
                 // stops endless recursion when type libraries reference each other.
                 if ( returnTypeLib != null && !Driver.IviComTypeCache.IsAlreadyResolved( returnTypeLib ) )
@@ -815,7 +819,7 @@ namespace ZennoVex.Nimbus.Serialization
             // entry must be an IviComMethodAndPropertyBase, or the cast throws.
             for ( int i = 0; i < prop.Cache.Invalidators.Count; i++ )
             {
-                prop.Cache.Invalidators[i] = ResolveIviComMethodOrPropertyReference( (IviComMethodAndPropertyBase)prop.Cache.Invalidators[i] );
+                prop.Cache.Invalidators[i] = (IStateCacheInvalidator)ResolveIviComMethodOrPropertyReference( (IviComMethodAndPropertyBase)prop.Cache.Invalidators[i] );
             }
         }
         
@@ -875,7 +879,7 @@ namespace ZennoVex.Nimbus.Serialization
         
             // The parent must be found in the .NET type cache as an interface. If it is missing,
             // the whole child reference is reported.
-            parent = (IviNetInterface)Driver.IviNetTypeCache.Find( parentTypeReference );
+            parent = (IviNetInterface)Driver.IviNetTypeCache.LookupType( parentTypeReference );
             if ( parent == null )
             {
                 throw new XmlImportUnresolvedReferenceException( string.Format( CultureInfo.CurrentCulture, Resources.XmlImportIviNetTypeNotFound, childReference ) );

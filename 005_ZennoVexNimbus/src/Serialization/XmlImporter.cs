@@ -10,8 +10,6 @@ using EvneVex.Utility;
 using ZennoVex.Nimbus.IviC;
 using ZennoVex.Nimbus.IviCom;
 using ZennoVex.Nimbus.IviNet;
-using ZennoVex.Nimbus.OS;
-using ZennoVex.Nimbus.Scpi;
 
 namespace ZennoVex.Nimbus.Serialization
 {

@@ -93,5 +93,84 @@ namespace ZennoVex.Nimbus.VisaNet {
                 return ResourceManager.GetString("VariablePrecisionOnlyForStringsError", resourceCulture);
             }
         }
+            /// <summary>
+        ///   Looks up a localized string similar to The format specifier '{0}' does not describe a type.
+        /// </summary>
+        internal static string DoesNotDescribeType() {
+            return ResourceManager.GetString("DoesNotDescribeType", resourceCulture);
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The format specifier '{0}' describes more than one type.
+        /// </summary>
+        internal static string DescribesMultipleTypes() {
+            return ResourceManager.GetString("DescribesMultipleTypes", resourceCulture);
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The format string contains unknown replacement fields: '{0}'.
+        /// </summary>
+        internal static string UnknownReplacementFields() {
+            return ResourceManager.GetString("UnknownReplacementFields", resourceCulture);
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The size modifier '{0}' is not supported with the type code '{1}'.
+        /// </summary>
+        internal static string SizeModifierNotSupported() {
+            return ResourceManager.GetString("SizeModifierNotSupported", resourceCulture);
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The type code '{0}' is not supported.
+        /// </summary>
+        internal static string NotSupported() {
+            return ResourceManager.GetString("NotSupported", resourceCulture);
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to '{0}' is not a valid scanf format specifier.
+        /// </summary>
+        internal static string InvalidScanfSpecifier {
+            get {
+                return ResourceManager.GetString("InvalidScanfSpecifier", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to '{0}' contains more than one scanf format specifier.
+        /// </summary>
+        internal static string ExtraScanfSpecifiers {
+            get {
+                return ResourceManager.GetString("ExtraScanfSpecifiers", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The scanf specifier '{0}' could not be parsed.
+        /// </summary>
+        internal static string ProgrammingException {
+            get {
+                return ResourceManager.GetString("ProgrammingException", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The size modifier '{0}' does not fit the type code '{1}'.
+        /// </summary>
+        internal static string TypeMismatch {
+            get {
+                return ResourceManager.GetString("TypeMismatch", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The numeric type code '{0}' is unknown.
+        /// </summary>
+        internal static string UnknownNumericType {
+            get {
+                return ResourceManager.GetString("UnknownNumericType", resourceCulture);
+            }
+        }
     }
 }

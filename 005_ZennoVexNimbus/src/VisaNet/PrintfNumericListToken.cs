@@ -40,7 +40,7 @@ namespace ZennoVex.Nimbus.VisaNet
 				specifier.Append( '+' );
 			}
 
-			if( this.Padding == PrintfPadding.Zeros )
+			if( this.Padding == PrintfPadding.Zeroes )
 			{
 				specifier.Append( '0' );
 			}

@@ -310,7 +310,7 @@ namespace ZennoVex.Nimbus.VisaNet
 
 			// Zero padding writes '0' after the sign flag. For example, left-justified, forced
 			// sign and zeros give "%-+0".
-			if( this.Padding == PrintfPadding.Zeros )
+			if( this.Padding == PrintfPadding.Zeroes )
 			{
 				specifier.Append( '0' );
 			}

@@ -1,0 +1,49 @@
+namespace ZennoVex.Nimbus.Properties
+{
+    /// <summary>
+    /// Names that the instrument-class design file uses: its project element, namespace and the
+    /// attribute and element names that InstrumentClassXmlExporter writes and
+    /// InstrumentClassXmlImporter reads back.
+    /// </summary>
+    internal static class EmbeddedResources
+    {
+        internal static class Common
+        {
+            /// <summary>The project element of an instrument-class design (also the name its schema is embedded under).</summary>
+            internal const string InstrumentClassSchemaFilename = "ZennoVex.Nimbus.Serialization.InstrumentClassDriverSchema.xsd";
+
+            internal const string ClassNameAttribute = "ProjectName";
+            internal const string ClassIdAttribute = "ProjectId";
+            internal const string ClassVendorAttribute = "DriverVendor";
+            internal const string ClassCopyrightAttribute = "Copyright";
+            internal const string ClassHelpSupportEmailAttribute = "HelpSupportEmail";
+            internal const string ClassAssemblySigningAttribute = "AssemblySigning";
+            internal const string ClassPublicKeyFilePathAttribute = "PublicKeyFile";
+            internal const string ClassPrivateKeyFilePathAttribute = "PrivateKeyFile";
+            internal const string CapabilityGroupElement = "CapabilityGroup";
+            internal const string CapabilityGroupNameAttribute = "Name";
+            internal const string CapabilityGroupDescriptionAttribute = "Description";
+            internal const string DriverVersionAttribute = "Version";
+            internal const string DriverSetupUpgradeCodeAttribute = "SetupUpgradeCode";
+            internal const string DriverDescriptionAttribute = "Description";
+            internal const string DriverCategoryIdAttribute = "CategoryId";
+            internal const string IviComPropertyCoercionAttribute = "Coercion";
+            internal const string EnumMemberNameAttribute = "Name";
+            internal const string EnumMemberValueAttribute = "Value";
+            internal const string EnumMemberIviCEnumMemberReferenceAttribute = "IviCEnumMember";
+            internal const string EnumMemberIviCErrorReferenceAttribute = "IviCError";
+            internal const string EnumMemberIviCWarningReferenceAttribute = "IviCWarning";
+            internal const string EnumMemberErrorMessageAttribute = "ErrorMessage";
+            internal const string EnumMemberHelpSummaryAttribute = "HelpSummary";
+            internal const string IviCElementNameAttribute = "Name";
+            internal const string IviCErrorCodeOffsetAttribute = "ErrorCodeOffset";
+            internal const string IviCWarningCodeOffsetAttribute = "WarningCodeOffset";
+        }
+
+        internal static class ObjectModel
+        {
+            /// <summary>The XML namespace of an instrument-class design.</summary>
+            internal const string InstrumentClassHelpFilename = "http://www.example.example/schemas/InstrumentClassDriver";
+        }
+    }
+}

@@ -1,0 +1,272 @@
+namespace ZennoVex.Nimbus.Properties
+{
+    using System.Globalization;
+    using System.Resources;
+
+    /// <summary>
+    /// Help summary texts of the members that new drivers get (HelpSummaryResources.resx; HelpSummaries names each one).
+    /// </summary>
+    internal static class HelpSummaryResources
+    {
+        private static ResourceManager resourceMan;
+
+        internal static ResourceManager ResourceManager
+        {
+            get
+            {
+                if (resourceMan == null)
+                {
+                    resourceMan = new ResourceManager("ZennoVex.Nimbus.Properties.HelpSummaryResources", typeof(HelpSummaryResources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static CultureInfo Culture { get; set; }
+
+        internal static string A()
+        {
+            return ResourceManager.GetString("A", Culture);
+        }
+
+        internal static string B()
+        {
+            return ResourceManager.GetString("B", Culture);
+        }
+
+        internal static string C()
+        {
+            return ResourceManager.GetString("C", Culture);
+        }
+
+        internal static string D()
+        {
+            return ResourceManager.GetString("D", Culture);
+        }
+
+        internal static string E()
+        {
+            return ResourceManager.GetString("E", Culture);
+        }
+
+        internal static string F()
+        {
+            return ResourceManager.GetString("F", Culture);
+        }
+
+        internal static string G()
+        {
+            return ResourceManager.GetString("G", Culture);
+        }
+
+        internal static string H()
+        {
+            return ResourceManager.GetString("H", Culture);
+        }
+
+        internal static string I()
+        {
+            return ResourceManager.GetString("I", Culture);
+        }
+
+        internal static string J()
+        {
+            return ResourceManager.GetString("J", Culture);
+        }
+
+        internal static string K()
+        {
+            return ResourceManager.GetString("K", Culture);
+        }
+
+        internal static string L()
+        {
+            return ResourceManager.GetString("L", Culture);
+        }
+
+        internal static string M()
+        {
+            return ResourceManager.GetString("M", Culture);
+        }
+
+        internal static string N()
+        {
+            return ResourceManager.GetString("N", Culture);
+        }
+
+        internal static string O()
+        {
+            return ResourceManager.GetString("O", Culture);
+        }
+
+        internal static string P()
+        {
+            return ResourceManager.GetString("P", Culture);
+        }
+
+        internal static string Q()
+        {
+            return ResourceManager.GetString("Q", Culture);
+        }
+
+        internal static string R()
+        {
+            return ResourceManager.GetString("R", Culture);
+        }
+
+        internal static string S()
+        {
+            return ResourceManager.GetString("S", Culture);
+        }
+
+        internal static string T()
+        {
+            return ResourceManager.GetString("T", Culture);
+        }
+
+        internal static string V()
+        {
+            return ResourceManager.GetString("V", Culture);
+        }
+
+        internal static string W()
+        {
+            return ResourceManager.GetString("W", Culture);
+        }
+
+        internal static string X()
+        {
+            return ResourceManager.GetString("X", Culture);
+        }
+
+        internal static string a()
+        {
+            return ResourceManager.GetString("a", Culture);
+        }
+
+        internal static string b()
+        {
+            return ResourceManager.GetString("b", Culture);
+        }
+
+        internal static string c()
+        {
+            return ResourceManager.GetString("c", Culture);
+        }
+
+        internal static string d()
+        {
+            return ResourceManager.GetString("d", Culture);
+        }
+
+        internal static string e()
+        {
+            return ResourceManager.GetString("e", Culture);
+        }
+
+        internal static string f()
+        {
+            return ResourceManager.GetString("f", Culture);
+        }
+
+        internal static string g()
+        {
+            return ResourceManager.GetString("g", Culture);
+        }
+
+        internal static string h()
+        {
+            return ResourceManager.GetString("h", Culture);
+        }
+
+        internal static string i()
+        {
+            return ResourceManager.GetString("i", Culture);
+        }
+
+        internal static string j()
+        {
+            return ResourceManager.GetString("j", Culture);
+        }
+
+        internal static string k()
+        {
+            return ResourceManager.GetString("k", Culture);
+        }
+
+        internal static string l()
+        {
+            return ResourceManager.GetString("l", Culture);
+        }
+
+        internal static string m()
+        {
+            return ResourceManager.GetString("m", Culture);
+        }
+
+        internal static string n()
+        {
+            return ResourceManager.GetString("n", Culture);
+        }
+
+        internal static string o()
+        {
+            return ResourceManager.GetString("o", Culture);
+        }
+
+        internal static string p()
+        {
+            return ResourceManager.GetString("p", Culture);
+        }
+
+        internal static string q()
+        {
+            return ResourceManager.GetString("q", Culture);
+        }
+
+        internal static string r()
+        {
+            return ResourceManager.GetString("r", Culture);
+        }
+
+        internal static string s()
+        {
+            return ResourceManager.GetString("s", Culture);
+        }
+
+        internal static string t()
+        {
+            return ResourceManager.GetString("t", Culture);
+        }
+
+        internal static string u()
+        {
+            return ResourceManager.GetString("u", Culture);
+        }
+
+        internal static string v()
+        {
+            return ResourceManager.GetString("v", Culture);
+        }
+
+        internal static string w()
+        {
+            return ResourceManager.GetString("w", Culture);
+        }
+
+        internal static string x()
+        {
+            return ResourceManager.GetString("x", Culture);
+        }
+
+        internal static string y()
+        {
+            return ResourceManager.GetString("y", Culture);
+        }
+
+        internal static string z()
+        {
+            return ResourceManager.GetString("z", Culture);
+        }
+    }
+}
