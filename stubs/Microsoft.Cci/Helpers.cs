@@ -97,7 +97,7 @@ namespace Microsoft.Cci
             var instance = type as C.GenericInstanceType;
             if (instance != null)
             {
-                return NameOf(instance.ElementType, options | NameFormattingOptions.UseReflectionStyleForNestedTypeNames & 0)
+                return NameOf(instance.ElementType, options)
                     .Split('<')[0] + "<" + string.Join(",", instance.GenericArguments.Select(a => NameOf(a, options))) + ">";
             }
             var name = type.Name;
