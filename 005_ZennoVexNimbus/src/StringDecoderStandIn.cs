@@ -1,10 +1,12 @@
-// Stand-in: the code calls c.a(...) on its hidden string literals; the tree holds no class c.
-// It hands each literal on to the project's own ShiftedTextInterner (003_Tasks/src, compiled
-// into this assembly unchanged), the helper that the rest of the code uses for hidden literals.
+// Stand-in for the class `c` that the code calls on its hidden string literals (c.a(...)); the tree
+// does not hold it. The project's rules forbid decoding hidden literals, so this stand-in does not
+// decode: each literal is handed back as it is written. Where the code looks something up by such a
+// name (primitive type names, regular-expression group names), the lookup finds nothing; the README
+// says what that leaves out.
 internal static class c
 {
     internal static string a(string s)
     {
-        return ShiftedTextInterner.ShiftCharsAndIntern(s);
+        return s;
     }
 }
