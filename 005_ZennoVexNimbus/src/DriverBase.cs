@@ -124,10 +124,10 @@ namespace ZennoVex.Nimbus
             }
 
             // Runs after any fallback, so it always sees the specifier that was kept. Wrapping the
-            // text as "%" + specifier + "b" gives a command with exactly one parameter, whose tag
-            // is read at index 0. This call is outside the try block, so an exception here reaches
+            // text as the IVI-COM value tag "%Value:" + specifier + "%" gives a command with exactly
+            // one parameter, whose tag is read at index 0. This call is outside the try block, so an exception here reaches
             // the caller with the field already changed.
-            var cmd = IviComInstrumentCommandParser.ParseAndValidateCommand("%" + this.commandDefaultIntegerSpecifier + "b", new IviComParameter[0], IviComPrimitiveType.Int32, false, new IviComInstrumentCommandNumericParamTag(), new IviComInstrumentCommandNumericParamTag());
+            var cmd = IviComInstrumentCommandParser.ParseAndValidateCommand("%Value:" + this.commandDefaultIntegerSpecifier.TrimStart('%') + "%", new IviComParameter[0], IviComPrimitiveType.Int32, false, new IviComInstrumentCommandNumericParamTag(), new IviComInstrumentCommandNumericParamTag());
             this.CommandDefaultIntegerTag = (IviComInstrumentCommandNumericParamTag)cmd.ParamTags[0];
         }
 
@@ -149,7 +149,7 @@ namespace ZennoVex.Nimbus
 
             // Runs on the kept specifier; the single parameter's tag is read at index 0 and is not
             // caught on failure.
-            var cmd = IviComInstrumentCommandParser.ParseAndValidateCommand("%" + this.commandDefaultFloatSpecifier + "b", new IviComParameter[0], IviComPrimitiveType.Double, false, new IviComInstrumentCommandNumericParamTag(), new IviComInstrumentCommandNumericParamTag());
+            var cmd = IviComInstrumentCommandParser.ParseAndValidateCommand("%Value:" + this.commandDefaultFloatSpecifier.TrimStart('%') + "%", new IviComParameter[0], IviComPrimitiveType.Double, false, new IviComInstrumentCommandNumericParamTag(), new IviComInstrumentCommandNumericParamTag());
             this.CommandDefaultFloatTag = (IviComInstrumentCommandNumericParamTag)cmd.ParamTags[0];
         }
 
@@ -171,7 +171,7 @@ namespace ZennoVex.Nimbus
 
             // The parser receives fresh numeric and string tag objects. Only the first tag of the
             // result is kept, cast to the numeric kind that matches the Int32 parameter.
-            var res = IviComInstrumentResponseParser.ParseAndValidateResponse("%" + this.responseDefaultIntegerSpecifier + "b", new IviComParameter[0], IviComPrimitiveType.Int32, false, new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseStringParamTag());
+            var res = IviComInstrumentResponseParser.ParseAndValidateResponse("%Value:" + this.responseDefaultIntegerSpecifier.TrimStart('%') + "%", new IviComParameter[0], IviComPrimitiveType.Int32, false, new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseStringParamTag());
             this.ResponseDefaultIntegerTag = (IviComInstrumentResponseNumericParamTag)res.ParamTags[0];
         }
 
@@ -190,7 +190,7 @@ namespace ZennoVex.Nimbus
                 this.ResponseDefaultFloatFormat = (ScanfNumericToken)ScanfParser.ParseSpecifier(this.ResponseDefaultFloatSpecifier);
             }
 
-            var res = IviComInstrumentResponseParser.ParseAndValidateResponse("%" + this.responseDefaultFloatSpecifier + "b", new IviComParameter[0], IviComPrimitiveType.Double, false, new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseStringParamTag());
+            var res = IviComInstrumentResponseParser.ParseAndValidateResponse("%Value:" + this.responseDefaultFloatSpecifier.TrimStart('%') + "%", new IviComParameter[0], IviComPrimitiveType.Double, false, new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseStringParamTag());
             this.ResponseDefaultFloatTag = (IviComInstrumentResponseNumericParamTag)res.ParamTags[0];
         }
 
@@ -210,7 +210,7 @@ namespace ZennoVex.Nimbus
                 this.ResponseDefaultStringFormat = (ScanfStringToken)ScanfParser.ParseSpecifier(this.ResponseDefaultStringSpecifier);
             }
 
-            var res = IviComInstrumentResponseParser.ParseAndValidateResponse("%" + this.responseDefaultStringSpecifier + "b", new IviComParameter[0], IviComPrimitiveType.String, false, new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseStringParamTag());
+            var res = IviComInstrumentResponseParser.ParseAndValidateResponse("%Value:" + this.responseDefaultStringSpecifier.TrimStart('%') + "%", new IviComParameter[0], IviComPrimitiveType.String, false, new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseNumericParamTag(), new IviComInstrumentResponseStringParamTag());
             // The first tag is cast to the string tag kind, matching the String parameter passed
             // above.
             this.ResponseDefaultStringTag = (IviComInstrumentResponseStringParamTag)res.ParamTags[0];

@@ -722,7 +722,7 @@ namespace ZennoVex.Nimbus.VisaNet
         /// <summary>The regular expression that provides the pattern for parsing printf-style format strings.</summary>
         static readonly Regex RegexFormat = new Regex(@"
 		  (?<LiteralCharacters>\%\%)										  
-		| (?'replacementField'                                                  # `replacement field' group.
+		| (?'Ieee488Block'                                                  # `replacement field' group.
               \%                                                                # Starts with a percent sign.
               (?'flags'-|0|"+" "+@")?                                                       # Left and zero padding and alignment flags.
               (?<I4488H>\d+|\*|r)?                                              # Width modifier.
@@ -737,7 +737,7 @@ namespace ZennoVex.Nimbus.VisaNet
               (\.(?'precision'\d+|\*))?                                         # Precision modifier.
               (?'sizemod'(ll|hh|h|hj|l|t|z|L))?                                 # Argument size modifier.
               (?'typecode'[ebBBHILGM])                                          # Primary conversion code with size modifier.	                                                        
-              (?'i488format'#[QB123H])?                                         # Alternative form code specifically for IEEE 488 block types.	                                                        
+              (?'i488format'\#[QB123H])?                                         # Alternative form code specifically for IEEE 488 block types.	                                                        
               )                                                                 # End of `replacement field' group. Part of next group.
           | (?'ieee488List'                                                     # Start of `IEEE 488' group.
               (?'ieee488ListSpecifier'                                          # Start of `488 list specifier' group.
@@ -748,23 +748,23 @@ namespace ZennoVex.Nimbus.VisaNet
                   (?'precision'\d+|\*)?                                         # Precision modifier.
                   (?'sizemod'(ll|hh|h|hj|l|t|z|L))?                             # Argument size modifier.
                   (?'typecode'[ebBBHILGM])                                      # Primary conversion code with size modifier.	                                                        
-                  (?'i488format'#[QB123H])?                                     # Alternative form code specifically for IEEE 488 block types.	                                                        
+                  (?'i488format'\#[QB123H])?                                     # Alternative form code specifically for IEEE 488 block types.	                                                        
                   )                                                             # End of `488 block type' group within the list.
               )                                                                 # End of `IEEE 488' group.
-          | %(?'ieee488RawBinary'                                               # Raw binary format.
+          | %(?'Ieee488RawBinary'                                               # Raw binary format.
               (?'endianness'[<>])?                                              # Big vs. little-endian.
               (?'sizemod'(ll|hh|h|hj|l|t|z))?                                   # Argument size modifier.
               (?'flags'-|" + " " + @")?                                             # Left and zero padding and alignment flags.
               (?'typecode'b)                                                    # Primary conversion code with size modifier.
-              (?'i488format'#)?                                                 # Receive all available data.
+              (?'i488format'\#)?                                                 # Receive all available data.
               (?<I4488H>\d+|\*)?                                                # Width modifier applies to list multiplier.
               )                                                                 # End of `IEEE 488 raw binary' group.
-          | %(?'cccRawBinary'                                                   # 488.2 arbitrary data format.
+          | %(?'Ieee488RawData'                                                   # 488.2 arbitrary data format.
               (?'sizemod'(ll|hh|h|hj|l|t|z|u|g))?                               # Argument size modifier.
               (?'typecode'[bB])                                                 # Primary conversion code with size modifier.
               (?<I4488H>\d+|\*|r)?                                              # Length specifier.  r means open ended.
               )                                                                 # End of `488.2 arbitrary data' group.
-          | (?'escape sequences'		                                        # Escape sequences.
+          | (?'escapesequences'		                                        # Escape sequences.
               \\                                                            
               ([ntvbrfa\\]|abc|[0-7]{1,3}|x[0-9a-fA-F]+))                       # Basic escape format.  Does not include trigraphs.
           | (?'timeformat'                                                      # Time formatting conversions.
@@ -790,14 +790,14 @@ namespace ZennoVex.Nimbus.VisaNet
               (?'typecode'[cs])                                                 # Use ,s not ,S like %CCC.
               (?'quoteflag'['""])?                                              # Whether to process ' or "" as part of the string.
               )
-          | (?'ieee488NumericList'                                              # Similar to `%CCC' but for list of IEEE 488 numbers.
+          | (?'Ieee488NumericList'                                              # Similar to `%CCC' but for list of IEEE 488 numbers.
               %
-              (?'flags'-|0|+)?                                                  # Left and zero padding and alignment flags.
+              (?'flags'-|0|\+)?                                                  # Left and zero padding and alignment flags.
               (?<I4488H>\d+|\*|r)?                                              # Width modifier.!!Length
               (\.(?'precision'\d+|\*))?                                         # Precision modifier.!!Precision
               (?'sizemod'(ll|hh|h|hj|l|t|z|L))?
               (?'typecode'[eEfFgGcCdiouxX])
-              (?'i488format'#[QB123H])?                                         # Alternative form code specifically for IEEE 488 block types.	    
+              (?'i488format'\#[QB123H])?                                         # Alternative form code specifically for IEEE 488 block types.	    
               )
           | (?'C'                                                               # Only supports C not c because it is ambiguous.
               \%

@@ -17,13 +17,13 @@ namespace ZennoVex.Nimbus.VisaNet {
 		/// </summary>
 		private static readonly Regex parsingPattern = new Regex(@"
 		((?<regular>		[^%\s]+)
-		|				 (?<formatNumeric>					%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<partialSize>[hl])?(?<typeCode>[qrsd])(?<ieee488Format>1|2|3|H|Q|B)?)
-		|				 (?<formatNumericList>				%(?<width>\*|[1-9][0-9]*)(#(?<length>\*|[1-9][0-9]*))?(?<partialSize>[hl])?(?<typeCode>[qrsd])(?<ieee488Format>1|2|3|H|Q|B)?)
+		|				 (?<formatNumeric>					%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<partialSize>[hl])?(?<typeCode>[diuoxXeEfFgGaA])(?<ieee488Format>1|2|3|H|Q|B)?)
+		|				 (?<formatNumericList>				%(?<width>\*|[1-9][0-9]*)(\#(?<length>\*|[1-9][0-9]*))?(?<partialSize>[hl])?(?<typeCode>[diuoxXeEfFgGaA])(?<ieee488Format>1|2|3|H|Q|B)?)
 		|				 (?<formatBinaryBlock>				%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<partialSize>ll|l)?(?<typeCode>b))
-		|				 (?<formatRawBinary>				%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?#(?<byteOrder>bLE|bBE)?(?<partialSize>ll|l)?(?<typeCode>y))
-		|				 (?<formatCharacter>				%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<typeCode>[cet])?)
+		|				 (?<formatRawBinary>				%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?\#(?<byteOrder>bLE|bBE)?(?<partialSize>ll|l)?(?<typeCode>y))
+		|				 (?<formatCharacter>				%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<typeCode>[cet]))
 		|				 (?<formatString>					%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<typeCode>s)?)
-		|				 (?<formatStringList>				%(?<width>\*|[1-9][0-9]*)(#(?<length>\*|[1-9][0-9]*))?(?<partialSize>l)?(?<typeCode>h)?(?<typeCode2>t)?(?<quoteHandling>q|Q)?)
+		|				 (?<formatStringList>				%(?<width>\*|[1-9][0-9]*)(\#(?<length>\*|[1-9][0-9]*))?(?<partialSize>l)?(?<typeCode>h)?(?<typeCode2>t)?(?<quoteHandling>q|Q)?)
 		|				 (?<formatStringWithWhiteSpace>		%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<charSet>\[\^?-?\]?[^\]]*\]))
 		|				 (?<formatInvalid>					%(?<modifier>[-#hjltzqCEGHIOPQS0-9: ]+)(?<typeCode>.[hlt]?[kms]?|(?<charSet>\[.*?\])))
 		)
@@ -135,8 +135,8 @@ namespace ZennoVex.Nimbus.VisaNet {
 
 			if (m.Groups["partialSize"].Success) { token.SizeModifier = m.Groups["partialSize"].Value; }
 
-			// The numeric regex only allows the type codes q, r, s and d, and of those only 'd'
-			// passes the integer test, so q, r and s fall through to UnknownNumericType.
+			// The numeric regex allows the integer codes (d, i, u, o, x, X) and the floating-point
+			// codes (a, A, e, E, f, F, g, G); any other code falls through to UnknownNumericType.
 			if (IsFloatingPointConversion(token.TypeCode)) {
 				// A size modifier never set here is expected to read as an empty string, not null,
 				// because the length is read directly.

@@ -14,11 +14,11 @@ namespace ZennoVex.Nimbus.IviCom
         // and numeric formats of a tag.
         private const string ParamMatchGroup = "param";
         private const string ResponseFormatParseRegex =
-            @"(?<param> < \s* (?<paramName>[A-Za-z_][A-Za-z0-9_]*) \s* (?<paramFormat> : [^>]*)? > )";
+            @"(?<param> % (?<paramName>[A-Za-z_][A-Za-z0-9_]*) (?: : (?<paramFormat>[^%]*) )? % )";
         private const string ResponseStringParamTagFormatParseRegex =
             @"^ \s* (?<width>\d+)? \s* (?<listsep> \( \s* [^)\s] \s* \) | , )? \s* (?<listsize>\d+)? \s* (?<quote>[qQ])? \s* (?<charset> \[ [^\]]* \] )? \s* s \s* $";
         private const string ResponseNumericParamTagFormatParseRegex =
-            @"^ \s* (?: (?<ascii> (?<ieee>\#[123HQB])? (?<width>\d+)? (?<precision>\.\d+)? (?<separator> \( \s* [^)\s] \s* \) | , )? (?<size>\d+)? (?<typeCode>[dioxXeEfgG]) ) | (?<definite> \#b (?<size>\d+)? ) | (?<raw> \#r (?<size>\d+)? (?<byteOrder>[<>])? ) ) \s* $";
+            @"^ \s* (?: (?<ascii> (?<ieee>N(?:R[123])|\#[HQB])? (?<width>\d+)? (?<precision>\.\d+)? (?<separator> \( \s* [^)\s] \s* \) | , )? (?<size>\d+)? (?<sizemod>ll|[hlL])? (?<typeCode>[dioxXeEfgG]) ) | (?<definite> (?<size>\d+)? \#b ) | (?<raw> (?<size>\d+)? (?<byteOrder>[<>])? \#r ) ) \s* $";
 
         #region Constructors
 

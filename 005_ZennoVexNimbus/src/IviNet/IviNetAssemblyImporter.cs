@@ -448,6 +448,11 @@ namespace ZennoVex.Nimbus.IviNet {
 						// TargetMethods and InterfaceMethods are parallel arrays. Entry i of one
 						// implements entry i of the other.
 						for (int i = 0; i < interfaceMapping.TargetMethods.Length; i++) {
+							// Static interface members (static abstract members of newer runtimes)
+							// are not instance members of the type, so they are not mapped.
+							if (interfaceMapping.InterfaceMethods[i].IsStatic) {
+								continue;
+							}
 							List<MethodInfo> interfaceMethods;
 							if (interfaceImplementationMap.TryGetValue(interfaceMapping.TargetMethods[i], out interfaceMethods) == false) {
 								interfaceMethods = new List<MethodInfo>();
@@ -880,7 +885,8 @@ namespace ZennoVex.Nimbus.IviNet {
 				MemberInfo mi = d.ImplementedInterfaceMembers[i].ImportedMember;
 				// The reflection member's declaring interface gives the resolved interface object.
 				// Its member list must already exist for the lookup below.
-				IviNetInterface iviNetInterface = (IviNetInterface)ResolveTypeNoAdd(mi.DeclaringType);
+				IviNetInterface iviNetInterface = (IviNetInterface)ResolveTypeNoAdd(ImportTypeInternal(mi.DeclaringType));
+				iviNetInterface.EnsureTypeMembersExist(null);
 				d.ImplementedInterfaceMembers[i] =
 					iviNetInterface.Methods.SingleOrDefault(dv => dv.ImportedMember == mi);
 				if (d.ImplementedInterfaceMembers[i] == null) {
@@ -931,7 +937,8 @@ namespace ZennoVex.Nimbus.IviNet {
 
 			for (int i = 0; i < d.ImplementedInterfaceMembers.Count; i++) {
 				MemberInfo mi = d.ImplementedInterfaceMembers[i].ImportedMember;
-				IviNetInterface iviNetInterface = (IviNetInterface)ResolveTypeNoAdd(mi.DeclaringType);
+				IviNetInterface iviNetInterface = (IviNetInterface)ResolveTypeNoAdd(ImportTypeInternal(mi.DeclaringType));
+				iviNetInterface.EnsureTypeMembersExist(null);
 				d.ImplementedInterfaceMembers[i] =
 					iviNetInterface.Properties.SingleOrDefault(dv => (dv.ImportedMember as PropertyInfo).GetGetMethod() == mi);
 				if (d.ImplementedInterfaceMembers[i] == null) {
@@ -960,7 +967,8 @@ namespace ZennoVex.Nimbus.IviNet {
 
 			for (int i = 0; i < d.ImplementedInterfaceMembers.Count; i++) {
 				MemberInfo mi = d.ImplementedInterfaceMembers[i].ImportedMember;
-				IviNetInterface iviNetInterface = (IviNetInterface)ResolveTypeNoAdd(mi.DeclaringType);
+				IviNetInterface iviNetInterface = (IviNetInterface)ResolveTypeNoAdd(ImportTypeInternal(mi.DeclaringType));
+				iviNetInterface.EnsureTypeMembersExist(null);
 				d.ImplementedInterfaceMembers[i] =
 					iviNetInterface.Events.SingleOrDefault(dv => (dv.ImportedMember as EventInfo).GetAddMethod() == mi);
 				if (d.ImplementedInterfaceMembers[i] == null) {

@@ -251,12 +251,12 @@ namespace ZennoVex.Nimbus.IviNet
         {
             switch (type.EntityType)
             {
-                case EntityType.IviNetClass: type.Assembly.Classes.Add((IviNetClass)type); break;
-                case EntityType.IviNetDelegate: type.Assembly.Delegates.Add((IviNetDelegate)type); break;
-                case EntityType.IviNetEnum: type.Assembly.Enums.Add((IviNetEnum)type); break;
-                case EntityType.IviNetException: type.Assembly.Exceptions.Add((IviNetException)type); break;
-                case EntityType.IviNetInterface: type.Assembly.Interfaces.Add((IviNetInterface)type); break;
-                case EntityType.IviNetStruct: type.Assembly.Structs.Add((IviNetStruct)type); break;
+                case EntityType.IviNetClass: type.Assembly.Classes.ItemAdded((IviNetClass)type); break;
+                case EntityType.IviNetDelegate: type.Assembly.Delegates.ItemAdded((IviNetDelegate)type); break;
+                case EntityType.IviNetEnum: type.Assembly.Enums.ItemAdded((IviNetEnum)type); break;
+                case EntityType.IviNetException: type.Assembly.Exceptions.ItemAdded((IviNetException)type); break;
+                case EntityType.IviNetInterface: type.Assembly.Interfaces.ItemAdded((IviNetInterface)type); break;
+                case EntityType.IviNetStruct: type.Assembly.Structs.ItemAdded((IviNetStruct)type); break;
                 default: break;
             }
         }
