@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ZennoVex.Nimbus.ObjectModel;
+
 
 namespace ZennoVex.Nimbus.Help.ObjectModel
 {

@@ -1,4 +1,4 @@
-using ZennoVex.Nimbus.ObjectModel;
+
 
 namespace ZennoVex.Nimbus.Help.ObjectModel
 {

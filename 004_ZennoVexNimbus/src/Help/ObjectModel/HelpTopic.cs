@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
-using ZennoVex.Nimbus.ObjectModel;
+
 
 namespace ZennoVex.Nimbus.Help.ObjectModel
 {
