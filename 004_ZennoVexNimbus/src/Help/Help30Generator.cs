@@ -89,7 +89,7 @@ namespace ZennoVex.Nimbus.Help
                                 new XElement(ns + "Vendor", project.Vendor ?? string.Empty),
                                 new XElement(ns + "BookList", project.Title ?? project.Name),
                                 new XElement(ns + "Moniker", project.Product ?? project.Name),
-                                new XElement(ns + "baseContentDirectory", new XAttribute("path", packageFileName)))))))
+                                new XElement(ns + "baseContentDirectory", new XElement(ns + "location", new XAttribute("path", packageFileName))))))))
                 .Save(Path.Combine(help3Folder, MediaFileName));
         }
 

@@ -47,7 +47,7 @@ namespace ZennoVex.Nimbus.Help
             // exists here.
             var library = item as IviCLibrary;
             if (library != null)
-                return GetLink(library);
+                return GetLink(library, IviCLibraryHtmlFileGenerator.PageKind.FunctionsAndAttributes);
 
             var branch = item as IviCBranchNode;
             if (branch != null)

@@ -9,6 +9,29 @@ namespace ZennoVex.Nimbus.Help
     /// </summary>
     public class IviCDriverTocRootGenerator : IviCDriverHtmlFileGenerator
     {
+        // Tokens of the table of contents root topic; they are the boilerplate pages' tokens of the
+        // same meaning, so one template text serves both.
+        private const string TEXT_TOC_ROOT_NODE_ID = "###TOC_ROOT_NODE_ID###";
+        private const string TEXT_INSTALLATION_IVIC_FILES = "###INSTALLATION_IVIC_FILES###";
+        private const string TEXT_PREFIX = "###DRIVER_IVI_FUNCTIONS_PREFIX###";
+        private const string TEXT_UPPERCASE_PREFIX = "###DRIVER_IVI_FUNCTIONS_PREFIX_UPPER###";
+        private const string TEXT_LOWERCASE_PREFIX = "###DRIVER_IVI_FUNCTIONS_PREFIX_LOWER###";
+        private const string TEXT_COPYRIGHT = "###DRIVER_COPYRIGHT###";
+        private const string TEXT_DRIVER_NAME = "###DRIVER_NAME###";
+        private const string TEXT_VENDOR_NAME = "###DRIVER_VENDOR###";
+        private const string TEXT_BRANCH_DESCRIPTION = "###DRIVER_LONG_DESCRIPTION###";
+        private const string TEXT_DRIVER_DISPLAY_NAME = "###DRIVER_DESCRIPTION###";
+        private const string TEXT_DRIVER_DEFAULT_INSTRUMENT_MODEL = "###DRIVER_INSTRUMENT_MODEL_ID_DEFAULT_VALUE###";
+        private const string TEXT_DRIVER_VERSION_MAJOR_MINOR = "###DRIVER_VERSION_MAJORMINOR###";
+        private const string TEXT_DRIVER_VERSION_MAJOR_MINOR_BUILD = "###DRIVER_VERSION_MAJORMINORBUILD###";
+        private const string TEXT_DRIVER_VERSION_MAJOR_MINOR_BUILD_REVISION = "###DRIVER_VERSION_MAJORMINORBUILDREVISION###";
+        private const string TEXT_DRIVER_VERSION_MAJOR = "###DRIVER_VERSION_MAJOR###";
+        private const string TEXT_DRIVER_VERSION_MINOR = "###DRIVER_VERSION_MINOR###";
+        private const string TEXT_DRIVER_SUPPORTED_INSTRUMENT_MODELS = "###DRIVER_MODEL_LIST###";
+
+        // Scheme prefix stripped from topic links, as HelpTopicGenerator.GetTopicLink does.
+        private const string TOPIC_FILE_EXTENSION = Constants.ApplicationSchemeQualifier;
+
         public IviCDriverTocRootGenerator(IviCDriverHtmlTemplate template)
             : base(template)
         {

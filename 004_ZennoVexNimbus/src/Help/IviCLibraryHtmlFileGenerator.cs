@@ -166,6 +166,12 @@ namespace ZennoVex.Nimbus.Help
         /// This chooses which library template GetFileContent uses: the combined page, functions
         /// only, or attributes only.
         /// </summary>
+        /// <summary>
+        /// Ends the file name of the functions-and-attributes page after the library prefix (see
+        /// IviCDriverIdElements.GetLibraryIdElement).
+        /// </summary>
+        public const string LibraryTopicFileNameSuffix = "-lib-functions-attributes" + IviCDriverTopicNames.TopicFileExtension;
+
         public enum PageKind
         {
             FunctionsAndAttributes,
