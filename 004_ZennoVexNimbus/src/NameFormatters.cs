@@ -55,6 +55,30 @@ internal static class NameFormatters
     }
 
     /// <summary>
+    /// Names shown in page text: no interface qualification.
+    /// </summary>
+    internal static INimbusReferenceNameFormatter Friendly()
+    {
+        return plainFormatter;
+    }
+
+    /// <summary>
+    /// Names of help topics (their context aliases): safe in file names.
+    /// </summary>
+    internal static INimbusReferenceNameFormatter Topic()
+    {
+        return fileFormatter;
+    }
+
+    /// <summary>
+    /// Titles of table of contents entries: members are not prefixed by their interface.
+    /// </summary>
+    internal static INimbusReferenceNameFormatter TableOfContents()
+    {
+        return unqualifiedFormatter;
+    }
+
+    /// <summary>
     /// Returns the same instance as GetGuidFormatter, so ids issued through either accessor come
     /// from one table.
     /// </summary>

@@ -184,7 +184,7 @@ namespace ZennoVex.Nimbus.Help
             // Imported assemblies get an empty string rather than null from this overload.
             if (!asm.IsImported)
             {
-                return HtmlFileName.GetFileName(asm);
+                return Identifiers.GetIviNetHtmlFileName(asm);
             }
             return string.Empty;
         }
@@ -208,7 +208,7 @@ namespace ZennoVex.Nimbus.Help
                 type = type.RootElementType;
             }
 
-            return HtmlFileName.GetFileName(type);
+            return Identifiers.GetIviNetHtmlFileName(type);
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace ZennoVex.Nimbus.Help
                 }
             }
 
-            return HtmlFileName.GetFileName(evt);
+            return Identifiers.GetIviNetHtmlFileName(evt);
         }
 
         /// <summary>
@@ -280,8 +280,8 @@ namespace ZennoVex.Nimbus.Help
             // cast to IviNetTypeMember picks the member-page overload of GetFileName instead of
             // the overload-list one.
             return returnLinkToOverloadPageIfMethodIsOverloaded & meth.IsOverloaded
-                ? HtmlFileName.GetFileName(meth)
-                : HtmlFileName.GetFileName((IviNetTypeMember)meth);
+                ? Identifiers.GetIviNetHtmlFileName(meth)
+                : Identifiers.GetIviNetHtmlFileName((IviNetTypeMember)meth);
         }
 
         /// <summary>
@@ -301,7 +301,7 @@ namespace ZennoVex.Nimbus.Help
                 }
             }
 
-            return HtmlFileName.GetFileName(prop);
+            return Identifiers.GetIviNetHtmlFileName(prop);
         }
 
         /// <summary>
