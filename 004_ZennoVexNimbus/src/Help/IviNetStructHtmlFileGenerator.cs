@@ -275,6 +275,25 @@ public class IviNetStructHtmlFileGenerator : IviNetTypeMemberImplementorHtmlFile
     }
   }
 
+  /// <summary>
+  /// A structure inherits members only from System.ValueType, a class, so its inherited entries
+  /// use the class page's inherited-member templates.
+  /// </summary>
+  protected override string GetInheritedMethodEntryTemplate()
+  {
+    return Template.IviNetClassInheritedMethod;
+  }
+
+  protected override string GetInheritedPropertyEntryTemplate()
+  {
+    return Template.IviNetClassInheritedProperty;
+  }
+
+  protected override string GetInheritedEventEntryTemplate()
+  {
+    return Template.IviNetClassInheritedEvent;
+  }
+
   #region Metadata
   /// <summary>
   /// Builds the node page that lists only methods. It repeats the main page's replacement sequence
