@@ -2,7 +2,6 @@ using System;
 
 using EvneVex.Utility;
 
-using ZennoVex.Nimbus.Help.Properties;
 using ZennoVex.Nimbus.IviC;
 
 

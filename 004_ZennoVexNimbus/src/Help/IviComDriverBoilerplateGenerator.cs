@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Linq;
 
-using EvneVex.Fusion.Conversions;
 
 using ZennoVex.Nimbus.IviCom;
 

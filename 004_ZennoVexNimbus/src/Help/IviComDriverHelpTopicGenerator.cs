@@ -1,6 +1,5 @@
 using EvneVex.Utility;
 
-using ZennoVex.Nimbus.Help.Properties;
 using ZennoVex.Nimbus.IviC;
 using ZennoVex.Nimbus.IviCom;
 

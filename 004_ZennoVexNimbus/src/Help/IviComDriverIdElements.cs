@@ -3,7 +3,6 @@ using System.IO;
 
 using EvneVex.Utility;
 
-using ZennoVex.Nimbus.Help.Properties;
 using ZennoVex.Nimbus.IviC;
 using ZennoVex.Nimbus.IviCom;
 

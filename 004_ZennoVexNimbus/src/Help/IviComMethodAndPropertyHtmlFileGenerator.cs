@@ -1,6 +1,5 @@
 namespace ZennoVex.Nimbus.Help {
     using System.Linq;
-    using ZennoVex.OM;
     using ZennoVex.Nimbus.IviCom;
 
     public class IviComMethodAndPropertyHtmlFileGenerator : IviComDriverHtmlFileGenerator {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 
 using ZennoVex.Nimbus.IviNet;
-using ZennoVex.Nimbus.ObjectModel;
 using EvneVex.Utility;
 
 namespace ZennoVex.Nimbus.Help {

@@ -4,7 +4,6 @@ using System.Text;
 using System.Linq;
 
 using ZennoVex.Nimbus.IviNet;
-using ZennoVex.Nimbus.ObjectModel;
 using EvneVex.Utility;
 
 namespace ZennoVex.Nimbus.Help {
