@@ -149,7 +149,7 @@ namespace ZennoVex.Nimbus.Help
 
 			result = new StringBuilder();
 
-			if ( attr.RangeCheck.Style == RangeCheckStyleEx.Range )
+			if ( attr.RangeCheck.Style == RangeCheckStyleEx.Continuous )
 			{
 
 				// A range-style check with an empty data map, or a list-style attribute, produces
@@ -348,7 +348,7 @@ namespace ZennoVex.Nimbus.Help
 
 			result = new StringBuilder();
 
-			if ( attr.RangeCheck.Style == RangeCheckStyleEx.List )
+			if ( attr.RangeCheck.Style == RangeCheckStyleEx.Discrete )
 			{
 
 				if ( attr.RangeCheck.DataMap.Count == 1 )
@@ -936,7 +936,7 @@ namespace ZennoVex.Nimbus.Help
 			// Only channel attributes are addressed by their own repeated capability. Every other
 			// kind is addressed through the parent of its associated repeated capability, which
 			// may be null, and null leads to the no-repcap description.
-			if ( repCap != null && attr.Kind != AttributeKind.Channel )
+			if ( repCap != null && attr.Kind != AttributeKind.RepCapSelector )
 			{
 				repCap = repCap.Parent;
 			}

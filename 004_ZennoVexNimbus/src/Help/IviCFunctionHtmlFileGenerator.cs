@@ -424,7 +424,7 @@ namespace ZennoVex.Nimbus.Help
 			// The qualifier is added only when both conditions hold. A repeated-capability
 			// parameter on a function that has no associated repeated capability gets just its
 			// summary.
-			if (param.Kind == ParameterKind.RepeatedCapability && param.ParentFunction.AssociatedRepeatedCapability != null)
+			if (param.Kind == ParameterKind.RepCapIdentifier && param.ParentFunction.AssociatedRepeatedCapability != null)
 				retval.Append(GetParameterDescriptionTableRowQualifier(param, driver));
 
 			return retval.ToString();
@@ -558,7 +558,7 @@ namespace ZennoVex.Nimbus.Help
 
 			// The return type is formatted as an input-direction type, so it gets no output
 			// pointer decoration.
-			retval.Replace("%FunctionReturnType%", IviCTypeFormatter.GetCppName(func.ReturnValueType, ParameterDirection.Input));
+			retval.Replace("%FunctionReturnType%", IviCTypeFormatter.GetCppName(func.ReturnValueType, ParameterDirection.In));
 			retval.Replace("%FunctionNameWithLibPrefix%", func.PrefixedName);
 			retval.Replace("%FunctionSyntaxParameterList%", GetFunctionSyntaxParameterList(func));
 
