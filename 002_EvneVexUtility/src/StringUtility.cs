@@ -632,7 +632,7 @@ namespace EvneVex.Utility
         /// </summary>
         /// <param name="text">text that needs to be converted</param>
         /// <returns>converted string</returns>
-        public static string TextToHtmlAttribute(string text)
+        public static string TextToHtmlAttribute(this string text)
         {
             if (text == null)
             {

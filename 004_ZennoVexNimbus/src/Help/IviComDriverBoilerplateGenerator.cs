@@ -510,7 +510,7 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviComCommandReferenceValueFirstReferenceContentIviCom(IviComMethodAndPropertyBase commandOwner)
         {
             StringBuilder builder = new StringBuilder(Template.IviComCommandReferenceValueFirstReference);
-            builder.Replace(key69, commandOwner.Guid());
+            builder.Replace(key69, GetLink(commandOwner));
             builder.Replace(key70, commandOwner.Interface.Name + key71 + commandOwner.Name);
             return builder.ToString();
         }
@@ -518,7 +518,7 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviComCommandReferenceValueNextReferenceContentIviCom(IviComMethodAndPropertyBase commandOwner)
         {
             StringBuilder builder = new StringBuilder(Template.IviComCommandReferenceValueNextReference);
-            builder.Replace(key69, commandOwner.Guid());
+            builder.Replace(key69, GetLink(commandOwner));
             builder.Replace(key70, commandOwner.Interface.Name + key71 + commandOwner.Name);
             return builder.ToString();
         }

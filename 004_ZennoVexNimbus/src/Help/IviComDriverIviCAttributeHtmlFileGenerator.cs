@@ -347,7 +347,7 @@ namespace ZennoVex.Nimbus.Help
             // For an ordinary attribute the identifier parameter selects an instance of the parent
             // of the associated repeated capability. Only an attribute of kind RepeatedCapability
             // is described against its own capability.
-            if (cap != null && attr.Kind != AttributeKind.RepeatedCapability)
+            if (cap != null && attr.Kind != AttributeKind.RepCapSelector)
                 cap = cap.Parent;
             if (cap != null)
             {

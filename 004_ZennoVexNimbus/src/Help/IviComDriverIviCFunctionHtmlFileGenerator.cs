@@ -276,7 +276,7 @@ namespace ZennoVex.Nimbus.Help
             // The repeated capability note is added only to the instance parameter, and only when
             // the function has an associated repeated capability. Every other parameter gets just
             // its escaped summary.
-            if (parameter.Kind == ParameterKind.Instance)
+            if (parameter.Kind == ParameterKind.RepCapIdentifier)
             {
                 if (parameter.ParentFunction.AssociatedRepeatedCapability != null)
                 {
@@ -465,6 +465,15 @@ namespace ZennoVex.Nimbus.Help
             entry.Replace(@"##ParameterArray##", IviCTypeFormatter.GetCppArray(parameter));
 
             return entry.ToString();
+        }
+
+        /// <summary>
+        /// The driver that a function belongs to, as its pages name it: the library prefix (the
+        /// library holds no version of its own).
+        /// </summary>
+        private static string GetDriverNameAndVersion(IviCLibrary library)
+        {
+            return library.Prefix;
         }
     }
 }

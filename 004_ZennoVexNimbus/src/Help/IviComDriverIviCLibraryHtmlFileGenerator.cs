@@ -117,6 +117,12 @@ namespace ZennoVex.Nimbus.Help
         }
 
         /// <summary>
+        /// Ends the file name of the functions-and-attributes page (see
+        /// IviComDriverIdElements.GetDriverIviCIdElement).
+        /// </summary>
+        public const string LibraryTopicFileNameSuffix = "-lib-functions-attributes" + IviComDriverTopicNames.TopicFileExtension;
+
+        /// <summary>
         /// Chooses which library template is filled. All three share the same placeholders, and
         /// ones a template lacks are simply not found.
         /// </summary>

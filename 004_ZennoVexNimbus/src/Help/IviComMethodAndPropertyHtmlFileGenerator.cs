@@ -308,7 +308,7 @@ namespace ZennoVex.Nimbus.Help {
 
             // Repeated-capability help is appended only to an index parameter whose owner has an
             // associated repeated capability; otherwise only the summary is written.
-            if ((param.Kind == ParameterKind.RepeatedCapabilityIndex) && (param.ParentMethodOrProperty.AssociatedRepeatedCapability != null)) {
+            if ((param.Kind == ParameterKind.RepCapIdentifier) && (param.ParentMethodOrProperty.AssociatedRepeatedCapability != null)) {
                 sb.Append(this.GetParameterRepCapInfo(param, driver));
             }
 

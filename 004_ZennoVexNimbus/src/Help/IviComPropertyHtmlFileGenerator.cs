@@ -252,7 +252,7 @@ namespace ZennoVex.Nimbus.Help
 
             // Ranges are shown only for the range-check style. Discrete properties use the
             // discrete values section instead, so a property never fills both sections.
-            if (prop.RangeCheck.Style == RangeCheckStyleEx.Range)
+            if (prop.RangeCheck.Style == RangeCheckStyleEx.Continuous)
             {
                 if (prop.RangeCheck.DataMap.Count == 1)
                 {
