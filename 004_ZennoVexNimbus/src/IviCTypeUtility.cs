@@ -103,7 +103,7 @@ namespace ZennoVex.Nimbus
                 iviType = IviCPrimitiveType.Int32;
             }
 
-            string typeName = iviType.Name;
+            string typeName = "Vi" + iviType.Name;
 
             // This compares the type name exactly and is case-sensitive. Types not listed here,
             // including ViString and ViBoolean, give an empty string, so the placeholder is
@@ -154,7 +154,7 @@ namespace ZennoVex.Nimbus
                 iviType = IviCPrimitiveType.Int32;
             }
 
-            string typeName = iviType.Name;
+            string typeName = "Vi" + iviType.Name;
 
             switch (typeName)
             {
@@ -243,7 +243,7 @@ namespace ZennoVex.Nimbus
 
             string builder = string.Empty;
 
-            string typeName = attr.Type.Name;
+            string typeName = "Vi" + attr.Type.Name;
 
             // Only the exact name "ViString" gets the string template. Enums are not mapped to
             // Int32 here, unlike the declaration-parameter methods.
