@@ -100,3 +100,39 @@ internal static class ModelUtilities
         get { return NameFormatters.GetQualifiedFormatter(); }
     }
 }
+
+namespace ZennoVex.Nimbus.Help
+{
+    /// <summary>Names used by the constructor and delegate pages.</summary>
+    internal static class Environment
+    {
+        internal static INimbusReferenceNameFormatter GetNimbusCSharp()
+        {
+            return NameFormatters.GetQualifiedFormatter();
+        }
+
+        internal static INimbusReferenceNameFormatter GetNimbusVisualBasic()
+        {
+            return NameFormatters.GetPlainFormatter();
+        }
+
+        internal static INimbusReferenceNameFormatter GetCSharp()
+        {
+            return NameFormatters.GetPlainFormatter();
+        }
+    }
+
+    /// <summary>Type names in the syntax sections of the method and property pages.</summary>
+    internal static class LanguageNames
+    {
+        internal static INimbusReferenceNameFormatter GetCSharp()
+        {
+            return NameFormatters.GetPlainFormatter();
+        }
+
+        internal static INimbusReferenceNameFormatter GetVisualBasic()
+        {
+            return NameFormatters.GetPlainFormatter();
+        }
+    }
+}

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using ZennoVex.Nimbus;
 using ZennoVex.Nimbus.IviNet;
 
 #endregion

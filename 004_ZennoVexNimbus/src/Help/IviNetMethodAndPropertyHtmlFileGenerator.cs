@@ -77,13 +77,13 @@ namespace ZennoVex.Nimbus.Help
 
             switch (direction)
             {
-                case ParameterDirection.Input:
+                case ParameterDirection.In:
                     result = Template.IviNetMethodAndPropertySyntaxVisualBasicParameterDirectionIn;
                     break;
-                case ParameterDirection.InputOutput:
+                case ParameterDirection.InOut:
                     result = Template.IviNetMethodAndPropertySyntaxVisualBasicParameterDirectionInOut;
                     break;
-                case ParameterDirection.Output:
+                case ParameterDirection.Out:
                     result = Template.IviNetMethodAndPropertySyntaxVisualBasicParameterDirectionOut;
                     break;
             }
@@ -204,13 +204,13 @@ namespace ZennoVex.Nimbus.Help
 
             switch (direction)
             {
-                case ParameterDirection.Input:
+                case ParameterDirection.In:
                     result = Template.IviNetMethodAndPropertySyntaxCSharpParameterDirectionIn;
                     break;
-                case ParameterDirection.InputOutput:
+                case ParameterDirection.InOut:
                     result = Template.IviNetMethodAndPropertySyntaxCSharpParameterDirectionInOut;
                     break;
-                case ParameterDirection.Output:
+                case ParameterDirection.Out:
                     result = Template.IviNetMethodAndPropertySyntaxCSharpParameterDirectionOut;
                     break;
             }
@@ -301,7 +301,7 @@ namespace ZennoVex.Nimbus.Help
             // The repeated-capability note is added only when an index parameter belongs to a
             // member that has an associated repeated capability; without one there is nothing to
             // name or link.
-            if (param.Kind == ParameterKind.RepeatedCapabilityIndex && param.ParentMethodOrProperty.AssociatedRepeatedCapability != null)
+            if (param.Kind == ParameterKind.RepCapIdentifier && param.ParentMethodOrProperty.AssociatedRepeatedCapability != null)
                 sb.Append(GetRepCapModelConstraints(param, driver));
 
             return sb.ToString();

@@ -446,7 +446,7 @@ namespace ZennoVex.Nimbus.Help {
 			StringBuilder propertyRangesBuilder = new StringBuilder();
 
 			// Only proceed if in ranges mode.
-			if (implementationProp.RangeCheck.Style == RangeCheckStyleEx.Ranges) {
+			if (implementationProp.RangeCheck.Style == RangeCheckStyleEx.Continuous) {
 
 				// One ranges entry or multiple?
 				if (implementationProp.RangeCheck.DataMap.Count == 1)
@@ -634,7 +634,7 @@ namespace ZennoVex.Nimbus.Help {
 			StringBuilder propertyDiscreteValuesResultBuilder = new StringBuilder();
 
 			// Only proceed if in discrete values mode.
-			if (implementationProp.RangeCheck.Style == RangeCheckStyleEx.DiscreteValues) {
+			if (implementationProp.RangeCheck.Style == RangeCheckStyleEx.Discrete) {
 
 				// One entry or multiple?
 				if (implementationProp.RangeCheck.DataMap.Count == 1)
@@ -1163,7 +1163,7 @@ namespace ZennoVex.Nimbus.Help {
 
 			// Add the property value to the end of the list.
 			syntaxCSharpSetterParametersBuilder.Append(GetSyntaxCSharpParameterPropertyVal(prop.Type,
-				prop.Type.IsArray, ParameterDirection.Set));
+				prop.Type.IsArray, ParameterDirection.In));
 
 			return syntaxCSharpSetterParametersBuilder.ToString();
 		}

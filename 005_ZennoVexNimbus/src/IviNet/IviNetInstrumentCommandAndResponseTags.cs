@@ -13,6 +13,13 @@ namespace ZennoVex.Nimbus.IviNet
     /// </summary>
     public class IviNetInstrumentCommandSpecifier : InstrumentCommandSpecifier<IviNetInstrumentCommandParamTag, IviNetParameter, IviNetType>
     {
+        /// <summary>
+        /// Parses an IVI.NET instrument command; false when the command does not parse.
+        /// </summary>
+        public static bool TryParse(string command, out IviNetInstrumentCommandSpecifier specifier)
+        {
+            return IviNetInstrumentCommandParser.TryParse(command, out specifier);
+        }
     }
 
     //================================================================================
