@@ -93,8 +93,13 @@ namespace ZennoVex.Nimbus.IviC {
 					return "ViInt32";
 
 				// Names are matched exactly and case-sensitively, so a misspelled or unlisted name
-				// fails here rather than producing a guessed type.
+				// fails here rather than producing a guessed type. The object model's primitive
+				// types (Status, Session, Int16, ...) are the VISA types of their names.
 				default:
+					if (type is IviCPrimitiveType) {
+						return "Vi" + typeName;
+					}
+
 					throw new ArgumentException(String.Format(CultureInfo.CurrentCulture, Resources.Exception_UnrecognizedTypeInGetCppType0, type.ToString()), "type");
 			}
 		}
