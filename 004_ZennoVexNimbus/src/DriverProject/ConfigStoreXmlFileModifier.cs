@@ -305,9 +305,8 @@ namespace ZennoVex.Nimbus.DriverProject {
 		private void RemovePublishedApi(XmlDocument configStore, SpecificationInfo instrClass, string prefix) {
 			XmlElement publishedApiElement = configStore.SelectSingleNode(string.Format("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PublishedAPIs/PublishedAPI[Name='{0}' and MajorVersion='{1}' and MinorVersion='{2}' and Type='{3}']", instrClass.Name, instrClass.Version.Major, instrClass.Version.Minor, prefix)) as XmlElement;
 			if (publishedApiElement != null) {
-				// The ID value is inserted unquoted into the predicate, so it compares as a number
-				// against the attribute.
-				XmlElement objectElement = configStore.SelectSingleNode(string.Format("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PublishedAPIFunctions/Function[@ID={0}]", publishedApiElement.GetAttribute("ID"))) as XmlElement;
+				// The reference carries the same ID text ("p50") as the entry.
+				XmlElement objectElement = configStore.SelectSingleNode(string.Format("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PublishedAPIFunctions/Function[@ID='{0}']", publishedApiElement.GetAttribute("ID"))) as XmlElement;
 				if (objectElement != null) {
 					objectElement.ParentNode.RemoveChild(objectElement);
 				}
