@@ -12,8 +12,8 @@ namespace ZennoVex.Nimbus.Serialization
         /// </summary>
         public IviComDriverXmlExporter()
             : base(
-                "IviComDriver",
-                "http://nimbus.zennovex.nu/ObjectModel/IviComDriver.xsd")
+                "ZennoVex.Nimbus.Serialization.Schemas.IviComDriverDescription.xslt",
+                "urn:zennovex:driver-1.0:driver-description")
         { }
 
         /// <summary>

@@ -292,7 +292,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             string startElementName = reader.Name;
 
-            if (startElementName == "IviNetReferencedAssembly")
+            if (startElementName == "IviNetAssembly")
             {
                 IviNetAssembly asm = null;
 
@@ -431,13 +431,13 @@ namespace ZennoVex.Nimbus.Serialization
             // formed text.
             asm.Version = new Version(reader.GetAttribute("Version"));
 
-            asm.DefaultNamespace = reader.GetAttribute("Namespace");
+            asm.DefaultNamespace = reader.GetAttribute("DefaultNamespace");
 
-            asm.Id = new Guid(reader.GetAttribute("ID"));
+            asm.Id = new Guid(reader.GetAttribute("Id"));
 
             asm.HelpSummary = reader.GetAttribute("HelpSummary");
 
-            string rootInterfaceName = reader.GetAttribute("RootInterfaceName");
+            string rootInterfaceName = reader.GetAttribute("RootInterface");
             // The root interface and root class are set only when their attributes are present and
             // non-empty. Otherwise the existing values are left unchanged.
             if (!string.IsNullOrEmpty(rootInterfaceName))
@@ -447,7 +447,7 @@ namespace ZennoVex.Nimbus.Serialization
                 asm.RootInterface = new IviNetInterfaceReference(rootInterfaceName);
             }
 
-            string rootClassName = reader.GetAttribute("RootClassName");
+            string rootClassName = reader.GetAttribute("RootClass");
             if (!string.IsNullOrEmpty(rootClassName))
             {
                 asm.RootClass = new IviNetClassReference(rootClassName);
@@ -539,7 +539,7 @@ namespace ZennoVex.Nimbus.Serialization
                 case @"IviNetEnum":
                     this.ReadIviNetEnum(reader, asm);
                     break;
-                case @"Field":
+                case @"CustomField":
                     // A Field directly under the assembly goes to the assembly's custom fields,
                     // not to any type.
                     this.ReadCustomField(reader, asm.CustomFields);
@@ -572,7 +572,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             string name = reader.GetAttribute("Name");
 
-            bool isImplemented = bool.Parse(reader.GetAttribute("IsImplementedByDriver"));
+            bool isImplemented = bool.Parse(reader.GetAttribute("IsImported"));
 
             var refAsm = new IviNetAssemblyReference(name, isImplemented, this.Driver.IviNetTypeCache);
 
@@ -654,7 +654,7 @@ namespace ZennoVex.Nimbus.Serialization
             // class gets one, and a missing ParentClassName attribute falls back to System.Object.
             if (cls.NamespaceQualifiedName != "System.Object")
             {
-                string parentClassName = reader.GetAttribute("ParentClassName");
+                string parentClassName = reader.GetAttribute("ParentType");
                 // The base class is a reference by name and is resolved later.
                 cls.BaseClass = new IviNetClassReference(parentClassName ?? "System.Object");
             }
@@ -745,13 +745,13 @@ namespace ZennoVex.Nimbus.Serialization
 
             // IsPublished and ID are required. bool.Parse and the Guid constructor throw when
             // either is missing.
-            type.Published = bool.Parse(reader.GetAttribute("IsPublished"));
+            type.Published = bool.Parse(reader.GetAttribute("Published"));
 
-            type.Id = new Guid(reader.GetAttribute("ID"));
+            type.Id = new Guid(reader.GetAttribute("Id"));
 
             type.HelpSummary = reader.GetAttribute("HelpSummary");
 
-            string parentTypeName = reader.GetAttribute("ParentClassName");
+            string parentTypeName = reader.GetAttribute("ParentType");
 
             // A parent type is recorded only when the attribute exists. An empty value still
             // creates a reference.
@@ -956,11 +956,11 @@ namespace ZennoVex.Nimbus.Serialization
 
             switch (startElementName)
             {
-                case @"IviNetTypeGenericParameter":
+                case @"IviNetGenericParameter":
                     // Type-level generic parameters have no declaring method, so null is passed.
                     this.ReadIviNetGenericParameter(reader, type.GenericArguments, type, null);
                     break;
-                case @"Field":
+                case @"CustomField":
                     // A Field inside a type goes to that type's own custom fields.
                     this.ReadCustomField(reader, type.CustomFields);
                     break;
@@ -1035,7 +1035,7 @@ namespace ZennoVex.Nimbus.Serialization
             else
             {
                 // Not an empty element - there is an end element
-                reader.ReadStartElement("IviNetTypeGenericParameter", this.Namespace);
+                reader.ReadStartElement("IviNetGenericParameter", this.Namespace);
 
                 // Parse nothing - There could be things inside, but we aren't interested in them.
                 // The end element will move us to the next element to be parsed.
@@ -1104,7 +1104,7 @@ namespace ZennoVex.Nimbus.Serialization
             this.ReadIviNetMethodAndPropertyBaseAttributes(reader, meth);
 
             // The return type is a reference by name. The attribute is not checked for null here.
-            meth.ReturnValueType = new IviNetTypeReference(reader.GetAttribute("ReturnValueTypeName"));
+            meth.ReturnValueType = new IviNetTypeReference(reader.GetAttribute("ReturnValueType"));
 
             // Kind and Visibility must name members of their enumerations, otherwise Enum.Parse
             // throws.
@@ -1113,7 +1113,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             meth.ReturnValueHelpSummary = reader.GetAttribute("ReturnValueHelpSummary");
 
-            string iviCFunctionName = reader.GetAttribute("IviCFunctioNameName");
+            string iviCFunctionName = reader.GetAttribute("IviCFunction");
 
             // An IVI-C function is created only when a name is given. It holds just that name and
             // is not looked up.
@@ -1124,7 +1124,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
 
             // Create an IVI-C description for return values
-            string returnValueName = reader.GetAttribute("ReturnValueIviCParameterName");
+            string returnValueName = reader.GetAttribute("ReturnValueIviCParameter");
 
             // The IVI-C return-value parameter is created only when named, and it carries only its
             // name.

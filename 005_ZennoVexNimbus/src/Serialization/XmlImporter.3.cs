@@ -108,7 +108,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
 
             String name = reader.Name;
-            if ("ImplementedInterfaceMember" == name)
+            if ("IviNetImplementedInterfaceMember" == name)
             {
                 ReadImplementedInterfaceMember(reader, member.ImplementedInterfaceMembers);
             }
@@ -152,7 +152,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("ImplementedInterfaceMember", Namespace);
+                reader.ReadStartElement("IviNetImplementedInterfaceMember", Namespace);
                 reader.ReadEndElement();
             }
         }
@@ -178,8 +178,8 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("Method", Namespace);
-                while ("Method" != reader.Name)
+                reader.ReadStartElement("IviNetMethod", Namespace);
+                while ("IviNetMethod" != reader.Name)
                 {
                     ReadIviNetMethodElement(reader, meth);
                 }
@@ -204,13 +204,13 @@ namespace ZennoVex.Nimbus.Serialization
             // Tries method-only children first, then falls back to the children shared by methods
             // and properties, and finally to those shared by all members.
             String name = reader.Name;
-            if ("GenericParameter" == name)
+            if ("IviNetGenericParameter" == name)
             {
                 // Generic parameters go into GenericArguments, with the method and its parent type
                 // passed as owners.
                 ReadIviNetGenericParameter<IviNetGenericParameter>(reader, meth.GenericArguments, meth.ParentType, meth);
             }
-            else if ("MethodInstrumentCommand" == name)
+            else if ("MethodInstrumentCommandMapEntry" == name)
             {
                 ReadMethodInstrumentCommand(reader, meth.InstrumentCommandMap);
             }
@@ -271,7 +271,7 @@ namespace ZennoVex.Nimbus.Serialization
             param.AllowNull = Boolean.Parse(reader.GetAttribute("AllowNull"));
             param.Id = new Guid(reader.GetAttribute("Id"));
             param.HelpSummary = reader.GetAttribute("HelpSummary");
-            String iviCParamName = reader.GetAttribute("IviCParameterName");
+            String iviCParamName = reader.GetAttribute("IviCParameter");
             if (!String.IsNullOrEmpty(iviCParamName))
             {
                 // Only the C parameter name is kept, in a new IviCFunctionParameter.
@@ -303,8 +303,8 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("Parameter", Namespace);
-                while ("Parameter" != reader.Name)
+                reader.ReadStartElement("IviNetParameter", Namespace);
+                while ("IviNetParameter" != reader.Name)
                 {
                     ReadIviNetParameterElement(reader, param);
                 }
@@ -337,7 +337,7 @@ namespace ZennoVex.Nimbus.Serialization
             // Parameter and StateCache are handled here. Anything else goes to the general member
             // dispatch.
             String name = reader.Name;
-            if ("Parameter" == name)
+            if ("IviNetParameter" == name)
             {
                 ReadIviNetParameter(reader, methOrProp);
             }
@@ -466,11 +466,11 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("Simulation", Namespace);
-                while ("Simulation" != reader.Name)
+                reader.ReadStartElement("SimulationInfo", Namespace);
+                while ("SimulationInfo" != reader.Name)
                 {
                     String name = reader.Name;
-                    if ("SimulationData" == name)
+                    if ("SimulationDataEntry" == name)
                     {
                         ReadSimulationData(reader, info.DataMap);
                     }
@@ -503,7 +503,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("SimulationData", Namespace);
+                reader.ReadStartElement("SimulationDataEntry", Namespace);
                 reader.ReadEndElement();
             }
 
@@ -537,11 +537,11 @@ namespace ZennoVex.Nimbus.Serialization
                     String name = reader.Name;
                     // Invalidatee and invalidator elements may be mixed in any order. Each one is
                     // appended in document order.
-                    if ("StateCacheInvalidatee" == name)
+                    if ("StateCacheInvalidateeEntry" == name)
                     {
                         ReadStateCacheInvalidatee(reader, info);
                     }
-                    else if ("StateCacheInvalidator" == name)
+                    else if ("StateCacheInvalidatorEntry" == name)
                     {
                         ReadStateCacheInvalidator(reader, info);
                     }
@@ -573,7 +573,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("StateCacheInvalidatee", Namespace);
+                reader.ReadStartElement("StateCacheInvalidateeEntry", Namespace);
                 reader.ReadEndElement();
             }
         }
@@ -604,7 +604,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("StateCacheInvalidator", Namespace);
+                reader.ReadStartElement("StateCacheInvalidatorEntry", Namespace);
                 reader.ReadEndElement();
             }
         }
@@ -679,11 +679,11 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("MethodInstrumentCommand", Namespace);
-                while ("MethodInstrumentCommand" != reader.Name)
+                reader.ReadStartElement("MethodInstrumentCommandMapEntry", Namespace);
+                while ("MethodInstrumentCommandMapEntry" != reader.Name)
                 {
                     String name = reader.Name;
-                    if ("EnumMemberInstrumentCommand" == name)
+                    if ("EnumMemberInstrumentCommandMapEntry" == name)
                     {
                         // Overload resolution picks the method-command variant here because info
                         // is a MethodInstrumentCommandInfo.
@@ -724,7 +724,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("EnumMemberInstrumentCommand", Namespace);
+                reader.ReadStartElement("EnumMemberInstrumentCommandMapEntry", Namespace);
                 reader.ReadEndElement();
             }
 
@@ -757,7 +757,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("EnumMemberInstrumentCommand", Namespace);
+                reader.ReadStartElement("EnumMemberInstrumentCommandMapEntry", Namespace);
                 reader.ReadEndElement();
             }
 
@@ -793,11 +793,11 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement("PropertyInstrumentCommand", Namespace);
-                while ("PropertyInstrumentCommand" != reader.Name)
+                reader.ReadStartElement("PropertyInstrumentCommandMapEntry", Namespace);
+                while ("PropertyInstrumentCommandMapEntry" != reader.Name)
                 {
                     String name = reader.Name;
-                    if ("EnumMemberInstrumentCommand" == name)
+                    if ("EnumMemberInstrumentCommandMapEntry" == name)
                     {
                         ReadEnumMemberInstrumentCommand(reader, info);
                     }

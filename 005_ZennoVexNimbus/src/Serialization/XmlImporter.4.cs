@@ -51,7 +51,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // This only records the name. The IviC attribute is a named reference that is resolved
             // later. If the attribute is absent or empty, IviCAttribute is left unchanged.
-            var iviCName = reader.GetAttribute("IviCName");
+            var iviCName = reader.GetAttribute("IviCAttribute");
             if (!String.IsNullOrEmpty(iviCName))
             {
                 prop.IviCAttribute = new IviCAttribute();
@@ -60,7 +60,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // This repeated capability holds only its name and is resolved later. An absent or
             // empty value leaves the property without an association.
-            var associatedRepeatedCapabilityName = reader.GetAttribute("AssociatedRepeatedCapabilityName");
+            var associatedRepeatedCapabilityName = reader.GetAttribute("AssociatedRepeatedCapability");
             if (!String.IsNullOrEmpty(associatedRepeatedCapabilityName))
             {
                 prop.AssociatedRepeatedCapability = new RepeatedCapability();
@@ -89,11 +89,11 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviNetPropertyElements", Namespace);
+            reader.ReadStartElement("IviNetProperty", Namespace);
             // The loop stops when the reader reaches the container's end tag. Each child reader
             // must consume its whole element, or the reader never advances and the loop does not
             // end.
-            while (reader.Name != "IviNetPropertyElements")
+            while (reader.Name != "IviNetProperty")
             {
                 ReadIviNetPropertyElement(reader, prop);
             }
@@ -121,7 +121,7 @@ namespace ZennoVex.Nimbus.Serialization
                     ReadRangeCheck(reader, prop.RangeCheck);
                     break;
 
-                case "Simulation":
+                case "SimulationInfo":
                     ReadSimulation(reader, prop.Simulation);
                     break;
 
@@ -202,8 +202,8 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviNetEventElements", Namespace);
-            while (reader.Name != "IviNetEventElements")
+            reader.ReadStartElement("IviNetEvent", Namespace);
+            while (reader.Name != "IviNetEvent")
             {
                 ReadIviNetEventElement(reader, evt);
             }
@@ -268,7 +268,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             ReadIviNetTypeMemberContainerAttributes(reader, asm, intf);
 
-            var associatedRepeatedCapabilityName = reader.GetAttribute("AssociatedRepeatedCapabilityName");
+            var associatedRepeatedCapabilityName = reader.GetAttribute("AssociatedRepeatedCapability");
             if (!String.IsNullOrEmpty(associatedRepeatedCapabilityName))
             {
                 intf.AssociatedRepeatedCapability = new RepeatedCapability();
@@ -303,8 +303,8 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviNetInterfaceElements", Namespace);
-            while (reader.Name != "IviNetInterfaceElements")
+            reader.ReadStartElement("IviNetInterface", Namespace);
+            while (reader.Name != "IviNetInterface")
             {
                 ReadIviNetInterfaceElement(reader, intf);
             }
@@ -386,8 +386,8 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviNetDelegateElements", Namespace);
-            while (reader.Name != "IviNetDelegateElements")
+            reader.ReadStartElement("IviNetDelegate", Namespace);
+            while (reader.Name != "IviNetDelegate")
             {
                 ReadIviNetDelegateElement(reader, del);
             }
@@ -472,8 +472,8 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviNetStructElements", Namespace);
-            while (reader.Name != "IviNetStructElements")
+            reader.ReadStartElement("IviNetStruct", Namespace);
+            while (reader.Name != "IviNetStruct")
             {
                 ReadIviNetStructElement(reader, str);
             }
@@ -541,7 +541,7 @@ namespace ZennoVex.Nimbus.Serialization
             enm.IsBitField = Boolean.Parse(reader.GetAttribute("IsBitField"));
 
             // An absent or empty IviCName means the enum has no IviC counterpart.
-            var iviCName = reader.GetAttribute("IviCName");
+            var iviCName = reader.GetAttribute("IviCAttribute");
             if (!String.IsNullOrEmpty(iviCName))
             {
                 enm.IviCEnum = new IviCEnum();
@@ -567,8 +567,8 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviNetEnumElements", Namespace);
-            while (reader.Name != "IviNetEnumElements")
+            reader.ReadStartElement("IviNetEnum", Namespace);
+            while (reader.Name != "IviNetEnum")
             {
                 ReadIviNetEnumElement(reader, enm);
             }
@@ -645,7 +645,7 @@ namespace ZennoVex.Nimbus.Serialization
             member.HelpSummary = reader.GetAttribute("HelpSummary");
 
             // An absent or empty IviCName leaves the member without an IviC counterpart.
-            var iviCName = reader.GetAttribute("IviCName");
+            var iviCName = reader.GetAttribute("IviCAttribute");
             if (!String.IsNullOrEmpty(iviCName))
             {
                 member.IviCEnumMember = new IviCEnumMember();
@@ -671,8 +671,8 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviNetEnumMemberElements", Namespace);
-            while (reader.Name != "IviNetEnumMemberElements")
+            reader.ReadStartElement("IviNetEnumMember", Namespace);
+            while (reader.Name != "IviNetEnumMember")
             {
                 ReadIviNetEnumMemberElement(reader, member);
             }
@@ -731,7 +731,7 @@ namespace ZennoVex.Nimbus.Serialization
             {
                 // In the open/close form, ReadEndElement must follow directly, so any child
                 // content makes it throw.
-                reader.ReadStartElement("EnumMemberInstrumentCommand", Namespace);
+                reader.ReadStartElement("EnumMemberInstrumentCommandMapEntry", Namespace);
                 reader.ReadEndElement();
             }
 
@@ -799,8 +799,8 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviNetExceptionElements", Namespace);
-            while (reader.Name != "IviNetExceptionElements")
+            reader.ReadStartElement("IviNetException", Namespace);
+            while (reader.Name != "IviNetException")
             {
                 ReadIviNetExceptionElement(reader, exc);
             }
@@ -888,10 +888,10 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("IviComDriverElements", Namespace);
+            reader.ReadStartElement("IviComDriver", Namespace);
             // Each COM driver child must be consumed by ReadIviComDriverElement for this loop to
             // reach the closing tag.
-            while (reader.Name != "IviComDriverElements")
+            while (reader.Name != "IviComDriver")
             {
                 ReadIviComDriverElement(reader, info);
             }

@@ -774,7 +774,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // The wrapper's start tag is consumed first, so the enum attributes below come from
             // the inner enum element.
-            reader.ReadStartElement("IviComErrorAndWarningCodesEnum", Namespace);
+            reader.ReadStartElement("ErrorAndWarningCodesEnum", Namespace);
 
             IviComEnum enm = new IviComEnum();
             ReadIviComEnumAttributes(reader, typeLib, enm);
