@@ -12,7 +12,7 @@ namespace ZennoVex.Nimbus.Serialization
         /// </summary>
         public IviCDriverXmlExporter()
             : base(
-                "IviCDriver",
+                XmlElements.IviCDriverProject,
                 "http://nimbus.zennovex.nu/ObjectModel/IviCDriver.xsd")
         { }
 

@@ -15,7 +15,7 @@ namespace ZennoVex.Nimbus.Serialization
         public IviCDriverXmlImporter()
             : base(
                 schema,
-                "IviCDriver",
+                XmlElements.IviCDriverProject,
                 "http://nimbus.zennovex.nu/ObjectModel/IviCDriver.xsd")
         { }
 

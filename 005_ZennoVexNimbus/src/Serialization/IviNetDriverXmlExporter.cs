@@ -9,7 +9,7 @@ namespace ZennoVex.Nimbus.Serialization
     public class IviNetDriverXmlExporter : XmlExporter
     {
         public IviNetDriverXmlExporter()
-            : base("ZennoVex.Nimbus.Serialization.Schemas.IviNetDriverDescription.xslt", "urn:zennovex:driver-1.0:driver-description.ivinet")
+            : base("ZennoVex.Nimbus.Serialization.Schemas.IviNetDriverDescription.xslt", "urn:zennovex:driver-1.0:driver-description")
         {
         }
 

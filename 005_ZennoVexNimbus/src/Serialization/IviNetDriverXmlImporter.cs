@@ -26,7 +26,7 @@ namespace ZennoVex.Nimbus.Serialization
         /// namespace.
         /// </summary>
         public IviNetDriverXmlImporter()
-            : base(s_schema, "ZennoVex.Nimbus.Serialization.Schemas.IviNetDriverDescription.xslt", "urn:zennovex:driver-1.0:driver-description.ivinet")
+            : base(s_schema, "ZennoVex.Nimbus.Serialization.Schemas.IviNetDriverDescription.xslt", "urn:zennovex:driver-1.0:driver-description")
         {
         }
 

@@ -862,7 +862,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // Only the class name is kept. The instrument class is a named reference resolved
             // later, and it stays unset when the attribute is absent or empty.
-            var matlabPrimaryInstrumentClassName = reader.GetAttribute("MatlabPrimaryInstrumentClassName");
+            var matlabPrimaryInstrumentClassName = reader.GetAttribute("MatlabPrimaryInstrumentClass");
             if (!String.IsNullOrEmpty(matlabPrimaryInstrumentClassName))
             {
                 info.MatlabPrimaryInstrumentClass = new InstrumentClassInfo();
