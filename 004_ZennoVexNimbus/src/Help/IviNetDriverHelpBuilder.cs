@@ -1,8 +1,6 @@
 using ZennoVex.Nimbus.Help.ObjectModel;
 using ZennoVex.Nimbus.IviNet;
-using ZennoVex.NI;
 using ZennoVex.Utility;
-using ZennoVex.Utility.Xml;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
