@@ -1,0 +1,77 @@
+namespace ZennoVex.Tests.ObjectModel
+{
+    using System.IO;
+    using System.Linq;
+    using System.Text.RegularExpressions;
+    using Xunit;
+    using ZennoVex.Nimbus;
+    using ZennoVex.Nimbus.IviC;
+    using ZennoVex.Nimbus.IviCom;
+    using ZennoVex.Nimbus.IviNet;
+    using ZennoVex.Nimbus.Serialization;
+
+    /// <summary>
+    /// The example designs (examples/designs) go through XmlImporter, XmlExporter and XmlImporter
+    /// again and come back the same.
+    /// </summary>
+    public class DesignImportExportTests
+    {
+        private static string Design(string name)
+        {
+            return File.ReadAllText(Path.Combine(RepoPaths.Examples, "designs", name + ".xml"));
+        }
+
+        /// <summary>Imports, exports, imports again; the second export equals the first.</summary>
+        private static TDriver RoundTrip<TDriver>(string name) where TDriver : DriverBase, new()
+        {
+            var driver = XmlImporter.Import<TDriver>(Design(name));
+            string exported = driver.SaveToXml();
+            var again = XmlImporter.Import<TDriver>(exported);
+            Assert.Equal(exported, again.SaveToXml());
+            Assert.Equal(driver.Name, again.Name);
+            return again;
+        }
+
+        [Fact]
+        public void IviNetDesignRoundTrips()
+        {
+            var driver = RoundTrip<IviNetDriver>("ExampleIviNet");
+            var method = driver.IviNet.Assembly.Interfaces.Single().Methods.Single();
+            Assert.Equal("ExampleMeasure", method.Name);
+            Assert.Same(IviNetPrimitiveType.Double, method.Parameters["Range"].Type);
+        }
+
+        [Fact]
+        public void IviComDesignRoundTrips()
+        {
+            var driver = RoundTrip<IviComDriver>("ExampleIviCom");
+            var method = driver.IviCom.TypeLib.Interfaces["IExampleIviComMeasurement"].Methods.Single();
+            Assert.Equal("ExampleComMeasure", method.Name);
+            Assert.Same(IviComPrimitiveType.Double, method.ReturnValueType);
+        }
+
+        [Fact]
+        public void IviCDesignRoundTrips()
+        {
+            var driver = RoundTrip<IviCDriver>("ExampleIviC");
+            var function = driver.IviC.Library.GetAllFunctions().Single();
+            Assert.Equal("ExampleCMeasure", function.Name);
+            Assert.Equal("Range", function.Parameters.Single().Name);
+        }
+
+        [Fact]
+        public void BrokenDesignsFailWithTheImportersError()
+        {
+            string design = Design("ExampleIviNet");
+
+            // ProjectSettings without its required Id breaks the schema.
+            string noId = new Regex(" Id=\"[^\"]*\"").Replace(design, string.Empty, 1);
+            Assert.Throws<XmlImportException>(() => XmlImporter.Import<IviNetDriver>(noId));
+
+            // A parameter type that no assembly defines cannot be resolved.
+            string missingType = design.Replace("Type=\"System.Double\"", "Type=\"Example.IviNet.Missing\"");
+            var error = Assert.Throws<XmlImportException>(() => XmlImporter.Import<IviNetDriver>(missingType));
+            Assert.IsType<XmlImportUnresolvedReferenceException>(error.InnerException);
+        }
+    }
+}
