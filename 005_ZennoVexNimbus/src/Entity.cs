@@ -39,7 +39,7 @@ namespace ZennoVex.Nimbus
                 // string is allowed.
                 if (value == null)
                 {
-                    throw new ArgumentNullException(c.a("ᓟᓊᓕᓞᓎ"));
+                    throw new ArgumentNullException(StringDecoder.Decode("ᓟᓊᓕᓞᓎ"));
                 }
 
                 helpSummary = value;

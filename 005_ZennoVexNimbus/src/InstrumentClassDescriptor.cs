@@ -18,12 +18,12 @@ namespace ZennoVex.Nimbus
             // false.
             if (name == null)
             {
-                throw new ArgumentNullException(c.a("ᓗᓊᓖᓎ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓗᓊᓖᓎ"));
             }
 
             if (filePath == null)
             {
-                throw new ArgumentNullException(c.a("ᓏᓒᓕᓎᒹᓊᓝᓑ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓏᓒᓕᓎᒹᓊᓝᓑ"));
             }
 
             ClassName = name;

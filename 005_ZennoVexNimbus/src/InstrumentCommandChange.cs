@@ -19,17 +19,17 @@ namespace ZennoVex.Nimbus
             // All three strings must be non-null; an empty model is allowed and means any model.
             if (model == null)
             {
-                throw new ArgumentNullException(c.a("ᓖᓘᓍᓎᓕ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓖᓘᓍᓎᓕ"));
             }
 
             if (oldValue == null)
             {
-                throw new ArgumentNullException(c.a("ᓘᓕᓍᒿᓊᓕᓞᓎ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓘᓕᓍᒿᓊᓕᓞᓎ"));
             }
 
             if (newValue == null)
             {
-                throw new ArgumentNullException(c.a("ᓗᓎᓠᒿᓊᓕᓞᓎ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓗᓎᓠᒿᓊᓕᓞᓎ"));
             }
 
             Model = model;
@@ -89,7 +89,7 @@ namespace ZennoVex.Nimbus
         {
             // An empty model is shown with a placeholder instead of a blank, and each command
             // starts on its own line so long commands stay readable in the debugger.
-            return String.Format(c.a("ᓤᒙᓦᒣᒉᒶᓘᓍᓎᓕᒉᒦᒉᓤᒚᓦᒕᒉᒸᓕᓍᒉᒦᒉᓤᒛᓦᒕᒉᒷᓎᓠᒉᒦᒉᓤᒜᓦ"), Kind.ToString(), String.IsNullOrEmpty(Model) ? c.a("ᒑᓍᓎᓏᓊᓞᓕᓝᒒ") : Model, Environment.NewLine + OldValue, Environment.NewLine + NewValue);
+            return String.Format(StringDecoder.Decode("ᓤᒙᓦᒣᒉᒶᓘᓍᓎᓕᒉᒦᒉᓤᒚᓦᒕᒉᒸᓕᓍᒉᒦᒉᓤᒛᓦᒕᒉᒷᓎᓠᒉᒦᒉᓤᒜᓦ"), Kind.ToString(), String.IsNullOrEmpty(Model) ? StringDecoder.Decode("ᒑᓍᓎᓏᓊᓞᓕᓝᒒ") : Model, Environment.NewLine + OldValue, Environment.NewLine + NewValue);
         }
 
         #endregion

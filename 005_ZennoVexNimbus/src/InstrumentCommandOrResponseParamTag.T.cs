@@ -80,7 +80,7 @@ namespace ZennoVex.Nimbus {
         {
             if (format == null)
             {
-                throw new ArgumentNullException(c.a("ᓏᓘᓛᓖᓊᓝ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓏᓘᓛᓖᓊᓝ"));
             }
 
             // Outputs are set first so both are defined even when parsing throws.
@@ -103,7 +103,7 @@ namespace ZennoVex.Nimbus {
             // supplied so callers always get a reason on failure.
             if (token == null && !message.Any())
             {
-                message = String.Format(c.a("ᒼᓢᓗᓝᓊᓡᒉᓎᓛᓛᓘᓛᒉᓒᓗᒉᓏᓘᓛᓖᓊᓝᒉᓝᓘᓔᓎᓗᒣᒉᓤᒙᓦᒗ"), format);
+                message = String.Format(StringDecoder.Decode("ᒼᓢᓗᓝᓊᓡᒉᓎᓛᓛᓘᓛᒉᓒᓗᒉᓏᓘᓛᓖᓊᓝᒉᓝᓘᓔᓎᓗᒣᒉᓤᒙᓦᒗ"), format);
                 return false;
             }
 

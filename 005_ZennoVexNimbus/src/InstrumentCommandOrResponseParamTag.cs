@@ -58,7 +58,7 @@ namespace ZennoVex.Nimbus
         {
             // Compares the trimmed name to a fixed name, so surrounding spaces in the tag do not
             // change the result.
-            get { return ParamName == c.a("ᓟᓊᓕᓞᓎ"); }
+            get { return ParamName == StringDecoder.Decode("ᓟᓊᓕᓞᓎ"); }
         }
 
         #endregion
@@ -75,7 +75,7 @@ namespace ZennoVex.Nimbus
         {
             if (paramName == null)
             {
-                throw new ArgumentNullException(c.a("ᓙᓊᓛᓊᓖᒷᓊᓖᓎ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓙᓊᓛᓊᓖᒷᓊᓖᓎ"));
             }
 
             // Initial capacity only; the builder grows as needed for the braces and format.

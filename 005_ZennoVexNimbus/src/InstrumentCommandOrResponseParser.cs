@@ -61,7 +61,7 @@ namespace ZennoVex.Nimbus {
         /// </returns>
         public static bool TryParse(string command, out TSpecifier specifier) {
             if (command == null) {
-                throw new ArgumentNullException(c.a("ᓌᓘᓖᓖᓊᓗᓍ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓌᓘᓖᓖᓊᓗᓍ"));
             }
 
             string message;
@@ -76,7 +76,7 @@ namespace ZennoVex.Nimbus {
         ///<param name="command">The instrument command.</param>
         public static TSpecifier Parse(string command) {
             if (command == null) {
-                throw new ArgumentNullException(c.a("ᓌᓘᓖᓖᓊᓗᓍ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓌᓘᓖᓖᓊᓗᓍ"));
             }
 
             string ignored;
@@ -84,7 +84,7 @@ namespace ZennoVex.Nimbus {
             // Unlike TryParse, a malformed command throws, so use this only where failure is a
             // caller error.
             if (result == null) {
-                throw new ArgumentException(String.Format(c.a("ᒲᓗᓟᓊᓕᓒᓍᒉᓒᓗᓜᓝᓛᓞᓖᓎᓗᓝᒉᓌᓘᓖᓖᓊᓗᓍᒣᒉᓤᒙᓦ"),
+                throw new ArgumentException(String.Format(StringDecoder.Decode("ᒲᓗᓟᓊᓕᓒᓍᒉᓒᓗᓜᓝᓛᓞᓖᓎᓗᓝᒉᓌᓘᓖᓖᓊᓗᓍᒣᒉᓤᒙᓦ"),
                     command));
             }
 
@@ -139,29 +139,29 @@ namespace ZennoVex.Nimbus {
             // Tokens are taken in match order, and each match goes to the first group that
             // succeeded; a match with none of the groups makes the whole command invalid.
             foreach (Match match in paramTagsRegEx.Matches(command)) {
-                if (match.Groups[c.a("ᓙᓊᓛᓊᓖᒷᓊᓖᓎᒽᓊᓐ")].Success) {
+                if (match.Groups[StringDecoder.Decode("ᓙᓊᓛᓊᓖᒷᓊᓖᓎᒽᓊᓐ")].Success) {
                     if (!ParseParamTag(match, specifier, out message)) {
                         return null;
                     }
                 }
-                else if (match.Groups[c.a("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎᒽᓊᓐ")].Success) {
+                else if (match.Groups[StringDecoder.Decode("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎᒽᓊᓐ")].Success) {
                     if (!ParseRepCapTag(match, specifier)) {
                         return null;
                     }
                 }
-                else if (match.Groups[c.a("ᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒽᓊᓐ")].Success) {
+                else if (match.Groups[StringDecoder.Decode("ᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒽᓊᓐ")].Success) {
                     if (!ParseRepCapIndexTag(match, specifier)) {
                         return null;
                     }
                 }
-                else if (match.Groups[c.a("ᓕᓒᓝᓎᓛᓊᓕᒽᓘᓔᓎᓗ")].Success) {
+                else if (match.Groups[StringDecoder.Decode("ᓕᓒᓝᓎᓛᓊᓕᒽᓘᓔᓎᓗ")].Success) {
                     if (!ParseTextToken(match, specifier)) {
                         return null;
                     }
                 }
                 else {
                     message = String.Format(
-                        c.a("ᒲᓗᓟᓊᓕᓒᓍᒉᓒᓗᓜᓝᓛᓞᓖᓎᓗᓝᒉᓌᓘᓖᓖᓊᓗᓍᒣᒉᓤᒙᓦ"), command);
+                        StringDecoder.Decode("ᒲᓗᓟᓊᓕᓒᓍᒉᓒᓗᓜᓝᓛᓞᓖᓎᓗᓝᒉᓌᓘᓖᓖᓊᓗᓍᒣᒉᓤᒙᓦ"), command);
                     return null;
                 }
             }
@@ -189,11 +189,11 @@ namespace ZennoVex.Nimbus {
         public static string Transform(string command, Predicate<InstrumentCommandOrResponseToken> selector,
             Func<InstrumentCommandOrResponseToken, string> transform) {
             if (command == null) {
-                throw new ArgumentNullException(c.a("ᓌᓘᓖᓖᓊᓗᓍ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓌᓘᓖᓖᓊᓗᓍ"));
             }
 
             if (transform == null) {
-                throw new ArgumentNullException(c.a("ᓝᓛᓊᓗᓜᓏᓘᓛᓖ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓝᓛᓊᓗᓜᓏᓘᓛᓖ"));
             }
 
             // Parse throws on a malformed command, so Transform never returns text for invalid
@@ -222,11 +222,11 @@ namespace ZennoVex.Nimbus {
         public static string Transform<TToken>(string command, Predicate<TToken> selector, Func<TToken, string> transform)
             where TToken : InstrumentCommandOrResponseToken {
             if (command == null) {
-                throw new ArgumentNullException(c.a("ᓌᓘᓖᓖᓊᓗᓍ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓌᓘᓖᓖᓊᓗᓍ"));
             }
 
             if (transform == null) {
-                throw new ArgumentNullException(c.a("ᓝᓛᓊᓗᓜᓏᓘᓛᓖ"));
+                throw new ArgumentNullException(StringDecoder.Decode("ᓝᓛᓊᓗᓜᓏᓘᓛᓖ"));
             }
 
             return Parse(command).Transform(selector, transform);
@@ -237,11 +237,11 @@ namespace ZennoVex.Nimbus {
 
             TParamTag paramTag = new TParamTag {
                 Capture = match,
-                ParamNameCapture = match.Groups[c.a("ᓙᓊᓛᓊᓖᒷᓊᓖᓎ")].Captures[0]
+                ParamNameCapture = match.Groups[StringDecoder.Decode("ᓙᓊᓛᓊᓖᒷᓊᓖᓎ")].Captures[0]
             };
 
-            if (match.Groups[c.a("ᓏᓘᓛᓖᓊᓝ")].Success) {
-                paramTag.FormatCapture = match.Groups[c.a("ᓏᓘᓛᓖᓊᓝ")].Captures[0];
+            if (match.Groups[StringDecoder.Decode("ᓏᓘᓛᓖᓊᓝ")].Success) {
+                paramTag.FormatCapture = match.Groups[StringDecoder.Decode("ᓏᓘᓛᓖᓊᓝ")].Captures[0];
                 TFormatToken specifierFormat;
                 if (
                     !paramTag.TryParseFormat(paramTag.FormatCapture.Value.Trim(), out specifierFormat, out message)) {
@@ -262,14 +262,14 @@ namespace ZennoVex.Nimbus {
             InstrumentCommandRepCapIndexTag indexTag =
                 new InstrumentCommandRepCapIndexTag() {Capture = match};
 
-            if (match.Groups[c.a("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎ")].Success) {
+            if (match.Groups[StringDecoder.Decode("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎ")].Success) {
                 // Trailing dots are stripped from the name so it can be looked up on its own.
-                indexTag.RepCapName = match.Groups[c.a("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎ")].Value.TrimEnd('.');
+                indexTag.RepCapName = match.Groups[StringDecoder.Decode("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎ")].Value.TrimEnd('.');
             }
 
-            if (match.Groups[c.a("ᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒶᓘᓍᓒᓏᓒᓎᓛ")].Success) {
+            if (match.Groups[StringDecoder.Decode("ᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒶᓘᓍᓒᓏᓒᓎᓛ")].Success) {
                 indexTag.FullModifier =
-                    match.Groups[c.a("ᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒶᓘᓍᓒᓏᓒᓎᓛ")].Value.RemoveWhiteSpace();
+                    match.Groups[StringDecoder.Decode("ᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒶᓘᓍᓒᓏᓒᓎᓛ")].Value.RemoveWhiteSpace();
                 // The modifier has its whitespace removed before Int32.Parse; text that is not an
                 // integer or is out of range throws instead of returning false.
                 indexTag.Offset = Int32.Parse(indexTag.FullModifier);
@@ -287,8 +287,8 @@ namespace ZennoVex.Nimbus {
             bool result = true;
 
             InstrumentCommandRepCapNameTag theTag = new InstrumentCommandRepCapNameTag {Capture = match};
-            if (match.Groups[c.a("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎ")].Success) {
-                theTag.RepCapName = match.Groups[c.a("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎ")].Value.TrimEnd('.');
+            if (match.Groups[StringDecoder.Decode("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎ")].Success) {
+                theTag.RepCapName = match.Groups[StringDecoder.Decode("ᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎ")].Value.TrimEnd('.');
             }
 
             specifier.RepCapNameTags.Add(theTag);
@@ -307,7 +307,7 @@ namespace ZennoVex.Nimbus {
         /// Regular expression that splits a command or response into its tokens.
         /// </summary>
         private static readonly Regex paramTagsRegEx = new Regex(
-            c.a("ᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎᒽᓊᓐᒧᑶᑳᑲᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᓤᓅᓜᒓᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎᒧᓅᓠᒔᒗᒒᒨᒉᓛᓌᓗᓊᓖᓎᒉᓅᓜᒓᓦᒒᒉᓥᑶᑳᑲᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒽᓊᓐᒧᑶᑳᑲᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᓤᓅᓜᒓᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎᒧᓅᓠᒔᒗᒒᒨᒉᓛᓌᓒᓗᓍᓎᓡᒉᓅᓜᒓᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒶᓘᓍᓒᓏᓒᓎᓛᒧᒑᓅᒔᓥᓅᒖᒒᓅᓜᒓᓅᓍᒔᒒᒨᒉᓅᓜᒓᒉᓦᒒᒉᓥᑶᑳᑲᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒑᒨᒥᓙᓊᓛᓊᓖᒷᓊᓖᓎᒽᓊᓐᒧᑶᑳᑲᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᓤᓅᓜᒓᒉᒑᒨᒥᓙᓊᓛᓊᓖᒷᓊᓖᓎᒧᓅᓠᒔᒒᒉᒑᒣᒑᒨᒥᓏᓘᓛᓖᓊᓝᒧᓄᓇᓦᓆᒔᒒᒒᒨᒉᓅᓜᒓᓦᒒᒉᓥᑶᑳᑲᑲᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒑᒨᒥᓕᓒᓝᓎᓛᓊᓕᒽᓘᓔᓎᓗᒧᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒉᒉᒉᒉᓄᓇᓤᓦᓆᒔᒒᑶᑳᑶᑳᑲᑲᑲ"),
+            StringDecoder.Decode("ᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎᒽᓊᓐᒧᑶᑳᑲᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᓤᓅᓜᒓᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎᒧᓅᓠᒔᒗᒒᒨᒉᓛᓌᓗᓊᓖᓎᒉᓅᓜᒓᓦᒒᒉᓥᑶᑳᑲᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒽᓊᓐᒧᑶᑳᑲᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᓤᓅᓜᒓᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒷᓊᓖᓎᒧᓅᓠᒔᒗᒒᒨᒉᓛᓌᓒᓗᓍᓎᓡᒉᓅᓜᒓᒉᒑᒨᒥᓛᓎᓙᓌᓊᓙᒲᓗᓍᓎᓡᒶᓘᓍᓒᓏᓒᓎᓛᒧᒑᓅᒔᓥᓅᒖᒒᓅᓜᒓᓅᓍᒔᒒᒨᒉᓅᓜᒓᒉᓦᒒᒉᓥᑶᑳᑲᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒑᒨᒥᓙᓊᓛᓊᓖᒷᓊᓖᓎᒽᓊᓐᒧᑶᑳᑲᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᓤᓅᓜᒓᒉᒑᒨᒥᓙᓊᓛᓊᓖᒷᓊᓖᓎᒧᓅᓠᒔᒒᒉᒑᒣᒑᒨᒥᓏᓘᓛᓖᓊᓝᒧᓄᓇᓦᓆᒔᒒᒒᒨᒉᓅᓜᒓᓦᒒᒉᓥᑶᑳᑲᑲᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒑᒨᒥᓕᓒᓝᓎᓛᓊᓕᒽᓘᓔᓎᓗᒧᑶᑳᑲᑲᒉᒉᒉᒉᒉᒉᒉᒉᒉᒉᒉᒉᓄᓇᓤᓦᓆᒔᒒᑶᑳᑶᑳᑲᑲᑲ"),
             RegexOptions.IgnorePatternWhitespace);
     }
 }

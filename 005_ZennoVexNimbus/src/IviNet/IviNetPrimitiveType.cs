@@ -29,58 +29,58 @@ namespace ZennoVex.Nimbus.IviNet
             // Every field must be assigned here, because a field left out stays null and its
             // property getter would throw a NullReferenceException on first read.
             arrayType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetClass>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetClass)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒪᓛᓛᓊᓢ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetClass)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒪᓛᓛᓊᓢ"), true));
             // Each factory casts the cache result straight to the kind its field declares. If the
             // cache returns a different kind for that name, the cast throws InvalidCastException
             // on the first read of the property, not while this method runs.
             booleanType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒫᓘᓘᓕᓎᓊᓗ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒫᓘᓘᓕᓎᓊᓗ"), true));
             byteType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒫᓢᓝᓎ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒫᓢᓝᓎ"), true));
             charType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒬᓑᓊᓛ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒬᓑᓊᓛ"), true));
             dateTimeType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒭᓊᓝᓎᒽᓒᓖᓎ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒭᓊᓝᓎᒽᓒᓖᓎ"), true));
             decimalType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒭᓎᓌᓒᓖᓊᓕ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒭᓎᓌᓒᓖᓊᓕ"), true));
             doubleType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒭᓘᓞᓋᓕᓎ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒭᓘᓞᓋᓕᓎ"), true));
             guidType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒰᓞᓒᓍ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒰᓞᓒᓍ"), true));
             // This entry is the only one typed as IviNetInterface, so its cast expects the cache
             // to return an interface model rather than a class or struct.
             comparableType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetInterface>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetInterface)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒲᒬᓘᓖᓙᓊᓛᓊᓋᓕᓎ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetInterface)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒲᒬᓘᓖᓙᓊᓛᓊᓋᓕᓎ"), true));
             intPtrType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒲᓗᓝᒹᓝᓛ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒲᓗᓝᒹᓝᓛ"), true));
             int16Type = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒲᓗᓝᒚᒟ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒲᓗᓝᒚᒟ"), true));
             int32Type = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒲᓗᓝᒜᒛ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒲᓗᓝᒜᒛ"), true));
             int64Type = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒲᓗᓝᒟᒝ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒲᓗᓝᒟᒝ"), true));
             objectType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetClass>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetClass)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒸᓋᓓᓎᓌᓝ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetClass)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒸᓋᓓᓎᓌᓝ"), true));
             sbyteType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒼᒫᓢᓝᓎ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒼᒫᓢᓝᓎ"), true));
             singleType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒼᓒᓗᓐᓕᓎ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒼᓒᓗᓐᓕᓎ"), true));
             stringType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetClass>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetClass)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒼᓝᓛᓒᓗᓐ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetClass)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒼᓝᓛᓒᓗᓐ"), true));
             timeSpanType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒽᓒᓖᓎᒼᓙᓊᓗ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒽᓒᓖᓎᒼᓙᓊᓗ"), true));
             uint16Type = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒾᒲᓗᓝᒚᒟ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒾᒲᓗᓝᒚᒟ"), true));
             uint32Type = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒾᒲᓗᓝᒜᒛ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒾᒲᓗᓝᒜᒛ"), true));
             uint64Type = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒾᒲᓗᓝᒟᒝ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒾᒲᓗᓝᒟᒝ"), true));
             uintPtrType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒾᒲᓗᓝᒹᓝᓛ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒾᒲᓗᓝᒹᓝᓛ"), true));
             // Void is requested as a struct model like the numeric types, so callers receive an
             // IviNetStruct for it as well.
             voidType = new global::System.Lazy<global::ZennoVex.Nimbus.IviNet.IviNetStruct>(
-            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::c.a("ᒼᓢᓜᓝᓎᓖᒗᒿᓘᓒᓍ"), true));
+            () => (global::ZennoVex.Nimbus.IviNet.IviNetStruct)global::ZennoVex.Nimbus.IviNet.IviNetTypeCache.GetImportedType(global::ZennoVex.Nimbus.StringDecoder.Decode("ᒼᓢᓜᓝᓎᓖᒗᒿᓘᓒᓍ"), true));
         }
         /// <summary>
         /// Array, Object and String are modelled as IviNetClass, IComparable as IviNetInterface,

@@ -130,7 +130,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected void ResolveIviNetAssemblyReferences(IviNetAssembly asm)
 		{
 			if (asm == null)
-				throw new ArgumentNullException(c.a("ᓊᓜᓖ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓊᓜᓖ"));
 			// The assembly is marked resolved before its contents are walked, so an assembly
 			// reached again through its own referenced assemblies is not resolved a second time.
 			asm.IsResolved = true;
@@ -190,7 +190,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual IviNetAssembly ResolveIviNetAssemblyReference(IviNetAssembly refAsm)
 		{
 			if (refAsm == null)
-				throw new ArgumentNullException(c.a("ᓛᓎᓏᒪᓜᓖ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓛᓎᓏᒪᓜᓖ"));
 
 			var extRef = refAsm as IviNetAssemblyReference;
 			if (extRef == null)
@@ -233,7 +233,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetClass(IviNetClass cls)
 		{
 			if (cls == null)
-				throw new ArgumentNullException(c.a("ᓌᓕᓜ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓌᓕᓜ"));
 			// Returning early on an already resolved class also guards against a class that
 			// reaches itself through its base class chain.
 			if (cls.IsResolved)
@@ -265,7 +265,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetTypeMemberContainer(IviNetTypeMemberContainer type)
 		{
 			if (type == null)
-				throw new ArgumentNullException(c.a("ᓝᓢᓙᓎ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓝᓢᓙᓎ"));
 
 			// Resolve the base interfaces
 			this.ResolveIviNetType(type);
@@ -286,7 +286,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetMethods(IviNetMethodCollection methods)
 		{
 			if (methods == null)
-				throw new ArgumentNullException(c.a("ᓖᓎᓝᓑᓘᓍᓜ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓖᓎᓝᓑᓘᓍᓜ"));
 
 			// Resolve the type references that are members of the collection
 			foreach (IviNetMethod meth in methods)
@@ -302,7 +302,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetMethod(IviNetMethod meth)
 		{
 			if (meth == null)
-				throw new ArgumentNullException(c.a("ᓖᓎᓝᓑ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓖᓎᓝᓑ"));
 
 			// Resolve the IviCFunction in the type
 			meth.IviCFunction = this.ResolveIviCFunctionReference(meth.IviCFunction);
@@ -408,7 +408,7 @@ namespace ZennoVex.Nimbus.Serialization
 				// However, this will fail in some cases where a property accessor method is implemented explicitly as a
 				// source method and the .NET method naming convention is used (get_X/set_X) instead of the OOP
 				// convention (X/set_X).
-				if (localMember.Name.StartsWith(c.a("ᓜᓎᓝᓈ"), StringComparison.Ordinal) && localMember.Parameters.Count >= 2)
+				if (localMember.Name.StartsWith(StringDecoder.Decode("ᓜᓎᓝᓈ"), StringComparison.Ordinal) && localMember.Parameters.Count >= 2)
 					match = MatchInterfaceMethod(intfMembers, localMember, intfMemberName, true);
 			}
 
@@ -460,9 +460,9 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetParameter(IviNetMethodAndPropertyBase methOrProp, IviNetParameter param)
 		{
 			if (methOrProp == null)
-				throw new ArgumentNullException(c.a("ᓖᓎᓝᓑᒸᓛᒹᓛᓘᓙ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓖᓎᓝᓑᒸᓛᒹᓛᓘᓙ"));
 			if (param == null)
-				throw new ArgumentNullException(c.a("ᓙᓊᓛᓊᓖ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓙᓊᓛᓊᓖ"));
 
 			var meth = methOrProp as IviNetMethod;
 
@@ -489,7 +489,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetMethodAndPropertyBase(IviNetMethodAndPropertyBase methOrProp)
 		{
 			if (methOrProp == null)
-				throw new ArgumentNullException(c.a("ᓖᓎᓝᓑᒸᓛᒹᓛᓘᓙ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓖᓎᓝᓑᒸᓛᒹᓛᓘᓙ"));
 
 			// Resolve the associated repeated capability
 			methOrProp.AssociatedRepeatedCapability = this.ResolveRepeatedCapabilityReference(methOrProp.AssociatedRepeatedCapability);
@@ -511,7 +511,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetTypeMember(IviNetTypeMember member)
 		{
 			if (member == null)
-				throw new ArgumentNullException(c.a("ᓖᓎᓖᓋᓎᓛ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓖᓎᓖᓋᓎᓛ"));
 
 			// Resolve the capability group container
 			member.CapabilityGroup = this.ResolveCapabilityGroupReference(member.CapabilityGroup);
@@ -526,7 +526,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetProperties(NamedItemCollection<IviNetProperty> properties)
 		{
 			if (properties == null)
-				throw new ArgumentNullException(c.a("ᓙᓛᓘᓙᓎᓛᓝᓒᓎᓜ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓙᓛᓘᓙᓎᓛᓝᓒᓎᓜ"));
 
 			// Resolve the type references that are members of the collection
 			foreach (IviNetProperty prop in properties)
@@ -542,7 +542,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetProperty(IviNetProperty prop)
 		{
 			if (prop == null)
-				throw new ArgumentNullException(c.a("ᓙᓛᓘᓙ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓙᓛᓘᓙ"));
 
 			// Resolve the IviCAttribute associated with the property
 			prop.IviCAttribute = this.ResolveIviCAttributeReference(prop.IviCAttribute);
@@ -580,7 +580,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetEvents(NamedItemCollection<IviNetEvent> events)
 		{
 			if (events == null)
-				throw new ArgumentNullException(c.a("ᓎᓟᓎᓗᓝᓜ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓎᓟᓎᓗᓝᓜ"));
 
 			// Resolve the type references that are members of the collection
 			foreach (IviNetEvent evt in events)
@@ -596,7 +596,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetEvent(IviNetEvent evt)
 		{
 			if (evt == null)
-				throw new ArgumentNullException(c.a("ᓎᓟᓝ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓎᓟᓝ"));
 
 			// Resolve the base type
 			this.ResolveIviNetTypeMember(evt);
@@ -628,7 +628,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetType(IviNetType type)
 		{
 			if (type == null)
-				throw new ArgumentNullException(c.a("ᓝᓢᓙᓎ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓝᓢᓙᓎ"));
 
 			// The flag is set before the parent is resolved, so a parent or nested type that
 			// refers back to this type stops at the IsResolved check instead of recursing without
@@ -658,7 +658,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetBaseInterfaces(IviNetTypeMemberContainer type)
 		{
 			if (type == null)
-				throw new ArgumentNullException(c.a("ᓝᓢᓙᓎ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓝᓢᓙᓎ"));
 
 			// Resolve the type references that are members of the collection
 			for (int i = 0; i < type.BaseInterfaces.Count; ++i)
@@ -680,7 +680,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetInterface(IviNetInterface intf)
 		{
 			if (intf == null)
-				throw new ArgumentNullException(c.a("ᓒᓗᓝᓏ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓒᓗᓝᓏ"));
 
 			if (intf.IsResolved)
 				return;
@@ -710,7 +710,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetStruct(IviNetStruct st)
 		{
 			if (st == null)
-				throw new ArgumentNullException(c.a("ᓜᓝ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓜᓝ"));
 
 			if (st.IsResolved)
 				return;
@@ -727,7 +727,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetEnum(IviNetEnum enm)
 		{
 			if (enm == null)
-				throw new ArgumentNullException(c.a("ᓎᓗᓖ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓎᓗᓖ"));
 
 			if (enm.IsResolved)
 				return;
@@ -758,7 +758,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetEnumMember(IviNetEnumMember member)
 		{
 			if (member == null)
-				throw new ArgumentNullException(c.a("ᓖᓎᓖᓋᓎᓛ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓖᓎᓖᓋᓎᓛ"));
 
 			// Resolve the IviCEnumMembers corresponding to the member
 			member.IviCEnumMember = this.ResolveIviCEnumMemberReference(member.IviCEnumMember, member.ParentEnum.IviCEnum);
@@ -775,7 +775,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetDelegate(IviNetDelegate del)
 		{
 			if (del == null)
-				throw new ArgumentNullException(c.a("ᓍᓎᓕ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓍᓎᓕ"));
 
 			if (del.IsResolved)
 				return;
@@ -792,7 +792,7 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual void ResolveIviNetException(IviNetException ex)
 		{
 			if (ex == null)
-				throw new ArgumentNullException(c.a("ᓎᓡ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓎᓡ"));
 
 			if (ex.IsResolved)
 				return;
@@ -848,9 +848,9 @@ namespace ZennoVex.Nimbus.Serialization
 		protected virtual IviNetType ResolveIviNetTypeReference(string reference, IviNetType declaringType, IviNetMethod declaringMethod)
 		{
 			if (reference == null)
-				throw new ArgumentNullException(c.a("ᓛᓎᓏᓎᓛᓎᓗᓌᓎ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓛᓎᓏᓎᓛᓎᓗᓌᓎ"));
 			if (declaringType == null)
-				throw new ArgumentNullException(c.a("ᓍᓎᓌᓕᓊᓛᓒᓗᓐᒽᓢᓙᓎ"));
+				throw new ArgumentNullException(StringDecoder.Decode("ᓍᓎᓌᓕᓊᓛᓒᓗᓐᒽᓢᓙᓎ"));
 
 			// Attempt to lookup the .NET type in the global cache
 			IviNetType type = this.Driver.IviNetTypeCache.LookupClosedConstructedType(reference);
@@ -881,11 +881,11 @@ namespace ZennoVex.Nimbus.Serialization
 							// self-reference and generic checks, so a reference such as an array
 							// of the declaring type is built from its element type rather than
 							// matched to the declaring type itself.
-							if (reference.EndsWith(c.a("ᓄᓆ"), StringComparison.OrdinalIgnoreCase) || reference.EndsWith(c.a("ᒕᓆ"), StringComparison.OrdinalIgnoreCase))
+							if (reference.EndsWith(StringDecoder.Decode("ᓄᓆ"), StringComparison.OrdinalIgnoreCase) || reference.EndsWith(StringDecoder.Decode("ᒕᓆ"), StringComparison.OrdinalIgnoreCase))
 								type = MakeIviNetArrayType(reference, declaringType, declaringMethod);
-							else if (reference.EndsWith(c.a("ᒓ"), StringComparison.OrdinalIgnoreCase))
+							else if (reference.EndsWith(StringDecoder.Decode("ᒓ"), StringComparison.OrdinalIgnoreCase))
 								type = MakeIviNetPointerType(reference, declaringType, declaringMethod);
-							else if (reference.EndsWith(c.a("ᒏ"), StringComparison.OrdinalIgnoreCase))
+							else if (reference.EndsWith(StringDecoder.Decode("ᒏ"), StringComparison.OrdinalIgnoreCase))
 								type = MakeIviNetByRefType(reference, declaringType, declaringMethod);
 							else
 							{
