@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using ZennoVex.Nimbus;
 using ZennoVex.Nimbus.IviNet;
 
 #endregion
@@ -52,6 +53,30 @@ internal static class NameFormatters
     internal static INimbusReferenceNameFormatter GetFileFormatter()
     {
         return fileFormatter;
+    }
+
+    /// <summary>
+    /// Names shown in page text: no interface qualification.
+    /// </summary>
+    internal static INimbusReferenceNameFormatter Friendly()
+    {
+        return plainFormatter;
+    }
+
+    /// <summary>
+    /// Names of help topics (their context aliases): safe in file names.
+    /// </summary>
+    internal static INimbusReferenceNameFormatter Topic()
+    {
+        return fileFormatter;
+    }
+
+    /// <summary>
+    /// Titles of table of contents entries: members are not prefixed by their interface.
+    /// </summary>
+    internal static INimbusReferenceNameFormatter TableOfContents()
+    {
+        return unqualifiedFormatter;
     }
 
     /// <summary>
