@@ -257,6 +257,111 @@ namespace ZennoVex.Nimbus {
         /// </summary>
         public static readonly string IviCAttributeValueParameter;
 
+        /// <summary>
+        /// Defines the member <see cref="IviCIOSessionAttribute"/>
+        /// </summary>
+        public static readonly string IviCIOSessionAttribute;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCIOTimeoutAttribute"/>
+        /// </summary>
+        public static readonly string IviCIOTimeoutAttribute;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCReadBytesMethod"/>
+        /// </summary>
+        public static readonly string IviCReadBytesMethod;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCReadBytesMethodParam_actualSize"/>
+        /// </summary>
+        public static readonly string IviCReadBytesMethodParam_actualSize;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCReadBytesMethodParam_maxSize"/>
+        /// </summary>
+        public static readonly string IviCReadBytesMethodParam_maxSize;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCReadBytesMethodParam_value"/>
+        /// </summary>
+        public static readonly string IviCReadBytesMethodParam_value;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCWriteBytesMethod"/>
+        /// </summary>
+        public static readonly string IviCWriteBytesMethod;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCWriteBytesMethodParam_size"/>
+        /// </summary>
+        public static readonly string IviCWriteBytesMethodParam_size;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCWriteBytesMethodParam_value"/>
+        /// </summary>
+        public static readonly string IviCWriteBytesMethodParam_value;
+
+        /// <summary>
+        /// Defines the member <see cref="IviCWriteBytesMethodParam_written"/>
+        /// </summary>
+        public static readonly string IviCWriteBytesMethodParam_written;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetIOSessionProperty"/>
+        /// </summary>
+        public static readonly string IviNetIOSessionProperty;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetIOTimeoutProperty"/>
+        /// </summary>
+        public static readonly string IviNetIOTimeoutProperty;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetReadBytesMethod"/>
+        /// </summary>
+        public static readonly string IviNetReadBytesMethod;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetReadBytesMethodReturnValue"/>
+        /// </summary>
+        public static readonly string IviNetReadBytesMethodReturnValue;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetReadStringMethod"/>
+        /// </summary>
+        public static readonly string IviNetReadStringMethod;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetReadStringMethodReturnValue"/>
+        /// </summary>
+        public static readonly string IviNetReadStringMethodReturnValue;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetSystemInterface"/>
+        /// </summary>
+        public static readonly string IviNetSystemInterface;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetWriteBytesMethod"/>
+        /// </summary>
+        public static readonly string IviNetWriteBytesMethod;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetWriteBytesMethodParam"/>
+        /// </summary>
+        public static readonly string IviNetWriteBytesMethodParam;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetWriteStringMethod"/>
+        /// </summary>
+        public static readonly string IviNetWriteStringMethod;
+
+        /// <summary>
+        /// Defines the member <see cref="IviNetWriteStringMethodParam"/>
+        /// </summary>
+        public static readonly string IviNetWriteStringMethodParam;
+
         /// <summary/>
         static HelpSummaries() {
             // Each field is set only once, here, when the class is first used; since the fields
@@ -315,6 +420,27 @@ namespace ZennoVex.Nimbus {
             IviCSessionParameter = HelpSummaryResources.C();
             IviCAttributeIdParameter = HelpSummaryResources.i();
             IviCAttributeValueParameter = HelpSummaryResources.j();
+            IviCIOSessionAttribute = HelpSummaryResources.IviCIOSessionAttribute();
+            IviCIOTimeoutAttribute = HelpSummaryResources.IviCIOTimeoutAttribute();
+            IviCReadBytesMethod = HelpSummaryResources.IviCReadBytesMethod();
+            IviCReadBytesMethodParam_actualSize = HelpSummaryResources.IviCReadBytesMethodParam_actualSize();
+            IviCReadBytesMethodParam_maxSize = HelpSummaryResources.IviCReadBytesMethodParam_maxSize();
+            IviCReadBytesMethodParam_value = HelpSummaryResources.IviCReadBytesMethodParam_value();
+            IviCWriteBytesMethod = HelpSummaryResources.IviCWriteBytesMethod();
+            IviCWriteBytesMethodParam_size = HelpSummaryResources.IviCWriteBytesMethodParam_size();
+            IviCWriteBytesMethodParam_value = HelpSummaryResources.IviCWriteBytesMethodParam_value();
+            IviCWriteBytesMethodParam_written = HelpSummaryResources.IviCWriteBytesMethodParam_written();
+            IviNetIOSessionProperty = HelpSummaryResources.IviNetIOSessionProperty();
+            IviNetIOTimeoutProperty = HelpSummaryResources.IviNetIOTimeoutProperty();
+            IviNetReadBytesMethod = HelpSummaryResources.IviNetReadBytesMethod();
+            IviNetReadBytesMethodReturnValue = HelpSummaryResources.IviNetReadBytesMethodReturnValue();
+            IviNetReadStringMethod = HelpSummaryResources.IviNetReadStringMethod();
+            IviNetReadStringMethodReturnValue = HelpSummaryResources.IviNetReadStringMethodReturnValue();
+            IviNetSystemInterface = HelpSummaryResources.IviNetSystemInterface();
+            IviNetWriteBytesMethod = HelpSummaryResources.IviNetWriteBytesMethod();
+            IviNetWriteBytesMethodParam = HelpSummaryResources.IviNetWriteBytesMethodParam();
+            IviNetWriteStringMethod = HelpSummaryResources.IviNetWriteStringMethod();
+            IviNetWriteStringMethodParam = HelpSummaryResources.IviNetWriteStringMethodParam();
         }
     }
 }

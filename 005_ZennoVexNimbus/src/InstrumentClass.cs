@@ -29,6 +29,21 @@ namespace ZennoVex.Nimbus
         public const string IviDriverInstrumentClassName = "IviDriver";
         public const string IviLxiSyncInstrumentClassName = "IviLxiSync";
 
+        // Names in the inherent (IviDriver) instrument class that new drivers adjust.
+        public const string InherentIviTypeLibraryName = "IviDriverLib";
+        public const string IEverythingInterfaceName = "IIviDriver";
+        public const string InitializeMethodName = "Initialize";
+        public const string DriverSetupAttributeName = "DriverSetup";
+        public const string ICapabilitiesInterfaceName = "IIviDriverOperation";
+        public const string SpecificationVersionAttributeName = "SpecificationVersion";
+        public const string SupportsMultipleInstrumentsInWriteDataAttributeName = "SupportsMultipleInstrumentsInWriteData";
+        public const string InterchangeWarningIoAttributeName = "InterchangeWarningIo";
+        public const string InterchangeWarningIviAttributeName = "InterchangeWarningIvi";
+        public const string IDriverIdentityInterfaceName = "IIviDriverIdentity";
+        public const string DriverVendorAttributeName = "Vendor";
+        public const string DriverDescriptionAttributeName = "Description";
+        public const string RevisionAttributeName = "Revision";
+
         private Version version;
         private NamedItemCollection<CapabilityGroup> capabilityGroups;
         

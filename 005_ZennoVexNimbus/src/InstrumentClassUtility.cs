@@ -14,6 +14,15 @@ namespace ZennoVex.Nimbus
     /// </summary>
     public static class InstrumentClassUtility
     {
+        /// <summary>The IVI-COM type library that holds the inherent IviDriver interfaces.</summary>
+        public const string IviDriverOperationClassName = InstrumentClass.InherentIviTypeLibraryName;
+
+        /// <summary>The inherent interface that every IVI-COM driver's primary interface derives from.</summary>
+        public const string IviDriverOperationInterfaceName = "IIviDriverOperation";
+
+        /// <summary>The base interface of the inherent IVI-COM capabilities.</summary>
+        public const string IviInstrumentBaseInterfaceName = "IIviDriver";
+
         #region Public Static Methods
 
         /// <summary>
@@ -35,7 +44,7 @@ namespace ZennoVex.Nimbus
 
             // Loads the inherent class against the instrument class itself, so the inherent
             // metadata is read into the same model that is being built.
-            var inherentInstrClass = InstrumentClass.Load(InstrumentClass.InherentInstrumentClassName, instrClass, driverTypes);
+            var inherentInstrClass = InstrumentClass.Load(InstrumentClass.IviDriverInstrumentClassName, instrClass, driverTypes, default(Version));
             var modificationInfo = new DriverModificationInfo();
             // No repeated-capability callback is passed here, so any repeated capabilities the
             // inherent class adds get no physical names from this call.
@@ -70,7 +79,7 @@ namespace ZennoVex.Nimbus
 
             // The inherent class goes through the same path as any other class, so it is also
             // added to IviInstrumentClasses if not already there.
-            var specInfo = AddInstrumentClass(driver, InstrumentClass.InherentInstrumentClassName, driverTypes);
+            var specInfo = AddInstrumentClass(driver, InstrumentClass.IviDriverInstrumentClassName, driverTypes);
             // The type library looked up below only exists once the IVI-COM reference has been
             // added by the call above, so this block must stay after it.
             if ((driverTypes & DriverTypes.IviCom) == DriverTypes.IviCom)
@@ -142,7 +151,7 @@ namespace ZennoVex.Nimbus
                 throw new ArgumentNullException("driver");
             }
 
-            var instrClass = InstrumentClass.Load(InstrumentClass.LxiSyncInstrumentClassName, driver, driverTypes);
+            var instrClass = InstrumentClass.Load(InstrumentClass.IviLxiSyncInstrumentClassName, driver, driverTypes, default(Version));
             var modificationInfo = new DriverModificationInfo();
             // The spec info is stored on driver.Lxi rather than in IviInstrumentClasses. The
             // generic lookup searches only IviInstrumentClasses, so a second call creates a fresh
@@ -204,7 +213,7 @@ namespace ZennoVex.Nimbus
                 throw new ArgumentNullException("driver");
             }
 
-            var instrClass = InstrumentClass.Load(instrClassName, driver, driverTypes);
+            var instrClass = InstrumentClass.Load(instrClassName, driver, driverTypes, default(Version));
             // Every repeated capability of a generic class gets four default physical names built
             // from its current name. For example, a capability renamed to "IviScopeChannel" gets
             // "IviScopeChannel1" through "IviScopeChannel4".
@@ -411,7 +420,7 @@ namespace ZennoVex.Nimbus
                 // A separate copy of the class is loaded with no driver, so its .NET-to-C mappings
                 // refer to its own objects. Only names are then used to find the driver's
                 // counterparts.
-                var sourceInstrClass = InstrumentClass.Load(instrClass.Name, null, DriverTypes.IviNet | DriverTypes.IviC);
+                var sourceInstrClass = InstrumentClass.Load(instrClass.Name, null, DriverTypes.IviNet | DriverTypes.IviC, default(Version));
                 // The indexer throws or yields null if the driver does not already reference this
                 // class's assembly by name. That reference must have been added in an earlier
                 // call.
@@ -426,7 +435,7 @@ namespace ZennoVex.Nimbus
                 (driverTypes & DriverTypes.IviCom) == 0)
             {
                 // Same name-based remapping as above, done for the COM form.
-                var sourceInstrClass = InstrumentClass.Load(instrClass.Name, null, DriverTypes.IviCom | DriverTypes.IviC);
+                var sourceInstrClass = InstrumentClass.Load(instrClass.Name, null, DriverTypes.IviCom | DriverTypes.IviC, default(Version));
                 AddInstrumentClass(driver.IviCom.TypeLib.ReferencedTypeLibraries[sourceInstrClass.IviCom.TypeLib.Name], driver.IviC.Library, sourceInstrClass.IviCom.TypeLib);
                 AddInstrumentClass(driver, driver.IviC.Library);
             }

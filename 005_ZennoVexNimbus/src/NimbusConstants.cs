@@ -89,3 +89,15 @@ namespace ZennoVex.Nimbus
         public const string DirectIOMasterInterfaceName = "System";
     }
 }
+
+namespace ZennoVex.Nimbus
+{
+    /// <summary>
+    /// Names of the IVI-C common support type library, whose channel-level repeated capability
+    /// interfaces have fixed names.
+    /// </summary>
+    public static class IviCCoreSupport
+    {
+        public const string OverrideTypeLibraryName = "IviCCommonSupportLib";
+    }
+}

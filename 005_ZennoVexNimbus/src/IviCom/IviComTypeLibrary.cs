@@ -211,6 +211,19 @@ namespace ZennoVex.Nimbus.IviCom
         private NamedItemCollection<IviComEnum> enums;
 
         /// <summary>
+        /// Ends the name of the interface that gathers every member of a driver class.
+        /// </summary>
+        public const string IEverythingInterfaceSuffix = "Everything";
+
+        /// <summary>
+        /// Gets the name of the library's root (driver) class, or an empty string when it has none.
+        /// </summary>
+        public string ClassName
+        {
+            get { return this.RootClass != null ? this.RootClass.Name : string.Empty; }
+        }
+
+        /// <summary>
         /// First class flagged as root in collection order, or null if none is flagged.
         /// </summary>
         public IviComClass RootClass

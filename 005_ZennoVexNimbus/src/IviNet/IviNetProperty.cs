@@ -222,27 +222,28 @@ namespace ZennoVex.Nimbus.IviNet
 
         /// <summary>
         /// Gets whether the driver can simulate the property: a plain, non-indexed property of an
-        /// enum with members or of a simple primitive type.
+        /// enum with members or of one of the simulatable types (<see cref="IviNetSimulatableTypeNames"/>),
+        /// looked up in <paramref name="typeCache"/>.
         /// </summary>
-        public bool CanSimulate
+        public bool CanSimulate(IviNetTypeCache typeCache)
         {
-            get
+            if (typeCache == null)
             {
-                if (this.IsRepeatedCapabilityManagementProperty || this.IsInterfaceReferenceProperty || this.Type.IsArray || this.IsDirectIOMember || this.Parameters.Count > 0)
-                {
-                    return false;
-                }
-
-                IviNetEnum enumType = this.Type as IviNetEnum;
-                if (enumType != null)
-                {
-                    return enumType.Members.Count > 0;
-                }
-
-                return this.Type == IviNetPrimitiveType.Byte || this.Type == IviNetPrimitiveType.Int16 || this.Type == IviNetPrimitiveType.Int32
-                    || this.Type == IviNetPrimitiveType.Int64 || this.Type == IviNetPrimitiveType.Single || this.Type == IviNetPrimitiveType.Double
-                    || this.Type == IviNetPrimitiveType.String || this.Type == IviNetPrimitiveType.Boolean;
+                throw new ArgumentNullException("typeCache");
             }
+
+            if (this.IsRepeatedCapabilityManagementProperty || this.IsInterfaceReferenceProperty || this.Type.IsArray || this.IsDirectIOMember || this.Parameters.Count > 0)
+            {
+                return false;
+            }
+
+            IviNetEnum enumType = this.Type as IviNetEnum;
+            if (enumType != null)
+            {
+                return enumType.Members.Count > 0;
+            }
+
+            return IviNetSimulatableTypeNames.All.Any(name => typeCache.LookupType(name) == this.Type);
         }
 
         /// <summary>

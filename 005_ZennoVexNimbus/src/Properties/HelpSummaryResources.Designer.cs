@@ -268,5 +268,110 @@ namespace ZennoVex.Nimbus.Properties
         {
             return ResourceManager.GetString("z", Culture);
         }
+
+        internal static string IviCIOSessionAttribute()
+        {
+            return ResourceManager.GetString("IviCIOSessionAttribute", Culture);
+        }
+
+        internal static string IviCIOTimeoutAttribute()
+        {
+            return ResourceManager.GetString("IviCIOTimeoutAttribute", Culture);
+        }
+
+        internal static string IviCReadBytesMethod()
+        {
+            return ResourceManager.GetString("IviCReadBytesMethod", Culture);
+        }
+
+        internal static string IviCReadBytesMethodParam_actualSize()
+        {
+            return ResourceManager.GetString("IviCReadBytesMethodParam_actualSize", Culture);
+        }
+
+        internal static string IviCReadBytesMethodParam_maxSize()
+        {
+            return ResourceManager.GetString("IviCReadBytesMethodParam_maxSize", Culture);
+        }
+
+        internal static string IviCReadBytesMethodParam_value()
+        {
+            return ResourceManager.GetString("IviCReadBytesMethodParam_value", Culture);
+        }
+
+        internal static string IviCWriteBytesMethod()
+        {
+            return ResourceManager.GetString("IviCWriteBytesMethod", Culture);
+        }
+
+        internal static string IviCWriteBytesMethodParam_size()
+        {
+            return ResourceManager.GetString("IviCWriteBytesMethodParam_size", Culture);
+        }
+
+        internal static string IviCWriteBytesMethodParam_value()
+        {
+            return ResourceManager.GetString("IviCWriteBytesMethodParam_value", Culture);
+        }
+
+        internal static string IviCWriteBytesMethodParam_written()
+        {
+            return ResourceManager.GetString("IviCWriteBytesMethodParam_written", Culture);
+        }
+
+        internal static string IviNetIOSessionProperty()
+        {
+            return ResourceManager.GetString("IviNetIOSessionProperty", Culture);
+        }
+
+        internal static string IviNetIOTimeoutProperty()
+        {
+            return ResourceManager.GetString("IviNetIOTimeoutProperty", Culture);
+        }
+
+        internal static string IviNetReadBytesMethod()
+        {
+            return ResourceManager.GetString("IviNetReadBytesMethod", Culture);
+        }
+
+        internal static string IviNetReadBytesMethodReturnValue()
+        {
+            return ResourceManager.GetString("IviNetReadBytesMethodReturnValue", Culture);
+        }
+
+        internal static string IviNetReadStringMethod()
+        {
+            return ResourceManager.GetString("IviNetReadStringMethod", Culture);
+        }
+
+        internal static string IviNetReadStringMethodReturnValue()
+        {
+            return ResourceManager.GetString("IviNetReadStringMethodReturnValue", Culture);
+        }
+
+        internal static string IviNetSystemInterface()
+        {
+            return ResourceManager.GetString("IviNetSystemInterface", Culture);
+        }
+
+        internal static string IviNetWriteBytesMethod()
+        {
+            return ResourceManager.GetString("IviNetWriteBytesMethod", Culture);
+        }
+
+        internal static string IviNetWriteBytesMethodParam()
+        {
+            return ResourceManager.GetString("IviNetWriteBytesMethodParam", Culture);
+        }
+
+        internal static string IviNetWriteStringMethod()
+        {
+            return ResourceManager.GetString("IviNetWriteStringMethod", Culture);
+        }
+
+        internal static string IviNetWriteStringMethodParam()
+        {
+            return ResourceManager.GetString("IviNetWriteStringMethodParam", Culture);
+        }
     }
 }
