@@ -424,9 +424,8 @@ namespace ZennoVex.Nimbus
         {
             descriptor = null;
             
-            // GetFileNameWithoutExtension strips only ".xml", so "Foo_2.nisc.xml" leaves
-            // "Foo_2.nisc", which the pattern rejects because "." is not a word character.
-            string fileName = Path.GetFileNameWithoutExtension(filePath);
+            // Instrument-class files are named <class>[_<version>].nisc.xml, so both extensions go.
+            string fileName = Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(filePath));
             Match match = InstrumentClassFileNameRegex.Match(fileName);
             if (match.Success)
             {
