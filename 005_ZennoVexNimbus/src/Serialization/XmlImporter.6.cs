@@ -449,21 +449,21 @@ namespace ZennoVex.Nimbus.Serialization
 
             // Each cross-reference below makes a new object that holds only the stored name. A
             // missing or empty attribute leaves the member unchanged.
-            string iviCAttributeName = reader.GetAttribute("IviCAttributeName");
+            string iviCAttributeName = reader.GetAttribute("IviCAttribute");
             if (!string.IsNullOrEmpty(iviCAttributeName))
             {
                 prop.IviCAttribute = new IviCAttribute();
                 prop.IviCAttribute.Name = iviCAttributeName;
             }
 
-            string iviCGetterFunctionName = reader.GetAttribute("IviCGetterFunctionName");
+            string iviCGetterFunctionName = reader.GetAttribute("IviCGetterFunction");
             if (!string.IsNullOrEmpty(iviCGetterFunctionName))
             {
                 prop.IviCGetterFunction = new IviCFunction();
                 prop.IviCGetterFunction.Name = iviCGetterFunctionName;
             }
 
-            string iviCSetterFunctionName = reader.GetAttribute("IviCSetterFunctionName");
+            string iviCSetterFunctionName = reader.GetAttribute("IviCSetterFunction");
             if (!string.IsNullOrEmpty(iviCSetterFunctionName))
             {
                 prop.IviCSetterFunction = new IviCFunction();
