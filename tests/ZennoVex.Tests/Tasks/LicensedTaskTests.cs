@@ -21,6 +21,7 @@ namespace ZennoVex.Tests.Tasks
         [Theory]
         [InlineData("CompileHelp2x")]
         [InlineData("MergeHelp3Content")]
+        [InlineData("GenerateDriverHelp")]
         public void LicensedTaskStopsAtTheLicenceCheck(string target)
         {
             var run = TaskHost.RunExample(target, TaskHost.NewFolder());
