@@ -3,6 +3,7 @@ namespace ZennoVex.Tests.Tasks
     using System;
     using System.IO;
     using System.Reflection;
+    using System.Runtime.InteropServices;
     using EvneVex.Utility;
     using Xunit;
     using ZennoVex.Nimbus.Build.Tasks;
@@ -63,6 +64,22 @@ namespace ZennoVex.Tests.Tasks
             Assert.True((bool)launch.Invoke(task, new object[] { HelpViewerUtility.Help20LibManagerPath, arguments }));
             // The second time the namespace is there: exit code 200, which counts as success.
             Assert.True((bool)launch.Invoke(task, new object[] { HelpViewerUtility.Help20LibManagerPath, arguments }));
+        }
+
+        [Fact]
+        public void GenerateSetupDefineConstantsGetsOneTokenFromTheKeyPairAndFromItsDelaySignPublicKey()
+        {
+            // The key file is named relative to the driver project's folder, as the task resolves it.
+            var keyPair = NimbusPathUtility.AbsolutePathFromRelativePath(Path.Combine("..", "Example.snk"), Path.Combine(RepoPaths.Examples, "cab"));
+            var blob = File.ReadAllBytes(keyPair);
+            Mscoree.StrongName.StrongNameGetPublicKey(null, blob, blob.Length, out var buffer, out var size);
+            var publicKey = new byte[size];
+            Marshal.Copy(buffer, publicKey, 0, size);
+            Mscoree.StrongName.StrongNameFreeBuffer(buffer);
+            var publicKeyFile = Path.Combine(TaskHost.NewFolder(), "Example.publickey");
+            File.WriteAllBytes(publicKeyFile, publicKey);
+
+            Assert.Equal(KeyUtility.CreateTokenStringFromPrivateKeyFile(keyPair), KeyUtility.CreateTokenStringFromPublicKeyFile(publicKeyFile));
         }
     }
 }
