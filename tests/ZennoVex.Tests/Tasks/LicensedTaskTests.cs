@@ -2,11 +2,13 @@ namespace ZennoVex.Tests.Tasks
 {
     using System;
     using System.IO;
+    using System.Linq;
     using System.Reflection;
     using System.Runtime.InteropServices;
     using EvneVex.Utility;
     using Xunit;
     using ZennoVex.Nimbus.Build.Tasks;
+    using ZennoVex.Nimbus.Help;
     using ZennoVex.Nimbus.LicenseManager;
     using ZennoVex.Utility;
 
@@ -80,6 +82,20 @@ namespace ZennoVex.Tests.Tasks
             File.WriteAllBytes(publicKeyFile, publicKey);
 
             Assert.Equal(KeyUtility.CreateTokenStringFromPrivateKeyFile(keyPair), KeyUtility.CreateTokenStringFromPublicKeyFile(publicKeyFile));
+        }
+
+        [Fact]
+        public void GenerateDriverHelpValidatesTheHelp3TopicsGeneratedForACOMDriver()
+        {
+            var folder = TaskHost.NewFolder();
+            var templates = Directory.GetFiles(Path.Combine(RepoPaths.Examples, "install", "HelpTemplates", "Standard", "IviCom")).ToList();
+            IviComDriverHelpGenerator.GenerateHelp(TaskHost.NewComDriver(), new IviComDriverHtmlTemplate(templates), folder, "Help3", "ExampleCom", false, HelpFormats.Help3);
+
+            var host = new TaskHost();
+            var task = new GenerateDriverHelp { BuildEngine = host, Help3 = true, ValidateContent = true };
+            Assert.True((bool)typeof(GenerateDriverHelp).GetMethod("ValidateHelpContent", Private).Invoke(task, new object[] { folder, "Help3" }));
+            Assert.Contains(host.Messages, m => m.StartsWith("Validating") && !m.StartsWith("Validating 0 "));
+            Assert.True(File.Exists(Path.Combine(folder, "Help3", "ExampleCom.mshc")));
         }
     }
 }

@@ -2,25 +2,14 @@ namespace ZennoVex.Tests.Tasks
 {
     using System.IO;
     using Xunit;
-    using ZennoVex.Nimbus;
     using ZennoVex.Nimbus.Build.Tasks;
-    using ZennoVex.Nimbus.IviCom;
 
     public class ObjectModelTaskTests
     {
         [Fact]
         public void MatlabBuilderWritesAWrapperPerInterfaceNamingItsMethodsAndProperties()
         {
-            var driver = new IviComDriver { Name = "ExampleCom" };
-            driver.IviCom = new IviComInfo(driver);
-            var typeLib = driver.IviCom.TypeLib;
-            typeLib.Name = "ExampleCom";
-            var intf = new IviComInterface { Name = "IExampleCom", TypeLibrary = typeLib };
-            var method = new IviComMethod { Name = "Measure", Interface = intf, ReturnValueType = IviComPrimitiveType.Double };
-            method.Parameters.Add(new IviComParameter { Name = "Range", Direction = ParameterDirection.In, Type = IviComPrimitiveType.Double });
-            intf.Methods.Add(method);
-            intf.Properties.Add(new IviComProperty { Name = "Resolution", Interface = intf, Access = PropertyAccess.ReadWrite, Type = IviComPrimitiveType.Double });
-            typeLib.Interfaces.Add(intf);
+            var driver = TaskHost.NewComDriver();
             var folder = TaskHost.NewFolder();
 
             new MatlabBuilder().BuildMatlab(driver.IviCom, folder);
