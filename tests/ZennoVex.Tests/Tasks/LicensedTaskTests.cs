@@ -9,6 +9,8 @@ namespace ZennoVex.Tests.Tasks
     using Xunit;
     using ZennoVex.Nimbus.Build.Tasks;
     using ZennoVex.Nimbus.Help;
+    using ZennoVex.Nimbus.IviCom;
+    using ZennoVex.Nimbus.Serialization;
     using ZennoVex.Nimbus.LicenseManager;
     using ZennoVex.Utility;
 
@@ -25,6 +27,7 @@ namespace ZennoVex.Tests.Tasks
         [InlineData("CompileHelp2x")]
         [InlineData("MergeHelp3Content")]
         [InlineData("GenerateDriverHelp")]
+        [InlineData("GenerateSetupDefineConstants")]
         public void LicensedTaskStopsAtTheLicenceCheck(string target)
         {
             var run = TaskHost.RunExample(target, TaskHost.NewFolder());
@@ -72,7 +75,7 @@ namespace ZennoVex.Tests.Tasks
         public void GenerateSetupDefineConstantsGetsOneTokenFromTheKeyPairAndFromItsDelaySignPublicKey()
         {
             // The key file is named relative to the driver project's folder, as the task resolves it.
-            var keyPair = NimbusPathUtility.AbsolutePathFromRelativePath(Path.Combine("..", "Example.snk"), Path.Combine(RepoPaths.Examples, "cab"));
+            var keyPair = NimbusPathUtility.AbsolutePathFromRelativePath(Path.Combine("..", "Example.snk"), Path.Combine(RepoPaths.Examples, "designs"));
             var blob = File.ReadAllBytes(keyPair);
             Mscoree.StrongName.StrongNameGetPublicKey(null, blob, blob.Length, out var buffer, out var size);
             var publicKey = new byte[size];
@@ -85,17 +88,18 @@ namespace ZennoVex.Tests.Tasks
         }
 
         [Fact]
-        public void GenerateDriverHelpValidatesTheHelp3TopicsGeneratedForACOMDriver()
+        public void GenerateDriverHelpValidatesTheHelp3TopicsGeneratedForTheExampleCOMDriver()
         {
             var folder = TaskHost.NewFolder();
             var templates = Directory.GetFiles(Path.Combine(RepoPaths.Examples, "install", "HelpTemplates", "Standard", "IviCom")).ToList();
-            IviComDriverHelpGenerator.GenerateHelp(TaskHost.NewComDriver(), new IviComDriverHtmlTemplate(templates), folder, "Help3", "ExampleCom", false, HelpFormats.Help3);
+            var driver = XmlImporter.Import<IviComDriver>(File.ReadAllText(Path.Combine(RepoPaths.Examples, "designs", "ExampleIviCom.xml")));
+            IviComDriverHelpGenerator.GenerateHelp(driver, new IviComDriverHtmlTemplate(templates), folder, "Help3", "ExampleIviCom", false, HelpFormats.Help3);
 
             var host = new TaskHost();
             var task = new GenerateDriverHelp { BuildEngine = host, Help3 = true, ValidateContent = true };
             Assert.True((bool)typeof(GenerateDriverHelp).GetMethod("ValidateHelpContent", Private).Invoke(task, new object[] { folder, "Help3" }));
             Assert.Contains(host.Messages, m => m.StartsWith("Validating") && !m.StartsWith("Validating 0 "));
-            Assert.True(File.Exists(Path.Combine(folder, "Help3", "ExampleCom.mshc")));
+            Assert.True(File.Exists(Path.Combine(folder, "Help3", "ExampleIviCom.mshc")));
         }
     }
 }

@@ -7,17 +7,16 @@ namespace ZennoVex.Tests.Tasks
     public class ObjectModelTaskTests
     {
         [Fact]
-        public void MatlabBuilderWritesAWrapperPerInterfaceNamingItsMethodsAndProperties()
+        public void GenerateMatlabWrapperWritesWrapperFilesNamingTheExampleDriversMethodsFromMSBuild()
         {
-            var driver = TaskHost.NewComDriver();
-            var folder = TaskHost.NewFolder();
+            var outFolder = TaskHost.NewFolder();
+            var run = TaskHost.RunExample("GenerateMatlabWrapper", outFolder);
 
-            new MatlabBuilder().BuildMatlab(driver.IviCom, folder);
-
-            var wrapper = File.ReadAllText(Path.Combine(folder, "IExampleCom.m"));
-            Assert.Contains("function [retVal] = Measure(obj, Range)", wrapper);
-            Assert.Contains("[retVal] = obj.ComObject.Measure(Range);", wrapper);
-            Assert.Contains("function set.Resolution(obj, value)", wrapper);
+            Assert.True(run.ExitCode == 0, run.Output);
+            var wrapper = File.ReadAllText(Path.Combine(outFolder, "matlab", "IExampleIviComMeasurement.m"));
+            Assert.Contains("classdef IExampleIviComMeasurement < handle", wrapper);
+            Assert.Contains("function [retVal] = ExampleComMeasure(obj, Range)", wrapper);
+            Assert.Contains("[retVal] = obj.ComObject.ExampleComMeasure(Range);", wrapper);
         }
 
         [Fact]

@@ -6,8 +6,6 @@ namespace ZennoVex.Tests.Tasks
     using System.Diagnostics;
     using System.IO;
     using Microsoft.Build.Framework;
-    using ZennoVex.Nimbus;
-    using ZennoVex.Nimbus.IviCom;
 
     /// <summary>Runs a task in-process: a build engine that keeps what the task logs.</summary>
     internal sealed class TaskHost : IBuildEngine
@@ -24,25 +22,6 @@ namespace ZennoVex.Tests.Tasks
         public int LineNumberOfTaskNode { get { return 0; } }
         public int ColumnNumberOfTaskNode { get { return 0; } }
         public string ProjectFileOfTaskNode { get { return "test"; } }
-
-        /// <summary>
-        /// A small COM driver: interface IExampleCom with the method Measure(Range) and the property
-        /// Resolution.
-        /// </summary>
-        public static IviComDriver NewComDriver()
-        {
-            var driver = new IviComDriver { Name = "ExampleCom" };
-            driver.IviCom = new IviComInfo(driver);
-            var typeLib = driver.IviCom.TypeLib;
-            typeLib.Name = "ExampleCom";
-            var intf = new IviComInterface { Name = "IExampleCom", TypeLibrary = typeLib };
-            var method = new IviComMethod { Name = "Measure", Interface = intf, ReturnValueType = IviComPrimitiveType.Double };
-            method.Parameters.Add(new IviComParameter { Name = "Range", Direction = ParameterDirection.In, Type = IviComPrimitiveType.Double });
-            intf.Methods.Add(method);
-            intf.Properties.Add(new IviComProperty { Name = "Resolution", Interface = intf, Access = PropertyAccess.ReadWrite, Type = IviComPrimitiveType.Double });
-            typeLib.Interfaces.Add(intf);
-            return driver;
-        }
 
         /// <summary>A fresh empty folder under the system temp folder.</summary>
         public static string NewFolder()
