@@ -2,10 +2,15 @@ namespace ZennoVex.Tests.Tasks
 {
     using System;
     using System.IO;
+    using System.Linq;
     using System.Reflection;
+    using System.Runtime.InteropServices;
     using EvneVex.Utility;
     using Xunit;
     using ZennoVex.Nimbus.Build.Tasks;
+    using ZennoVex.Nimbus.Help;
+    using ZennoVex.Nimbus.IviCom;
+    using ZennoVex.Nimbus.Serialization;
     using ZennoVex.Nimbus.LicenseManager;
     using ZennoVex.Utility;
 
@@ -21,6 +26,8 @@ namespace ZennoVex.Tests.Tasks
         [Theory]
         [InlineData("CompileHelp2x")]
         [InlineData("MergeHelp3Content")]
+        [InlineData("GenerateDriverHelp")]
+        [InlineData("GenerateSetupDefineConstants")]
         public void LicensedTaskStopsAtTheLicenceCheck(string target)
         {
             var run = TaskHost.RunExample(target, TaskHost.NewFolder());
@@ -62,6 +69,37 @@ namespace ZennoVex.Tests.Tasks
             Assert.True((bool)launch.Invoke(task, new object[] { HelpViewerUtility.Help20LibManagerPath, arguments }));
             // The second time the namespace is there: exit code 200, which counts as success.
             Assert.True((bool)launch.Invoke(task, new object[] { HelpViewerUtility.Help20LibManagerPath, arguments }));
+        }
+
+        [Fact]
+        public void GenerateSetupDefineConstantsGetsOneTokenFromTheKeyPairAndFromItsDelaySignPublicKey()
+        {
+            // The key file is named relative to the driver project's folder, as the task resolves it.
+            var keyPair = NimbusPathUtility.AbsolutePathFromRelativePath(Path.Combine("..", "Example.snk"), Path.Combine(RepoPaths.Examples, "designs"));
+            var blob = File.ReadAllBytes(keyPair);
+            Mscoree.StrongName.StrongNameGetPublicKey(null, blob, blob.Length, out var buffer, out var size);
+            var publicKey = new byte[size];
+            Marshal.Copy(buffer, publicKey, 0, size);
+            Mscoree.StrongName.StrongNameFreeBuffer(buffer);
+            var publicKeyFile = Path.Combine(TaskHost.NewFolder(), "Example.publickey");
+            File.WriteAllBytes(publicKeyFile, publicKey);
+
+            Assert.Equal(KeyUtility.CreateTokenStringFromPrivateKeyFile(keyPair), KeyUtility.CreateTokenStringFromPublicKeyFile(publicKeyFile));
+        }
+
+        [Fact]
+        public void GenerateDriverHelpValidatesTheHelp3TopicsGeneratedForTheExampleCOMDriver()
+        {
+            var folder = TaskHost.NewFolder();
+            var templates = Directory.GetFiles(Path.Combine(RepoPaths.Examples, "install", "HelpTemplates", "Standard", "IviCom")).ToList();
+            var driver = XmlImporter.Import<IviComDriver>(File.ReadAllText(Path.Combine(RepoPaths.Examples, "designs", "ExampleIviCom.xml")));
+            IviComDriverHelpGenerator.GenerateHelp(driver, new IviComDriverHtmlTemplate(templates), folder, "Help3", "ExampleIviCom", false, HelpFormats.Help3);
+
+            var host = new TaskHost();
+            var task = new GenerateDriverHelp { BuildEngine = host, Help3 = true, ValidateContent = true };
+            Assert.True((bool)typeof(GenerateDriverHelp).GetMethod("ValidateHelpContent", Private).Invoke(task, new object[] { folder, "Help3" }));
+            Assert.Contains(host.Messages, m => m.StartsWith("Validating") && !m.StartsWith("Validating 0 "));
+            Assert.True(File.Exists(Path.Combine(folder, "Help3", "ExampleIviCom.mshc")));
         }
     }
 }
