@@ -1010,7 +1010,8 @@ namespace ZennoVex.Nimbus.IviNet
             var coreInterface = new IviNetInterface();
             coreInterface.Assembly = d.IviNet.Assembly;
             // The interface and several classes share the base name "IIviDriverCore" in the same
-            // namespace. They are told apart by object reference, not by name.
+            // namespace. They are told apart by object reference, not by name, so a type that
+            // repeats a name joins the assembly without the type cache, which is keyed by name.
             coreInterface.BaseName = "IIviDriverCore";
             coreInterface.Namespace = "IviDriverCore";
             d.IviNet.Assembly.Interfaces.Add( coreInterface );
@@ -1021,14 +1022,14 @@ namespace ZennoVex.Nimbus.IviNet
             coreClassBase.BaseClass = IviNetPrimitiveType.Object;
             coreClassBase.Namespace = "IviDriverCore";
             coreClassBase.BaseInterfaces.Add( coreInterface );
-            d.IviNet.Assembly.Classes.Add( coreClassBase );
+            d.IviNet.Assembly.Classes.ItemAdded( coreClassBase );
 
             var coreClass = new IviNetClass();
             coreClass.Assembly = d.IviNet.Assembly;
             coreClass.BaseName = "IIviDriverCore";
             coreClass.BaseClass = coreClassBase;
             coreClass.Namespace = "IviDriverCore";
-            d.IviNet.Assembly.Classes.Add( coreClass );
+            d.IviNet.Assembly.Classes.ItemAdded( coreClass );
 
             var coreClassProperties = new IviNetClass();
             coreClassProperties.Assembly = d.IviNet.Assembly;
@@ -1042,7 +1043,7 @@ namespace ZennoVex.Nimbus.IviNet
             coreClassPropertiesImplementation.BaseName = "IIviDriverCoreProperties";
             coreClassPropertiesImplementation.BaseClass = coreClassBase;
             coreClassPropertiesImplementation.Namespace = "IviDriverCore";
-            d.IviNet.Assembly.Classes.Add( coreClassPropertiesImplementation );
+            d.IviNet.Assembly.Classes.ItemAdded( coreClassPropertiesImplementation );
 
             // Only this class uses the constructor that takes a name. It sets BaseName to the same
             // value again below.

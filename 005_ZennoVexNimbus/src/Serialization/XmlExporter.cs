@@ -2962,13 +2962,13 @@ namespace ZennoVex.Nimbus.Serialization
             // The error code offset is always written, using the invariant culture.
             writer.WriteAttributeString("ErrorCodeOffset", err.ErrorCodeOffset.ToString(CultureInfo.InvariantCulture));
             if (err.IsCrossClassError) {
-                writer.WriteAttributeString("IsCrossClassError", err.IsCrossClassError.ToString());
+                writer.WriteAttributeString(XmlAttributes.IsCrossClass, err.IsCrossClassError.ToString());
             }
             if (err.Excluded) {
                 writer.WriteAttributeString("Excluded", err.Excluded.ToString());
             }
             if (err.ErrorMessage.Length > 0) {
-                writer.WriteAttributeString("ErrorMessage", err.ErrorMessage);
+                writer.WriteAttributeString(XmlAttributes.Message, err.ErrorMessage);
             }
             if (err.IviSpecification != null) {
                 string specRef = GetSpecificationReference(err.IviSpecification);
@@ -3008,14 +3008,13 @@ namespace ZennoVex.Nimbus.Serialization
             writer.WriteAttributeString("Name", warning.Name);
             writer.WriteAttributeString("WarningCodeOffset", warning.WarningCodeOffset.ToString(CultureInfo.InvariantCulture));
             if (warning.IsCrossClassWarning) {
-                writer.WriteAttributeString("IsCrossClassWarning", warning.IsCrossClassWarning.ToString());
+                writer.WriteAttributeString(XmlAttributes.IsCrossClass, warning.IsCrossClassWarning.ToString());
             }
             if (warning.Excluded) {
                 writer.WriteAttributeString("Excluded", warning.Excluded.ToString());
             }
             if (warning.Message.Length > 0) {
-                // Warnings use "Message", whereas errors use "ErrorMessage". The names differ on
-                // purpose to match what readers expect.
+                // Warnings and errors both use "Message", the name the reader expects.
                 writer.WriteAttributeString("Message", warning.Message);
             }
             if (warning.IviSpecification != null) {

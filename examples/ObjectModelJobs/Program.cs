@@ -1,0 +1,134 @@
+namespace ObjectModelJobs
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using System.Xml;
+    using ZennoVex.Nimbus;
+    using ZennoVex.Nimbus.DriverProject;
+    using ZennoVex.Nimbus.IviC;
+    using ZennoVex.Nimbus.IviCom;
+    using ZennoVex.Nimbus.IviNet;
+
+    /// <summary>
+    /// Runs the object model's jobs that no task calls (see <see cref="Jobs"/>) and prints what
+    /// each gives. The saved designs go to the folder given as the first argument, or examples/out/ObjectModelJobs.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            string repoRoot = RepoRoot();
+            string output = args.Length > 0 ? args[0] : Path.Combine(repoRoot, "examples", "out", "ObjectModelJobs");
+            string[] classes = Jobs.AvailableInstrumentClasses();
+            Console.WriteLine("Instrument classes in the install folder: " + string.Join(", ", classes));
+            string[] someClasses = classes.Take(1).ToArray();
+
+            IviCDriver cDriver = null;
+            foreach (bool full in new[] { false, true })
+            {
+                string[] driverClasses = full ? someClasses : new string[0];
+                string variant = full ? "Full" : "Plain";
+                Console.WriteLine();
+                Console.WriteLine("== " + (full ? "with IVI-C part, Direct I/O and instrument classes [" + string.Join(", ", driverClasses) + "]" : "without IVI-C part or Direct I/O, no instrument class") + " ==");
+
+                Run("IVI.NET", () =>
+                {
+                    IviNetDriver net = Jobs.NewIviNetDriver(full, driverClasses);
+                    IviNetInterface root = net.IviNet.Assembly.RootInterface;
+                    Print("IVI.NET", net, "root interface " + root.Name, root.GetAllMembers(false).Select(m => m.Name));
+                    Reimported(Jobs.SaveAndImport(net, output, "ExampleNet" + variant), output, "ExampleNet" + variant);
+                });
+                Run("IVI-COM", () =>
+                {
+                    IviComDriver com = Jobs.NewIviComDriver(full, driverClasses);
+                    IviComInterface root = com.IviCom.TypeLib.RootInterface;
+                    Print("IVI-COM", com, "root interface " + root.Name, root.GetAllMembers(false).Select(m => m.Name));
+                    Reimported(Jobs.SaveAndImport(com, output, "ExampleCom" + variant), output, "ExampleCom" + variant);
+                });
+                Run("IVI-C", () =>
+                {
+                    IviCDriver c = Jobs.NewIviCDriver(full, driverClasses);
+                    Print("IVI-C", c, "library " + c.IviC.Library.Prefix, c.IviC.Library.GetAllFunctionsAndAttributes().Select(m => m.PrefixedName));
+                    Reimported(Jobs.SaveAndImport(c, output, "ExampleC" + variant), output, "ExampleC" + variant);
+                    cDriver = c;
+                });
+            }
+
+            Console.WriteLine();
+            Console.WriteLine("== Config-store file of the IVI-C driver (ConfigStoreXmlFileGenerator) ==");
+            XmlDocument configStore = Jobs.ConfigStoreFile(cDriver, DriverType.IviC);
+            PrintConfigStore(configStore);
+            Console.WriteLine("-- after ConfigStoreXmlFileModifier --");
+            Jobs.ChangeConfigStoreFile(configStore, "EX300,EX301,EX302", "EX301", new InstrumentClassInfo { Name = "IviDmm", Version = new Version(4, 1) });
+            PrintConfigStore(configStore);
+
+            Console.WriteLine();
+            Console.WriteLine("== C declarations of the IVI-C driver (IviCTypeUtility) ==");
+            Console.WriteLine(IviCTypeUtility.GetFunctionDeclaration(cDriver.IviC.Library.GetAllFunctions().Last()));
+            IviCAttribute attribute = cDriver.IviC.Library.GetAllAttributes().Last();
+            Console.WriteLine(IviCTypeUtility.GetAttributeGetterDeclaration(attribute));
+            Console.WriteLine(IviCTypeUtility.GetAttributeSetterDeclaration(attribute));
+
+            Console.WriteLine();
+            IviComDriver design = Jobs.ExampleComDesign(repoRoot);
+            Console.WriteLine("== IDL and C++ parameters of examples/designs/ExampleIviCom.xml (IdlTypeUtility, IviComTypeUtility) ==");
+            foreach (IviComMethod method in design.IviCom.TypeLib.Interfaces.SelectMany(i => i.Methods))
+            {
+                string retVal = method.ReturnValueType != IviComPrimitiveType.Void ? ", " + IdlTypeUtility.GetRetValParameterDeclaration(method.ReturnValueType, method.ReturnValueIsArray, "pRetVal") : string.Empty;
+                Console.WriteLine("IDL: HRESULT " + method.Name + "(" + string.Join(", ", method.Parameters.Select(IdlTypeUtility.GetParameterDeclaration)) + retVal + ")");
+                Console.WriteLine("C++: STDMETHOD(" + method.Name + ")(" + IviComTypeUtility.GetMethodSignatureParameters(method) + ")");
+            }
+
+            Console.WriteLine();
+            Console.WriteLine("== PIA documentation of the same type library (PrimaryInteropAssemblyDocumentationImporter) ==");
+            IviComInterface measurement = design.IviCom.TypeLib.Interfaces.First();
+            Console.WriteLine("before: " + measurement.Name + ": " + measurement.HelpSummary);
+            PrimaryInteropAssemblyDocumentationImporter.Import(design.IviCom.TypeLib);
+            Console.WriteLine("after:  " + measurement.Name + ": " + measurement.HelpSummary);
+            Console.WriteLine("        " + measurement.Methods.First().Name + ": " + measurement.Methods.First().HelpSummary);
+        }
+
+        /// <summary>Runs one driver kind's job; where a part it rests on is missing here, says so and goes on.</summary>
+        private static void Run(string kind, Action job)
+        {
+            try
+            {
+                job();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(kind + ": not shown here: " + ex.GetType().Name + ": " + ex.Message);
+            }
+        }
+
+        private static void Print(string kind, DriverBase driver, string root, System.Collections.Generic.IEnumerable<string> members)
+        {
+            Console.WriteLine(kind + " driver " + driver.Name + ", " + root + ", members: " + string.Join(", ", members));
+        }
+
+        private static void Reimported(DriverBase imported, string output, string name)
+        {
+            Console.WriteLine("  saved " + Path.Combine(output, name + ".xml") + ", imported again: " + imported.Name + " (" + imported.DefaultInstrumentModel + ")");
+        }
+
+        private static void PrintConfigStore(XmlDocument configStore)
+        {
+            const string Driver = "IVI/Drivers/InstrumentizerDriver/";
+            Console.WriteLine("models: " + configStore.SelectSingleNode(Driver + "VisaPnpId/InstrumentModelList").InnerText
+                + "; default model: " + configStore.SelectSingleNode(Driver + "DriverSetup/InstrumentizerDriver/DefaultInstrumentModel").InnerText
+                + "; published APIs: " + string.Join(", ", configStore.SelectNodes(Driver + "DriverSetup/InstrumentizerDriver/PublishedAPIs/PublishedAPI").Cast<XmlElement>()
+                    .Select(e => e.GetAttribute("ID") + " " + e["Name"].InnerText + " " + e["MajorVersion"].InnerText + "." + e["MinorVersion"].InnerText + " " + e["Type"].InnerText)));
+        }
+
+        private static string RepoRoot()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "ZennoVex.sln")))
+            {
+                dir = dir.Parent;
+            }
+            return dir != null ? dir.FullName : Directory.GetCurrentDirectory();
+        }
+    }
+}
