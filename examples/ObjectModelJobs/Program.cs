@@ -36,14 +36,14 @@ namespace ObjectModelJobs
                 {
                     IviNetDriver net = Jobs.NewIviNetDriver(full, driverClasses);
                     IviNetInterface root = net.IviNet.Assembly.RootInterface;
-                    Print("IVI.NET", net, "root interface " + root.Name, root.GetAllMembers(false).Select(m => m.Name));
+                    Print("IVI.NET", net, "root interface " + root.Name, root.GetAllMembers(true).Select(m => m.Name));
                     Reimported(Jobs.SaveAndImport(net, output, "ExampleNet" + variant), output, "ExampleNet" + variant);
                 });
                 Run("IVI-COM", () =>
                 {
                     IviComDriver com = Jobs.NewIviComDriver(full, driverClasses);
                     IviComInterface root = com.IviCom.TypeLib.RootInterface;
-                    Print("IVI-COM", com, "root interface " + root.Name, root.GetAllMembers(false).Select(m => m.Name));
+                    Print("IVI-COM", com, "root interface " + root.Name, root.GetAllMembers(true).Select(m => m.Name));
                     Reimported(Jobs.SaveAndImport(com, output, "ExampleCom" + variant), output, "ExampleCom" + variant);
                 });
                 Run("IVI-C", () =>
@@ -98,7 +98,7 @@ namespace ObjectModelJobs
             }
             catch (Exception ex)
             {
-                Console.WriteLine(kind + ": not shown here: " + ex.GetType().Name + ": " + ex.Message);
+                Console.WriteLine(kind + ": stops here in " + ex.TargetSite.DeclaringType.Name + "." + ex.TargetSite.Name + ": " + ex.GetType().Name + ": " + ex.Message);
             }
         }
 

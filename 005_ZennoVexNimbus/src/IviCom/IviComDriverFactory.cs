@@ -77,8 +77,9 @@ namespace ZennoVex.Nimbus.IviCom
          driver.IviCom.TypeLib.VersionMajor = driver.IviCom.Version.Major;
          driver.IviCom.TypeLib.VersionMinor = driver.IviCom.Version.Minor;
          // The type library file name defaults to the project name, for example "Foo" gives
-         // "Foo.dll". It is replaced by the C prefix when a C wrapper is created.
-         driver.IviCom.TypeLib.Name = newProjectName + "TypeLib";
+         // "Foo.dll". It is replaced by the C prefix when a C wrapper is created. The library is
+         // named "FooRoot", the name by which the class "Foo" below is the root class.
+         driver.IviCom.TypeLib.Name = newProjectName + "Root";
          driver.IviCom.TypeLib.FileName = newProjectName + ".dll";
          driver.IviCom.TypeLib.HelpSummary = String.Format( Resources.IviComTypeLibrary_DefaultHelpSummary, ( object )newProjectName, driver.IviCom.TypeLib.VersionMajor, driver.IviCom.TypeLib.VersionMinor );
          // Help context ids are drawn from the type library one by one, so each object built below

@@ -141,102 +141,102 @@ namespace ZennoVex.Nimbus.Properties
 
         internal static string a()
         {
-            return ResourceManager.GetString("a", Culture);
+            return ResourceManager.GetString("a_", Culture);
         }
 
         internal static string b()
         {
-            return ResourceManager.GetString("b", Culture);
+            return ResourceManager.GetString("b_", Culture);
         }
 
         internal static string c()
         {
-            return ResourceManager.GetString("c", Culture);
+            return ResourceManager.GetString("c_", Culture);
         }
 
         internal static string d()
         {
-            return ResourceManager.GetString("d", Culture);
+            return ResourceManager.GetString("d_", Culture);
         }
 
         internal static string e()
         {
-            return ResourceManager.GetString("e", Culture);
+            return ResourceManager.GetString("e_", Culture);
         }
 
         internal static string f()
         {
-            return ResourceManager.GetString("f", Culture);
+            return ResourceManager.GetString("f_", Culture);
         }
 
         internal static string g()
         {
-            return ResourceManager.GetString("g", Culture);
+            return ResourceManager.GetString("g_", Culture);
         }
 
         internal static string h()
         {
-            return ResourceManager.GetString("h", Culture);
+            return ResourceManager.GetString("h_", Culture);
         }
 
         internal static string i()
         {
-            return ResourceManager.GetString("i", Culture);
+            return ResourceManager.GetString("i_", Culture);
         }
 
         internal static string j()
         {
-            return ResourceManager.GetString("j", Culture);
+            return ResourceManager.GetString("j_", Culture);
         }
 
         internal static string k()
         {
-            return ResourceManager.GetString("k", Culture);
+            return ResourceManager.GetString("k_", Culture);
         }
 
         internal static string l()
         {
-            return ResourceManager.GetString("l", Culture);
+            return ResourceManager.GetString("l_", Culture);
         }
 
         internal static string m()
         {
-            return ResourceManager.GetString("m", Culture);
+            return ResourceManager.GetString("m_", Culture);
         }
 
         internal static string n()
         {
-            return ResourceManager.GetString("n", Culture);
+            return ResourceManager.GetString("n_", Culture);
         }
 
         internal static string o()
         {
-            return ResourceManager.GetString("o", Culture);
+            return ResourceManager.GetString("o_", Culture);
         }
 
         internal static string p()
         {
-            return ResourceManager.GetString("p", Culture);
+            return ResourceManager.GetString("p_", Culture);
         }
 
         internal static string q()
         {
-            return ResourceManager.GetString("q", Culture);
+            return ResourceManager.GetString("q_", Culture);
         }
 
         internal static string r()
         {
-            return ResourceManager.GetString("r", Culture);
+            return ResourceManager.GetString("r_", Culture);
         }
 
         internal static string s()
         {
-            return ResourceManager.GetString("s", Culture);
+            return ResourceManager.GetString("s_", Culture);
         }
 
         internal static string t()
         {
-            return ResourceManager.GetString("t", Culture);
+            return ResourceManager.GetString("t_", Culture);
         }
 
         internal static string u()
@@ -246,17 +246,17 @@ namespace ZennoVex.Nimbus.Properties
 
         internal static string v()
         {
-            return ResourceManager.GetString("v", Culture);
+            return ResourceManager.GetString("v_", Culture);
         }
 
         internal static string w()
         {
-            return ResourceManager.GetString("w", Culture);
+            return ResourceManager.GetString("w_", Culture);
         }
 
         internal static string x()
         {
-            return ResourceManager.GetString("x", Culture);
+            return ResourceManager.GetString("x_", Culture);
         }
 
         internal static string y()
