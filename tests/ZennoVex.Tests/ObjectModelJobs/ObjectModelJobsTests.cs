@@ -28,6 +28,16 @@ namespace ZennoVex.Tests.ObjectModelJobs
         }
 
         [Fact]
+        public void NewIviComDriverHasItsRootClassAndInterface()
+        {
+            IviComDriver driver = Jobs.NewIviComDriver(false, new string[0]);
+
+            Assert.Equal("IExampleCom", driver.IviCom.TypeLib.RootInterface.Name);
+            Assert.Equal("ExampleCom.ExampleCom", driver.IviCom.TypeLib.RootClass.ProgId);
+            Assert.NotEmpty(driver.IviCom.TypeLib.RootInterface.GetAllMembers(true));
+        }
+
+        [Fact]
         public void FactoryRefusesNullProjectName()
         {
             var error = Assert.Throws<ArgumentNullException>(() => IviCDriverFactory.CreateDriver(null, "ExC", "EX300", Jobs.Vendor, Jobs.Vendor, null, IOProvider.VisaC, false, false, LxiCapabilities.None));
