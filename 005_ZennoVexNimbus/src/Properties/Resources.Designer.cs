@@ -656,7 +656,7 @@ namespace ZennoVex.Nimbus.Properties
 
         internal static string aCc
         {
-            get { return ResourceManager.GetString("aCc", Culture); }
+            get { return ResourceManager.GetString("aCc_", Culture); }
         }
 
         internal static string aCf
