@@ -35,9 +35,11 @@ namespace ZennoVex.Nimbus.Properties
             internal const string EnumMemberIviCWarningReferenceAttribute = "IviCWarning";
             internal const string EnumMemberErrorMessageAttribute = "ErrorMessage";
             internal const string EnumMemberHelpSummaryAttribute = "HelpSummary";
-            internal const string IviCElementNameAttribute = "Name";
-            internal const string IviCErrorCodeOffsetAttribute = "ErrorCodeOffset";
-            internal const string IviCWarningCodeOffsetAttribute = "WarningCodeOffset";
+            // The IVI-C error and warning names and code offsets are read back by XmlImporter
+            // (ReadIviCErrorAttributes, ReadIviCWarningAttributes) under these names.
+            internal static readonly string IviCElementNameAttribute = StringDecoder.Decode("ᒷᓊᓖᓎ");
+            internal static readonly string IviCErrorCodeOffsetAttribute = StringDecoder.Decode("ᒮᓛᓛᓘᓛᒬᓘᓍᓎᒸᓏᓏᓜᓎᓝ");
+            internal static readonly string IviCWarningCodeOffsetAttribute = StringDecoder.Decode("ᓀᓊᓛᓗᓒᓗᓐᒬᓘᓍᓎᒸᓏᓏᓜᓎᓝ");
         }
 
         internal static class ObjectModel
