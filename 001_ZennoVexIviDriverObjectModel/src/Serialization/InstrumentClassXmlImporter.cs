@@ -522,9 +522,9 @@ namespace ZennoVex.Nimbus.Serialization
 
 		protected override void ResolveIviComTypeLibraryReferences(IviComTypeLibrary typeLib)
 		{
-			// User type libraries belong to the project itself, so their references are not
+			// A type library whose references the shared type cache has resolved already is not
 			// resolved again.
-			if (!typeLib.IsImported)
+			if (Driver.IviComTypeCache.IsAlreadyResolved(typeLib))
 			{
 				return;
 			}

@@ -3625,11 +3625,11 @@ namespace ZennoVex.Nimbus.Serialization
 
             string referenceName = type.Name;
 
-            // User-defined COM types are qualified as "Library::Type", for example
-            // "MyLib::IMyIntf". Any other IviComType is referenced by its bare name.
+            // User-defined COM types are qualified as "Library;Type" (the form XmlImporter splits),
+            // for example "MyLib;IMyIntf". Any other IviComType is referenced by its bare name.
             IviComUserDefinedType userDefinedType = type as IviComUserDefinedType;
             if (userDefinedType != null) {
-                referenceName = userDefinedType.TypeLibrary.Name + "::" + referenceName;
+                referenceName = userDefinedType.TypeLibrary.Name + ";" + referenceName;
             }
 
             return referenceName;
@@ -3641,10 +3641,10 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("methOrProp");
             }
 
-            // COM members are referenced as "Library::Interface.Member", for example
-            // "MyLib::IMyIntf.Reset". The member's interface and its type library must therefore
+            // COM members are referenced as "Library;Interface.Member", for example
+            // "MyLib;IMyIntf.Reset". The member's interface and its type library must therefore
             // be set.
-            return methOrProp.Interface.TypeLibrary.Name + "::" + methOrProp.Interface.Name + "." + methOrProp.Name;
+            return methOrProp.Interface.TypeLibrary.Name + ";" + methOrProp.Interface.Name + "." + methOrProp.Name;
         }
 
         protected virtual string GetIviCFunctionReference(IviCFunction func)

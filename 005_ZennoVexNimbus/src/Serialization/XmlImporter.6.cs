@@ -484,8 +484,8 @@ namespace ZennoVex.Nimbus.Serialization
                 prop.IviCSetterParameter.Name = iviCSetterParameterName;
             }
 
-            // EnumName sets the property's Type to a new enum object that carries only that name.
-            string enumName = reader.GetAttribute("EnumName");
+            // Type sets the property's Type to a new enum object that carries only that name.
+            string enumName = reader.GetAttribute("Type");
             if (!string.IsNullOrEmpty(enumName))
             {
                 prop.Type = new IviComEnum();
@@ -510,8 +510,8 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement("Parameters", Namespace);
-            while (reader.Name != "Parameters")
+            reader.ReadStartElement("IviComProperty", Namespace);
+            while (reader.Name != "IviComProperty")
             {
                 ReadIviComPropertyElement(reader, prop);
             }
@@ -539,7 +539,7 @@ namespace ZennoVex.Nimbus.Serialization
             {
                 ReadRangeCheck(reader, prop.RangeCheck);
             }
-            else if (elementName == "Simulation")
+            else if (elementName == "SimulationInfo")
             {
                 ReadSimulation(reader, prop.Simulation);
             }

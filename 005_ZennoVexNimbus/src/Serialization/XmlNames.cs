@@ -108,7 +108,7 @@ namespace ZennoVex.Nimbus.Serialization
         public const string ElemIviComBaseInterface = "IviComBaseInterface";
         public const string ElemIviComClass = "IviComClass";
         public const string ElemIviComEnum = "IviComEnum";
-        public const string ElemIviComErrorAndWarningCodesEnum = "IviComErrorAndWarningCodesEnum";
+        public const string ElemIviComErrorAndWarningCodesEnum = "ErrorAndWarningCodesEnum";
         public const string ElemIviComInterface = "IviComInterface";
         public const string ElemIviComMethod = "IviComMethod";
         public const string ElemIviComParameter = "IviComParameter";

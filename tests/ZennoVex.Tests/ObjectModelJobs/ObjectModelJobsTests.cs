@@ -28,13 +28,18 @@ namespace ZennoVex.Tests.ObjectModelJobs
         }
 
         [Fact]
-        public void NewIviComDriverHasItsRootClassAndInterface()
+        public void NewIviComDriverIsSavedAndImportedAgain()
         {
             IviComDriver driver = Jobs.NewIviComDriver(false, new string[0]);
-
             Assert.Equal("IExampleCom", driver.IviCom.TypeLib.RootInterface.Name);
             Assert.Equal("ExampleCom.ExampleCom", driver.IviCom.TypeLib.RootClass.ProgId);
-            Assert.NotEmpty(driver.IviCom.TypeLib.RootInterface.GetAllMembers(true));
+
+            IviComDriver imported = Jobs.SaveAndImport(driver, Directory.CreateTempSubdirectory().FullName, "ExampleCom");
+
+            IviComInterface root = imported.IviCom.TypeLib.RootInterface;
+            Assert.Equal("IExampleCom", root.Name);
+            Assert.Equal(driver.IviCom.TypeLib.RootInterface.GetAllMembers(true).Select(m => m.Name), root.GetAllMembers(true).Select(m => m.Name));
+            Assert.Equal(IviComPrimitiveType.Boolean, root.GetAllMembers(true).OfType<IviComProperty>().Single(p => p.Name == InstrumentClass.InterchangeWarningIoAttributeName).Type);
         }
 
         [Fact]
