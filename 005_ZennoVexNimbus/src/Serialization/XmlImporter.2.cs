@@ -904,7 +904,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
 
             // A member interface may not be defined yet.  Put a placeholder into the collection.
-            string baseInterfaceName = reader.GetAttribute(@"IviNetInterfaceName");
+            string baseInterfaceName = reader.GetAttribute(@"Interface");
             // The reference holds just the name, so an interface declared later in the file can
             // still be named here.
             var foundIf = new IviNetInterfaceReference(baseInterfaceName);

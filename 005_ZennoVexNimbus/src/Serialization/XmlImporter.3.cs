@@ -137,7 +137,7 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("members");
             }
 
-            String intfMemName = reader.GetAttribute("ImplementedInterfaceMemberName");
+            String intfMemName = reader.GetAttribute("ImplementedInterfaceMember");
             IviNetMethod intfMem = new IviNetMethod();
             intfMem.Name = intfMemName;
             members.Add(intfMem);

@@ -536,7 +536,7 @@ namespace ZennoVex.Nimbus.Serialization
             #endregion
 
             ReadIviNetTypeAttributes(reader, asm, enm);
-            enm.UnderlyingType = new IviNetTypeReference(reader.GetAttribute("UnderlyingTypeReference"));
+            enm.UnderlyingType = new IviNetTypeReference(reader.GetAttribute("UnderlyingType"));
             // IsBitField is required. Boolean.Parse throws on a missing or non-boolean value.
             enm.IsBitField = Boolean.Parse(reader.GetAttribute("IsBitField"));
 

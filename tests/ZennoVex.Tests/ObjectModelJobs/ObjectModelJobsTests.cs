@@ -10,6 +10,7 @@ namespace ZennoVex.Tests.ObjectModelJobs
     using ZennoVex.Nimbus.DriverProject;
     using ZennoVex.Nimbus.IviC;
     using ZennoVex.Nimbus.IviCom;
+    using ZennoVex.Nimbus.IviNet;
 
     /// <summary>The object model's jobs that no task calls, as the ObjectModelJobs example runs them.</summary>
     public class ObjectModelJobsTests
@@ -25,6 +26,18 @@ namespace ZennoVex.Tests.ObjectModelJobs
             Assert.Equal("ExC", imported.IviC.Library.Prefix);
             Assert.Contains("ExC_WriteBytes", imported.IviC.Library.GetAllFunctions().Select(f => f.PrefixedName));
             Assert.Equal(driver.IviC.Library.GetAllFunctionsAndAttributes().Select(m => m.PrefixedName), imported.IviC.Library.GetAllFunctionsAndAttributes().Select(m => m.PrefixedName));
+        }
+
+        [Fact]
+        public void NewIviNetDriverImplementsTheInherentInterfaceAndIsSaved()
+        {
+            IviNetDriver driver = Jobs.NewIviNetDriver(true, new string[0]);
+
+            Assert.Equal("IExampleNet", driver.IviNet.Assembly.RootInterface.Name);
+            Assert.Contains("IIviDriver", driver.IviNet.Assembly.RootClass.BaseInterfaces.Select(i => i.Name));
+            string design = driver.SaveToXml();
+            Assert.Contains("<IviNetAssembly Name=\"Ivi.Driver\"", design);
+            Assert.Contains("ImplementedInterfaceMember=\"Ivi.Driver.IIviDriver.Close\"", design);
         }
 
         [Fact]
