@@ -25,27 +25,34 @@ namespace ObjectModelJobs
             string[] someClasses = classes.Take(1).ToArray();
 
             IviCDriver cDriver = null;
-            foreach (bool full in new[] { false, true })
+            foreach (var (full, driverClasses) in new[] { (false, new string[0]), (false, someClasses), (true, someClasses) })
             {
-                string[] driverClasses = full ? someClasses : new string[0];
-                string variant = full ? "Full" : "Plain";
+                string variant = full ? "Full" : driverClasses.Length > 0 ? "Classes" : "Plain";
                 Console.WriteLine();
-                Console.WriteLine("== " + (full ? "with IVI-C part, Direct I/O and instrument classes [" + string.Join(", ", driverClasses) + "]" : "without IVI-C part or Direct I/O, no instrument class") + " ==");
+                Console.WriteLine("== " + (full ? "with IVI-C part and Direct I/O" : "without IVI-C part or Direct I/O") + ", instrument classes [" + string.Join(", ", driverClasses) + "] ==");
 
                 Run("IVI.NET", () =>
                 {
                     IviNetDriver net = Jobs.NewIviNetDriver(full, driverClasses);
-                    IviNetInterface root = net.IviNet.Assembly.RootInterface;
-                    Print("IVI.NET", net, "root interface " + root.Name, root.GetAllMembers(true).Select(m => m.Name));
+                    IviNetClass root = net.IviNet.Assembly.RootClass;
+                    Print("IVI.NET", net, "root interface " + net.IviNet.Assembly.RootInterface.Name + ", root class " + root.Name + " implementing " + string.Join(", ", root.BaseInterfaces.Select(i => i.Name)),
+                        root.BaseInterfaces.SelectMany(i => i.GetAllMembers(true)).Select(m => m.Name));
                     Reimported(Jobs.SaveAndImport(net, output, "ExampleNet" + variant), output, "ExampleNet" + variant);
                 });
                 Run("IVI-COM", () =>
                 {
                     IviComDriver com = Jobs.NewIviComDriver(full, driverClasses);
-                    IviComInterface root = com.IviCom.TypeLib.RootInterface;
-                    Print("IVI-COM", com, "root interface " + root.Name, root.GetAllMembers(true).Select(m => m.Name));
+                    IviComClass root = com.IviCom.TypeLib.RootClass;
+                    Print("IVI-COM", com, "root interface " + com.IviCom.TypeLib.RootInterface.Name + ", root class " + root.Name + " implementing " + string.Join(", ", root.BaseInterfaces.Select(i => i.Name)),
+                        root.BaseInterfaces.SelectMany(i => i.GetAllMembers(false)).Select(m => m.Name));
                     Reimported(Jobs.SaveAndImport(com, output, "ExampleCom" + variant), output, "ExampleCom" + variant);
                 });
+                // Without its IVI-C part the IVI-C factory takes no instrument class, so that run would repeat the plain one.
+                if (!full && driverClasses.Length > 0)
+                {
+                    continue;
+                }
+
                 Run("IVI-C", () =>
                 {
                     IviCDriver c = Jobs.NewIviCDriver(full, driverClasses);

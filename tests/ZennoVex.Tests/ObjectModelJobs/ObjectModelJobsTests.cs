@@ -20,10 +20,14 @@ namespace ZennoVex.Tests.ObjectModelJobs
         [Fact]
         public void NewIviCDriverIsSavedAndImportedAgain()
         {
-            IviCDriver driver = Jobs.NewIviCDriver(true, new string[0]);
+            string[] classes = Jobs.AvailableInstrumentClasses();
+            Assert.Equal(new[] { "IviDmm" }, classes);
+            IviCDriver driver = Jobs.NewIviCDriver(true, classes);
             IviCDriver imported = Jobs.SaveAndImport(driver, Directory.CreateTempSubdirectory().FullName, "ExampleC");
 
             Assert.Equal("ExC", imported.IviC.Library.Prefix);
+            Assert.Equal(new[] { "IviDriver", "IviDmm" }, imported.IviInstrumentClasses.Select(c => c.Name));
+            Assert.Contains("ExC_Read", imported.IviC.Library.GetAllFunctions().Select(f => f.PrefixedName));
             Assert.Contains("ExC_WriteBytes", imported.IviC.Library.GetAllFunctions().Select(f => f.PrefixedName));
             Assert.Equal(driver.IviC.Library.GetAllFunctionsAndAttributes().Select(m => m.PrefixedName), imported.IviC.Library.GetAllFunctionsAndAttributes().Select(m => m.PrefixedName));
         }
@@ -43,12 +47,13 @@ namespace ZennoVex.Tests.ObjectModelJobs
         [Fact]
         public void NewIviComDriverIsSavedAndImportedAgain()
         {
-            IviComDriver driver = Jobs.NewIviComDriver(false, new string[0]);
+            IviComDriver driver = Jobs.NewIviComDriver(false, Jobs.AvailableInstrumentClasses());
             Assert.Equal("IExampleCom", driver.IviCom.TypeLib.RootInterface.Name);
             Assert.Equal("ExampleCom.ExampleCom", driver.IviCom.TypeLib.RootClass.ProgId);
 
             IviComDriver imported = Jobs.SaveAndImport(driver, Directory.CreateTempSubdirectory().FullName, "ExampleCom");
 
+            Assert.Contains("IIviDmm", imported.IviCom.TypeLib.RootClass.BaseInterfaces.Select(i => i.Name));
             IviComInterface root = imported.IviCom.TypeLib.RootInterface;
             Assert.Equal("IExampleCom", root.Name);
             Assert.Equal(driver.IviCom.TypeLib.RootInterface.GetAllMembers(true).Select(m => m.Name), root.GetAllMembers(true).Select(m => m.Name));
