@@ -1011,7 +1011,8 @@ namespace ZennoVex.Nimbus.IviNet
             coreInterface.Assembly = d.IviNet.Assembly;
             // The interface and several classes share the base name "IIviDriverCore" in the same
             // namespace. They are told apart by object reference, not by name, so a type that
-            // repeats a name joins the assembly without the type cache, which is keyed by name.
+            // repeats a name is held only as a base class: the assembly's lists (which the type
+            // cache and the saved design key by name) hold the first type of each name.
             coreInterface.BaseName = "IIviDriverCore";
             coreInterface.Namespace = "IviDriverCore";
             d.IviNet.Assembly.Interfaces.Add( coreInterface );
@@ -1022,14 +1023,12 @@ namespace ZennoVex.Nimbus.IviNet
             coreClassBase.BaseClass = IviNetPrimitiveType.Object;
             coreClassBase.Namespace = "IviDriverCore";
             coreClassBase.BaseInterfaces.Add( coreInterface );
-            d.IviNet.Assembly.Classes.ItemAdded( coreClassBase );
 
             var coreClass = new IviNetClass();
             coreClass.Assembly = d.IviNet.Assembly;
             coreClass.BaseName = "IIviDriverCore";
             coreClass.BaseClass = coreClassBase;
             coreClass.Namespace = "IviDriverCore";
-            d.IviNet.Assembly.Classes.ItemAdded( coreClass );
 
             var coreClassProperties = new IviNetClass();
             coreClassProperties.Assembly = d.IviNet.Assembly;
@@ -1043,7 +1042,6 @@ namespace ZennoVex.Nimbus.IviNet
             coreClassPropertiesImplementation.BaseName = "IIviDriverCoreProperties";
             coreClassPropertiesImplementation.BaseClass = coreClassBase;
             coreClassPropertiesImplementation.Namespace = "IviDriverCore";
-            d.IviNet.Assembly.Classes.ItemAdded( coreClassPropertiesImplementation );
 
             // Only this class uses the constructor that takes a name. It sets BaseName to the same
             // value again below.

@@ -1014,7 +1014,7 @@ namespace ZennoVex.Nimbus.Serialization
             param.Assembly = declaringType.Assembly;
             // The generic parameter's name is used as-is, with no backtick stripping.
             param.BaseName = reader.GetAttribute("Name");
-            param.Id = new Guid(reader.GetAttribute("ID"));
+            param.Id = new Guid(reader.GetAttribute("Id"));
             param.HelpSummary = reader.GetAttribute("HelpSummary");
             param.DeclaringType = declaringType;
             param.DeclaringMethod = declaringMethod;

@@ -33,15 +33,24 @@ namespace ZennoVex.Tests.ObjectModelJobs
         }
 
         [Fact]
-        public void NewIviNetDriverImplementsTheInherentInterfaceAndIsSaved()
+        public void NewIviNetDriverImplementsTheInherentInterfaceAndIsSavedAndImportedAgain()
         {
-            IviNetDriver driver = Jobs.NewIviNetDriver(true, new string[0]);
+            IviNetDriver driver = Jobs.NewIviNetDriver(false, Jobs.AvailableInstrumentClasses());
 
             Assert.Equal("IExampleNet", driver.IviNet.Assembly.RootInterface.Name);
             Assert.Contains("IIviDriver", driver.IviNet.Assembly.RootClass.BaseInterfaces.Select(i => i.Name));
             string design = driver.SaveToXml();
             Assert.Contains("<IviNetAssembly Name=\"Ivi.Driver\"", design);
             Assert.Contains("ImplementedInterfaceMember=\"Ivi.Driver.IIviDriver.Close\"", design);
+
+            IviNetDriver imported = Jobs.SaveAndImport(driver, Directory.CreateTempSubdirectory().FullName, "ExampleNet");
+
+            IviNetClass root = imported.IviNet.Assembly.RootClass;
+            Assert.Equal("IExampleNet", imported.IviNet.Assembly.RootInterface.Name);
+            Assert.Equal("ExampleNet", root.Name);
+            Assert.Equal(driver.IviNet.Assembly.RootClass.BaseInterfaces.Select(i => i.Name), root.BaseInterfaces.Select(i => i.Name));
+            Assert.Equal(driver.IviNet.Assembly.RootClass.BaseInterfaces.SelectMany(i => i.GetAllMembers(true)).Select(m => m.Name), root.BaseInterfaces.SelectMany(i => i.GetAllMembers(true)).Select(m => m.Name));
+            Assert.Equal(driver.IviNet.Assembly.RootClass.GetAllMembers(false).Select(m => m.Name).OrderBy(n => n), root.GetAllMembers(false).Select(m => m.Name).OrderBy(n => n));
         }
 
         [Fact]
