@@ -32,25 +32,38 @@ namespace ObjectModelJobs
             return InstrumentClass.GetAvailableInstrumentClasses().Select(d => d.ClassName).ToArray();
         }
 
-        /// <summary>An IVI.NET driver; full adds its IVI-C part and the Direct I/O members.</summary>
-        public static IviNetDriver NewIviNetDriver(bool full, string[] instrClassNames)
+        /// <summary>An IVI.NET driver; iviC adds its IVI-C part, directIo the Direct I/O members.</summary>
+        public static IviNetDriver NewIviNetDriver(bool iviC, bool directIo, string[] instrClassNames)
         {
-            return IviNetDriverFactory.CreateDriver("ExampleNet", "EX100", Vendor, Vendor, "Acme", full, full ? "ExNet" : null,
-                full ? instrClassNames.FirstOrDefault() : null, IOProvider.Custom, IOProvider.VisaC, full, false, LxiCapabilities.None, instrClassNames);
+            return IviNetDriverFactory.CreateDriver("ExampleNet", "EX100", Vendor, Vendor, "Acme", iviC, iviC ? "ExNet" : null,
+                iviC ? instrClassNames.FirstOrDefault() : null, IOProvider.Custom, IOProvider.VisaC, directIo, false, LxiCapabilities.None, instrClassNames);
         }
 
-        /// <summary>An IVI-COM driver; full adds its IVI-C wrapper and the Direct I/O members.</summary>
-        public static IviComDriver NewIviComDriver(bool full, string[] instrClassNames)
+        /// <summary>
+        /// Takes out the classes that the IVI.NET factory adds to namespace IviDriverCore as placeholders for the
+        /// design tool: their names repeat, so a saved design names a class's base class like an interface.
+        /// </summary>
+        public static IviNetDriver WithoutCorePlaceholderClasses(IviNetDriver driver)
         {
-            return IviComDriverFactory.CreateDriver("ExampleCom", "EX200", Vendor, Vendor, "Acme", full, full ? "ExCom" : string.Empty,
-                false, IOProvider.VisaCom, full, LxiCapabilities.None, instrClassNames, full ? instrClassNames.FirstOrDefault() ?? string.Empty : string.Empty, string.Empty);
+            foreach (IviNetClass placeholder in driver.IviNet.Assembly.Classes.Where(c => c.Namespace == "IviDriverCore").ToList())
+            {
+                driver.IviNet.Assembly.Classes.Remove(placeholder);
+            }
+            return driver;
         }
 
-        /// <summary>An IVI-C driver; full adds the Direct I/O branch and the first instrument class.</summary>
-        public static IviCDriver NewIviCDriver(bool full, string[] instrClassNames)
+        /// <summary>An IVI-COM driver; iviC adds its IVI-C wrapper, directIo the Direct I/O members.</summary>
+        public static IviComDriver NewIviComDriver(bool iviC, bool directIo, string[] instrClassNames)
         {
-            return IviCDriverFactory.CreateDriver("ExampleC", "ExC", "EX300", Vendor, Vendor, full ? instrClassNames.FirstOrDefault() : null,
-                IOProvider.VisaC, full, false, LxiCapabilities.None);
+            return IviComDriverFactory.CreateDriver("ExampleCom", "EX200", Vendor, Vendor, "Acme", iviC, iviC ? "ExCom" : string.Empty,
+                false, IOProvider.VisaCom, directIo, LxiCapabilities.None, instrClassNames, iviC ? instrClassNames.FirstOrDefault() ?? string.Empty : string.Empty, string.Empty);
+        }
+
+        /// <summary>An IVI-C driver of the first instrument class given; directIo adds the Direct I/O branch.</summary>
+        public static IviCDriver NewIviCDriver(bool directIo, string[] instrClassNames)
+        {
+            return IviCDriverFactory.CreateDriver("ExampleC", "ExC", "EX300", Vendor, Vendor, instrClassNames.FirstOrDefault(),
+                IOProvider.VisaC, directIo, false, LxiCapabilities.None);
         }
 
         /// <summary>Saves the driver's design (its kind's XmlExporter) to folder/name.xml and imports that file again through XmlImporter.</summary>

@@ -25,37 +25,39 @@ namespace ObjectModelJobs
             string[] someClasses = classes.Take(1).ToArray();
 
             IviCDriver cDriver = null;
-            foreach (var (full, driverClasses) in new[] { (false, new string[0]), (false, someClasses), (true, someClasses) })
+            foreach (var (iviC, directIo, driverClasses) in new[] { (false, false, new string[0]), (false, false, someClasses), (true, false, someClasses), (true, true, someClasses) })
             {
-                string variant = full ? "Full" : driverClasses.Length > 0 ? "Classes" : "Plain";
+                string variant = directIo ? "Full" : iviC ? "IviC" : driverClasses.Length > 0 ? "Classes" : "Plain";
                 Console.WriteLine();
-                Console.WriteLine("== " + (full ? "with IVI-C part and Direct I/O" : "without IVI-C part or Direct I/O") + ", instrument classes [" + string.Join(", ", driverClasses) + "] ==");
+                Console.WriteLine("== " + (iviC ? "with IVI-C part" : "without IVI-C part") + (directIo ? " and Direct I/O" : ", no Direct I/O") + ", instrument classes [" + string.Join(", ", driverClasses) + "] ==");
 
                 Run("IVI.NET", () =>
                 {
-                    IviNetDriver net = Jobs.NewIviNetDriver(full, driverClasses);
+                    IviNetDriver net = Jobs.NewIviNetDriver(iviC, directIo, driverClasses);
                     IviNetClass root = net.IviNet.Assembly.RootClass;
                     Print("IVI.NET", net, "root interface " + net.IviNet.Assembly.RootInterface.Name + ", root class " + root.Name + " implementing " + string.Join(", ", root.BaseInterfaces.Select(i => i.Name)),
                         root.BaseInterfaces.SelectMany(i => i.GetAllMembers(true)).Select(m => m.Name));
-                    Reimported(Jobs.SaveAndImport(net, output, "ExampleNet" + variant), output, "ExampleNet" + variant);
+                    Run("  IVI.NET design as the factory makes it", () => Jobs.SaveAndImport(net, output, "ExampleNet" + variant + "AsMade"));
+                    Console.WriteLine("  without the factory's IviDriverCore placeholder classes:");
+                    Reimported(Jobs.SaveAndImport(Jobs.WithoutCorePlaceholderClasses(net), output, "ExampleNet" + variant), output, "ExampleNet" + variant);
                 });
                 Run("IVI-COM", () =>
                 {
-                    IviComDriver com = Jobs.NewIviComDriver(full, driverClasses);
+                    IviComDriver com = Jobs.NewIviComDriver(iviC, directIo, driverClasses);
                     IviComClass root = com.IviCom.TypeLib.RootClass;
                     Print("IVI-COM", com, "root interface " + com.IviCom.TypeLib.RootInterface.Name + ", root class " + root.Name + " implementing " + string.Join(", ", root.BaseInterfaces.Select(i => i.Name)),
                         root.BaseInterfaces.SelectMany(i => i.GetAllMembers(false)).Select(m => m.Name));
                     Reimported(Jobs.SaveAndImport(com, output, "ExampleCom" + variant), output, "ExampleCom" + variant);
                 });
-                // Without its IVI-C part the IVI-C factory takes no instrument class, so that run would repeat the plain one.
-                if (!full && driverClasses.Length > 0)
+                // An IVI-C driver is its own IVI-C part: without one it takes no instrument class, so that run would repeat the plain one.
+                if (!iviC && driverClasses.Length > 0)
                 {
                     continue;
                 }
 
                 Run("IVI-C", () =>
                 {
-                    IviCDriver c = Jobs.NewIviCDriver(full, driverClasses);
+                    IviCDriver c = Jobs.NewIviCDriver(directIo, driverClasses);
                     Print("IVI-C", c, "library " + c.IviC.Library.Prefix, c.IviC.Library.GetAllFunctionsAndAttributes().Select(m => m.PrefixedName));
                     Reimported(Jobs.SaveAndImport(c, output, "ExampleC" + variant), output, "ExampleC" + variant);
                     cDriver = c;

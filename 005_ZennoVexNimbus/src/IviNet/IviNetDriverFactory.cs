@@ -1012,7 +1012,9 @@ namespace ZennoVex.Nimbus.IviNet
             // The interface and several classes share the base name "IIviDriverCore" in the same
             // namespace. They are told apart by object reference, not by name, so a type that
             // repeats a name is held only as a base class: the assembly's lists (which the type
-            // cache and the saved design key by name) hold the first type of each name.
+            // cache and the saved design key by name) hold the first type of each name. A saved
+            // design thus gives IIviDriverCoreProperties a base class that it names like the
+            // interface, and XmlImporter cannot read that design back.
             coreInterface.BaseName = "IIviDriverCore";
             coreInterface.Namespace = "IviDriverCore";
             d.IviNet.Assembly.Interfaces.Add( coreInterface );

@@ -10,14 +10,16 @@ namespace ZennoVex.Nimbus.Serialization
     public class IviComDriverXmlImporter : XmlImporter
     {
         /// <summary>
-        /// The container schema gets the IVI-COM schema as an include, so one schema set validates
-        /// both the shared outer elements and the COM-specific content.
+        /// The container schema gets the IVI-COM schema and ObjectModel.xsd (the project settings and
+        /// the IVI-C wrapper) as includes, so one schema set validates both the shared outer elements
+        /// and the COM-specific content.
         /// </summary>
         private static XmlSchema LoadFullSchema()
         {
             XmlSchema containerSchema = XmlImporter.LoadSchemaResource("ZennoVex.Nimbus.Serialization.Schemas.DriverDescription.xsd");
             XmlSchema nestedSchema = XmlImporter.LoadSchemaResource("ZennoVex.Nimbus.Serialization.Schemas.IviComDriverDescription.xsd");
             containerSchema.Includes.Add(new XmlSchemaInclude { Schema = nestedSchema });
+            containerSchema.Includes.Add(new XmlSchemaInclude { Schema = XmlImporter.LoadSchemaResource("ZennoVex.Nimbus.ObjectModel.Serialization.ObjectModel.xsd") });
             return containerSchema;
         }
 

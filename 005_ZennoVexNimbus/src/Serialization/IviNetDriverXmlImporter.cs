@@ -10,14 +10,15 @@ namespace ZennoVex.Nimbus.Serialization
     public class IviNetDriverXmlImporter : XmlImporter
     {
         /// <summary>
-        /// The IVI-.NET schema is added as an include to the container schema, giving one combined
-        /// schema for validation.
+        /// The IVI-.NET schema is added as an include to the container schema, with ObjectModel.xsd
+        /// (the project settings and the IVI-C part), giving one combined schema for validation.
         /// </summary>
         private static XmlSchema LoadFullSchema()
         {
             XmlSchema containerSchema = XmlImporter.LoadSchemaResource("ZennoVex.Nimbus.Serialization.Schemas.DriverDescription.xsd");
             XmlSchema nestedSchema = XmlImporter.LoadSchemaResource("ZennoVex.Nimbus.Serialization.Schemas.IviNetDriverDescription.xsd");
             containerSchema.Includes.Add(new XmlSchemaInclude { Schema = nestedSchema });
+            containerSchema.Includes.Add(new XmlSchemaInclude { Schema = XmlImporter.LoadSchemaResource("ZennoVex.Nimbus.ObjectModel.Serialization.ObjectModel.xsd") });
             return containerSchema;
         }
 

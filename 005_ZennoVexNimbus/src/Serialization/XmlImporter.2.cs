@@ -651,10 +651,11 @@ namespace ZennoVex.Nimbus.Serialization
             this.ReadIviNetTypeMemberContainerAttributes(reader, asm, cls);
 
             // System.Object is the root of the class hierarchy and gets no base class. Every other
-            // class gets one, and a missing ParentClassName attribute falls back to System.Object.
+            // class gets one, and a missing BaseClass attribute (XmlExporter leaves it out for a
+            // System.Object base) falls back to System.Object.
             if (cls.NamespaceQualifiedName != "System.Object")
             {
-                string parentClassName = reader.GetAttribute("ParentType");
+                string parentClassName = reader.GetAttribute("BaseClass");
                 // The base class is a reference by name and is resolved later.
                 cls.BaseClass = new IviNetClassReference(parentClassName ?? "System.Object");
             }

@@ -42,6 +42,18 @@ namespace ZennoVex.Tests.ObjectModel
         }
 
         [Fact]
+        public void IviNetClassKeepsItsBaseClass()
+        {
+            string classes = "<IviNetClass Name=\"ExampleBase\" Namespace=\"Example.IviNet\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a01\" />"
+                + "<IviNetClass Name=\"ExampleDerived\" Namespace=\"Example.IviNet\" BaseClass=\"Example.IviNet.ExampleBase\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a02\" />";
+            var driver = XmlImporter.Import<IviNetDriver>(Design("ExampleIviNet").Replace("</IviNetAssembly>", classes + "</IviNetAssembly>"));
+            var again = XmlImporter.Import<IviNetDriver>(driver.SaveToXml());
+
+            var classesAgain = again.IviNet.Assembly.Classes;
+            Assert.Same(classesAgain.Single(c => c.Name == "ExampleBase"), classesAgain.Single(c => c.Name == "ExampleDerived").BaseClass);
+        }
+
+        [Fact]
         public void IviComDesignRoundTrips()
         {
             var driver = RoundTrip<IviComDriver>("ExampleIviCom");
@@ -72,6 +84,10 @@ namespace ZennoVex.Tests.ObjectModel
             string missingType = design.Replace("Type=\"System.Double\"", "Type=\"Example.IviNet.Missing\"");
             var error = Assert.Throws<XmlImportException>(() => XmlImporter.Import<IviNetDriver>(missingType));
             Assert.IsType<XmlImportUnresolvedReferenceException>(error.InnerException);
+
+            // A base class named like an interface is no class.
+            string interfaceBase = design.Replace("</IviNetAssembly>", "<IviNetClass Name=\"ExampleDerived\" BaseClass=\"Example.IviNet.IExampleMeasurement\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a02\" /></IviNetAssembly>");
+            Assert.Throws<XmlImportException>(() => XmlImporter.Import<IviNetDriver>(interfaceBase));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace ZennoVex.Tests.ObjectModelJobs
         [Fact]
         public void NewIviNetDriverImplementsTheInherentInterfaceAndIsSavedAndImportedAgain()
         {
-            IviNetDriver driver = Jobs.NewIviNetDriver(false, Jobs.AvailableInstrumentClasses());
+            IviNetDriver driver = Jobs.NewIviNetDriver(true, true, Jobs.AvailableInstrumentClasses());
 
             Assert.Equal("IExampleNet", driver.IviNet.Assembly.RootInterface.Name);
             Assert.Contains("IIviDriver", driver.IviNet.Assembly.RootClass.BaseInterfaces.Select(i => i.Name));
@@ -43,7 +43,7 @@ namespace ZennoVex.Tests.ObjectModelJobs
             Assert.Contains("<IviNetAssembly Name=\"Ivi.Driver\"", design);
             Assert.Contains("ImplementedInterfaceMember=\"Ivi.Driver.IIviDriver.Close\"", design);
 
-            IviNetDriver imported = Jobs.SaveAndImport(driver, Directory.CreateTempSubdirectory().FullName, "ExampleNet");
+            IviNetDriver imported = Jobs.SaveAndImport(Jobs.WithoutCorePlaceholderClasses(driver), Directory.CreateTempSubdirectory().FullName, "ExampleNet");
 
             IviNetClass root = imported.IviNet.Assembly.RootClass;
             Assert.Equal("IExampleNet", imported.IviNet.Assembly.RootInterface.Name);
@@ -51,12 +51,13 @@ namespace ZennoVex.Tests.ObjectModelJobs
             Assert.Equal(driver.IviNet.Assembly.RootClass.BaseInterfaces.Select(i => i.Name), root.BaseInterfaces.Select(i => i.Name));
             Assert.Equal(driver.IviNet.Assembly.RootClass.BaseInterfaces.SelectMany(i => i.GetAllMembers(true)).Select(m => m.Name), root.BaseInterfaces.SelectMany(i => i.GetAllMembers(true)).Select(m => m.Name));
             Assert.Equal(driver.IviNet.Assembly.RootClass.GetAllMembers(false).Select(m => m.Name).OrderBy(n => n), root.GetAllMembers(false).Select(m => m.Name).OrderBy(n => n));
+            Assert.Equal(driver.IviC.Library.GetAllFunctionsAndAttributes().Select(m => m.PrefixedName), imported.IviC.Library.GetAllFunctionsAndAttributes().Select(m => m.PrefixedName));
         }
 
         [Fact]
         public void NewIviComDriverIsSavedAndImportedAgain()
         {
-            IviComDriver driver = Jobs.NewIviComDriver(false, Jobs.AvailableInstrumentClasses());
+            IviComDriver driver = Jobs.NewIviComDriver(true, false, Jobs.AvailableInstrumentClasses());
             Assert.Equal("IExampleCom", driver.IviCom.TypeLib.RootInterface.Name);
             Assert.Equal("ExampleCom.ExampleCom", driver.IviCom.TypeLib.RootClass.ProgId);
 
@@ -67,6 +68,7 @@ namespace ZennoVex.Tests.ObjectModelJobs
             Assert.Equal("IExampleCom", root.Name);
             Assert.Equal(driver.IviCom.TypeLib.RootInterface.GetAllMembers(true).Select(m => m.Name), root.GetAllMembers(true).Select(m => m.Name));
             Assert.Equal(IviComPrimitiveType.Boolean, root.GetAllMembers(true).OfType<IviComProperty>().Single(p => p.Name == InstrumentClass.InterchangeWarningIoAttributeName).Type);
+            Assert.Equal("ExCom", imported.IviC.Library.Prefix);
         }
 
         [Fact]
