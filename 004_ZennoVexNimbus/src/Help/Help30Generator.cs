@@ -44,8 +44,10 @@ namespace ZennoVex.Nimbus.Help
             }
 
             // Ids are the topics' file names without extension; the table of contents gives each
-            // topic its parent and its order among its siblings.
-            var ids = project.Topics.ToDictionary(t => t.NodePath, t => GetTopicId(t.NodePath), StringComparer.OrdinalIgnoreCase);
+            // topic its parent and its order among its siblings. A topic listed twice is one topic,
+            // written once.
+            var topics = project.Topics.GroupBy(t => t.NodePath, StringComparer.OrdinalIgnoreCase).Select(g => g.First()).ToList();
+            var ids = topics.ToDictionary(t => t.NodePath, t => GetTopicId(t.NodePath), StringComparer.OrdinalIgnoreCase);
             var tocEntries = new Dictionary<string, Tuple<string, int>>(StringComparer.OrdinalIgnoreCase);
             var rootId = string.IsNullOrEmpty(project.TocRootContent) ? "-1" : (project.TocRootNodeId ?? GetTopicId(project.Name));
             AddTocEntries(project.TableOfContents.ChildNodes, rootId, ids, tocEntries);
@@ -55,7 +57,7 @@ namespace ZennoVex.Nimbus.Help
                 WriteTopic(topicsFolder, rootId, project.Title ?? project.Name, project.TocRootContent, "-1", 0, project.Locale, ids);
             }
 
-            foreach (var topic in project.Topics)
+            foreach (var topic in topics)
             {
                 var id = ids[topic.NodePath];
                 Tuple<string, int> tocEntry;

@@ -929,7 +929,7 @@ namespace ZennoVex.Nimbus.IviC
                 throw new ArgumentNullException(nameof(type));
             }
 
-            // Only the five primitive names map to getter functions, looked up by exact,
+            // Only the five primitive names and Session map to getter functions, looked up by exact,
             // case-sensitive function name; any other type, including an enum passed directly,
             // returns null.
             switch (type.Name)
@@ -944,6 +944,8 @@ namespace ZennoVex.Nimbus.IviC
                     return FindFunctionByName("IviDCPwrAttributeGetViString", false);
                 case IviCPrimitiveTypeNames.Boolean:
                     return FindFunctionByName("IviDCPwrAttributeGetViBoolean", false);
+                case IviCPrimitiveTypeNames.Session:
+                    return FindFunctionByName("IviDCPwrAttributeGetViSession", false);
                 default:
                     return null;
             }
@@ -995,7 +997,7 @@ namespace ZennoVex.Nimbus.IviC
             }
 
             // Setter names are looked up case-sensitively; types other than the five primitives
-            // return null.
+            // and Session return null.
             switch (type.Name)
             {
                 case IviCPrimitiveTypeNames.Int32:
@@ -1008,6 +1010,8 @@ namespace ZennoVex.Nimbus.IviC
                     return FindFunctionByName("IviDCPwrAttributeSetViString", false);
                 case IviCPrimitiveTypeNames.Boolean:
                     return FindFunctionByName("IviDCPwrAttributeSetViBoolean", false);
+                case IviCPrimitiveTypeNames.Session:
+                    return FindFunctionByName("IviDCPwrAttributeSetViSession", false);
                 default:
                     return null;
             }

@@ -50,6 +50,10 @@ namespace ZennoVex.Nimbus.IviCom
             {
                 switch (type.Name)
                 {
+                    case "bool":
+                        name = "VARIANT_BOOL";
+                        break;
+
                     case "byte":
                         name = "unsigned char";
                         break;
@@ -59,17 +63,21 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "short":
+                    case "int16":
                         name = "short";
                         break;
 
                     case "int":
+                    case "int32":
                         // A 32-bit integer is spelled "long" here because C++ long is 32 bits in
-                        // COM code. The 64-bit "long" therefore maps to "_int64", and "uint" and
-                        // "ulong" follow the same pattern.
+                        // COM code. The 64-bit "long" and "int64" therefore map to "_int64", and the
+                        // unsigned names follow the same pattern. Each primitive is matched under its
+                        // IviComPrimitiveType name ("int32") and its C# counterpart ("int").
                         name = "long";
                         break;
 
                     case "long":
+                    case "int64":
                         name = "_int64";
                         break;
 
@@ -78,6 +86,7 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "float":
+                    case "single":
                         name = "float";
                         break;
 
@@ -87,14 +96,17 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "ushort":
+                    case "uint16":
                         name = "unsigned short";
                         break;
 
                     case "uint":
+                    case "uint32":
                         name = "unsigned long";
                         break;
 
                     case "ulong":
+                    case "uint64":
                         name = "unsigned _int64";
                         break;
 
@@ -196,6 +208,10 @@ namespace ZennoVex.Nimbus.IviCom
             {
                 switch (type.Name)
                 {
+                    case "bool":
+                        name = "bool";
+                        break;
+
                     case "byte":
                         name = "byte";
                         break;
@@ -205,14 +221,17 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "short":
+                    case "int16":
                         name = "short";
                         break;
 
                     case "int":
+                    case "int32":
                         name = "int";
                         break;
 
                     case "long":
+                    case "int64":
                         name = "long";
                         break;
 
@@ -221,6 +240,7 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "float":
+                    case "single":
                         name = "float";
                         break;
 
@@ -229,14 +249,17 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "ushort":
+                    case "uint16":
                         name = "ushort";
                         break;
 
                     case "uint":
+                    case "uint32":
                         name = "uint";
                         break;
 
                     case "ulong":
+                    case "uint64":
                         name = "ulong";
                         break;
 
@@ -283,6 +306,10 @@ namespace ZennoVex.Nimbus.IviCom
             {
                 switch (type.Name)
                 {
+                    case "bool":
+                        name = "Boolean";
+                        break;
+
                     case "byte":
                         name = "Byte";
                         break;
@@ -292,16 +319,19 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "short":
+                    case "int16":
                         name = "Short";
                         break;
 
                     case "int":
+                    case "int32":
                         // Visual Basic Integer is 32 bits and Long is 64 bits, which matches the
                         // C# int and long.
                         name = "Integer";
                         break;
 
                     case "long":
+                    case "int64":
                         name = "Long";
                         break;
 
@@ -310,6 +340,7 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "float":
+                    case "single":
                         name = "Single";
                         break;
 
@@ -318,16 +349,19 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "ushort":
+                    case "uint16":
                         // Unsigned types use the framework structure names. The VB aliases UShort,
                         // UInteger and ULong would name the same types.
                         name = "UInt16";
                         break;
 
                     case "uint":
+                    case "uint32":
                         name = "UInt32";
                         break;
 
                     case "ulong":
+                    case "uint64":
                         name = "UInt64";
                         break;
 
@@ -374,6 +408,10 @@ namespace ZennoVex.Nimbus.IviCom
                 {
                     // The "global::" prefix makes the name resolve from the root namespace, so a
                     // generated namespace or type called System cannot capture it.
+                    case "bool":
+                        name = "global::System.Boolean";
+                        break;
+
                     case "byte":
                         name = "global::System.Byte";
                         break;
@@ -383,14 +421,17 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "short":
+                    case "int16":
                         name = "global::System.Int16";
                         break;
 
                     case "int":
+                    case "int32":
                         name = "global::System.Int32";
                         break;
 
                     case "long":
+                    case "int64":
                         name = "global::System.Int64";
                         break;
 
@@ -399,6 +440,7 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "float":
+                    case "single":
                         name = "global::System.Single";
                         break;
 
@@ -407,14 +449,17 @@ namespace ZennoVex.Nimbus.IviCom
                         break;
 
                     case "ushort":
+                    case "uint16":
                         name = "global::System.UInt16";
                         break;
 
                     case "uint":
+                    case "uint32":
                         name = "global::System.UInt32";
                         break;
 
                     case "ulong":
+                    case "uint64":
                         name = "global::System.UInt64";
                         break;
 

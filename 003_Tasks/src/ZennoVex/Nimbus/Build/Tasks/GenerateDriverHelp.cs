@@ -182,10 +182,11 @@ namespace ZennoVex.Nimbus.Build.Tasks
                 DriverBase driver;
                 var xDocument = XDocument.Load(new StringReader(projectFileContents));
                 var topLevelElement = xDocument.Elements().First();
-                // An IviC project's design file may hold either an IviCDriver or an IviNetDriver
-                // root element. The root's local name picks the type to import, and both types
-                // feed the same IviC help generator.
-                if (topLevelElement.Name.LocalName == "IviCDriver")
+                // An IviC project's design file may hold either an IVI-C design (the
+                // IviCDriverProject root element that IviCDriverXmlExporter writes) or an IVI.NET
+                // design. The root's local name picks the type to import, and both types feed the
+                // same IviC help generator.
+                if (topLevelElement.Name.LocalName == XmlElements.IviCDriverProject)
                 {
                     driver = XmlImporter.Import<IviCDriver>(projectFileContents);
                 }
