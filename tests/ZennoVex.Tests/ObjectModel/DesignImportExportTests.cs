@@ -21,6 +21,12 @@ namespace ZennoVex.Tests.ObjectModel
             return File.ReadAllText(Path.Combine(RepoPaths.Examples, "designs", name + ".xml"));
         }
 
+        /// <summary>The IVI.NET example design with the given types added to its own assembly (the first; Ivi.Driver's follows).</summary>
+        private static string IviNetDesignWith(string types)
+        {
+            return new Regex("</IviNetAssembly>").Replace(Design("ExampleIviNet"), types + "</IviNetAssembly>", 1);
+        }
+
         /// <summary>Imports, exports, imports again; the second export equals the first.</summary>
         private static TDriver RoundTrip<TDriver>(string name) where TDriver : DriverBase, new()
         {
@@ -46,7 +52,7 @@ namespace ZennoVex.Tests.ObjectModel
         {
             string classes = "<IviNetClass Name=\"ExampleBase\" Namespace=\"Example.IviNet\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a01\" />"
                 + "<IviNetClass Name=\"ExampleDerived\" Namespace=\"Example.IviNet\" BaseClass=\"Example.IviNet.ExampleBase\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a02\" />";
-            var driver = XmlImporter.Import<IviNetDriver>(Design("ExampleIviNet").Replace("</IviNetAssembly>", classes + "</IviNetAssembly>"));
+            var driver = XmlImporter.Import<IviNetDriver>(IviNetDesignWith(classes));
             var again = XmlImporter.Import<IviNetDriver>(driver.SaveToXml());
 
             var classesAgain = again.IviNet.Assembly.Classes;
@@ -86,7 +92,7 @@ namespace ZennoVex.Tests.ObjectModel
             Assert.IsType<XmlImportUnresolvedReferenceException>(error.InnerException);
 
             // A base class named like an interface is no class.
-            string interfaceBase = design.Replace("</IviNetAssembly>", "<IviNetClass Name=\"ExampleDerived\" BaseClass=\"Example.IviNet.IExampleMeasurement\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a02\" /></IviNetAssembly>");
+            string interfaceBase = IviNetDesignWith("<IviNetClass Name=\"ExampleDerived\" BaseClass=\"Example.IviNet.IExampleMeasurement\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a02\" />");
             Assert.Throws<XmlImportException>(() => XmlImporter.Import<IviNetDriver>(interfaceBase));
         }
     }
