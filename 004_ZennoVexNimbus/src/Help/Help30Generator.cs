@@ -63,7 +63,7 @@ namespace ZennoVex.Nimbus.Help
                 Tuple<string, int> tocEntry;
                 var parent = tocEntries.TryGetValue(topic.NodePath, out tocEntry) ? tocEntry.Item1 : null;
                 var order = tocEntry == null ? 0 : tocEntry.Item2;
-                var title = !string.IsNullOrEmpty(topic.TocTitle) ? topic.TocTitle : id;
+                var title = !string.IsNullOrEmpty(topic.TocTitle) ? HtmlEntity.DeEntitize(topic.TocTitle) : id;
                 WriteTopic(topicsFolder, id, title, File.ReadAllText(Path.Combine(outputFolder, topic.NodePath)), parent, order, project.Locale, ids);
             }
 

@@ -4,9 +4,12 @@ namespace ZennoVex.Tests.Help
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Text.RegularExpressions;
     using System.Xml.Linq;
     using EvneVex.Utility;
+    using global::ObjectModelJobs;
     using Xunit;
+    using ZennoVex.Nimbus;
     using ZennoVex.Nimbus.Help;
     using ZennoVex.Nimbus.IviC;
     using ZennoVex.Utility;
@@ -27,27 +30,32 @@ namespace ZennoVex.Tests.Help
             return Directory.GetFiles(NimbusPaths.GetIviCDriverHelpFolderPath("Standard")).ToList();
         }
 
-        private static string Generate(IList<string> templateFiles)
+        private static string Generate(DriverBase driver, IList<string> templateFiles)
         {
             var output = Directory.CreateTempSubdirectory().FullName;
-            IviCDriverHelpGenerator.GenerateHelp(NewDriver(), new IviCDriverHtmlTemplate(templateFiles), output, "Help3", "acme4000", false, HelpFormats.All);
+            IviCDriverHelpGenerator.GenerateHelp(driver, new IviCDriverHtmlTemplate(templateFiles), output, "Help3", "ExC", false, HelpFormats.All);
             return output;
         }
 
         [Fact]
-        public void IviCDriverHelpNamesEachFunctionInItsPageAndTheTableOfContents()
+        public void IviCDriverHelpOfAFactoryMadeDesignNamesEachFunctionAndAttributeAccessorAndLeavesNoToken()
         {
-            var output = Generate(StandardTemplateFiles());
+            // A new driver with Direct I/O, saved and imported again as GenerateDriverHelp reads it.
+            var driver = Jobs.SaveAndImport(Jobs.NewIviCDriver(true, Jobs.AvailableInstrumentClasses()), Directory.CreateTempSubdirectory().FullName, "ExampleC");
+            var output = Generate(driver, StandardTemplateFiles());
 
-            Assert.Contains("<h1>acme4000_Measure Function</h1>", File.ReadAllText(Path.Combine(output, "acme4000_Measure.htm")));
-            Assert.Contains("value=\"Measure function\"", File.ReadAllText(Path.Combine(output, "acme4000.hhc")));
-            Assert.Contains("Compiled file=acme4000.chm", File.ReadAllText(Path.Combine(output, "acme4000.hhp")));
-            Assert.True(File.Exists(Path.Combine(output, "acme4000.hhk")));
-            Assert.Equal("IVI-C Acme4000 driver", XDocument.Load(Path.Combine(output, "acme4000.HxC")).Root.Attribute("Title").Value);
+            Assert.Contains("<h1>ExC_WriteBytes Function</h1>", File.ReadAllText(Path.Combine(output, "ExC_WriteBytes.htm")));
+            var writeBytes = Regex.Replace(XDocument.Load(Path.Combine(output, "Help3", "Help", "ExC_WriteBytes.htm"), LoadOptions.PreserveWhitespace).Root.Value, @"\s+", " ");
+            Assert.Matches(@"ViStatus ExC_WriteBytes\(\w+ Vi, \w+ Packet Length, \w+\[ \] Packet, ", writeBytes);
+            Assert.Matches("(?s)ExC_IviDCPwrAttributeGetVi.*ExC_IviDCPwrAttributeSetVi", File.ReadAllText(Path.Combine(output, "EXC_ATTR_IO Timeout.htm")));
+            Assert.Contains("value=\"Read function\"", File.ReadAllText(Path.Combine(output, "ExC.hhc")));
+            Assert.Contains("Compiled file=ExC.chm", File.ReadAllText(Path.Combine(output, "ExC.hhp")));
+            Assert.True(File.Exists(Path.Combine(output, "ExC.hhk")));
+            Assert.Equal("IVI-C ExampleC driver", XDocument.Load(Path.Combine(output, "ExC.HxC")).Root.Attribute("Title").Value);
             Assert.All(Directory.GetFiles(Path.Combine(output, "Help3", "Help"), "*.htm"), f => XDocument.Load(f));
-            Assert.Contains("acme4000_Measure", XDocument.Load(Path.Combine(output, "Help3", "Help", "acme4000_Measure.htm")).Root.Value);
             Assert.True(HelpViewerUtility.ParseHelp3MediaSource(Path.Combine(output, "Help3", "HelpContentSetup.msha"), out _, out _, out _, out var package, out _));
             Assert.True(File.Exists(Path.Combine(output, "Help3", package)));
+            HelpPages.AssertNoTemplateToken(output);
         }
 
         [Fact]
@@ -55,7 +63,7 @@ namespace ZennoVex.Tests.Help
         {
             var files = StandardTemplateFiles().Where(f => Path.GetFileName(f) != "IviCFunction.htm").ToList();
 
-            var error = Assert.Throws<FileNotFoundException>(() => Generate(files));
+            var error = Assert.Throws<FileNotFoundException>(() => Generate(NewDriver(), files));
             Assert.Equal("IviCFunction", error.FileName);
         }
 
@@ -68,7 +76,7 @@ namespace ZennoVex.Tests.Help
             var manifest = Path.Combine(folder, "Manifest.xml");
             File.WriteAllText(manifest, File.ReadAllText(manifest).Replace("<Topic File=\"Installation.htm\" />", "<Topic File=\"Overview.htm\" />"));
 
-            var error = Assert.Throws<InvalidOperationException>(() => Generate(files));
+            var error = Assert.Throws<InvalidOperationException>(() => Generate(NewDriver(), files));
             Assert.Contains("Overview.htm", error.Message);
         }
     }

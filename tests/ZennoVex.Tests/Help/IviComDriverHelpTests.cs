@@ -1,36 +1,35 @@
 namespace ZennoVex.Tests.Help
 {
     using System.IO;
+    using System.Text.RegularExpressions;
     using System.Xml.Linq;
+    using global::ObjectModelJobs;
     using Xunit;
     using ZennoVex.Nimbus.Help;
-    using ZennoVex.Nimbus.IviCom;
     using ZennoVex.Utility;
 
     public class IviComDriverHelpTests
     {
         [Fact]
-        public void IviComDriverHelpNamesEachMethodInItsPageAndTheTableOfContents()
+        public void IviComDriverHelpOfAFactoryMadeDesignNamesEachMemberWithItsTypesInEachSyntaxAndLeavesNoToken()
         {
-            var driver = new IviComDriver { Name = "Acme4000", Vendor = "Acme", Copyright = "(c) Acme", DefaultInstrumentModel = "A4001" };
-            var typeLib = new IviComTypeLibrary { Name = "Acme4000Lib", Namespace = "Acme4000Lib", FileName = "Acme4000.dll", AssemblyFileName = "Acme4000.Interop.dll" };
-            var iviDriverLib = new IviComTypeLibrary { Name = IviComTypeLibrary.IviDriverTypeLibName, Namespace = IviComTypeLibrary.IviDriverTypeLibName, IsImported = true };
-            iviDriverLib.Interfaces.Add(new IviComInterface { Name = "IIviDriver", TypeLibrary = iviDriverLib });
-            var root = new IviComInterface { Name = "IAcme4000", TypeLibrary = typeLib };
-            root.Methods.Add(new IviComMethod { Name = "Measure", HelpSummary = "Takes one reading.", Interface = root });
-            typeLib.Interfaces.Add(root);
-            typeLib.ReferencedTypeLibraries.Add(iviDriverLib);
-            driver.IviCom = new IviComInfo(driver) { TypeLib = typeLib };
-
+            // A new driver with its IVI-C wrapper, saved and imported again as GenerateDriverHelp reads it.
+            var driver = Jobs.SaveAndImport(Jobs.NewIviComDriver(true, false, Jobs.AvailableInstrumentClasses()), Directory.CreateTempSubdirectory().FullName, "ExampleCom");
             var template = new IviComDriverHtmlTemplate(Directory.GetFiles(NimbusPaths.GetIviComDriverHelpFolderPath("Standard")));
             var output = Directory.CreateTempSubdirectory().FullName;
-            IviComDriverHelpGenerator.GenerateHelp(driver, template, output, "Help3", "Acme4000", false, HelpFormats.All);
+            IviComDriverHelpGenerator.GenerateHelp(driver, template, output, "Help3", "ExCom", false, HelpFormats.All);
 
-            var page = Filenames.GetIviComMethodFileName(root.Methods["Measure"]);
-            Assert.Contains("<h1>Measure Method</h1>", File.ReadAllText(Path.Combine(output, page)));
-            Assert.Contains("<param name=\"Local\" value=\"" + page + "\">", File.ReadAllText(Path.Combine(output, "Acme4000.hhc")));
-            Assert.True(File.Exists(Path.Combine(output, "Acme4000.hhp")) && File.Exists(Path.Combine(output, "Acme4000.hhk")) && File.Exists(Path.Combine(output, "Acme4000.HxC")));
+            string Text(string page) => Regex.Replace(XDocument.Load(Path.Combine(output, "Help3", "Help", page), LoadOptions.PreserveWhitespace).Root.Value, @"\s+", " ");
+            Assert.Contains("<h1>Initialize Method</h1>", File.ReadAllText(Path.Combine(output, "IviDriverLib.IIviDriver.Initialize.htm")));
+            Assert.Contains("<param name=\"Local\" value=\"IviDriverLib.IIviDriver.Initialize.htm\">", File.ReadAllText(Path.Combine(output, "ExCom.hhc")));
+            var boolProperty = Text("IviDriverLib.IIviDriverOperation.InterchangeWarningIo.htm");
+            Assert.Contains("ReadOnly Property InterchangeWarningIo As Boolean", boolProperty);
+            Assert.Contains("bool InterchangeWarningIo { get; }", boolProperty);
+            Assert.Contains("HRESULT get_InterchangeWarningIo(VARIANT_BOOL* value);", boolProperty);
+            Assert.Contains("ViStatus ExCom_Read(ViReal64* Reading);", Text("ExCom_Read.htm"));
+            Assert.True(File.Exists(Path.Combine(output, "ExCom.hhp")) && File.Exists(Path.Combine(output, "ExCom.hhk")) && File.Exists(Path.Combine(output, "ExCom.HxC")));
             Assert.All(Directory.GetFiles(Path.Combine(output, "Help3", "Help"), "*.htm"), f => XDocument.Load(f));
+            HelpPages.AssertNoTemplateToken(output);
         }
     }
 }
