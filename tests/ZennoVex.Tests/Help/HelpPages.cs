@@ -4,6 +4,7 @@ namespace ZennoVex.Tests.Help
     using System.IO;
     using System.Linq;
     using System.Text.RegularExpressions;
+    using System.Xml.Linq;
     using Xunit;
 
     /// <summary>The pages that a help generator wrote, read back.</summary>
@@ -11,6 +12,13 @@ namespace ZennoVex.Tests.Help
     {
         /// <summary>The token forms that the generators replace, and markup that a fragment left to be encoded.</summary>
         private static readonly Regex TemplateToken = new Regex(@"%[\w\-]+%|%%|@@[\w\-]+@@|##\w+##|\$\$|<% |\?\?nimbus|__[A-Za-z]\w*__|&lt;span");
+
+        /// <summary>The text of a page's Help 3 copy, its white space collapsed, as a reader sees a syntax line.</summary>
+        public static string Text(string output, string page)
+        {
+            var path = Path.Combine(output, "Help3", "Help", Path.ChangeExtension(page, ".htm"));
+            return Regex.Replace(XDocument.Load(path, LoadOptions.PreserveWhitespace).Root.Value, @"\s+", " ");
+        }
 
         public static void AssertNoTemplateToken(string output)
         {

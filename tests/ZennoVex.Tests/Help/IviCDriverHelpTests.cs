@@ -4,7 +4,6 @@ namespace ZennoVex.Tests.Help
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
-    using System.Text.RegularExpressions;
     using System.Xml.Linq;
     using EvneVex.Utility;
     using global::ObjectModelJobs;
@@ -45,8 +44,7 @@ namespace ZennoVex.Tests.Help
             var output = Generate(driver, StandardTemplateFiles());
 
             Assert.Contains("<h1>ExC_WriteBytes Function</h1>", File.ReadAllText(Path.Combine(output, "ExC_WriteBytes.htm")));
-            var writeBytes = Regex.Replace(XDocument.Load(Path.Combine(output, "Help3", "Help", "ExC_WriteBytes.htm"), LoadOptions.PreserveWhitespace).Root.Value, @"\s+", " ");
-            Assert.Matches(@"ViStatus ExC_WriteBytes\(\w+ Vi, \w+ Packet Length, \w+\[ \] Packet, ", writeBytes);
+            Assert.Matches(@"ViStatus ExC_WriteBytes\(\w+ Vi, \w+ Packet Length, \w+\[ \] Packet, ", HelpPages.Text(output, "ExC_WriteBytes.htm"));
             Assert.Matches("(?s)ExC_IviDCPwrAttributeGetVi.*ExC_IviDCPwrAttributeSetVi", File.ReadAllText(Path.Combine(output, "EXC_ATTR_IO Timeout.htm")));
             Assert.Contains("value=\"Read function\"", File.ReadAllText(Path.Combine(output, "ExC.hhc")));
             Assert.Contains("Compiled file=ExC.chm", File.ReadAllText(Path.Combine(output, "ExC.hhp")));

@@ -1,7 +1,6 @@
 namespace ZennoVex.Tests.Help
 {
     using System.IO;
-    using System.Text.RegularExpressions;
     using System.Xml.Linq;
     using global::ObjectModelJobs;
     using Xunit;
@@ -19,14 +18,13 @@ namespace ZennoVex.Tests.Help
             var output = Directory.CreateTempSubdirectory().FullName;
             IviComDriverHelpGenerator.GenerateHelp(driver, template, output, "Help3", "ExCom", false, HelpFormats.All);
 
-            string Text(string page) => Regex.Replace(XDocument.Load(Path.Combine(output, "Help3", "Help", page), LoadOptions.PreserveWhitespace).Root.Value, @"\s+", " ");
             Assert.Contains("<h1>Initialize Method</h1>", File.ReadAllText(Path.Combine(output, "IviDriverLib.IIviDriver.Initialize.htm")));
             Assert.Contains("<param name=\"Local\" value=\"IviDriverLib.IIviDriver.Initialize.htm\">", File.ReadAllText(Path.Combine(output, "ExCom.hhc")));
-            var boolProperty = Text("IviDriverLib.IIviDriverOperation.InterchangeWarningIo.htm");
+            var boolProperty = HelpPages.Text(output, "IviDriverLib.IIviDriverOperation.InterchangeWarningIo.htm");
             Assert.Contains("ReadOnly Property InterchangeWarningIo As Boolean", boolProperty);
             Assert.Contains("bool InterchangeWarningIo { get; }", boolProperty);
             Assert.Contains("HRESULT get_InterchangeWarningIo(VARIANT_BOOL* value);", boolProperty);
-            Assert.Contains("ViStatus ExCom_Read(ViReal64* Reading);", Text("ExCom_Read.htm"));
+            Assert.Contains("ViStatus ExCom_Read(ViReal64* Reading);", HelpPages.Text(output, "ExCom_Read.htm"));
             Assert.True(File.Exists(Path.Combine(output, "ExCom.hhp")) && File.Exists(Path.Combine(output, "ExCom.hhk")) && File.Exists(Path.Combine(output, "ExCom.HxC")));
             Assert.All(Directory.GetFiles(Path.Combine(output, "Help3", "Help"), "*.htm"), f => XDocument.Load(f));
             HelpPages.AssertNoTemplateToken(output);

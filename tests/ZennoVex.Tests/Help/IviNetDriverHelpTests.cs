@@ -2,7 +2,6 @@ namespace ZennoVex.Tests.Help
 {
     using System.IO;
     using System.Linq;
-    using System.Text.RegularExpressions;
     using System.Xml.Linq;
     using global::ObjectModelJobs;
     using Xunit;
@@ -24,7 +23,7 @@ namespace ZennoVex.Tests.Help
 
             var page = Identifiers.GetIviNetHtmlFileName((IviNetTypeMember)driver.IviNet.Assembly.RootClass.FindMethodByName("WriteBytes", false));
             Assert.Contains("<h1>IExampleNetSystem.WriteBytes Method</h1>", File.ReadAllText(Path.Combine(output, page)));
-            var syntax = Regex.Replace(XDocument.Load(Path.Combine(output, "Help3", "Help", Path.ChangeExtension(page, ".htm")), LoadOptions.PreserveWhitespace).Root.Value, @"\s+", " ");
+            var syntax = HelpPages.Text(output, page);
             Assert.Contains("Sub WriteBytes(ByVal bytes As Byte[])", syntax);
             Assert.Contains("void WriteBytes(Byte[] bytes);", syntax);
             // The Help 1 and 2 project files take the assembly's FileName, which the design does not keep.
