@@ -340,7 +340,8 @@ namespace ZennoVex.Nimbus.Help
             StringBuilder parametersCpp = new StringBuilder();
             for (int iParam = 0; iParam < meth.Parameters.Count; iParam++)
             {
-                if (iParam < meth.Parameters.Count - 1)
+                // The last declared parameter ends the list only when no retVal follows it.
+                if (iParam < meth.Parameters.Count - 1 || meth.ReturnValueType != IviComPrimitiveType.Void)
                 {
                     parametersCpp.Append(GetSyntaxCppParameter(meth.Parameters[iParam]));
                 }

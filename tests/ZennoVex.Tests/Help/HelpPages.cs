@@ -20,6 +20,13 @@ namespace ZennoVex.Tests.Help
             return Regex.Replace(XDocument.Load(path, LoadOptions.PreserveWhitespace).Root.Value, @"\s+", " ");
         }
 
+        /// <summary>The style sheet that the pages link by its bare name stands beside the pages at the output root and in the Help 3 folder.</summary>
+        public static void AssertStyleSheetBesidePages(string output)
+        {
+            Assert.True(File.Exists(Path.Combine(output, "styles.css")));
+            Assert.True(File.Exists(Path.Combine(output, "Help3", "Help", "styles.css")));
+        }
+
         public static void AssertNoTemplateToken(string output)
         {
             var pages = Directory.GetFiles(output, "*", SearchOption.AllDirectories).Where(f => f.EndsWith(".htm", StringComparison.OrdinalIgnoreCase)).ToList();

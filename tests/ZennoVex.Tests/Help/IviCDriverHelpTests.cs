@@ -54,6 +54,7 @@ namespace ZennoVex.Tests.Help
             Assert.True(HelpViewerUtility.ParseHelp3MediaSource(Path.Combine(output, "Help3", "HelpContentSetup.msha"), out _, out _, out _, out var package, out _));
             Assert.True(File.Exists(Path.Combine(output, "Help3", package)));
             HelpPages.AssertNoTemplateToken(output);
+            HelpPages.AssertStyleSheetBesidePages(output);
         }
 
         [Fact]

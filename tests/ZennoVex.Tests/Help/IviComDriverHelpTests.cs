@@ -4,6 +4,8 @@ namespace ZennoVex.Tests.Help
     using System.Xml.Linq;
     using global::ObjectModelJobs;
     using Xunit;
+    using ZennoVex.Nimbus.IviCom;
+    using ZennoVex.Nimbus.Serialization;
     using ZennoVex.Nimbus.Help;
     using ZennoVex.Utility;
 
@@ -28,6 +30,13 @@ namespace ZennoVex.Tests.Help
             Assert.True(File.Exists(Path.Combine(output, "ExCom.hhp")) && File.Exists(Path.Combine(output, "ExCom.hhk")) && File.Exists(Path.Combine(output, "ExCom.HxC")));
             Assert.All(Directory.GetFiles(Path.Combine(output, "Help3", "Help"), "*.htm"), f => XDocument.Load(f));
             HelpPages.AssertNoTemplateToken(output);
+            HelpPages.AssertStyleSheetBesidePages(output);
+
+            // The factory's design has no method with both a parameter and a return value; the example design's ExampleComMeasure has.
+            var example = XmlImporter.Import<IviComDriver>(File.ReadAllText(Path.Combine(RepoPaths.Examples, "designs", "ExampleIviCom.xml")));
+            var exampleOutput = Directory.CreateTempSubdirectory().FullName;
+            IviComDriverHelpGenerator.GenerateHelp(example, template, exampleOutput, "Help3", "ExampleIviCom", false, HelpFormats.All);
+            Assert.Contains("HRESULT ExampleComMeasure(double Range, double* retVal);", HelpPages.Text(exampleOutput, "ExampleIviCom.IExampleIviComMeasurement.ExampleComMeasure.htm"));
         }
     }
 }

@@ -32,6 +32,7 @@ namespace ZennoVex.Tests.Help
             Assert.Single(Directory.GetFiles(output, "*.HxC"));
             Assert.All(Directory.GetFiles(Path.Combine(output, "Help3", "Help"), "*.htm"), f => XDocument.Load(f));
             HelpPages.AssertNoTemplateToken(output);
+            HelpPages.AssertStyleSheetBesidePages(output);
         }
     }
 }

@@ -219,7 +219,8 @@ namespace ZennoVex.Nimbus.Build.Tasks
                 // Help3 content path replaces the output folder here.
                 var pathToHelpContentFiles = Path.Combine(outputFolder, help3OutputFolder, "Help");
 
-                var files = Directory.GetFiles(pathToHelpContentFiles);
+                // The topics are the .htm pages; binaries copied beside them, such as styles.css, are no XML.
+                var files = Directory.GetFiles(pathToHelpContentFiles, "*.htm");
 
                 this.Log.LogMessage("Validating {0} Compiled Help files in {1}", files.Length, pathToHelpContentFiles);
 
