@@ -4,8 +4,6 @@ namespace ZennoVex.Tests.Help
     using System.Xml.Linq;
     using global::ObjectModelJobs;
     using Xunit;
-    using ZennoVex.Nimbus.IviCom;
-    using ZennoVex.Nimbus.Serialization;
     using ZennoVex.Nimbus.Help;
     using ZennoVex.Utility;
 
@@ -33,7 +31,7 @@ namespace ZennoVex.Tests.Help
             HelpPages.AssertStyleSheetBesidePages(output);
 
             // The factory's design has no method with both a parameter and a return value; the example design's ExampleComMeasure has.
-            var example = XmlImporter.Import<IviComDriver>(File.ReadAllText(Path.Combine(RepoPaths.Examples, "designs", "ExampleIviCom.xml")));
+            var example = Jobs.ExampleComDesign(RepoPaths.Root);
             var exampleOutput = Directory.CreateTempSubdirectory().FullName;
             IviComDriverHelpGenerator.GenerateHelp(example, template, exampleOutput, "Help3", "ExampleIviCom", false, HelpFormats.All);
             Assert.Contains("HRESULT ExampleComMeasure(double Range, double* retVal);", HelpPages.Text(exampleOutput, "ExampleIviCom.IExampleIviComMeasurement.ExampleComMeasure.htm"));
