@@ -855,9 +855,9 @@ namespace ZennoVex.IviDriver.ObjectModel
 			}
 			else
 			{
-				// In this overload, types outside the listed ones report out of bounds, whereas
-				// the .NET overload reports them in bounds.
-				inBounds = false;	// unsimulated structure-type properties have no range checking
+				// In this overload, as in the .NET overload, types outside the listed ones report
+				// in bounds.
+				inBounds = true;	// unsimulated structure-type properties have no range checking
 			}
 			return inBounds;
 		}
@@ -1020,7 +1020,7 @@ namespace ZennoVex.IviDriver.ObjectModel
 				// 7.5, written "7" for integer types because the cast to int truncates. With Min 5
 				// exclusive and Max +infinity it is 6; with Min -infinity and Max -3 exclusive it
 				// is -4.
-				if ( data.Min <= 0 && data.Max >= 0 )
+				if ( ( data.MinInclusive ? data.Min <= 0 : data.Min < 0 ) && ( data.MaxInclusive ? data.Max >= 0 : data.Max > 0 ) )
 					numValue = 0;
 				else if ( data.MinInclusive )
 					numValue = data.Min;
@@ -1056,7 +1056,7 @@ namespace ZennoVex.IviDriver.ObjectModel
 			{
 				RangeCheckData data = GetEffectiveRangeCheckData( prop, modelOrFamily );
 				double numValue = 0;
-				if ( data.Min <= 0 && data.Max >= 0 )
+				if ( ( data.MinInclusive ? data.Min <= 0 : data.Min < 0 ) && ( data.MaxInclusive ? data.Max >= 0 : data.Max > 0 ) )
 					numValue = 0;
 				else if ( data.MinInclusive )
 					numValue = data.Min;

@@ -1514,8 +1514,8 @@ namespace ZennoVex.Nimbus
             // Starts true, so a type or style that no branch below handles counts as within
             // limits. Strings, chars and enums are checked only under discrete range checking.
             // Numbers are checked under discrete and continuous range checking. Booleans and all
-            // other .NET types always pass, whereas the IVI-COM and IVI-C overloads return false
-            // for other types.
+            // other .NET types always pass, as in the IVI-COM overload, whereas the IVI-C overload
+            // returns false for other types.
             var withinLimits = true;
 
             if ((prop.Type == IviNetPrimitiveType.String) ||
@@ -1633,8 +1633,7 @@ namespace ZennoVex.Nimbus
             }
 
             // Same rules and rounding as the .NET overload, with a fixed list of numeric types. A
-            // type outside string, enum, those numerics and Boolean returns false here instead of
-            // true.
+            // type outside string, enum, those numerics and Boolean returns true, as there.
             var withinLimits = true;
 
             if ((prop.Type == IviComPrimitiveType.String) || (prop.Type is IviComEnum))
@@ -1704,8 +1703,8 @@ namespace ZennoVex.Nimbus
             }
             else
             {
-                // Remaining types are never within limits.
-                withinLimits = false;
+                // Remaining types are never checked.
+                withinLimits = true;
             }
 
             return withinLimits;
