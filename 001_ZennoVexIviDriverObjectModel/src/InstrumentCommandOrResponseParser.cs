@@ -169,7 +169,7 @@ namespace ZennoVex.IviDriver.ObjectModel
                 {
                 // This is a reference comparison with the shared Void instance, so a Void type
                 // that is a different object would not be caught here.
-                if (valueType == IviComPrimitiveType.Void)
+                if ((valueType == null) || (valueType == IviComPrimitiveType.Void))
                     {
                     message = Resources.ValueNotValidForVoidFunction;
                     return false;
