@@ -48,6 +48,7 @@ namespace ZennoVex.IviDriver.ObjectModel
 
             Quoted = tag.Quoted;
             StripQuotes = tag.StripQuotes;
+            CharSet = tag.CharSet;
         }
 
         #endregion Constructors 
