@@ -197,7 +197,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
                 return
                     Kind == AttributeKind.RepCapCount &&
                     AssociatedRepeatedCapability != null &&
-                    Name == "ChannelCount";
+                    Name == "CHANNEL_COUNT";
             }
         }
 
@@ -294,6 +294,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
 
             switch (type.Name)
             {
+                case "Boolean":
                 case "VI_INT16":
                 case "VI_UINT16":
                 case "VI_INT32":
