@@ -558,12 +558,12 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
 				typeName = "ViAddr";
 			}
 			else if (string.Compare(typeName, "String", StringComparison.OrdinalIgnoreCase) == 0 ||
-				string.Compare(typeName, "Str", StringComparison.OrdinalIgnoreCase) == 0 ||
-				string.Compare(typeName, "ConstString", StringComparison.OrdinalIgnoreCase) == 0)
+				string.Compare(typeName, "Str", StringComparison.OrdinalIgnoreCase) == 0)
 			{
 				typeName = "ViString";
 			}
-			else if (string.Compare(typeName, "ConstStr", StringComparison.OrdinalIgnoreCase) == 0)
+			else if (string.Compare(typeName, "ConstStr", StringComparison.OrdinalIgnoreCase) == 0 ||
+				string.Compare(typeName, "ConstString", StringComparison.OrdinalIgnoreCase) == 0)
 			{
 				typeName = "ViConstString";
 			}
@@ -732,7 +732,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
 				// Note: all IviCAttributes should for all intents and
 				// purposes be "IVI attributes".  As such, they should
 				// always have their IviSpecification properties set.
-				yield return attr;
+				if (attr.IsIviAttribute && attr.IviSpecification.Name == info.Name)
+					yield return attr;
 			}
 		}
 
