@@ -8,8 +8,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
 		public IviComInfo(DriverBase driver) : base(driver)
 		{
 			TypeLib = new IviComTypeLibrary();
-			// new Guid() is the all-zero value, not a generated identifier like the upgrade code.
-			ProjectId = new Guid();
+			// A freshly generated identifier, like the upgrade code.
+			ProjectId = Guid.NewGuid();
 		}
 		#endregion
 
