@@ -186,8 +186,8 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 if (p.IsRepeatedCapabilityCountProperty || p.IsRepeatedCapabilityNameProperty)
                 {
                     count++;
-                    // Two count or name properties are required; with only one, the method still
-                    // returns false even though repCap has been set to that property's capability.
+                    // Two count or name properties are required; with only one, the method
+                    // returns false and repCap is reset to null.
                     // On the second match repCap keeps the value from the first, so both are
                     // assumed to share one capability.
                     if (count == 2)
@@ -197,6 +197,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                 }
             }
 
+            repCap = null;
             return false;
         }
 
