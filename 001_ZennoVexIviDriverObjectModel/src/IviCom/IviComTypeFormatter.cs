@@ -37,7 +37,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
                         break;
 
                     case "Byte":
-                        result = "signed char";
+                        result = "unsigned char";
                         break;
 
                     case "Session":
