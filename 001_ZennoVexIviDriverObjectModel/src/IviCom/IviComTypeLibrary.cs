@@ -1845,15 +1845,15 @@ namespace ZennoVex.IviDriver.ObjectModel.IviCom
         }
 
         /// <summary>
-        /// Returns true whenever the types or parameter counts differ, so such pairs are kept; only
-        /// same-shaped pairs with a differing parameter are rejected.
+        /// Returns true only when the types and parameter counts match and every parameter has the
+        /// same type, direction and array flag.
         /// </summary>
         private static bool IsPropertyCompatibleWithRangeCheckFunction(
             IviComProperty targetProp,
             IviComProperty funcProp)
         {
-            bool result = true;
-            if (funcProp.Type == targetProp.Type && funcProp.Parameters.Count == targetProp.Parameters.Count)
+            bool result = funcProp.Type == targetProp.Type && funcProp.Parameters.Count == targetProp.Parameters.Count;
+            if (result)
             {
                 for (int i = 0; i < funcProp.Parameters.Count; ++i)
                 {
