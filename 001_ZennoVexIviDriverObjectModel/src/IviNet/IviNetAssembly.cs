@@ -228,7 +228,7 @@ namespace ZennoVex.Nimbus.IviNet {
 					driverFrameworkVersionShortName = "v5.2";
 					break;
 				case "v5.3":
-					driverFrameworkVersion = "v5.3";
+					driverFrameworkVersion = "Ivi.Visa, Version=5.3.0.0, Culture=neutral, PublicKeyToken=a128c98f1d7717c1";
 					driverFrameworkVersionShortName = "v5.3";
 					break;
 			}
