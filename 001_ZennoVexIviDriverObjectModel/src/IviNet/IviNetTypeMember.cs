@@ -674,10 +674,9 @@ namespace ZennoVex.IviDriver.ObjectModel.IviNet
                 return true;
             }
 
-            // Only the first implemented interface is compared, so a member implementing several
-            // interfaces matches only when that first one is the one given. A null interface
+            // Any implemented interface may match the one given. A null interface
             // matches only a member implementing none.
-            if (GetImplementedInterfaces().FirstOrDefault() != implementedInterface)
+            if (implementedInterface == null ? GetImplementedInterfaces().Any() : !GetImplementedInterfaces().Contains(implementedInterface))
             {
                 return false;
             }
