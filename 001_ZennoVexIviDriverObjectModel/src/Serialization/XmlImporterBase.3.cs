@@ -131,8 +131,8 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
                 if (reader == null) throw new ArgumentNullException("reader");
                 if (methOrProp == null) throw new ArgumentNullException("methOrProp");
 
-                // A name that matches none of these cases is not consumed here, so the caller's
-                // loop sees the same node again.
+                // A name that matches none of these cases is skipped here, so the caller's
+                // loop moves on to the next node.
                 switch (reader.Name)
                 {
                     case "ComParameter":
@@ -147,6 +147,9 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
                         ReadSupported(reader, methOrProp.SupportedMap);
                         break;
 
+                    default:
+                        reader.Skip();
+                        break;
                 }
             }
 
