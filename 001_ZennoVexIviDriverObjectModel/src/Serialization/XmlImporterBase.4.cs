@@ -271,7 +271,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 				ResolveIviComTypeLibraryReferences(Driver.IviCom.TypeLib);
 			}
 			if (Driver.IviC != null)
-				ResolveIviCLibraryReferences(Driver.IviC.Library, Driver.IviCom.TypeLib);
+				ResolveIviCLibraryReferences(Driver.IviC.Library, Driver.IviCom != null ? Driver.IviCom.TypeLib : null);
 
             if (Driver.Lxi.IviLxiSync != null)
 			{
@@ -512,8 +512,9 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
                     // An unresolved parameter type is compared by its reference string and a
                     // resolved one by its namespace-qualified name, so resolved and unresolved
                     // types with the same name count as equal.
-                    var originalParameterReference = mapb.Parameters[i].Type as IviNet.IIviNetTypeReference;
-                    string originalParameterName = originalParameterReference != null ? originalParameterReference.Reference : mapb.Parameters[i].Type.NamespaceQualifiedNameWithGenericArguments;
+                    int originalIndex = skipFirstParameter ? i + 1 : i;
+                    var originalParameterReference = mapb.Parameters[originalIndex].Type as IviNet.IIviNetTypeReference;
+                    string originalParameterName = originalParameterReference != null ? originalParameterReference.Reference : mapb.Parameters[originalIndex].Type.NamespaceQualifiedNameWithGenericArguments;
                     var newParameterReference = candidate.Parameters[i].Type as IviNet.IIviNetTypeReference;
                     string newParameterName = newParameterReference != null ? newParameterReference.Reference : candidate.Parameters[i].Type.NamespaceQualifiedNameWithGenericArguments;
                     if (originalParameterName != newParameterName)
