@@ -130,7 +130,6 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
             if (prop == null)
                 throw new ArgumentNullException("prop");
 
-            ResolveIviNetMethodAndPropertyBase(prop);
             // No method is passed, so only the declaring type's generic arguments are searched for
             // the property type.
             prop.Type = ResolveIviNetTypeReference(prop.Type, (IviNetType)prop.ParentType, null);
@@ -138,6 +137,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
             prop.IviCAttribute = ResolveIviCAttributeReference(prop.IviCAttribute);
             prop.IviCGetterFunction = ResolveIviCFunctionReference(prop.IviCGetterFunction);
             prop.IviCSetterFunction = ResolveIviCFunctionReference(prop.IviCSetterFunction);
+            ResolveIviNetMethodAndPropertyBase(prop);
             // The getter and setter parameters are looked up inside their functions, so the
             // functions must be resolved first, as done just above.
             prop.IviCGetterParameter = ResolveIviCFunctionParameterReference(prop.IviCGetterParameter, prop.IviCGetterFunction);
@@ -213,7 +213,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 
                 // Retrieve the events object of the implemented interface and search for the
                 // event that matches the current name.
-                evt.ImplementedInterfaceMembers[i] = intf.Events.SingleOrDefault(e => e.Name == evt.Name);
+                evt.ImplementedInterfaceMembers[i] = intf.Events.SingleOrDefault(e => e.Name == intfMemberName);
                 // As with properties, a missing interface event stops the import rather than
                 // leaving the placeholder in the list.
                 if (evt.ImplementedInterfaceMembers[i] == null)
@@ -305,7 +305,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
                 // of the base of intf. The reason is that we do not have to do this for all the properties
                 // of intf (only for those of the first derived class that has a repeated capability). 
                 // This is mostly done for optimization purposes.
-                IviNetInterface firstIntfWithRepeatedCapability = intf.GetAllBaseInterfaces().SingleOrDefault(i => i.AssociatedRepeatedCapability != null);
+                IviNetInterface firstIntfWithRepeatedCapability = intf.GetAllBaseInterfaces().FirstOrDefault(i => i.AssociatedRepeatedCapability != null);
                 if (firstIntfWithRepeatedCapability != null)
                 {
                     NamedItemCollection<IviNetProperty> properties = firstIntfWithRepeatedCapability.Properties;
@@ -498,7 +498,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
                             // array of "Int32". "Foo[]*" is a pointer to an array, while "Foo*[]"
                             // is an array of pointers.
                             if (reference.EndsWith("[]", StringComparison.OrdinalIgnoreCase) ||
-                                reference.EndsWith("*[]", StringComparison.OrdinalIgnoreCase))
+                                reference.EndsWith(",]", StringComparison.OrdinalIgnoreCase))
                             {
                                 type = MakeIviNetArrayType(reference, declaringType, declaringMethod);
                             }
