@@ -85,7 +85,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
             }
 
             // This throws XmlException if the current element is not "library" in this.Namespace.
-            reader.ReadStartElement("ivic:library", this.Namespace);
+            reader.ReadStartElement("library", this.Namespace);
             // Comparing names is enough here because "ivic:library" never nests. The loop stops on
             // the closing tag, which ReadEndElement then consumes.
             while (reader.Name != "ivic:library")
@@ -108,7 +108,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
                 throw new ArgumentNullException("library");
             }
 
-            // Elements not listed here are not read by this method.
+            // Elements and other nodes not listed here are skipped by this method.
             switch (reader.Name)
             {
                 case "ivic:branch":
@@ -125,6 +125,10 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 
                 case "ivic:warning":
                     this.ReadIviCWarning(reader, library);
+                    break;
+
+                default:
+                    reader.Skip();
                     break;
             }
         }
@@ -227,7 +231,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
             // child's tags. Comparing depths instead ends the loop only when the reader is back on
             // this branch's own end tag, at the same depth as its start tag.
             int parentDepth = reader.Depth;
-            reader.ReadStartElement("ivic:branch", this.Namespace);
+            reader.ReadStartElement("branch", this.Namespace);
             // ReadStartElement leaves the reader one level deeper, so the depth equals parentDepth
             // again only at this element's closing tag.
             while (reader.Depth != parentDepth)
@@ -262,6 +266,10 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 
                 case "ivic:attribute":
                     this.ReadIviCAttribute(reader, branch);
+                    break;
+
+                default:
+                    reader.Skip();
                     break;
             }
         }
@@ -368,7 +376,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 
             // Children are read until the reader reaches the function's own end tag. Functions do
             // not nest, so the name test cannot stop early.
-            reader.ReadStartElement("ivic:function", this.Namespace);
+            reader.ReadStartElement("function", this.Namespace);
             while (reader.Name != "ivic:function")
             {
                 this.ReadIviCFunctionElement(reader, func);
@@ -493,7 +501,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 
             // The element name is "ivic:function-parameters" even though each one describes a
             // single parameter.
-            reader.ReadStartElement("ivic:function-parameters", this.Namespace);
+            reader.ReadStartElement("function-parameters", this.Namespace);
             while (reader.Name != "ivic:function-parameters")
             {
                 this.ReadIviCFunctionParameterElement(reader, param);
@@ -618,7 +626,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
 
             // Attributes do not nest, so the first "ivic:attribute" name met here is this
             // element's end tag.
-            reader.ReadStartElement("ivic:attribute", this.Namespace);
+            reader.ReadStartElement("attribute", this.Namespace);
             while (reader.Name != "ivic:attribute")
             {
                 this.ReadIviCAttributeElement(reader, attr);
@@ -718,7 +726,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
             }
 
             // The loop ends at this enum's end tag. Enums do not nest inside enums.
-            reader.ReadStartElement("ivic:enum", this.Namespace);
+            reader.ReadStartElement("enum", this.Namespace);
             while (reader.Name != "ivic:enum")
             {
                 this.ReadIviCEnumElement(reader, enm);
