@@ -78,6 +78,10 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
                 case "physical-names":
                     ReadPhysicalName(reader, repCap);
                     break;
+
+                default:
+                    reader.Skip();
+                    break;
                     
                 // ignore unknown elements
             }
@@ -193,6 +197,9 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
             switch (reader.Name)
             {
             	// ignore unknown elements
+                default:
+                    reader.Skip();
+                    break;
             }
         }
 
@@ -274,10 +281,10 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
                 return;
             }
 
-            reader.ReadStartElement("net-assemblies", Namespace);
-            // Same rule: stops at the net-assemblies end tag, and every handler in
+            reader.ReadStartElement("assemblies", Namespace);
+            // Same rule: stops at the assemblies end tag, and every handler in
             // ReadIviNetAssemblyElement must advance the reader.
-            while (reader.Name != "net-assemblies") {
+            while (reader.Name != "assemblies") {
                 ReadIviNetAssemblyElement(reader, asm);
             }
             reader.ReadEndElement();
@@ -568,6 +575,10 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
     
                 case "custom-field":
                     ReadCustomField(reader, type.CustomFields);
+                    break;
+
+                default:
+                    reader.Skip();
                     break;
 
                 // ignore unknown elements
