@@ -39,7 +39,7 @@ namespace ZennoVex.Nimbus.VisaNet
                 builder.Append(this.Length);
 
             if (this.ByteOrder == ByteOrder.LittleEndian)
-                builder.Append(']');
+                builder.Append("!ol");
 
             if (!this.SizeModifierIsUnspecified)
                 builder.Append(this.SizeModifier);
