@@ -50,10 +50,9 @@ namespace ZennoVex.Nimbus
             // inherent class adds get no physical names from this call.
             var specInfo = AddInstrumentClass<InstrumentClassInfo>(instrClass, inherentInstrClass, driverTypes, modificationInfo, null);
 
-            // The capability groups copied in by the generic overload are cleared before the
-            // per-form references are added. Afterwards the instrument class keeps none of the
-            // inherent groups, though specInfo still lists them.
-            instrClass.CapabilityGroups.Clear();
+            // The inherent class's capability groups, already listed in specInfo, are cleared
+            // before the per-form references are added; the instrument class keeps its own.
+            inherentInstrClass.CapabilityGroups.Clear();
             // Only the reference-adding overload runs here. Unlike the driver paths, no IVI.NET or
             // IVI-COM interfaces or repeated-capability types are folded into the instrument
             // class.

@@ -40,7 +40,7 @@ namespace ZennoVex.IviDriver
             // Groups are cleared after CreateIviSpecificationInfo has already copied them into the
             // specification info. CopyClassContent then runs without the repeated-capability and
             // clone steps.
-            instrClass.CapabilityGroups.Clear();
+            thisClass.CapabilityGroups.Clear();
             CopyClassContent(instrClass, thisClass, specificationInfo, driverTypes, removeNonSelected);
         }
 
@@ -594,7 +594,7 @@ namespace ZennoVex.IviDriver
                     // Fix up the parameter pointers as well.
                     foreach (IviCFunctionParameter parameter in function.Parameters.Where(p => p.IviComParameter != null))
                     {
-                        parameter.IviComParameter = function.IviComMethodOrProperty.Parameters[parameter.IviComParameter.Name];
+                        parameter.IviComParameter = (function.IviComMethodOrProperty != null) ? function.IviComMethodOrProperty.Parameters[parameter.IviComParameter.Name] : null;
 
                         if (parameter.IviComParameter != null)
                         {
@@ -748,7 +748,7 @@ namespace ZennoVex.IviDriver
         {
             // Parents are copied first so that FindRepCapClass can find the parent's driver class
             // below.
-            if (repCap.Parent != null)
+            if (repCap.Parent != null && !addedRepCaps.Contains(repCap.Parent))
                 CopyIviNetRepeatedCapability(driver, sourceAssembly, repCap.Parent, addedRepCaps, specificationInfo, modificationInfo);
             IviNetInterface repCapInterface = sourceAssembly.FindRepCapInterface(repCap, false);
 
@@ -976,7 +976,7 @@ namespace ZennoVex.IviDriver
         static void CopyIviComRepeatedCapability(DriverBase driver, IviComTypeLibrary sourceTypeLib, RepeatedCapability repCap, List<RepeatedCapability> addedRepCaps, IviSpecificationInfo specificationInfo, DriverModificationInfo modificationInfo)
         {
             #region GetTargetClass
-            if (repCap.Parent != null)
+            if (repCap.Parent != null && !addedRepCaps.Contains(repCap.Parent))
                 CopyIviComRepeatedCapability(driver, sourceTypeLib, repCap.Parent, addedRepCaps, specificationInfo, modificationInfo);
             // Figure out which class we are going to add stuff to.
             IviComClass targetClass = null;
