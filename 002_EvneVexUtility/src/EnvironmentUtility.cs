@@ -63,18 +63,14 @@ namespace EvneVex.Utility
         {
             if (match.Success && null != match.Groups["name"])
             {
-                // The captured name holds the hive abbreviation, then a backslash, then the subkey
-                // path.
+                // The captured name holds the value name; the hive abbreviation and the subkey
+                // path have their own groups.
                 var value = match.Groups["name"].Value;
 
                 if (!String.IsNullOrEmpty(value))
                 {
-                    // If the name has no backslash, slash is -1 and Substring(0, -1) throws. This
-                    // happens outside the try block, so the exception reaches the caller of
-                    // Replace.
-                    int slash = value.IndexOf('\\');
-                    String abbreviatedRoot = value.Substring(0, slash);
-                    value = value.Substring(slash + 1);
+                    String abbreviatedRoot = match.Groups["hive"].Value;
+                    value = match.Groups["key"].Value;
 
                     // Hives not listed below, and the 32- and 64-bit forms, leave root null, so
                     // the token is returned unchanged.
@@ -111,9 +107,9 @@ namespace EvneVex.Utility
                             {
                                 if (null != key)
                                 {
-                                    System.Text.RegularExpressions.Group nameGroup = match.Groups["key"];
+                                    System.Text.RegularExpressions.Group nameGroup = match.Groups["name"];
                                     String name = (null == nameGroup) ? String.Empty : nameGroup.Value;
-                                    // The "key" group is read here as the value name. A missing
+                                    // The "name" group is read here as the value name. A missing
                                     // value gives an empty string, so the token is replaced with
                                     // nothing.
                                     return key.GetValue(name, String.Empty).ToString();
