@@ -9,8 +9,8 @@ namespace EvneVex.Utility
     public static class FolderUtility
     {
         /// <summary>
-        /// The target folder must already exist. Only the subfolders are created here. Existing
-        /// target files are overwritten, because WriteAllBytes replaces them.
+        /// The target folder and its subfolders are created when missing. Existing target files
+        /// are overwritten, because WriteAllBytes replaces them.
         /// </summary>
         public static void Copy(string sourceFolder, string targetFolder)
         {
@@ -22,6 +22,8 @@ namespace EvneVex.Utility
             {
                 throw new ArgumentNullException("targetFolder");
             }
+
+            FolderUtility.EnsureExists(targetFolder);
 
             // copy all the files in the current folder
             foreach (var path in Directory.GetFiles(sourceFolder))
@@ -50,9 +52,13 @@ namespace EvneVex.Utility
             {
                 throw new ArgumentNullException("filePath");
             }
-            // A bare file name gives an empty directory name, and a root path gives null, which
-            // makes EnsureExists throw.
-            FolderUtility.EnsureExists(Path.GetDirectoryName(filePath));
+            // A bare file name gives an empty directory name, which needs no folder created, and a
+            // root path gives null, which makes EnsureExists throw.
+            var folderPath = Path.GetDirectoryName(filePath);
+            if (folderPath != string.Empty)
+            {
+                FolderUtility.EnsureExists(folderPath);
+            }
         }
 
         /// <summary>
