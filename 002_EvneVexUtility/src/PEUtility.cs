@@ -215,9 +215,9 @@ namespace EvneVex.Utility
                     return moduleVersionId; // required streams not found, bail.
                 }
 
-                // The 16 bytes are read at the #Blob stream position, not at the #GUID position
+                // The 16 bytes are read at the #GUID stream position
                 // found above.
-                reader.BaseStream.Position = blobRva;
+                reader.BaseStream.Position = guidRva;
 
                 // Read the module version id.
                 moduleVersionId = new Guid(reader.ReadBytes(16));
