@@ -135,7 +135,12 @@ namespace EvneVex.Utility
             System.Text.StringBuilder relativeTo = new System.Text.StringBuilder(1024);
             // Only the source is flagged as a directory; the target attribute of 0 makes the last
             // segment count as a file name.
-            NativeMethods.PathRelativePathTo(relativeTo, fromFolderPath, NativeMethods.FILE_ATTRIBUTE_DIRECTORY, toFilePath, 0);
+            // When no relative path exists (for example, different drives) the file path is
+            // returned as given.
+            if (!NativeMethods.PathRelativePathTo(relativeTo, fromFolderPath, NativeMethods.FILE_ATTRIBUTE_DIRECTORY, toFilePath, 0))
+            {
+                return toFilePath;
+            }
 
             return RemoveCurrentFolderPrefix(relativeTo.ToString());
         }
@@ -272,9 +277,9 @@ namespace EvneVex.Utility
         public static bool IsFolderSubFolder(string parentFolder, string childFolder)
         {
             var relative = FolderRelativeToFolder(parentFolder, childFolder);
-            // An empty result means the folders are the same or unrelated, and ".." means the
-            // child is outside the parent; both give false.
-            return relative.Length > 0 && !relative.StartsWith("..");
+            // An empty or "." result means the folders are the same or unrelated, and ".." means the
+            // child is outside the parent; all give false.
+            return relative.Length > 0 && relative != "." && !relative.StartsWith("..");
         }
 
         /// <summary>
