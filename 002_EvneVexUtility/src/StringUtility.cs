@@ -558,11 +558,19 @@ namespace EvneVex.Utility
 
             StringBuilder builder = new StringBuilder();
 
+            bool wordStart = true;
             foreach (char ch in name)
             {
+                // The first letter or digit of each word is capitalised, so "max value" gives
+                // "MaxValue".
                 if (char.IsLetterOrDigit(ch))
                 {
-                    builder.Append(ch);
+                    builder.Append(wordStart ? char.ToUpper(ch, CultureInfo.InvariantCulture) : ch);
+                    wordStart = false;
+                }
+                else
+                {
+                    wordStart = true;
                 }
             }
 
@@ -581,8 +589,11 @@ namespace EvneVex.Utility
                 throw new ArgumentNullException("text");
             }
 
-            // Only double quotes are escaped. Backslashes and newlines pass through unchanged.
+            // Backslashes are doubled first, then double quotes and line breaks are escaped.
+            text = text.Replace("\\", "\\\\");
             text = text.Replace("\"", "\\\"");
+            text = text.Replace("\r", "\\r");
+            text = text.Replace("\n", "\\n");
 
             return text;
         }
@@ -671,10 +682,11 @@ namespace EvneVex.Utility
 
             // IDL format doesn't allow multiple lines, so remove them
             text = text.Replace("\r\n", " ");
-            // A lone "\n" is not replaced and stays in the text. The 255-character cut runs after
+            // A lone "\r" or "\n" also becomes a space. The 255-character cut runs after
             // escaping, so it counts the added backslashes and can split an escape pair at the
             // end.
             text = text.Replace("\r", " ");
+            text = text.Replace("\n", " ");
 
             return text;
         }
@@ -699,8 +711,9 @@ namespace EvneVex.Utility
 
             // IDL format doesn't allow multiple lines, so remove them
             text = text.Replace("\r\n", " ");
-            // Only "\r\n" and a lone "\r" become spaces. A lone "\n" is kept.
+            // A lone "\r" or "\n" also becomes a space.
             text = text.Replace("\r", " ");
+            text = text.Replace("\n", " ");
 
             return text;
         }
