@@ -119,14 +119,21 @@ namespace EvneVex.Utility
         /// </param>
         protected virtual void Dispose(bool disposing)
         {
-            // Operations that were never committed run on Dispose. Nothing clears the list here,
-            // so a second Dispose runs them again. The finalizer path (disposing false) never runs
+            // Operations that were never committed run on Dispose. The list is then cleared,
+            // so a second Dispose runs nothing. The finalizer path (disposing false) never runs
             // them.
             if (disposing && !this.Aborted)
             {
-                foreach (Operation operation in this.Operations)
+                try
                 {
-                    operation.Execute();
+                    foreach (Operation operation in this.Operations)
+                    {
+                        operation.Execute();
+                    }
+                }
+                finally
+                {
+                    this.Operations.Clear();
                 }
             }
         }
