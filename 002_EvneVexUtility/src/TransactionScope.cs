@@ -51,15 +51,18 @@ namespace EvneVex.Utility
             TransactionFactory = transactionFactory;
 
             ITransaction transaction;
-            // The lookup and the insert are separate steps, so two threads opening the same new
-            // scope can each create a transaction and both become owner.
-            if (!transactions.TryGetValue(scopeId, out transaction))
+            // The lookup and the insert run under one lock, so only one thread opening the same
+            // new scope creates a transaction and becomes owner.
+            lock (transactions)
             {
-                transaction = TransactionFactory();
-                transactions[ScopeId] = transaction;
-                // Only the instance that created the transaction commits it and removes it on
-                // dispose; others just borrow it.
-                IsTransactionOwner = true;
+                if (!transactions.TryGetValue(scopeId, out transaction))
+                {
+                    transaction = TransactionFactory();
+                    transactions[ScopeId] = transaction;
+                    // Only the instance that created the transaction commits it and removes it on
+                    // dispose; others just borrow it.
+                    IsTransactionOwner = true;
+                }
             }
             Transaction = transaction;
         }
@@ -101,14 +104,20 @@ namespace EvneVex.Utility
                 // still use it.
                 if (this.Transaction != null && IsTransactionOwner)
                 {
-                    if (!this.Transaction.Aborted)
+                    try
                     {
-                        this.Transaction.Commit();
+                        if (!this.Transaction.Aborted)
+                        {
+                            this.Transaction.Commit();
+                        }
                     }
-                    ITransaction _;
-                    // Removing the entry lets the next scope with this id create a new
-                    // transaction.
-                    transactions.TryRemove(ScopeId, out _);
+                    finally
+                    {
+                        ITransaction _;
+                        // Removing the entry lets the next scope with this id create a new
+                        // transaction.
+                        transactions.TryRemove(ScopeId, out _);
+                    }
                 }
             }
         }
