@@ -247,12 +247,12 @@ internal static class TypeDefinitionHelpers
 
         // extracts the type's name, and appends the generic parameter count (i.e. `1)
         var typeName = target.Name;
-        // Only the last character is removed here, so "Foo[]" becomes "Foo[" and the name is
+        // The trailing brackets are removed here, so "Foo[]" becomes "Foo" and the name is
         // rebuilt from that.
         var isArray = typeName.EndsWith("[]");
         if (isArray)
         {
-            typeName = typeName.Remove(typeName.Length - 1,1);
+            typeName = typeName.Remove(typeName.Length - 2,2);
         }
 
         var isByRef = typeName.EndsWith("[&]");
