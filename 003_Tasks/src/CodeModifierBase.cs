@@ -74,11 +74,11 @@ internal abstract partial class CodeModifierBase
 		{
 			var customAttributes = memberDef.Attributes.WhereAttributeType(
 				CodeGeneratorHost.CciDriverTypes.NoSyncInstrumentsCodeGenerationCustomAttribute);
-			// A member without the attribute at all counts as ignored; it is rewritten only when
-			// the attribute is present and no instance of it has its flag set.
+			// A member without the attribute at all is not ignored; it is skipped only when
+			// the attribute is present and an instance of it has its flag set.
 			if (!customAttributes.Any())
 			{
-				return true;
+				return false;
 			}
 
 			foreach (var customAttribute in customAttributes)
