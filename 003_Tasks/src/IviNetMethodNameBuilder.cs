@@ -60,8 +60,9 @@ internal class IviNetMethodNameBuilder
             }
         }
 
-        // Every path ends in false, so BuildMemberName never appends an interface part.
-        return false;
+        // The single remaining interface becomes part of the member name.
+        explicitInterface = implementedInterface;
+        return true;
     }
 
     public string GetParameterSignature(IviNetMethodAndPropertyBase method)
