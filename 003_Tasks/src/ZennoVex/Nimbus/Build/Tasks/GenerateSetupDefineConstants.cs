@@ -90,7 +90,7 @@ namespace ZennoVex.Nimbus.Build.Tasks
 
             // Major in plain hex, minor padded to two hex digits; version 1.10 gives "1.0a" and
             // 10.3 gives "a.03".
-            DriverTwoDigitVersionHex = Format(@"{0}.{1:x2}", driverVersion.Major.ToString("x"), driverVersion.Minor.ToString("x"));
+            DriverTwoDigitVersionHex = Format(@"{0}.{1:x2}", driverVersion.Major.ToString("x"), driverVersion.Minor);
 
             DriverVendor = Driver.Vendor;
 
