@@ -60,7 +60,7 @@ namespace ZennoVex.Nimbus.Build.Tasks
                             }
                             return false;
                         }
-                        var arguments = string.Format("{0} /product \"{1}\" /version {2}", path, name, version);
+                        var arguments = string.Format("\"{0}\" /product \"{1}\" /version {2}", path, name, version);
                         // The result of this first install call is ignored; only the namespace
                         // registration that follows can stop the task.
                         LaunchHelpLibraryManager(HelpViewerUtility.Help1xLibManagerPath, arguments);
