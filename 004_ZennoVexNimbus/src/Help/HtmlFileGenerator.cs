@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using EvneVex.Utility;
 using HtmlAgilityPack;
@@ -85,8 +86,8 @@ namespace ZennoVex.Nimbus.Help
             if (design)
             {
                 // The design-time marker carries the text in its data-text attribute; the text is
-                // inserted as is, so a single quote in it ends the attribute early.
-                result = String.Format("<text id='{0}' data-text='{1}' (edit here) ></text>", id, text);
+                // HTML-encoded so quotes and markup characters stay inside the attribute.
+                result = String.Format("<text id='{0}' data-text='{1}' (edit here) ></text>", id, WebUtility.HtmlEncode(text));
             }
             else
             {
