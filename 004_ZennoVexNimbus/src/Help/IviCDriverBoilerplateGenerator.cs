@@ -117,9 +117,9 @@ namespace ZennoVex.Nimbus.Help
             /////////////////////////
             //// BoilerplateOverview
             /////////////////////////
-            if (sb.ToString().Contains("###BOILERPLATE_OVERVIEW###"))
+            if (sb.ToString().Contains("###BOILERPLATE_USE_COMMAND_LANGUAGES###"))
             {
-                sb.Replace("###BOILERPLATE_USE_COMMAND_LANGUAGES###", this.BuildBoilerplateOverview(driver));
+                sb.Replace("###BOILERPLATE_USE_COMMAND_LANGUAGES###", this.BuildBoilerplateUseDriverLanguages(driver));
             }
 
             if (sb.ToString().Contains("###BOILERPLATE_OVERVIEW###"))
