@@ -83,8 +83,8 @@ namespace ZennoVex.Nimbus.Help
             // substitute tokens
             documentation.Replace(@"##FrameworkCodePrefix##", library.Prefix + @"_");
             // Replace is case-sensitive, so this token is separate from ##FrameworkCodePrefix##.
-            // For the prefix "ag" it becomes "ag_ATTR".
-            documentation.Replace(@"##FRAMEWORKCODEPREFIX##", library.Prefix + @"_" + "ATTR");
+            // For the prefix "ag" it becomes "AG_ATTR".
+            documentation.Replace(@"##FRAMEWORKCODEPREFIX##", library.Prefix.ToUpper() + @"_" + "ATTR");
             documentation.Replace(@"##FC##", library.Prefix);
             // For the prefix "Ag", the macro form is "AG" and the function form is "ag".
             documentation.Replace(@"##FC_MACROPREFIX##", library.Prefix.ToUpper());
