@@ -55,7 +55,7 @@ namespace ZennoVex.Nimbus.Help
         /// <returns>The help-system specific name for the driver.</returns>
         protected override string GetDriverDisplayName(DriverBase driver)
         {
-            string driverKind = driver.IviC == null ? "C" : "COM/C";
+            string driverKind = driver.IviC == null ? "COM" : "COM/C";
 
             return String.Format("{0} {1} Help", driver.Name, driverKind);
         }
