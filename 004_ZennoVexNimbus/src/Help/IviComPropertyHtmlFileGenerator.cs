@@ -65,7 +65,7 @@ namespace ZennoVex.Nimbus.Help
 			// The summary is HTML-encoded before design tags are processed, so tags that are
 			// expanded are not escaped again.
 			sb.Replace("$property_summary$", ReplaceDesignTags(StringUtility.TextToHtmlAttribute(prop.HelpSummary), "HelpCheckmark", design));
-			sb.Replace("$property_remarks$", GetSyntax(prop, design));
+			sb.Replace("$property_syntax$", GetSyntax(prop, design));
 			sb.Replace("$property_instrument_commands$", GetParameterDescriptions(prop, design, driver));
 			sb.Replace("$property_supported_models$", GetPropertySupportedModels(prop));
 			sb.Replace("$property_commands$", GetPropertyCommands(prop, driver));
