@@ -212,8 +212,8 @@ namespace ZennoVex.Nimbus.Help
           if(l.BaseClass != null && ShouldShowBaseClass(l.BaseClass))
           {
             // When a base class is shown, the choice between the linked and unlinked variant here
-            // follows the base class's linkability, not the interface's.
-            template = IviNetDriverHtmlFileGenerator.ShouldLinkType(l.BaseClass) ? Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceWithBaseClass;
+            // follows the interface's linkability.
+            template = hasLink ? Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxVisualBasicFirstBaseInterfaceWithBaseClass;
           }
           else
           {
@@ -295,7 +295,7 @@ namespace ZennoVex.Nimbus.Help
           first = false;
           if(l.BaseClass != null&& ShouldShowBaseClass(l.BaseClass))
           {
-            template = IviNetDriverHtmlFileGenerator.ShouldLinkType(l.BaseClass) ? Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClass;
+            template = hasLink ? Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClass;
           }
           else
           {
