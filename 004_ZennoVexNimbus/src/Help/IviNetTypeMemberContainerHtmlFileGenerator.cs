@@ -325,9 +325,9 @@ namespace ZennoVex.Nimbus.Help
 
                 if (intf != null && !ShouldIgnoreImplementedInterface(intf))
                 {
-                    // The trailing " !" is joined to the interface name as written in the template
+                    // The trailing "." joins the interface name to the member name in the template
                     // output.
-                    replacement = IviNetNameFormatter.GetDefault().GetName(intf) + @" !";
+                    replacement = IviNetNameFormatter.GetDefault().GetName(intf) + @".";
                 }
             }
 
