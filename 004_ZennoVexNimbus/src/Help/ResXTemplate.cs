@@ -259,10 +259,11 @@ namespace ZennoVex.Nimbus.Help
                 return str;
             }
 
+            // An empty placeholder is stored before expanding, so a tag that refers back to a
+            // resource still being expanded resolves to an empty string.
+            textResourceRedundancyCheck[group.Value] = string.Empty;
             try
             {
-                // A tag that refers back to a resource still being expanded recurses before the
-                // cache entry is added, so a cyclic reference is not stopped by the cache.
                 str = GetTextResource(group.Value);
                 if (str == null) { str = string.Empty; }
             }
@@ -272,10 +273,8 @@ namespace ZennoVex.Nimbus.Help
                 // string instead of propagating.
                 str = string.Empty;
             }
-            // Add throws if the nested lookup already stored this name while expanding, so the
-            // same tag inside its own expansion raises here, and the catch above does not cover
-            // it.
-            textResourceRedundancyCheck.Add(group.Value, str);
+            // The placeholder is replaced by the expanded text once the lookup completes.
+            textResourceRedundancyCheck[group.Value] = str;
             return str;
         }
 
