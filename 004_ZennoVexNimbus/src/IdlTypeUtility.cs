@@ -72,7 +72,7 @@ namespace ZennoVex.Nimbus
 
         /// <summary>
         /// Returns an attribute list with its opening bracket and no closing one; callers append
-        /// the "]". Out maps to "[in, out", the same as InOut. Any other direction returns an empty
+        /// the "]". Out maps to "[out" and InOut to "[in, out". Any other direction returns an empty
         /// string, which leaves a lone "]" in the declaration.
         /// </summary>
         public static string GetParameterAttributes(ParameterDirection direction)
@@ -89,6 +89,9 @@ namespace ZennoVex.Nimbus
                     break;
 
                 case ParameterDirection.Out:
+                    attributes = "[out";
+                    break;
+
                 case ParameterDirection.InOut:
                     attributes = "[in, out";
                     break;
