@@ -2048,11 +2048,11 @@ namespace ZennoVex.Nimbus
             {
                 var data = this.GetEffectiveRangeCheckData(prop.RangeCheck, modelOrFamily);
                 double newValueDouble = 0;
-                // Priority: zero when Min <= 0 <= Max; then an inclusive Min; then an inclusive
+                // Priority: zero when the range contains it; then an inclusive Min; then an inclusive
                 // Max; then the midpoint of a finite range; then one step inside an infinite end.
                 // Examples: [5, 10] gives 5, (5, 10] gives 10, (5, 10) gives 7.5, (-inf, -3) gives
                 // -4, and (3, +inf) gives 4.
-                if ((data.Min <= 0) && (data.Max >= 0))
+                if ((data.MinInclusive ? data.Min <= 0 : data.Min < 0) && (data.MaxInclusive ? data.Max >= 0 : data.Max > 0))
                 {
                     // Zero is in the range
                     newValueDouble = 0;
@@ -2127,7 +2127,7 @@ namespace ZennoVex.Nimbus
             {
                 var data = this.GetEffectiveRangeCheckData(prop.RangeCheck, modelOrFamily);
                 double newValueDouble = 0;
-                if ((data.Min <= 0) && (data.Max >= 0))
+                if ((data.MinInclusive ? data.Min <= 0 : data.Min < 0) && (data.MaxInclusive ? data.Max >= 0 : data.Max > 0))
                 {
                     // Zero is in the range
                     newValueDouble = 0;
@@ -2200,7 +2200,7 @@ namespace ZennoVex.Nimbus
             {
                 var data = this.GetEffectiveRangeCheckData(attr.RangeCheck, modelOrFamily);
                 double newValueDouble = 0;
-                if ((data.Min <= 0) && (data.Max >= 0))
+                if ((data.MinInclusive ? data.Min <= 0 : data.Min < 0) && (data.MaxInclusive ? data.Max >= 0 : data.Max > 0))
                 {
                     // Zero is in the range
                     newValueDouble = 0;
