@@ -534,16 +534,14 @@ namespace ZennoVex.Nimbus
                         }
 
                         // Fix ups for function return parameter, if necessary.
-                        if (sourceMeth.ReturnValueIviCParameter != null)
+                        if (sourceMeth.ReturnValueIviCParameter != null && destMeth.IviCFunction != null)
                         {
-                            // Dereferences IviCFunction without the null check used above, so a
-                            // source return-value mapping whose function was not found throws
-                            // here.
+                            // Only mapped when the driver's library holds the function.
                             destMeth.ReturnValueIviCParameter = destMeth.IviCFunction.Parameters[sourceMeth.ReturnValueIviCParameter.Name];
                         }
 
                         // Fix ups for function parameters
-                        foreach (var sourceParameter in sourceMeth.Parameters.Where(p => p.IviCParameter != null))
+                        foreach (var sourceParameter in sourceMeth.Parameters.Where(p => p.IviCParameter != null && destMeth.IviCFunction != null))
                         {
                             var destParameter = destMeth.Parameters[sourceParameter.Name];
                             if (destParameter != null)
@@ -989,11 +987,10 @@ namespace ZennoVex.Nimbus
         private static void AddInstrumentClass(DriverBase driver, IviNetAssembly sourceAsm, RepeatedCapability sourceRepCap, List<RepeatedCapability> parsedSmoRepCaps, SpecificationInfo specInfo, DriverModificationInfo modificationInfo)
         {
             // Get the parent repeated capabilities first
-            if (sourceRepCap.Parent != null)
+            if (sourceRepCap.Parent != null && !parsedSmoRepCaps.Contains(sourceRepCap.Parent))
             {
                 // Parents are folded first so the parent's class exists when FindRepCapClass looks
-                // it up below. The parsed list is not checked on recursion, so a shared parent is
-                // processed once for each child.
+                // it up below. A parent already in the parsed list is not processed again.
                 AddInstrumentClass(driver, sourceAsm, sourceRepCap.Parent, parsedSmoRepCaps, specInfo, modificationInfo);
             }
 
@@ -1253,7 +1250,7 @@ namespace ZennoVex.Nimbus
         private static void AddInstrumentClass(DriverBase driver, IviComTypeLibrary sourceLib, RepeatedCapability sourceRepCap, List<RepeatedCapability> parsedSmoRepCaps, SpecificationInfo specInfo, DriverModificationInfo modificationInfo)
         {
             // Get the parent repeated capabilities first
-            if (sourceRepCap.Parent != null)
+            if (sourceRepCap.Parent != null && !parsedSmoRepCaps.Contains(sourceRepCap.Parent))
             {
                 AddInstrumentClass(driver, sourceLib, sourceRepCap.Parent, parsedSmoRepCaps, specInfo, modificationInfo);
             }
