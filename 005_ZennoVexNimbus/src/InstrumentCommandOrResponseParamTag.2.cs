@@ -49,9 +49,10 @@ namespace ZennoVex.Nimbus
       }
 
       // A null token with no message from ParseFormat gets a generic message here.
-      if ((token == null) && !message.Any())
+      if (token == null)
       {
-        message = String.Format("Format '{0}' is not valid.", format);
+        if (!message.Any())
+          message = String.Format("Format '{0}' is not valid.", format);
 
         return false;
       }
