@@ -24,9 +24,9 @@ namespace ZennoVex.Nimbus
     /// separator spaces are written as [ ].
     /// </summary>
     private static readonly Regex tokenRegex = new Regex(@"(?<Tag>[{]\s*(?<Value>
-                                                                         ([A-Za-z0-9_]+(([ ]|[+-])([0-9]+))?(([:])((d|u)|(x|X|f|e|g)(0[1-9]\d*)?|(s)))?)|
+                                                                         ((?<ParamName>[A-Za-z0-9_]+)(([ ]|[+-])([0-9]+))?(([:])(?<Format>(d|u)|(x|X|f|e|g)(0[1-9]\d*)?|(s)))?)|
 
-                                                                         ([A-Za-z0-9_]+([.])(ifp)(([:])((d|u)|(x|X|f|e|g)(0[1-9]\d*)?|(s)))?)|
+                                                                         ((?<ParamName>[A-Za-z0-9_]+)([.])(ifp)(([:])(?<Format>(d|u)|(x|X|f|e|g)(0[1-9]\d*)?|(s)))?)|
 
                                                                          (([A-Za-z0-9_]*(([ ]|[+-])([0-9]+))?([.])indexof)|
                                                                           ([A-Za-z0-9_]*([.])length))([.])[A-Za-z0-9_]*
@@ -39,7 +39,7 @@ namespace ZennoVex.Nimbus
 
                                                                                       (([A-Za-z0-9_]*(([ ]|[+-])([0-9]+))?([.])indexof)|
                                                                                        ([A-Za-z0-9_]*([.])length))([.])[A-Za-z0-9_]*
-                                                                                      )([}]))(.|\n))+)", RegexOptions.IgnorePatternWhitespace);
+                                                                                      )\s*([}]))(.|\n))+)", RegexOptions.IgnorePatternWhitespace);
 
     /// <summary>
     /// Convenience overload that discards the failure message.
