@@ -461,10 +461,11 @@ namespace ZennoVex.Nimbus
                 if (iviNetTag.IsValueParamTag)
                 {
                     // A value tag here may line up with a named tag on the IviC side only when
-                    // that tag names the function's return-value parameter. This branch returns at
-                    // once, so later tag pairs are not checked once such a pair is found.
-                    if (!iviCTag.IsValueParamTag)
-                        return iviCReturnValueParam != null && iviCTag.ParamName == iviCReturnValueParam.Name;
+                    // that tag names the function's return-value parameter. When it does, the loop
+                    // goes on to check the later tag pairs.
+                    if (!iviCTag.IsValueParamTag &&
+                        (iviCReturnValueParam == null || iviCTag.ParamName != iviCReturnValueParam.Name))
+                        return false;
                 }
                 else
                 {
