@@ -112,9 +112,9 @@ namespace ZennoVex.Nimbus
         /// <inheritdoc/>
         public override bool Equals(InstrumentCommandOrResponseToken other)
         {
-            // The cast throws InvalidCastException when the other token is a different token type,
-            // so this never returns false just because the types differ.
-            return Equals((InstrumentCommandRepCapIndexTag)other);
+            // A token of a different type is never equal to an index tag.
+            InstrumentCommandRepCapIndexTag indexTag = other as InstrumentCommandRepCapIndexTag;
+            return indexTag != null && Equals(indexTag);
         }
 
         #endregion
