@@ -64,8 +64,9 @@ namespace ZennoVex.Nimbus
         /// <inheritdoc/>
         public override bool Equals(InstrumentCommandOrResponseToken other)
         {
-            // The cast throws InvalidCastException when the token is some other type.
-            return Equals((InstrumentCommandRepCapNameTag)other);
+            // A token of some other type is never equal to a name tag.
+            return (other == null || other is InstrumentCommandRepCapNameTag)
+                && Equals((InstrumentCommandRepCapNameTag)other);
         }
 
         #endregion
