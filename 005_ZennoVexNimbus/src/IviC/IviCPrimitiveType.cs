@@ -98,9 +98,9 @@ namespace ZennoVex.Nimbus.IviC
         {
             get
             {
-                // The reported entity type is IviNetPrimitiveType even though this class is IVI-C.
+                // The reported entity type is IviCPrimitiveType, matching this IVI-C class.
                 // Code that dispatches on EntityType will treat these objects accordingly.
-                return ZennoVex.Nimbus.EntityType.IviNetPrimitiveType;
+                return ZennoVex.Nimbus.EntityType.IviCPrimitiveType;
             }
         }
 
