@@ -299,10 +299,10 @@ namespace ZennoVex.Nimbus.IviC
             if (iviComMember == null)
                 throw new ArgumentNullException("iviComMember");
 
-            // Only the first "_" plus the upper-cased prefix is searched for, and every occurrence
+            // The upper-cased prefix between two "_" characters is searched for, and every occurrence
             // is replaced. A member name with no such substring comes back unchanged. Name and
             // ParentEnum.TypeLibrary must be non-null.
-            return iviComMember.Name.Replace("_" + iviComMember.ParentEnum.TypeLibrary.TypeNamePrefix.ToUpper(CultureInfo.InvariantCulture), "W_");
+            return iviComMember.Name.Replace("_" + iviComMember.ParentEnum.TypeLibrary.TypeNamePrefix.ToUpper(CultureInfo.InvariantCulture) + "_", "W_");
         }
 
 
