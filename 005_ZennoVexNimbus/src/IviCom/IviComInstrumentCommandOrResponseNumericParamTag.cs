@@ -31,8 +31,7 @@ namespace ZennoVex.Nimbus.IviCom
             TypeCode = tag.TypeCode;
             NumericFormat = tag.NumericFormat;
             ArrayType = tag.ArrayType;
-            // ArraySize is reset to -1 here rather than copied, so copies lose the source's size.
-            ArraySize = -1;
+            ArraySize = tag.ArraySize;
             ByteOrder = tag.ByteOrder;
             // ListSeparator defaults to '\0' for new tags since the parameterless constructor
             // leaves it unset.
