@@ -32,9 +32,9 @@ namespace ZennoVex.Nimbus.IviCom
             // base(tag) runs before this check, so a null tag may fail in the base constructor
             // before this line is reached.
             if (tag == null) throw new ArgumentNullException("tag");
-            // CharSet is not copied, so a copy starts with no character set and prints with the
-            // default "A" suffix.
+            // CharSet is copied along with the quoting settings, so a copy prints the same suffix.
             Quoted = tag.Quoted;
+            CharSet = tag.CharSet;
             StripQuotes = tag.StripQuotes;
         }
         #endregion
