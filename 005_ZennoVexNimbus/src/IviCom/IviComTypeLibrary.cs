@@ -873,11 +873,10 @@ namespace ZennoVex.Nimbus.IviCom
             // only when more than one property matches.
             if (props.Count > 1)
             {
-                // Ranker orders ascending and puts interfaces of this library and
-                // most-derived/revised interfaces last, so First() picks a referenced-library,
-                // non-most-derived property whenever one exists; reversing the ranker flips which
-                // property wins.
-                props = props.OrderBy(prop => prop.Interface, new InterfaceRanker(this)).ToList();
+                // Ranker puts interfaces of this library and most-derived/revised interfaces
+                // last, so ordering descending lets First() pick a main-library, most-derived
+                // property whenever one exists.
+                props = props.OrderByDescending(prop => prop.Interface, new InterfaceRanker(this)).ToList();
                 return props.First();
             }
 
