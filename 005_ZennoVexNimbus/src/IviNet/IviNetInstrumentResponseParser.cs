@@ -63,6 +63,7 @@ namespace ZennoVex.Nimbus.IviNet
 				}
 			}
 			else if (elementType == IviNetPrimitiveType.Int32
+			|| elementType == IviNetPrimitiveType.SByte
 			|| elementType == IviNetPrimitiveType.Int16
 			|| elementType == IviNetPrimitiveType.Int64
 			|| elementType == IviNetPrimitiveType.Double
@@ -89,6 +90,7 @@ namespace ZennoVex.Nimbus.IviNet
 				}
 			}
 			else if (elementType == IviNetPrimitiveType.UInt32
+			|| elementType == IviNetPrimitiveType.Byte
 			|| elementType == IviNetPrimitiveType.UInt16
 			|| elementType == IviNetPrimitiveType.UInt64)
 			{
