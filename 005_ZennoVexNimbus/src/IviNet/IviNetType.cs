@@ -2439,9 +2439,10 @@ namespace ZennoVex.Nimbus.IviNet
 
                 foreach (IviNetType type in NestedTypes)
                 {
-                    // Nested types are re-parented onto the clone. The new collection stays empty
-                    // here unless ParentType's setter adds to it.
-                    GetCloneType(typeCache, type, clonedTypeCache).ParentType = clone;
+                    // Nested types are re-parented onto the clone and added to its collection.
+                    IviNetType clonedNestedType = GetCloneType(typeCache, type, clonedTypeCache);
+                    clonedNestedType.ParentType = clone;
+                    clone.NestedTypes.Add(clonedNestedType);
                 }
 
                 return clone;
