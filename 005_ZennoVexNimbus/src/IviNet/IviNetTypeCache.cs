@@ -217,9 +217,12 @@ namespace ZennoVex.Nimbus.IviNet
 
         internal static IviNetAssembly GetImportedAssembly(System.Reflection.Assembly systemAssembly)
         {
-            IviNetAssembly result = null;
-            importedAssemblyDictionary.TryGetValue(systemAssembly, out result);
-            return result;
+            lock (lockObject)
+            {
+                IviNetAssembly result = null;
+                importedAssemblyDictionary.TryGetValue(systemAssembly, out result);
+                return result;
+            }
         }
 
         internal static void AddImportedType(IviNetType type)
@@ -481,7 +484,8 @@ namespace ZennoVex.Nimbus.IviNet
                                ":" + name;
                 Dictionary.TryGetValue(lookupName, out result);
             }
-            else if (result.IsGenericConstructedType && !ValidateCachedClosedConstructedType(result))
+
+            if (result != null && result.IsGenericConstructedType && !ValidateCachedClosedConstructedType(result))
             {
                 result = null;
             }
