@@ -257,14 +257,22 @@ namespace ZennoVex.Nimbus
             Match match = NameListConversionRegex.Match(physNameList);
 
             // The pattern allows more than one "start-end" pair after the base name. RangeStart
-            // and RangeFinish are reused group names, and Group.Value holds the last capture. So
-            // "Ch(1-2),5-8" becomes "Ch(5-8)", and the earlier ranges are dropped.
+            // and RangeFinish are reused group names, so every capture is read. So
+            // "Ch(1-2),5-8" becomes "Ch(1-2),Ch(5-8)".
             if (match.Success)
             {
-                return String.Format(CultureInfo.InvariantCulture, "{0}({1}-{2})",
-                    match.Groups["BaseName"].Value,
-                    match.Groups["RangeStart"].Value,
-                    match.Groups["RangeFinish"].Value);
+                var starts = match.Groups["RangeStart"].Captures;
+                var finishes = match.Groups["RangeFinish"].Captures;
+                var ranges = new List<string>();
+                for (var i = 0; i < starts.Count; i++)
+                {
+                    ranges.Add(String.Format(CultureInfo.InvariantCulture, "{0}({1}-{2})",
+                        match.Groups["BaseName"].Value,
+                        starts[i].Value,
+                        finishes[i].Value));
+                }
+
+                return String.Join(",", ranges);
             }
 
             return physicalNameList;
