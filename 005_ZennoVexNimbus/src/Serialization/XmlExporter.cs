@@ -307,9 +307,9 @@ namespace ZennoVex.Nimbus.Serialization
 
         private void WriteLxi(XmlWriter writer, LxiInfo lxi)
         {
-            // The LXI element is written only when at least one capability flag is set. It is
-            // gated on the flags, not on IsDefaultLxi.
-            if ((int) lxi.Capabilities != 0) {
+            // The LXI element is written when at least one capability flag is set, the driver is
+            // conformant, or an IVI LXI sync specification is present.
+            if (((int) lxi.Capabilities != 0) || lxi.IsConformant || (lxi.IviLxiSync != null)) {
                 writer.WriteStartElement("LXI", Namespace);
 
                 WriteLxiCapabilities(writer, lxi);
