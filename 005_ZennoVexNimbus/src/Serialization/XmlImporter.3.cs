@@ -417,7 +417,7 @@ namespace ZennoVex.Nimbus.Serialization
             String allowedValues = reader.GetAttribute("AllowedValues");
             // AllowedValues is a comma list. Entries are trimmed, and blanks are dropped, so " 1,
             // ,2 " yields "1" and "2".
-            if (allowedValues.Length > 0)
+            if (!String.IsNullOrEmpty(allowedValues))
             {
                 foreach (String val in allowedValues.Split(new char[] { ',' }))
                 {
