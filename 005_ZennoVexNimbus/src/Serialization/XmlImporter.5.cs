@@ -191,11 +191,12 @@ namespace ZennoVex.Nimbus.Serialization {
 					ReadCustomField(reader, typeLib.CustomFields);
 					break;
 				}
-				// An unknown child is not consumed here. The caller's loop in
+				// An unknown child is stepped over here. The caller's loop in
 				// ReadIviComTypeLibraryElements relies on the reader moving, so an unrecognised
-				// element must still be stepped over somewhere for parsing to progress.
+				// element must be skipped for parsing to progress.
 				default: {
 					// Ignore extension elements so the XSD can be extended
+					reader.Skip();
 					break;
 				}
 			}
@@ -341,9 +342,10 @@ namespace ZennoVex.Nimbus.Serialization {
 					ReadCustomField(reader, cls.CustomFields);
 					break;
 				}
-				// Other child elements are ignored. As in the library loop, the reader is not
+				// Other child elements are ignored. As in the library loop, the reader is
 				// advanced past them here.
 				default: {
+					reader.Skip();
 					break;
 				}
 			}
@@ -521,8 +523,9 @@ namespace ZennoVex.Nimbus.Serialization {
 					ReadCustomField(reader, type.CustomFields);
 					break;
 				}
-				// Unrecognised child elements are passed over without being consumed.
+				// Unrecognised child elements are skipped, so the caller's loop moves on.
 				default: {
+					reader.Skip();
 					break;
 				}
 			}
@@ -738,8 +741,9 @@ namespace ZennoVex.Nimbus.Serialization {
 					ReadSupported(reader, methOrProp.SupportedMap);
 					break;
 				}
-				// Unrecognised child elements are ignored and not consumed here.
+				// Unrecognised child elements are ignored and skipped here.
 				default: {
+					reader.Skip();
 					break;
 				}
 			}
