@@ -21,8 +21,7 @@ namespace ZennoVex.Nimbus.VisaNet
 		public const int VariableFieldValue = -1;
 
 		/// <summary>
-		/// This stays null on clones, so Text and Position throw on a clone until a new match is
-		/// set.
+		/// Clones share this match, so Text and Position remain readable on a clone.
 		/// </summary>
 		private Match _match;
 
@@ -90,9 +89,9 @@ namespace ZennoVex.Nimbus.VisaNet
 		{
 			FormatStringToken clone = (FormatStringToken)this.MemberwiseClone( );
 
-			// The regex match belongs to the source string the token was parsed from, so a clone
-			// drops it and keeps only the parsed fields.
-			clone.Match = null;
+			// The regex match belongs to the source string the token was parsed from; it is
+			// read-only, so a clone shares it along with the parsed fields.
+			clone.Match = this.Match;
 
 			return( clone );
 		}
