@@ -799,6 +799,16 @@ namespace ZennoVex.Utility
                 message = e.Message;
                 return false;
             }
+            catch(System.IO.FileLoadException e)
+            {
+                message = e.Message;
+                return false;
+            }
+            catch(OverflowException e)
+            {
+                message = e.Message;
+                return false;
+            }
         }
 
         /// <summary>
