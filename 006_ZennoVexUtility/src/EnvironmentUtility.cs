@@ -122,6 +122,10 @@ namespace ZennoVex.Utility
             string regRoot = regLocator.Substring(0, regPathIndex);
             regLocator = regLocator.Substring(regPathIndex + 1);
 
+            // Pick the registry view from the optional selector; '32' is the default
+            string viewSelector = expressionMatch.Groups[1].Value;
+            RegistryView regView = viewSelector == "64" ? RegistryView.Registry64 : (viewSelector == "RealRegistryView" ? RegistryView.Default : RegistryView.Registry32);
+
             // Parse registry root value into a key
             RegistryKey regRootKey = null;
             // Only full hive names match, case-sensitively; short forms such as "HKLM" leave
@@ -129,28 +133,27 @@ namespace ZennoVex.Utility
             switch (regRoot)
             {
                 case "HKEY_LOCAL_MACHINE":
-                    regRootKey = Registry.LocalMachine;
+                    regRootKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, regView);
                     break;
 
                 case "HKEY_CURRENT_USER":
-                    regRootKey = Registry.CurrentUser;
+                    regRootKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, regView);
                     break;
 
                 case "HKEY_USERS":
-                    regRootKey = Registry.Users;
+                    regRootKey = RegistryKey.OpenBaseKey(RegistryHive.Users, regView);
                     break;
 
                 case "HKEY_CLASSES_ROOT":
-                    regRootKey = Registry.ClassesRoot;
+                    regRootKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, regView);
                     break;
 
                 case "HKEY_CURRENT_CONFIG":
-                    regRootKey = Registry.CurrentConfig;
+                    regRootKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentConfig, regView);
                     break;
             }
 
-            // The optional 32/64 selector captured by the pattern is never read here, so the same
-            // root key is opened whatever view the text asks for.
+            // The root key was opened in the registry view selected by the optional 32/64 selector.
             if (regRootKey != null)
             {
                 try
