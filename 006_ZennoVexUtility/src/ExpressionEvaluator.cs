@@ -44,6 +44,11 @@ namespace ZennoVex.Utility
             string[] tokenizedExpression = expression.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string symbol in tokenizedExpression)
             {
+                if (string.Equals(symbol, "AND", StringComparison.OrdinalIgnoreCase))
+                {
+                    continue;
+                }
+
                 if (!IsSymbolTrue(symbol, trueSymbols))
                 {
                     return false;
