@@ -26,6 +26,8 @@ namespace ZennoVex.Utility
                 throw new ArgumentNullException("targetFolder");
             }
 
+            EnsureExists(targetFolder);
+
             // copy file to target folder
             foreach (string f in Directory.GetFiles(sourceFolder))
             {
