@@ -20,7 +20,7 @@ namespace ZennoVex.Utility
             // Visual Studio registration, so the property reports false rather than throwing.
             get
             {
-                using (var vsInstalledRootKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio"))
+                using (var vsInstalledRootKey = OpenVisualStudioRootKey())
                 {
                     if (vsInstalledRootKey == null)
                     {
@@ -50,7 +50,7 @@ namespace ZennoVex.Utility
         {
             get
             {
-                using (var vsInstalledRootKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio"))
+                using (var vsInstalledRootKey = OpenVisualStudioRootKey())
                 {
                     // Only an exact subkey named "10.0" counts here, unlike the prefix test used
                     // for 1.x, so a key such as "10.1" is not recognised.
@@ -67,7 +67,7 @@ namespace ZennoVex.Utility
         {
             get
             {
-                using (var vsInstalledRootKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio"))
+                using (var vsInstalledRootKey = OpenVisualStudioRootKey())
                 {
                     // Only an exact subkey named "11.0" counts; the lookup is an ordinal,
                     // case-sensitive string comparison.
@@ -164,7 +164,7 @@ namespace ZennoVex.Utility
         {
             string installPath = string.Empty;
             
-            using (RegistryKey vsInstalledRootKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio"))
+            using (RegistryKey vsInstalledRootKey = OpenVisualStudioRootKey())
             {
                 if (vsInstalledRootKey == null)
                 {
@@ -210,6 +210,14 @@ namespace ZennoVex.Utility
             return installPath;
         }
         
+        private static RegistryKey OpenVisualStudioRootKey()
+        {
+            using (var baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
+            {
+                return baseKey.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio");
+            }
+        }
+
         /// <summary>
         /// Attempts to parse the help source media file and retrieve all the relevant information.
         /// </summary>
