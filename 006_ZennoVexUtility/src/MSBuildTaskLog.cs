@@ -49,10 +49,10 @@ namespace ZennoVex.Utility
                 this.Timestamp = DateTime.Now;
                 this.OutputCollection = outputCollection;
                 this.Exception = ex;
-                // The message is formatted once, here, using the current culture. A null message,
-                // or a placeholder with no matching argument, throws at logging time rather than
-                // at flush time.
-                this.Message = string.Format(CultureInfo.CurrentCulture, message, messageArgs);
+                // The message is formatted once, here, using the current culture. With no arguments
+                // the message is kept as written. When arguments are given, a null message, or a
+                // placeholder with no matching argument, throws at logging time rather than at flush time.
+                this.Message = (messageArgs == null || messageArgs.Length == 0) ? message : string.Format(CultureInfo.CurrentCulture, message, messageArgs);
                 this.Subcategory = subcategory;
                 this.ErrorCode = errorCode;
                 this.HelpKeyword = helpKeyword;
