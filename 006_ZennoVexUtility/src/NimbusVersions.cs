@@ -48,9 +48,9 @@ namespace ZennoVex.Utility
 
             // The counter runs on from 2013. For example, build 1405 gives month 14, year 2014,
             // month 2, day 5.
-            int year = 2013 + (month / 12);
-            // A counter that is a multiple of 12 gives month 0, which DateTime rejects.
-            month = month % 12;
+            int year = 2013 + ((month - 1) / 12);
+            // A counter that is a multiple of 12 gives December of the preceding year.
+            month = ((month - 1) % 12) + 1;
             return new DateTime(year, month, day);
         }
     }
