@@ -242,6 +242,10 @@ namespace ZennoVex.Utility
             {
                 folderString = Path.Combine(folderString, Path.GetFileName(toFilePath));
             }
+            else
+            {
+                folderString = toFilePath;
+            }
 
             return folderString;
         }
@@ -374,7 +378,7 @@ namespace ZennoVex.Utility
             // A subfolder is a folder, and therefore will include the directory separator character
             return relativeString.Length > 0 &&
                     !relativeString.StartsWith(@"\\", StringComparison.Ordinal) &&
-                    relativeString.StartsWith(@"\", StringComparison.Ordinal);
+                    relativeString.StartsWith(@".\", StringComparison.Ordinal);
         }
 
         /// <summary>
