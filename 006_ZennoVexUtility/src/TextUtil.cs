@@ -137,10 +137,9 @@ namespace ZennoVex.Utility
          {
             if (indexOfLine < 0)
             {
-               // A final piece of exactly one character after the last "\r\n" is dropped, not
-               // indented. With two tabs, "a\r\nb" gives "\t\ta\r\n"; "a\r\nbc" gives
-               // "\t\ta\r\n\t\tbc".
-               if (textPosition >= (text.Length - 1))
+               // The final piece after the last "\r\n" is indented like any other line. With two
+               // tabs, "a\r\nb" gives "\t\ta\r\n\t\tb"; "a\r\nbc" gives "\t\ta\r\n\t\tbc".
+               if (textPosition >= text.Length)
                {
                   break;
                }
@@ -640,13 +639,19 @@ namespace ZennoVex.Utility
 
          StringBuilder result = new StringBuilder();
 
+         bool wordStart = true;
          foreach (char c in name)
          {
-            // Only letters and digits are kept and their case is unchanged, so "max value" gives
-            // "maxvalue". Word starts are not capitalised.
+            // Only letters and digits are kept and the first one of each word is capitalised, so
+            // "max value" gives "MaxValue".
             if (char.IsLetterOrDigit(c))
             {
-               result.Append(c);
+               result.Append(wordStart ? char.ToUpper(c, CultureInfo.InvariantCulture) : c);
+               wordStart = false;
+            }
+            else
+            {
+               wordStart = true;
             }
          }
 
@@ -669,8 +674,11 @@ namespace ZennoVex.Utility
             throw new ArgumentNullException("text");
          }
 
-         // Only quotation marks are escaped; backslashes and line breaks pass through unchanged.
+         // Backslashes are doubled first, then quotation marks and line breaks are escaped.
+         text = text.Replace("\\", "\\\\");
          text = text.Replace("\"", "\\\"");
+         text = text.Replace("\r", "\\r");
+         text = text.Replace("\n", "\\n");
          return text;
       }
 
@@ -767,10 +775,11 @@ namespace ZennoVex.Utility
          // IMPORTANT! Must be done after processing of quotes and backslashes!
          text = text.Substring(0, Math.Min(255, text.Length));
 
-         // Only "\r\n" and lone "\r" become spaces; a lone "\n" is kept. The limit applied above
-         // counts the added escape characters, so the text can be cut inside an escape sequence.
+         // "\r\n", a lone "\r" and a lone "\n" become spaces. The limit applied above counts the
+         // added escape characters, so the text can be cut inside an escape sequence.
          text = text.Replace("\r\n", " ");
          text = text.Replace("\r", " ");
+         text = text.Replace("\n", " ");
 
          return text;
       }
@@ -796,6 +805,7 @@ namespace ZennoVex.Utility
          text = text.Replace("\"", "\\\"");
          text = text.Replace("\r\n", " ");
          text = text.Replace("\r", " ");
+         text = text.Replace("\n", " ");
 
          return text;
       }
