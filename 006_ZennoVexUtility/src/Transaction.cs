@@ -139,11 +139,18 @@ namespace ZennoVex.Utility
             if (disposing)
             {
                 // When the transaction was never committed, disposing it acts as the commit.
-                // Unlike Commit, this does not clear the queue, so a second Dispose would run the
-                // same operations again.
+                // Like Commit, this clears the queue, so a second Dispose does not run the same
+                // operations again.
                 if (!this.Aborted)
                 {
-                    _operations.ForEach(o => o.Execute());
+                    try
+                    {
+                        _operations.ForEach(o => o.Execute());
+                    }
+                    finally
+                    {
+                        _operations.Clear();
+                    }
                 }
             }
         }
