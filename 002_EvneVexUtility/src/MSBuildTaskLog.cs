@@ -325,9 +325,9 @@ namespace EvneVex.Utility
                 this.Timestamp = DateTime.Now;
                 this.OutputCollection = outputCollection;
                 this.Exception = ex;
-                // A null messageArgs or a null message makes String.Format throw here. The short
-                // constructor passes null for the exception slot.
-                this.Message = String.Format(CultureInfo.CurrentCulture, message, messageArgs);
+                // With no arguments the message is kept as written; otherwise a null message makes
+                // String.Format throw here. The short constructor passes null for the exception slot.
+                this.Message = (messageArgs == null || messageArgs.Length == 0) ? message : String.Format(CultureInfo.CurrentCulture, message, messageArgs);
                 this.Subcategory = subcategory;
                 this.ErrorCode = errorCode;
                 this.HelpKeyword = helpKeyword;
