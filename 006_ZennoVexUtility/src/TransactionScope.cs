@@ -26,13 +26,17 @@ namespace ZennoVex.Utility
             ScopeId = scopeId;
             TransactionFactory = transactionFactory;
 
-            // The check and the insert are two separate steps, so two threads starting the same id
-            // at once can each create a transaction and both count as its owner.
-            if (!Transactions.TryGetValue(scopeId, out var transaction))
+            // The check and the insert run under one lock, so only one thread starting the same id
+            // creates a transaction and counts as its owner.
+            ITransaction transaction;
+            lock (Transactions)
             {
-                transaction = TransactionFactory();
-                Transactions[ScopeId] = transaction;
-                IsTransactionOwner = true;
+                if (!Transactions.TryGetValue(scopeId, out transaction))
+                {
+                    transaction = TransactionFactory();
+                    Transactions[ScopeId] = transaction;
+                    IsTransactionOwner = true;
+                }
             }
             
             Transaction = transaction;
@@ -84,14 +88,19 @@ namespace ZennoVex.Utility
                 {
                     if (IsTransactionOwner)
                     {
-                        if (!Transaction.Aborted)
+                        try
                         {
-                            Transaction.Commit();
+                            if (!Transaction.Aborted)
+                            {
+                                Transaction.Commit();
+                            }
                         }
-                        
-                        // The entry is removed only by an owner, so a scope that joined an
-                        // existing transaction leaves it in place for the others.
-                        Transactions.TryRemove(ScopeId, out _);
+                        finally
+                        {
+                            // The entry is removed only by an owner, so a scope that joined an
+                            // existing transaction leaves it in place for the others.
+                            Transactions.TryRemove(ScopeId, out _);
+                        }
                     }
                 }
             }
