@@ -113,7 +113,7 @@ namespace ZennoVex.Nimbus.IviC
         if (IsChannelCountAttribute)
         {
           // Only the attribute that counts its repeated capability's channels, named exactly
-          // "NumChannels", uses this fixed base. Renaming it or changing its Kind moves its ID
+          // "CHANNEL_COUNT", uses this fixed base. Renaming it or changing its Kind moves its ID
           // onto the library or specification base.
           return 1050000L;
         }
@@ -277,7 +277,7 @@ namespace ZennoVex.Nimbus.IviC
       {
         // The Kind alone is not enough. An associated repeated capability and the exact name are
         // also required.
-        return Kind == AttributeKind.RepCapCount && AssociatedRepeatedCapability != null && Name == "NumChannels";
+        return Kind == AttributeKind.RepCapCount && AssociatedRepeatedCapability != null && Name == "CHANNEL_COUNT";
       }
     }
 
