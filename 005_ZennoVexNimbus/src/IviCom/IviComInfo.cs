@@ -3,7 +3,7 @@ using System;
 namespace ZennoVex.Nimbus.IviCom
 {
     /// <summary>
-    /// Driver-level settings; starts with an empty type library and an all-zero project id.
+    /// Driver-level settings; starts with an empty type library and a new project id.
     /// </summary>
     public class IviComInfo : DriverInfoBase
     {
@@ -12,9 +12,8 @@ namespace ZennoVex.Nimbus.IviCom
         public IviComInfo(DriverBase driver) : base(driver)
         {
             TypeLib = new IviComTypeLibrary();
-            // new Guid() is Guid.Empty, not a fresh id, so a real project id must be assigned
-            // later.
-            ProjectId = new Guid();
+            // A freshly generated identifier, like the upgrade code.
+            ProjectId = Guid.NewGuid();
         }
 
         #endregion
