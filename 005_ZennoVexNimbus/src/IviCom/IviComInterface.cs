@@ -161,7 +161,8 @@ namespace ZennoVex.Nimbus.IviCom
                 }
             }
 
-            // Even on false, repCap can hold the rep cap of a single count or name property.
+            // With only one count or name property, repCap is reset to null before returning false.
+            repCap = null;
             return false;
         }
 
