@@ -570,9 +570,9 @@ namespace ZennoVex.Nimbus.IviNet
                 return true;
             }
 
-            // Only the first implemented interface is compared. A member that implements no
+            // Any implemented interface may match the one given. A member that implements no
             // interface matches only when implementedInterface is null.
-            if (this.GetImplementedInterfaces().FirstOrDefault() != implementedInterface)
+            if (implementedInterface == null ? this.GetImplementedInterfaces().Any() : !this.GetImplementedInterfaces().Contains(implementedInterface))
             {
                 return false;
             }
