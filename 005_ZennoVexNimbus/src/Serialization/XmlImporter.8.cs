@@ -691,10 +691,9 @@ namespace ZennoVex.Nimbus.Serialization
 			intf.AssociatedRepeatedCapability = this.ResolveRepeatedCapabilityReference(intf.AssociatedRepeatedCapability);
 			if (intf.AssociatedRepeatedCapability != null)
 			{
-				// Only one resolved base interface may carry a repeated capability, or
-				// SingleOrDefault throws; that interface's properties are all moved to this
-				// interface's capability.
-				var derivedFrom = intf.GetAllBaseInterfaces().SingleOrDefault(baseInterface => baseInterface.IsResolved && (baseInterface.AssociatedRepeatedCapability != null));
+				// The first resolved base interface that carries a repeated capability has its
+				// properties all moved to this interface's capability.
+				var derivedFrom = intf.GetAllBaseInterfaces().FirstOrDefault(baseInterface => baseInterface.IsResolved && (baseInterface.AssociatedRepeatedCapability != null));
 				if (derivedFrom != null)
 					foreach (var prop in derivedFrom.Properties)
 						prop.AssociatedRepeatedCapability = intf.AssociatedRepeatedCapability;
