@@ -107,7 +107,7 @@ namespace ZennoVex.Nimbus {
                 return false;
             }
 
-            return true;
+            return token != null;
         }
 
         #endregion
