@@ -140,9 +140,9 @@ namespace ZennoVex.Nimbus
         /// </returns>
         public override bool Equals(InstrumentCommandOrResponseToken other)
         {
-            // The cast throws if the other token is not a parameter tag, so only compare tokens of
-            // the same kind.
-            return Equals((InstrumentCommandOrResponseParamTag) other);
+            // A token of some other type is never equal to a parameter tag.
+            return (other == null || other is InstrumentCommandOrResponseParamTag)
+                && Equals((InstrumentCommandOrResponseParamTag) other);
         }
 
         /// <summary>
