@@ -39,11 +39,9 @@ namespace ZennoVex.Nimbus.IviCom
                 throw new ArgumentNullException(nameof(tag));
             }
 
-            // Width and ListSeparator are copied from the default, but ArraySize is always reset
-            // to -1, so a size set on the default never carries over.
             this.Width = tag.Width;
             this.ListSeparator = tag.ListSeparator;
-            this.ArraySize = -1;
+            this.ArraySize = tag.ArraySize;
         }
         #endregion
 
