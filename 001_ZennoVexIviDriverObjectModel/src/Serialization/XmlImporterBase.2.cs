@@ -328,7 +328,7 @@ namespace ZennoVex.IviDriver.ObjectModel.Serialization
             // AllowedValues is a comma-separated list whose items are trimmed and whose empty
             // items are dropped; for example "1, 2,,3 " yields "1", "2" and "3".
             string s = reader.GetAttribute("AllowedValues");
-            if (s.Length > 0)
+            if (!string.IsNullOrEmpty(s))
             {
                 foreach (string val in s.Split(','))
                 {
