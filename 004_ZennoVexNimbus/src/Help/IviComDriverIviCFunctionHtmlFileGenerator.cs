@@ -63,9 +63,9 @@ namespace ZennoVex.Nimbus.Help
             // substitute tokens
             documentation.Replace(@"##FrameworkCodePrefix##", func.Library.Prefix + @"_");
             // StringBuilder.Replace is case-sensitive, so this token is separate from
-            // ##FrameworkCodePrefix##. For the prefix "ag" it becomes "ag_ATTR", where the
+            // ##FrameworkCodePrefix##. For the prefix "ag" it becomes "AG_ATTR", where the
             // mixed-case token becomes "ag_".
-            documentation.Replace(@"##FRAMEWORKCODEPREFIX##", func.Library.Prefix + @"_" + "ATTR");
+            documentation.Replace(@"##FRAMEWORKCODEPREFIX##", func.Library.Prefix.ToUpper() + @"_" + "ATTR");
             documentation.Replace(@"##FC##", func.Library.Prefix);
             // The macro form is the prefix in upper case and the function form in lower case. For
             // "Ag" they are "AG" and "ag".
