@@ -101,7 +101,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // Each pass must move the reader past one whole child element, because the loop only
             // ends when the reader stands on the closing RepeatedCapability tag. A child name the
-            // handler does not consume leaves the reader where it was.
+            // handler does not know is skipped.
             while (reader.Name != "RepeatedCapability")
             {
                 this.ReadRepeatedCapabilityElement(reader, repCap);
@@ -141,6 +141,10 @@ namespace ZennoVex.Nimbus.Serialization
             if (startElementName == "PhysicalName")
             {
                 this.ReadPhysicalName(reader, repCap);
+            }
+            else
+            {
+                reader.Skip();
             }
         }
 
@@ -339,7 +343,8 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("info");
             }
 
-            string name = reader.Name;
+            // Unknown elements are skipped, so the schema can be extended.
+            reader.Skip();
         }
 
         /// <summary>
@@ -964,6 +969,9 @@ namespace ZennoVex.Nimbus.Serialization
                 case @"CustomField":
                     // A Field inside a type goes to that type's own custom fields.
                     this.ReadCustomField(reader, type.CustomFields);
+                    break;
+                default:
+                    reader.Skip();
                     break;
             }
         }
