@@ -175,8 +175,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
 
             string elementName = reader.Name;
-            // Names not listed here are left to the element's own handler. Only these four are
-            // read at library level.
+            // Names not listed here are skipped. Only these four are read at library level.
             if (elementName == "IviCBranch")
             {
                 ReadIviCBranch(reader, library);
@@ -192,6 +191,10 @@ namespace ZennoVex.Nimbus.Serialization
             else if (elementName == "IviCWarning")
             {
                 ReadIviCWarning(reader, library);
+            }
+            else
+            {
+                reader.Skip();
             }
         }
 
@@ -331,6 +334,10 @@ namespace ZennoVex.Nimbus.Serialization
             else if (elementName == "IviCAttribute")
             {
                 ReadIviCAttribute(reader, branch);
+            }
+            else
+            {
+                reader.Skip();
             }
         }
 
