@@ -46,6 +46,7 @@ namespace ZennoVex.Tests.Help
             Assert.Contains("<h1>ExC_WriteBytes Function</h1>", File.ReadAllText(Path.Combine(output, "ExC_WriteBytes.htm")));
             Assert.Matches(@"ViStatus ExC_WriteBytes\(\w+ Vi, \w+ Packet Length, \w+\[ \] Packet, ", HelpPages.Text(output, "ExC_WriteBytes.htm"));
             Assert.Matches("(?s)ExC_IviDCPwrAttributeGetVi.*ExC_IviDCPwrAttributeSetVi", File.ReadAllText(Path.Combine(output, "EXC_ATTR_IO Timeout.htm")));
+            Assert.Contains("<div>EXC_ATTR</div>", File.ReadAllText(Path.Combine(output, "ExC-lib-attributes.htm")));
             Assert.Contains("value=\"Read function\"", File.ReadAllText(Path.Combine(output, "ExC.hhc")));
             Assert.Contains("Compiled file=ExC.chm", File.ReadAllText(Path.Combine(output, "ExC.hhp")));
             Assert.True(File.Exists(Path.Combine(output, "ExC.hhk")));

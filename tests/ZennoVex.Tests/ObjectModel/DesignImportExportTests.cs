@@ -1,14 +1,17 @@
 namespace ZennoVex.Tests.ObjectModel
 {
+    using System;
     using System.IO;
     using System.Linq;
     using System.Text.RegularExpressions;
+    using System.Threading.Tasks;
     using Xunit;
     using ZennoVex.Nimbus;
     using ZennoVex.Nimbus.IviC;
     using ZennoVex.Nimbus.IviCom;
     using ZennoVex.Nimbus.IviNet;
     using ZennoVex.Nimbus.Serialization;
+    using ZennoVex.Nimbus.VisaNet;
 
     /// <summary>
     /// The example designs (examples/designs) go through XmlImporter, XmlExporter and XmlImporter
@@ -69,12 +72,39 @@ namespace ZennoVex.Tests.ObjectModel
         }
 
         [Fact]
+        public void RangeCheckDataWithoutAllowedValuesImports()
+        {
+            // The exporter leaves AllowedValues out when the list is empty.
+            string property = "<IviComProperty Name=\"ExampleRange\" Type=\"double\" Id=\"8b2f4c6d-1e3a-4f50-9c7b-2d4e6f8a0b13\">"
+                + "<RangeCheck Style=\"Continuous\" CoercionStyle=\"Up\" CustomRangeCheckFunction=\"\" CustomCoercionFunction=\"\">"
+                + "<RangeCheckData Model=\"\" Min=\"0\" Max=\"10\" MinInclusive=\"True\" MaxInclusive=\"True\" /></RangeCheck></IviComProperty>";
+            var driver = XmlImporter.Import<IviComDriver>(Design("ExampleIviCom").Replace("</IviComMethod>", "</IviComMethod>" + property));
+
+            var data = driver.IviCom.TypeLib.Interfaces["IExampleIviComMeasurement"].Properties.Single().RangeCheck.DataMap.Values.Single();
+            Assert.Equal(10, data.Max);
+            Assert.Empty(data.AllowedValues);
+        }
+
+        [Fact]
         public void IviCDesignRoundTrips()
         {
             var driver = RoundTrip<IviCDriver>("ExampleIviC");
             var function = driver.IviC.Library.GetAllFunctions().Single();
             Assert.Equal("ExampleCMeasure", function.Name);
             Assert.Equal("Range", function.Parameters.Single().Name);
+        }
+
+        [Fact]
+        public void SimulatedValueLiesInsideARangeThatExcludesZero()
+        {
+            var driver = XmlImporter.Import<IviNetDriver>(Design("ExampleIviNet"));
+            var prop = new IviNetProperty { Type = IviNetPrimitiveType.Double };
+            prop.RangeCheck.Style = RangeCheckStyleEx.Continuous;
+            prop.RangeCheck.DataMap.Add(string.Empty, new RangeCheckData(0, false, 10, true));
+
+            string value = driver.GetValueWithinRangeCheckingLimits(prop, string.Empty);
+            Assert.Equal("10", value);
+            Assert.True(driver.IsValueWithinRangeCheckingLimits(prop, value, string.Empty));
         }
 
         [Fact]
@@ -94,6 +124,22 @@ namespace ZennoVex.Tests.ObjectModel
             // A base class named like an interface is no class.
             string interfaceBase = IviNetDesignWith("<IviNetClass Name=\"ExampleDerived\" BaseClass=\"Example.IviNet.IExampleMeasurement\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a02\" />");
             Assert.Throws<XmlImportException>(() => XmlImporter.Import<IviNetDriver>(interfaceBase));
+        }
+
+        [Fact]
+        public async Task UnknownElementsAreSkipped()
+        {
+            string net = new Regex("(<IviNet(Driver|Class) [^>]*>)").Replace(Design("ExampleIviNet"), "$1<Extension />", 2);
+            string c = new Regex("(<IviC(Library|Branch) [^>]*>)").Replace(Design("ExampleIviC"), "$1<Extension />", 2);
+            var imports = Task.Run(() => XmlImporter.Import<IviNetDriver>(net).Name + XmlImporter.Import<IviCDriver>(c).Name);
+            Assert.Same(imports, await Task.WhenAny(imports, Task.Delay(TimeSpan.FromSeconds(60))));
+            Assert.Equal("ExampleIviNetExampleIviC", await imports);
+        }
+
+        [Fact]
+        public void LittleEndianRawBinarySpecifierUsesTheVisaModifier()
+        {
+            Assert.Equal("%!oly", PrintfParser.ParseSpecifier("%<b").ToSpecifier());
         }
     }
 }

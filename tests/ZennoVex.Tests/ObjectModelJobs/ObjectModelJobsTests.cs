@@ -115,6 +115,7 @@ namespace ZennoVex.Tests.ObjectModelJobs
             IviComMethod method = Jobs.ExampleComDesign(RepoPaths.Root).IviCom.TypeLib.Interfaces.Single().Methods.Single();
 
             Assert.Equal("[in] double Range", IdlTypeUtility.GetParameterDeclaration(method.Parameters.Single()));
+            Assert.Equal("[out] double* Range", IdlTypeUtility.GetParameterDeclaration(method.Parameters.Single().Type, false, ParameterDirection.Out, "Range"));
             Assert.Equal("[out, retval] double* pRetVal", IdlTypeUtility.GetRetValParameterDeclaration(method.ReturnValueType, method.ReturnValueIsArray, "pRetVal"));
             Assert.Equal("double Range, double* pRetVal", IviComTypeUtility.GetMethodSignatureParameters(method));
         }
