@@ -19,7 +19,7 @@ namespace ZennoVex.Nimbus.Serialization
     {
     
         /// <summary>
-        /// Resolves a type that was only partly resolved when first read, by its kind. (XmlImporter.8
+        /// Resolves a type that was only partly resolved when first read, by its kind. (XmlImporter.ResolveIviNet.cs
         /// holds ResolveIviNetType, the first step that each kind's resolver takes.)
         /// </summary>
         private void ResolveIviNetTypeFully( IviNetType unresolvedType )
