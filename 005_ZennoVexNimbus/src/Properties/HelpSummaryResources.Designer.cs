@@ -24,247 +24,247 @@ namespace ZennoVex.Nimbus.Properties
 
         internal static CultureInfo Culture { get; set; }
 
-        internal static string A()
+        internal static string IviCRepCapSelectorFunction()
         {
             return ResourceManager.GetString("A", Culture);
         }
 
-        internal static string B()
+        internal static string IviCRepCapSelectorNameParameter()
         {
             return ResourceManager.GetString("B", Culture);
         }
 
-        internal static string C()
+        internal static string IviCSessionParameter()
         {
             return ResourceManager.GetString("C", Culture);
         }
 
-        internal static string D()
+        internal static string IviNetConstructor()
         {
             return ResourceManager.GetString("D", Culture);
         }
 
-        internal static string E()
+        internal static string IviNetConstructorAccessKeyParameter()
         {
             return ResourceManager.GetString("E", Culture);
         }
 
-        internal static string F()
+        internal static string IviNetConstructorIdQueryParameter()
         {
             return ResourceManager.GetString("F", Culture);
         }
 
-        internal static string G()
+        internal static string IviNetConstructorLockTypeParameter()
         {
             return ResourceManager.GetString("G", Culture);
         }
 
-        internal static string H()
+        internal static string IviNetConstructorOptionsParameter()
         {
             return ResourceManager.GetString("H", Culture);
         }
 
-        internal static string I()
+        internal static string IviNetConstructorResetParameter()
         {
             return ResourceManager.GetString("I", Culture);
         }
 
-        internal static string J()
+        internal static string IviNetConstructorResourceNameParameter()
         {
             return ResourceManager.GetString("J", Culture);
         }
 
-        internal static string K()
+        internal static string IviNetInterface()
         {
             return ResourceManager.GetString("K", Culture);
         }
 
-        internal static string L()
+        internal static string IviNetInterfaceReferenceProperty()
         {
             return ResourceManager.GetString("L", Culture);
         }
 
-        internal static string M()
+        internal static string IviNetMainDriverClass()
         {
             return ResourceManager.GetString("M", Culture);
         }
 
-        internal static string N()
+        internal static string IviNetRepCapClass()
         {
             return ResourceManager.GetString("N", Culture);
         }
 
-        internal static string O()
+        internal static string IviNetRepCapCollectionClass()
         {
             return ResourceManager.GetString("O", Culture);
         }
 
-        internal static string P()
+        internal static string IviNetRepCapCollectionInterface()
         {
             return ResourceManager.GetString("P", Culture);
         }
 
-        internal static string Q()
+        internal static string IviNetRepCapCountProperty()
         {
             return ResourceManager.GetString("Q", Culture);
         }
 
-        internal static string R()
+        internal static string IviNetRepCapGetNameMethod()
         {
             return ResourceManager.GetString("R", Culture);
         }
 
-        internal static string S()
+        internal static string IviNetRepCapGetNameMethodReturnValue()
         {
             return ResourceManager.GetString("S", Culture);
         }
 
-        internal static string T()
+        internal static string IviNetRepCapIdentifierParameter()
         {
             return ResourceManager.GetString("T", Culture);
         }
 
-        internal static string V()
+        internal static string IviNetRepCapInterface()
         {
             return ResourceManager.GetString("V", Culture);
         }
 
-        internal static string W()
+        internal static string IviNetRepCapIndexParameter()
         {
             return ResourceManager.GetString("W", Culture);
         }
 
-        internal static string X()
+        internal static string IviNetRootInterface()
         {
             return ResourceManager.GetString("X", Culture);
         }
 
-        internal static string a()
+        internal static string IDisposableDispose()
         {
             return ResourceManager.GetString("a_", Culture);
         }
 
-        internal static string b()
+        internal static string IEnumerableGetEnumerator()
         {
             return ResourceManager.GetString("b_", Culture);
         }
 
-        internal static string c()
+        internal static string IEnumerableGetEnumeratorReturnValue()
         {
             return ResourceManager.GetString("c_", Culture);
         }
 
-        internal static string d()
+        internal static string IServiceProviderGetService()
         {
             return ResourceManager.GetString("d_", Culture);
         }
 
-        internal static string e()
+        internal static string IServiceProviderGetServiceReturnValue()
         {
             return ResourceManager.GetString("e_", Culture);
         }
 
-        internal static string f()
+        internal static string IServiceProviderGetServiceServiceTypeParameter()
         {
             return ResourceManager.GetString("f_", Culture);
         }
 
-        internal static string g()
+        internal static string IviCActualSizeParameter()
         {
             return ResourceManager.GetString("g_", Culture);
         }
 
-        internal static string h()
+        internal static string IviCAttributeAccessor()
         {
             return ResourceManager.GetString("h_", Culture);
         }
 
-        internal static string i()
+        internal static string IviCAttributeIdParameter()
         {
             return ResourceManager.GetString("i_", Culture);
         }
 
-        internal static string j()
+        internal static string IviCAttributeValueParameter()
         {
             return ResourceManager.GetString("j_", Culture);
         }
 
-        internal static string k()
+        internal static string IviCBufferSizeParameter()
         {
             return ResourceManager.GetString("k_", Culture);
         }
 
-        internal static string l()
+        internal static string IviComClass()
         {
             return ResourceManager.GetString("l_", Culture);
         }
 
-        internal static string m()
+        internal static string IviComInterface()
         {
             return ResourceManager.GetString("m_", Culture);
         }
 
-        internal static string n()
+        internal static string IviComInterfaceReferenceProperty()
         {
             return ResourceManager.GetString("n_", Culture);
         }
 
-        internal static string o()
+        internal static string IviComRepCapCountProperty()
         {
             return ResourceManager.GetString("o_", Culture);
         }
 
-        internal static string p()
+        internal static string IviComRepCapIdentifierParameter()
         {
             return ResourceManager.GetString("p_", Culture);
         }
 
-        internal static string q()
+        internal static string IviComRepCapItemNameParameter()
         {
             return ResourceManager.GetString("q_", Culture);
         }
 
-        internal static string r()
+        internal static string IviComRepCapItemProperty()
         {
             return ResourceManager.GetString("r_", Culture);
         }
 
-        internal static string s()
+        internal static string IviComRepCapNameIndexParameter()
         {
             return ResourceManager.GetString("s_", Culture);
         }
 
-        internal static string t()
+        internal static string IviComRepCapNameProperty()
         {
             return ResourceManager.GetString("t_", Culture);
         }
 
-        internal static string u()
+        internal static string IviComRepCapSelectorProperty()
         {
             return ResourceManager.GetString("u", Culture);
         }
 
-        internal static string v()
+        internal static string IviCRepCapIdentifierParameter()
         {
             return ResourceManager.GetString("v_", Culture);
         }
 
-        internal static string w()
+        internal static string IviCRepCapNameFunction()
         {
             return ResourceManager.GetString("w_", Culture);
         }
 
-        internal static string x()
+        internal static string IviCRepCapNameIndexParameter()
         {
             return ResourceManager.GetString("x_", Culture);
         }
 
-        internal static string y()
+        internal static string IviCRepCapNameNameParameter()
         {
             return ResourceManager.GetString("y", Culture);
         }
 
-        internal static string z()
+        internal static string IviCRepCapSelectorAttribute()
         {
             return ResourceManager.GetString("z", Culture);
         }
