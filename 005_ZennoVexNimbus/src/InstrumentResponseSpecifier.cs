@@ -45,7 +45,7 @@ namespace ZennoVex.Nimbus {
         if (param_tag != null) {
             // The tag's captured text is put into the message so the user can see which part of
             // the response caused the rejection.
-            message = VisaNetRegionResources.C(param_tag.Capture.Value);
+            message = VisaNetRegionResources.StringListNotSupportedInIviC(param_tag.Capture.Value);
             return false;
         }
 
@@ -57,7 +57,7 @@ namespace ZennoVex.Nimbus {
         // The string-list check runs before this one, so a specifier that fails both is reported
         // with the string-list message only.
         if (param_tag != null) {
-            message = VisaNetRegionResources.F(param_tag.Capture.Value);
+            message = VisaNetRegionResources.QuotedStringNotSupportedInIviC(param_tag.Capture.Value);
             return false;
         }
 

@@ -24,12 +24,12 @@ namespace ZennoVex.Nimbus.Properties
 
         internal static CultureInfo Culture { get; set; }
 
-        internal static string C(object arg0)
+        internal static string StringListNotSupportedInIviC(object arg0)
         {
             return string.Format(Culture, ResourceManager.GetString("C", Culture), arg0);
         }
 
-        internal static string F(object arg0)
+        internal static string QuotedStringNotSupportedInIviC(object arg0)
         {
             return string.Format(Culture, ResourceManager.GetString("F", Culture), arg0);
         }
