@@ -74,17 +74,17 @@ namespace ZennoVex.Nimbus.IviCom
             // The two default tags are not checked and may be passed on as null.
             if (command == null)
             {
-                throw new ArgumentNullException(Resources.aEo);
+                throw new ArgumentNullException(Resources.CommandArgName);
             }
 
             if (parameters == null)
             {
-                throw new ArgumentNullException(Resources.aC);
+                throw new ArgumentNullException(Resources.ParametersArgName);
             }
 
             if (valueType == null)
             {
-                throw new ArgumentNullException(Resources.aE);
+                throw new ArgumentNullException(Resources.ValueTypeArgName);
             }
 
             // Unlike ParseCommand, this path supplies parameters and a value type, so fields can
@@ -111,7 +111,7 @@ namespace ZennoVex.Nimbus.IviCom
             // passed as null below.
             if (command == null)
             {
-                throw new ArgumentNullException(Resources.aEo);
+                throw new ArgumentNullException(Resources.CommandArgName);
             }
 
             string message;
@@ -145,7 +145,7 @@ namespace ZennoVex.Nimbus.IviCom
 
             // The pattern is compiled on every call. IgnorePatternWhitespace makes unescaped
             // whitespace in the pattern insignificant.
-            Regex regex = new Regex(Resources.aCJ, RegexOptions.IgnorePatternWhitespace);
+            Regex regex = new Regex(Resources.CommandTagPattern, RegexOptions.IgnorePatternWhitespace);
             IviComInstrumentCommandSpecifier commandSpecifier = new IviComInstrumentCommandSpecifier();
 
             // Matches are handled strictly left to right, and this order gives the consecutive IDs
@@ -155,7 +155,7 @@ namespace ZennoVex.Nimbus.IviCom
             {
                 // The parameter group is tested first, so a match that sets more than one group is
                 // treated as a parameter.
-                if (match.Groups[Resources.aH].Success)
+                if (match.Groups[Resources.ParamGroup].Success)
                 {
                     if (false == this.ParseParamTag(match, commandSpecifier, parameters, valueType, valueIsArray,
                         defaultIntegerTag, defaultFloatTag, null, out message))
@@ -165,7 +165,7 @@ namespace ZennoVex.Nimbus.IviCom
                         return null;
                     }
                 }
-                else if (match.Groups[Resources.aCL].Success)
+                else if (match.Groups[Resources.RepCapNameTagGroup].Success)
                 {
                     // As shown, ParseRepCapNameTag and ParseRepCapIndexTag always return true, so
                     // these branches return null only if that changes.
@@ -174,7 +174,7 @@ namespace ZennoVex.Nimbus.IviCom
                         return null;
                     }
                 }
-                else if (match.Groups[Resources.aCA].Success)
+                else if (match.Groups[Resources.RepCapIndexTagGroup].Success)
                 {
                     if (false == ParseRepCapIndexTag(match, commandSpecifier))
                     {
@@ -229,7 +229,7 @@ namespace ZennoVex.Nimbus.IviCom
             // other direction passes.
             if (param.Direction == ParameterDirection.Out)
             {
-                message = string.Format(CultureInfo.CurrentCulture, Resources.aX(), param.Name);
+                message = string.Format(CultureInfo.CurrentCulture, Resources.OutputParameterInCommandMessage(), param.Name);
                 return false;
             }
 
@@ -250,32 +250,32 @@ namespace ZennoVex.Nimbus.IviCom
 
             // The whole format text must match. The error message quotes tag.Match.Value, the
             // field as it appeared in the command.
-            Match match = Regex.Match(tag.Format, Resources.aCS, RegexOptions.IgnorePatternWhitespace);
+            Match match = Regex.Match(tag.Format, Resources.StringTagFormatPattern, RegexOptions.IgnorePatternWhitespace);
 
             if (false == match.Success)
             {
                 message =
-                    string.Format(CultureInfo.CurrentCulture, Resources.bb(), tag.Match.Value);
+                    string.Format(CultureInfo.CurrentCulture, Resources.InvalidParamTagFormatMessage(), tag.Match.Value);
                 return false;
             }
 
             // Only a leading '-' in this group changes the alignment. Anything else keeps the
             // right-justified default.
-            if (match.Groups[Resources.aEx].Success &&
-                match.Groups[Resources.aEx].Value.Trim()[0] == '-')
+            if (match.Groups[Resources.AlignGroup].Success &&
+                match.Groups[Resources.AlignGroup].Value.Trim()[0] == '-')
             {
                 tag.Alignment = InstrumentCommandParamAlignment.LeftJustified;
             }
 
-            if (match.Groups[Resources.aJ].Success)
+            if (match.Groups[Resources.WidthGroup].Success)
             {
                 uint w;
                 // A width that does not fit in a uint fails here with the width error instead of
                 // throwing.
-                if (false == uint.TryParse(match.Groups[Resources.aJ].Value, out w))
+                if (false == uint.TryParse(match.Groups[Resources.WidthGroup].Value, out w))
                 {
                     message =
-                        string.Format(CultureInfo.CurrentCulture, Resources.aA(), tag.Match.Value);
+                        string.Format(CultureInfo.CurrentCulture, Resources.InvalidWidthMessage(), tag.Match.Value);
                     return false;
                 }
                 else
@@ -284,15 +284,15 @@ namespace ZennoVex.Nimbus.IviCom
                 }
             }
 
-            if (match.Groups[Resources.aEz].Success)
+            if (match.Groups[Resources.PrecisionGroup].Success)
             {
                 uint p;
                 // The group includes the leading dot, which is stripped before parsing, so ".5"
                 // gives a precision of 5.
-                if (false == uint.TryParse(match.Groups[Resources.aEz].Value.TrimStart('.'), out p))
+                if (false == uint.TryParse(match.Groups[Resources.PrecisionGroup].Value.TrimStart('.'), out p))
                 {
                     message =
-                        string.Format(CultureInfo.CurrentCulture, Resources.aD(), tag.Match.Value);
+                        string.Format(CultureInfo.CurrentCulture, Resources.InvalidPrecisionMessage(), tag.Match.Value);
                     return false;
                 }
                 else
@@ -301,18 +301,18 @@ namespace ZennoVex.Nimbus.IviCom
                 }
             }
 
-            if (match.Groups[Resources.aEy].Success)
+            if (match.Groups[Resources.SeparatorGroup].Success)
             {
                 // The separator may be written with parentheses and spaces around it. For example
                 // "( ; )" gives ';'. Only the first remaining character is kept.
-                char sep = match.Groups[Resources.aEy].Value.Trim().TrimStart('(').TrimEnd(')').Trim()[0];
+                char sep = match.Groups[Resources.SeparatorGroup].Value.Trim().TrimStart('(').TrimEnd(')').Trim()[0];
 
                 // A separator makes sense only for arrays, so giving one on a scalar parameter is
                 // an error.
                 if (false == isArray)
                 {
                     message =
-                        string.Format(CultureInfo.CurrentCulture, Resources.aK(), sep.ToString(),
+                        string.Format(CultureInfo.CurrentCulture, Resources.ListSeparatorNeedsArrayMessage(), sep.ToString(),
                         tag.Match.Value);
                     return false;
                 }
@@ -322,11 +322,11 @@ namespace ZennoVex.Nimbus.IviCom
                     // than 0.
                     int size = -1;
 
-                    if (match.Groups[Resources.aS].Success)
+                    if (match.Groups[Resources.SizeGroup].Success)
                     {
                         // int.Parse throws on text it cannot read instead of returning an error
                         // message.
-                        size = int.Parse(match.Groups[Resources.aS].Value, CultureInfo.InvariantCulture);
+                        size = int.Parse(match.Groups[Resources.SizeGroup].Value, CultureInfo.InvariantCulture);
                     }
 
                     tag.ListSeparator = sep;
@@ -334,12 +334,12 @@ namespace ZennoVex.Nimbus.IviCom
                 }
             }
 
-            if (match.Groups[Resources.bC].Success)
+            if (match.Groups[Resources.QuoteGroup].Success)
             {
                 // If the first non-blank character is 'q' the value uses double quotes. Any other
                 // character selects single quotes.
                 tag.QuoteHandling =
-                    match.Groups[Resources.bC].Value.Trim()[0] == 'q' ?
+                    match.Groups[Resources.QuoteGroup].Value.Trim()[0] == 'q' ?
                     InstrumentCommandQuoteHandling.DoubleQuotes : InstrumentCommandQuoteHandling.SingleQuotes;
             }
 
@@ -360,29 +360,29 @@ namespace ZennoVex.Nimbus.IviCom
             message = string.Empty;
 
             // The match result decides which of the four encodings is parsed below.
-            Match match = Regex.Match(tag.Format, Resources.aCT, RegexOptions.IgnorePatternWhitespace);
+            Match match = Regex.Match(tag.Format, Resources.NumericTagFormatPattern, RegexOptions.IgnorePatternWhitespace);
 
             if (match.Success == false)
             {
                 message =
-                    string.Format(CultureInfo.CurrentCulture, Resources.bb(), tag.Match.Value);
+                    string.Format(CultureInfo.CurrentCulture, Resources.InvalidParamTagFormatMessage(), tag.Match.Value);
                 return false;
             }
 
             // The groups are tested in this order and only the first successful one is handled.
-            if (match.Groups[Resources.aEv].Success)
+            if (match.Groups[Resources.AsciiGroup].Success)
             {
                 return ParseNumericParamAsciiFormat(match, tag, type, isArray, out message);
             }
-            else if (match.Groups[Resources.aCB].Success)
+            else if (match.Groups[Resources.DefiniteGroup].Success)
             {
                 return ParseNumericParamDefiniteBlockFormat(match, tag, type, isArray, out message);
             }
-            else if (match.Groups[Resources.aCC].Success)
+            else if (match.Groups[Resources.IndefiniteGroup].Success)
             {
                 return ParseNumericParamIndefiniteBlockFormat(match, tag, type, isArray, out message);
             }
-            else if (match.Groups[Resources.aCD].Success)
+            else if (match.Groups[Resources.RawGroup].Success)
             {
                 return ParseNumericParamRawBinaryFormat(match, tag, type, isArray, out message);
             }
@@ -407,7 +407,7 @@ namespace ZennoVex.Nimbus.IviCom
             // exception here as in the base class.
             if (match == null)
             {
-                throw new ArgumentNullException(Resources.aY);
+                throw new ArgumentNullException(Resources.MatchArgName);
             }
 
             // The base class handles the shared part of the format. The command-only flags, width
@@ -421,17 +421,17 @@ namespace ZennoVex.Nimbus.IviCom
                 // These steps run in the order flags, width, precision, and stop at the first
                 // failure. The flags step never sets message, so on that path the base message is
                 // kept.
-                if (success && match.Groups[Resources.aEw].Success)
+                if (success && match.Groups[Resources.FlagsGroup].Success)
                 {
                     success = ParseNumericParamAsciiFormatFlags(match, tag);
                 }
 
-                if (success && match.Groups[Resources.aJ].Success)
+                if (success && match.Groups[Resources.WidthGroup].Success)
                 {
                     success = ParseNumericParamAsciiFormatWidth(match, tag, out message);
                 }
 
-                if (success && match.Groups[Resources.aEz].Success)
+                if (success && match.Groups[Resources.PrecisionGroup].Success)
                 {
                     success = ParseNumericParamAsciiFormatPrecision(match, tag, out message);
                 }
@@ -450,9 +450,9 @@ namespace ZennoVex.Nimbus.IviCom
             bool success = true;
 
             uint precision;
-            if (false == uint.TryParse(match.Groups[Resources.aEz].Value.TrimStart('.'), out precision))
+            if (false == uint.TryParse(match.Groups[Resources.PrecisionGroup].Value.TrimStart('.'), out precision))
             {
-                message = string.Format(CultureInfo.CurrentCulture, Resources.aD(), tag.Match.Value);
+                message = string.Format(CultureInfo.CurrentCulture, Resources.InvalidPrecisionMessage(), tag.Match.Value);
                 return false;
             }
             else
@@ -472,9 +472,9 @@ namespace ZennoVex.Nimbus.IviCom
             bool success = true;
 
             uint width;
-            if (false == uint.TryParse(match.Groups[Resources.aJ].Value, out width))
+            if (false == uint.TryParse(match.Groups[Resources.WidthGroup].Value, out width))
             {
-                message = string.Format(CultureInfo.CurrentCulture, Resources.aA(), tag.Match.Value);
+                message = string.Format(CultureInfo.CurrentCulture, Resources.InvalidWidthMessage(), tag.Match.Value);
                 return false;
             }
             else
@@ -491,21 +491,21 @@ namespace ZennoVex.Nimbus.IviCom
         private static bool ParseNumericParamAsciiFormatFlags(Match match, IviComInstrumentCommandNumericParamTag tag)
         {
             bool success = true;
-            string flags = match.Groups[Resources.aEw].Value;
+            string flags = match.Groups[Resources.FlagsGroup].Value;
 
             // Left justification takes precedence. When both it and the zero-padding flag are
             // present, padding is left unchanged.
-            if (flags.Contains(Resources.aBm))
+            if (flags.Contains(Resources.MinusFlag))
             {
                 tag.Alignment = InstrumentCommandParamAlignment.LeftJustified;
             }
-            else if (flags.Contains(Resources.aBo))
+            else if (flags.Contains(Resources.ZeroFlag))
             {
                 tag.Padding = IviComInstrumentCommandParamPadding.Zeros;
             }
 
             // The sign flag is checked independently of alignment and padding.
-            if (flags.Contains(Resources.aBl))
+            if (flags.Contains(Resources.PlusFlag))
             {
                 tag.ForceLeadingSignChar = true;
             }
@@ -524,18 +524,18 @@ namespace ZennoVex.Nimbus.IviCom
             // The whole match is kept with the tag.
             tag.Capture = match;
 
-            if (match.Groups[Resources.aCM].Success)
+            if (match.Groups[Resources.RepCapNameGroup].Success)
             {
                 // The name is optional. A trailing dot is removed, and the name stays unset if the
                 // group is absent.
-                tag.RepCapName = match.Groups[Resources.aCM].Value.TrimEnd('.');
+                tag.RepCapName = match.Groups[Resources.RepCapNameGroup].Value.TrimEnd('.');
             }
 
-            if (match.Groups[Resources.aCP].Success)
+            if (match.Groups[Resources.ModifierGroup].Success)
             {
                 // Whitespace is removed first, so a modifier like "+ 1" becomes "+1" and parses to
                 // an offset of 1.
-                tag.FullModifier = EvneVex.Utility.StringUtility.RemoveWhiteSpace(match.Groups[Resources.aCP].Value);
+                tag.FullModifier = EvneVex.Utility.StringUtility.RemoveWhiteSpace(match.Groups[Resources.ModifierGroup].Value);
                 // int.Parse uses the current culture here and throws if the modifier is not an
                 // integer.
                 tag.Offset = int.Parse(tag.FullModifier);
@@ -558,9 +558,9 @@ namespace ZennoVex.Nimbus.IviCom
             InstrumentCommandRepCapNameTag tag = new InstrumentCommandRepCapNameTag();
             tag.Capture = match;
 
-            if (match.Groups[Resources.aCM].Success)
+            if (match.Groups[Resources.RepCapNameGroup].Success)
             {
-                tag.RepCapName = match.Groups[Resources.aCM].Value.TrimEnd('.');
+                tag.RepCapName = match.Groups[Resources.RepCapNameGroup].Value.TrimEnd('.');
             }
 
             commandSpecifier.RepCapNameTags.Add(tag);

@@ -35,7 +35,7 @@ namespace ZennoVex.Nimbus.IviCom
             // The base constructor has already run with the tag by the time this check is made.
             if (tag == null)
             {
-                throw new ArgumentNullException(Resources.aEn);
+                throw new ArgumentNullException(Resources.DefaultTagArgName);
             }
 
             // Only the command-specific fields are copied here. The base constructor copies the
@@ -105,7 +105,7 @@ namespace ZennoVex.Nimbus.IviCom
         {
             // Rebuilds the format text from the tag's current values, so an error log shows any
             // overrides that were applied.
-            string s = Resources.aBa + this.ParamName;
+            string s = Resources.TagStart + this.ParamName;
             // Each part is appended to f only when it differs from the default, so a tag with all
             // defaults gives an empty body.
             string f = string.Empty;
@@ -113,7 +113,7 @@ namespace ZennoVex.Nimbus.IviCom
             // build the flags
             if (this.Alignment == InstrumentCommandParamAlignment.LeftJustified)
             {
-                f += Resources.aBm;
+                f += Resources.MinusFlag;
             }
 
             // build the width
@@ -126,7 +126,7 @@ namespace ZennoVex.Nimbus.IviCom
             // build the precision
             if (this.Precision > 0)
             {
-                f += Resources.aBu + this.Precision.ToString(CultureInfo.InvariantCulture);
+                f += Resources.PrecisionPoint + this.Precision.ToString(CultureInfo.InvariantCulture);
             }
 
             // build parameter type
@@ -140,7 +140,7 @@ namespace ZennoVex.Nimbus.IviCom
                 }
                 else
                 {
-                    f += Resources.aqp + this.ListSeparator.ToString() + Resources.aqq;
+                    f += Resources.ListSeparatorOpen + this.ListSeparator.ToString() + Resources.ListSeparatorClose;
                 }
 
                 // An unspecified size (-1) or 0 is omitted.
@@ -153,16 +153,16 @@ namespace ZennoVex.Nimbus.IviCom
             // build type
             if (this.QuoteHandling == InstrumentCommandQuoteHandling.DoubleQuotes)
             {
-                f += Resources.aBy;
+                f += Resources.UpperQuoteModifier;
             }
             else if (this.QuoteHandling == InstrumentCommandQuoteHandling.SingleQuotes)
             {
-                f += Resources.aBs;
+                f += Resources.LowerQuoteModifier;
             }
 
             // The prefix and name come first, then the flags, width, precision, array part and
             // quoting, in that order.
-            return s + Resources.aBb + f + Resources.aBc;
+            return s + Resources.FormatSeparator + f + Resources.StringFormatEnd;
         }
     }
 }

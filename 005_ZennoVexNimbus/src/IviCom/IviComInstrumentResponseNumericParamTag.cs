@@ -32,29 +32,29 @@ namespace ZennoVex.Nimbus.IviCom
         /// <returns>String which represents the current format directive.</returns>
         public override string ToString()
         {
-            string s = Resources.aBa + this.ParamName;
+            string s = Resources.TagStart + this.ParamName;
             string f = string.Empty;
 
             // A numeric format not listed here adds nothing to the text.
             switch (this.NumericFormat)
             {
                 case IviComInstrumentCommandNumericFormat.Ieee488NR1:
-                    f += Resources.aBw;
+                    f += Resources.Nr1;
                     break;
                 case IviComInstrumentCommandNumericFormat.Ieee488NR2:
-                    f += Resources.aBx;
+                    f += Resources.Nr2;
                     break;
                 case IviComInstrumentCommandNumericFormat.Ieee488NR3:
-                    f += Resources.aBz;
+                    f += Resources.Nr3;
                     break;
                 case IviComInstrumentCommandNumericFormat.Ieee488Hex:
-                    f += Resources.aCc;
+                    f += Resources.IeeeHex;
                     break;
                 case IviComInstrumentCommandNumericFormat.Ieee488Octal:
-                    f += Resources.aCf;
+                    f += Resources.IeeeOctal;
                     break;
                 case IviComInstrumentCommandNumericFormat.Ieee488Binary:
-                    f += Resources.aBr;
+                    f += Resources.IeeeBinary;
                     break;
             }
 
@@ -73,7 +73,7 @@ namespace ZennoVex.Nimbus.IviCom
                     }
                     else
                     {
-                        f += Resources.aqp + this.ListSeparator.ToString() + Resources.aqq;
+                        f += Resources.ListSeparatorOpen + this.ListSeparator.ToString() + Resources.ListSeparatorClose;
                     }
 
                     // An unspecified size (-1) or 0 is omitted.
@@ -94,7 +94,7 @@ namespace ZennoVex.Nimbus.IviCom
                 // Only little endian is written. Every other byte order adds nothing.
                 if (this.ByteOrder == IviComInstrumentCommandNumericParamByteOrder.LittleEndian)
                 {
-                    f += Resources.aBk;
+                    f += Resources.LittleEndianMark;
                 }
             }
             else if (this.ArrayType == IviComInstrumentCommandNumericArrayType.DefiniteBlock)
@@ -106,7 +106,7 @@ namespace ZennoVex.Nimbus.IviCom
             }
 
             // The type code always comes last, after the format and array parts.
-            s += Resources.aBb + f + this.TypeCode.ToString() + Resources.aBd;
+            s += Resources.FormatSeparator + f + this.TypeCode.ToString() + Resources.TagEnd;
 
             return s;
         }

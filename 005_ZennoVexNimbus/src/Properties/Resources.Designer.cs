@@ -524,217 +524,217 @@ namespace ZennoVex.Nimbus.Properties
             get { return ResourceManager.GetString("XmlImportUnresolvedArrayTypeReference", Culture); }
         }
 
-        internal static string aBa
+        internal static string TagStart
         {
             get { return ResourceManager.GetString("aBa", Culture); }
         }
 
-        internal static string aBb
+        internal static string FormatSeparator
         {
             get { return ResourceManager.GetString("aBb", Culture); }
         }
 
-        internal static string aBc
+        internal static string StringFormatEnd
         {
             get { return ResourceManager.GetString("aBc", Culture); }
         }
 
-        internal static string aBd
+        internal static string TagEnd
         {
             get { return ResourceManager.GetString("aBd", Culture); }
         }
 
-        internal static string aBk
+        internal static string LittleEndianMark
         {
             get { return ResourceManager.GetString("aBk", Culture); }
         }
 
-        internal static string aBl
+        internal static string PlusFlag
         {
             get { return ResourceManager.GetString("aBl", Culture); }
         }
 
-        internal static string aBm
+        internal static string MinusFlag
         {
             get { return ResourceManager.GetString("aBm", Culture); }
         }
 
-        internal static string aBo
+        internal static string ZeroFlag
         {
             get { return ResourceManager.GetString("aBo", Culture); }
         }
 
-        internal static string aBr
+        internal static string IeeeBinary
         {
             get { return ResourceManager.GetString("aBr", Culture); }
         }
 
-        internal static string aBs
+        internal static string LowerQuoteModifier
         {
             get { return ResourceManager.GetString("aBs", Culture); }
         }
 
-        internal static string aBu
+        internal static string PrecisionPoint
         {
             get { return ResourceManager.GetString("aBu", Culture); }
         }
 
-        internal static string aBw
+        internal static string Nr1
         {
             get { return ResourceManager.GetString("aBw", Culture); }
         }
 
-        internal static string aBx
+        internal static string Nr2
         {
             get { return ResourceManager.GetString("aBx", Culture); }
         }
 
-        internal static string aBy
+        internal static string UpperQuoteModifier
         {
             get { return ResourceManager.GetString("aBy", Culture); }
         }
 
-        internal static string aBz
+        internal static string Nr3
         {
             get { return ResourceManager.GetString("aBz", Culture); }
         }
 
-        internal static string aC
+        internal static string ParametersArgName
         {
             get { return ResourceManager.GetString("aC", Culture); }
         }
 
-        internal static string aCA
+        internal static string RepCapIndexTagGroup
         {
             get { return ResourceManager.GetString("aCA", Culture); }
         }
 
-        internal static string aCB
+        internal static string DefiniteGroup
         {
             get { return ResourceManager.GetString("aCB", Culture); }
         }
 
-        internal static string aCC
+        internal static string IndefiniteGroup
         {
             get { return ResourceManager.GetString("aCC", Culture); }
         }
 
-        internal static string aCD
+        internal static string RawGroup
         {
             get { return ResourceManager.GetString("aCD", Culture); }
         }
 
-        internal static string aCJ
+        internal static string CommandTagPattern
         {
             get { return ResourceManager.GetString("aCJ", Culture); }
         }
 
-        internal static string aCL
+        internal static string RepCapNameTagGroup
         {
             get { return ResourceManager.GetString("aCL", Culture); }
         }
 
-        internal static string aCM
+        internal static string RepCapNameGroup
         {
             get { return ResourceManager.GetString("aCM", Culture); }
         }
 
-        internal static string aCP
+        internal static string ModifierGroup
         {
             get { return ResourceManager.GetString("aCP", Culture); }
         }
 
-        internal static string aCS
+        internal static string StringTagFormatPattern
         {
             get { return ResourceManager.GetString("aCS", Culture); }
         }
 
-        internal static string aCT
+        internal static string NumericTagFormatPattern
         {
             get { return ResourceManager.GetString("aCT", Culture); }
         }
 
-        internal static string aCc
+        internal static string IeeeHex
         {
             get { return ResourceManager.GetString("aCc_", Culture); }
         }
 
-        internal static string aCf
+        internal static string IeeeOctal
         {
             get { return ResourceManager.GetString("aCf", Culture); }
         }
 
-        internal static string aE
+        internal static string ValueTypeArgName
         {
             get { return ResourceManager.GetString("aE", Culture); }
         }
 
-        internal static string aEn
+        internal static string DefaultTagArgName
         {
             get { return ResourceManager.GetString("aEn", Culture); }
         }
 
-        internal static string aEo
+        internal static string CommandArgName
         {
             get { return ResourceManager.GetString("aEo", Culture); }
         }
 
-        internal static string aEv
+        internal static string AsciiGroup
         {
             get { return ResourceManager.GetString("aEv", Culture); }
         }
 
-        internal static string aEw
+        internal static string FlagsGroup
         {
             get { return ResourceManager.GetString("aEw", Culture); }
         }
 
-        internal static string aEx
+        internal static string AlignGroup
         {
             get { return ResourceManager.GetString("aEx", Culture); }
         }
 
-        internal static string aEy
+        internal static string SeparatorGroup
         {
             get { return ResourceManager.GetString("aEy", Culture); }
         }
 
-        internal static string aEz
+        internal static string PrecisionGroup
         {
             get { return ResourceManager.GetString("aEz", Culture); }
         }
 
-        internal static string aH
+        internal static string ParamGroup
         {
             get { return ResourceManager.GetString("aH", Culture); }
         }
 
-        internal static string aJ
+        internal static string WidthGroup
         {
             get { return ResourceManager.GetString("aJ", Culture); }
         }
 
-        internal static string aS
+        internal static string SizeGroup
         {
             get { return ResourceManager.GetString("aS", Culture); }
         }
 
-        internal static string aY
+        internal static string MatchArgName
         {
             get { return ResourceManager.GetString("aY", Culture); }
         }
 
-        internal static string aqp
+        internal static string ListSeparatorOpen
         {
             get { return ResourceManager.GetString("aqp", Culture); }
         }
 
-        internal static string aqq
+        internal static string ListSeparatorClose
         {
             get { return ResourceManager.GetString("aqq", Culture); }
         }
 
-        internal static string bC
+        internal static string QuoteGroup
         {
             get { return ResourceManager.GetString("bC", Culture); }
         }
@@ -884,27 +884,27 @@ namespace ZennoVex.Nimbus.Properties
             return ResourceManager.GetString("UnresolvedTypeReference", Culture);
         }
 
-        internal static string aA()
+        internal static string InvalidWidthMessage()
         {
             return ResourceManager.GetString("aA", Culture);
         }
 
-        internal static string aD()
+        internal static string InvalidPrecisionMessage()
         {
             return ResourceManager.GetString("aD", Culture);
         }
 
-        internal static string aK()
+        internal static string ListSeparatorNeedsArrayMessage()
         {
             return ResourceManager.GetString("aK", Culture);
         }
 
-        internal static string aX()
+        internal static string OutputParameterInCommandMessage()
         {
             return ResourceManager.GetString("aX", Culture);
         }
 
-        internal static string bb()
+        internal static string InvalidParamTagFormatMessage()
         {
             return ResourceManager.GetString("bb", Culture);
         }
