@@ -24,17 +24,17 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <exception cref="ArgumentNullException">Thrown if either <paramref name="reader"/> or <paramref name="info"/> is <see langword="null"/>.</exception>
 		protected virtual void ReadIviComDriverElement(XmlReader reader, IviComInfo info) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (info == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameInfo);
+				throw new ArgumentNullException(ArgumentNames.ArgNameInfo);
 			}
 
 			// Only TypeLibrary is handled at this level. Every other name goes to
 			// ReadDriverElement, so subclasses that add elements should extend this switch, not
 			// shadow it.
 			switch (reader.Name) {
-				case Xml.ElemIviComTypeLibrary:
+				case DriverXmlNames.ElemIviComTypeLibrary:
 				{
 					// Have to get the type lib built manually because the type lib in the cache may not contain all custom fields
 					// that may exist in the metadata file.
@@ -88,35 +88,35 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="typeLib">The <see cref="IviComTypeLibrary"/> into which to read the attribute information.</param>
 		protected virtual void ReadIviComTypeLibraryAttributes(XmlReader reader, IviComTypeLibrary typeLib) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (typeLib == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameTypeLib);
+				throw new ArgumentNullException(ArgumentNames.ArgNameTypeLib);
 			}
 
-			typeLib.Name = reader.GetAttribute(Xml.AttrName);
+			typeLib.Name = reader.GetAttribute(DriverXmlNames.AttrName);
 			// Guid(string) throws ArgumentNullException if the attribute is missing and
 			// FormatException if it is malformed. LibraryUuid and Id are therefore required
 			// attributes.
-			typeLib.LibraryUuid = new Guid(reader.GetAttribute(Xml.AttrLibraryUuid));
+			typeLib.LibraryUuid = new Guid(reader.GetAttribute(DriverXmlNames.AttrLibraryUuid));
 			// The version and code-base attributes are required. Int32.Parse and Int64.Parse throw
 			// on a missing or non-numeric value. InvariantCulture keeps parsing the same on every
 			// machine locale.
-			typeLib.VersionMajor = Int32.Parse(reader.GetAttribute(Xml.AttrVersionMajor), CultureInfo.InvariantCulture);
-			typeLib.VersionMinor = Int32.Parse(reader.GetAttribute(Xml.AttrVersionMinor), CultureInfo.InvariantCulture);
-			typeLib.FileName = reader.GetAttribute(Xml.AttrFileName);
-            typeLib.Namespace = reader.GetAttribute(Xml.AttrNamespace);
-            typeLib.AssemblyName = reader.GetAttribute(Xml.AttrAssemblyName);
-            typeLib.AssemblyFileName = reader.GetAttribute(Xml.AttrAssemblyFileName);
+			typeLib.VersionMajor = Int32.Parse(reader.GetAttribute(DriverXmlNames.AttrVersionMajor), CultureInfo.InvariantCulture);
+			typeLib.VersionMinor = Int32.Parse(reader.GetAttribute(DriverXmlNames.AttrVersionMinor), CultureInfo.InvariantCulture);
+			typeLib.FileName = reader.GetAttribute(DriverXmlNames.AttrFileName);
+            typeLib.Namespace = reader.GetAttribute(DriverXmlNames.AttrNamespace);
+            typeLib.AssemblyName = reader.GetAttribute(DriverXmlNames.AttrAssemblyName);
+            typeLib.AssemblyFileName = reader.GetAttribute(DriverXmlNames.AttrAssemblyFileName);
 			// The code bases are parsed as Int64, so values outside the Int32 range, such as large
 			// negative HRESULT-style bases, are accepted.
-			typeLib.ErrorCodeBase = Int64.Parse(reader.GetAttribute(Xml.AttrErrorCodeBase), CultureInfo.InvariantCulture);
-			typeLib.WarningCodeBase = Int64.Parse(reader.GetAttribute(Xml.AttrWarningCodeBase), CultureInfo.InvariantCulture);
-			typeLib.Id = new Guid(reader.GetAttribute(Xml.AttrId));
-			typeLib.HelpSummary = reader.GetAttribute(Xml.AttrHelpSummary);
+			typeLib.ErrorCodeBase = Int64.Parse(reader.GetAttribute(DriverXmlNames.AttrErrorCodeBase), CultureInfo.InvariantCulture);
+			typeLib.WarningCodeBase = Int64.Parse(reader.GetAttribute(DriverXmlNames.AttrWarningCodeBase), CultureInfo.InvariantCulture);
+			typeLib.Id = new Guid(reader.GetAttribute(DriverXmlNames.AttrId));
+			typeLib.HelpSummary = reader.GetAttribute(DriverXmlNames.AttrHelpSummary);
 			// HelpContextId is optional. When it is absent, the property keeps whatever value the
 			// library object already had, rather than being reset.
-			String helpContextId = reader.GetAttribute(Xml.AttrHelpContextId);
+			String helpContextId = reader.GetAttribute(DriverXmlNames.AttrHelpContextId);
 			if (helpContextId != null) {
 				typeLib.HelpContextId = Int32.Parse(helpContextId, CultureInfo.InvariantCulture);
 			}
@@ -130,10 +130,10 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="typeLib">The <see cref="IviComTypeLibrary"/> into which to read the element information.</param>
 		protected virtual void ReadIviComTypeLibraryElements(XmlReader reader, IviComTypeLibrary typeLib) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (typeLib == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameTypeLib);
+				throw new ArgumentNullException(ArgumentNames.ArgNameTypeLib);
 			}
 
 			// The TypeLibrary element can be empty, in which case there won't be any child elements for it
@@ -141,10 +141,10 @@ namespace ZennoVex.Nimbus.Serialization {
 				reader.Read();
 				return;
 			}
-			reader.ReadStartElement(Xml.ElemIviComTypeLibrary, Namespace);
+			reader.ReadStartElement(DriverXmlNames.ElemIviComTypeLibrary, Namespace);
 
 			// Process the child elements
-			while (reader.Name != Xml.ElemIviComTypeLibrary) {
+			while (reader.Name != DriverXmlNames.ElemIviComTypeLibrary) {
 				ReadIviComTypeLibraryElement(reader, typeLib);
 			}
 			// This consumes the closing tag, so the caller resumes on the node after the
@@ -160,34 +160,34 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="typeLib">The <see cref="IviComTypeLibrary"/> into which to read the element information.</param>
 		protected virtual void ReadIviComTypeLibraryElement(XmlReader reader, IviComTypeLibrary typeLib) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (typeLib == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameTypeLib);
+				throw new ArgumentNullException(ArgumentNames.ArgNameTypeLib);
 			}
 			
 			switch (reader.Name) {
-				case Xml.ElemIviComReferencedTypeLibrary: {
+				case DriverXmlNames.ElemIviComReferencedTypeLibrary: {
 					ReadIviComReferencedTypeLibrary(reader, typeLib);
 					break;
 				}
-				case Xml.ElemIviComClass: {
+				case DriverXmlNames.ElemIviComClass: {
 					ReadIviComClass(reader, typeLib);
 					break;
 				}
-				case Xml.ElemIviComInterface: {
+				case DriverXmlNames.ElemIviComInterface: {
 					ReadIviComInterface(reader, typeLib);
 					break;
 				}
-				case Xml.ElemIviComEnum: {
+				case DriverXmlNames.ElemIviComEnum: {
 					ReadIviComEnum(reader, typeLib);
 					break;
 				}
-				case Xml.ElemIviComErrorAndWarningCodesEnum: {
+				case DriverXmlNames.ElemIviComErrorAndWarningCodesEnum: {
 					ReadIviComErrorAndWarningCodesEnum(reader, typeLib);
 					break;
 				}
-				case Xml.ElemCustomField: {
+				case DriverXmlNames.ElemCustomField: {
 					ReadCustomField(reader, typeLib.CustomFields);
 					break;
 				}
@@ -210,10 +210,10 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="typeLib">The <see cref="IviComTypeLibrary"/> containing the IVI-COM class to read.</param>
 		protected virtual void ReadIviComClass(XmlReader reader, IviComTypeLibrary typeLib) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (typeLib == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameTypeLib);
+				throw new ArgumentNullException(ArgumentNames.ArgNameTypeLib);
 			}
 			
 			IviComClass cls = new IviComClass();
@@ -234,23 +234,23 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="cls">The <see cref="IviComClass"/> into which to read the attribute information.</param>
 		protected virtual void ReadIviComClassAttributes(XmlReader reader, IviComTypeLibrary typeLib, IviComClass cls) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (typeLib == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameTypeLib);
+				throw new ArgumentNullException(ArgumentNames.ArgNameTypeLib);
 			}
 			if (cls == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameClass);
+				throw new ArgumentNullException(ArgumentNames.ArgNameClass);
 			}
 
 			// This sets Name, TypeLibrary, Guid and Id. Guid and Id are required, because
 			// Guid(string) throws on a missing attribute.
 			ReadIviComUserDefinedTypeAttributes(reader, typeLib, cls);
-			cls.ProgId = reader.GetAttribute(Xml.AttrProgId);
+			cls.ProgId = reader.GetAttribute(DriverXmlNames.AttrProgId);
 
 			// The default interface is stored only as a placeholder carrying its name. Its other
 			// members stay unset here.
-			string defaultIntf = reader.GetAttribute(Xml.AttrDefaultInterface);
+			string defaultIntf = reader.GetAttribute(DriverXmlNames.AttrDefaultInterface);
 			if (defaultIntf != null) {
 				cls.DefaultInterface = new IviComInterface();
 				cls.DefaultInterface.Name = defaultIntf;
@@ -266,21 +266,21 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="type">The <see cref="IviComUserDefinedType"/> into which to read the attribute information.</param>
 		protected virtual void ReadIviComUserDefinedTypeAttributes(XmlReader reader, IviComTypeLibrary typeLib, IviComUserDefinedType type) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (typeLib == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameTypeLib);
+				throw new ArgumentNullException(ArgumentNames.ArgNameTypeLib);
 			}
 			if (type == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameType);
+				throw new ArgumentNullException(ArgumentNames.ArgNameType);
 			}
 
 			ReadIviComTypeAttributes(reader, type);
 			type.TypeLibrary = typeLib;
-			type.Guid = new Guid(reader.GetAttribute(Xml.AttrGuid));
-			type.Id = new Guid(reader.GetAttribute(Xml.AttrId));
-			type.HelpSummary = reader.GetAttribute(Xml.AttrHelpSummary);
-			string helpContextId = reader.GetAttribute(Xml.AttrHelpContextId);
+			type.Guid = new Guid(reader.GetAttribute(DriverXmlNames.AttrGuid));
+			type.Id = new Guid(reader.GetAttribute(DriverXmlNames.AttrId));
+			type.HelpSummary = reader.GetAttribute(DriverXmlNames.AttrHelpSummary);
+			string helpContextId = reader.GetAttribute(DriverXmlNames.AttrHelpContextId);
 			if (helpContextId != null) {
 				type.HelpContextId = Int32.Parse(helpContextId, CultureInfo.InvariantCulture);
 			}
@@ -294,13 +294,13 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="type">The <see cref="IviComType"/> into which to read the attribute information.</param>
 		protected virtual void ReadIviComTypeAttributes(XmlReader reader, IviComType type) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (type == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameType);
+				throw new ArgumentNullException(ArgumentNames.ArgNameType);
 			}
 
-			type.Name = reader.GetAttribute(Xml.AttrName);
+			type.Name = reader.GetAttribute(DriverXmlNames.AttrName);
 		}
 
 
@@ -317,10 +317,10 @@ namespace ZennoVex.Nimbus.Serialization {
 				reader.Read();
 				return;
 			}
-			reader.ReadStartElement(Xml.ElemIviComClass, Namespace);
+			reader.ReadStartElement(DriverXmlNames.ElemIviComClass, Namespace);
 
 			// Process the child elements
-			while (reader.Name != Xml.ElemIviComClass) {
+			while (reader.Name != DriverXmlNames.ElemIviComClass) {
 				ReadIviComClassElement(reader, cls);
 			}
 			reader.ReadEndElement();
@@ -334,11 +334,11 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="cls">The <see cref="IviComClass"/> into which to read the element information.</param>
 		private void ReadIviComClassElement(XmlReader reader, IviComClass cls) {
 			switch (reader.Name) {
-				case Xml.ElemIviComBaseInterface: {
+				case DriverXmlNames.ElemIviComBaseInterface: {
 					ReadIviComBaseInterface(reader, cls);
 					break;
 				}
-				case Xml.ElemCustomField: {
+				case DriverXmlNames.ElemCustomField: {
 					ReadCustomField(reader, cls.CustomFields);
 					break;
 				}
@@ -359,15 +359,15 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="cls">The <see cref="IviComClass"/> into which to read the element information.</param>
 		protected virtual void ReadIviComBaseInterface(XmlReader reader, IviComClass cls) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (cls == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameClass);
+				throw new ArgumentNullException(ArgumentNames.ArgNameClass);
 			}
 
 			// The Interface attribute may be absent. In that case the base interface is still
 			// added to the list, with a null name.
-			string defaultIntf = reader.GetAttribute(Xml.AttrInterface);
+			string defaultIntf = reader.GetAttribute(DriverXmlNames.AttrInterface);
 			IviComInterface baseIntf = new IviComInterface();
 			baseIntf.Name = defaultIntf;
 			cls.BaseInterfaces.Add(baseIntf);
@@ -379,7 +379,7 @@ namespace ZennoVex.Nimbus.Serialization {
 			}
 			// A non-empty BaseInterface is expected to hold no child content. ReadEndElement right
 			// after the start tag throws if anything other than whitespace sits between them.
-			reader.ReadStartElement(Xml.ElemIviComBaseInterface, Namespace);
+			reader.ReadStartElement(DriverXmlNames.ElemIviComBaseInterface, Namespace);
 			reader.ReadEndElement();
 		}
 
@@ -391,10 +391,10 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="typeLib">The <see cref="IviComTypeLibrary"/> containing the IVI-COM interface to read.</param>
 		protected virtual void ReadIviComInterface(XmlReader reader, IviComTypeLibrary typeLib) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (typeLib == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameTypeLib);
+				throw new ArgumentNullException(ArgumentNames.ArgNameTypeLib);
 			}
 			
 			IviComInterface intf = new IviComInterface();
@@ -414,29 +414,29 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="intf">The <see cref="IviComInterface"/> into which to read the attribute information.</param>
 		protected virtual void ReadIviComInterfaceAttributes(XmlReader reader, IviComTypeLibrary typeLib, IviComInterface intf) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (typeLib == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameTypeLib);
+				throw new ArgumentNullException(ArgumentNames.ArgNameTypeLib);
 			}
 			if (intf == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameIntf);
+				throw new ArgumentNullException(ArgumentNames.ArgNameIntf);
 			}
 
 			ReadIviComUserDefinedTypeAttributes(reader, typeLib, intf);
 			// Published is required. Boolean.Parse throws on null or on text other than "True" or
 			// "False", in any letter case.
-			intf.Published = Boolean.Parse(reader.GetAttribute(Xml.AttrPublished));
+			intf.Published = Boolean.Parse(reader.GetAttribute(DriverXmlNames.AttrPublished));
 
 			// The base and replaced interfaces are optional, name-only placeholders. Each is set
 			// only when its attribute exists, and an empty string still creates one.
-			string baseIntf = reader.GetAttribute(Xml.AttrBaseInterface);
+			string baseIntf = reader.GetAttribute(DriverXmlNames.AttrBaseInterface);
 			if (baseIntf != null) {
 				intf.BaseInterface = new IviComInterface();
 				intf.BaseInterface.Name = baseIntf;
 			}
 
-			string replacedIntf = reader.GetAttribute(Xml.AttrReplacedInterface);
+			string replacedIntf = reader.GetAttribute(DriverXmlNames.AttrReplacedInterface);
 			if (replacedIntf != null) {
 				intf.ReplacedInterface = new IviComInterface();
 				intf.ReplacedInterface.Name = replacedIntf;
@@ -451,10 +451,10 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="intf">The <see cref="IviComInterface"/> into which to read the element information.</param>
 		protected virtual void ReadIviComInterfaceElements(XmlReader reader, IviComInterface intf) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (intf == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameIntf);
+				throw new ArgumentNullException(ArgumentNames.ArgNameIntf);
 			}
 
 			// The Interface element can be empty, in which case there won't be any child elements for it
@@ -464,10 +464,10 @@ namespace ZennoVex.Nimbus.Serialization {
 				reader.Read();
 				return;
 			}
-			reader.ReadStartElement(Xml.ElemIviComInterface, Namespace);
+			reader.ReadStartElement(DriverXmlNames.ElemIviComInterface, Namespace);
 
 			// Process the child elements
-			while (reader.Name != Xml.ElemIviComInterface) {
+			while (reader.Name != DriverXmlNames.ElemIviComInterface) {
 				ReadIviComInterfaceElement(reader, intf);
 			}
 			reader.ReadEndElement();
@@ -481,18 +481,18 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="intf">The <see cref="IviComInterface"/> into which to read the element information.</param>
 		protected virtual void ReadIviComInterfaceElement(XmlReader reader, IviComInterface intf) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (intf == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameIntf);
+				throw new ArgumentNullException(ArgumentNames.ArgNameIntf);
 			}
 			
 			switch (reader.Name) {
-				case Xml.ElemIviComMethod: {
+				case DriverXmlNames.ElemIviComMethod: {
 					ReadIviComMethod(reader, intf);
 					break;
 				}
-				case Xml.ElemIviComProperty: {
+				case DriverXmlNames.ElemIviComProperty: {
 					ReadIviComProperty(reader, intf);
 					break;
 				}
@@ -512,14 +512,14 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="type">The <see cref="IviComUserDefinedType"/> into which to read the element information.</param>
 		protected virtual void ReadIviComUserDefinedTypeElement(XmlReader reader, IviComUserDefinedType type) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (type == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameType);
+				throw new ArgumentNullException(ArgumentNames.ArgNameType);
 			}
 
 			switch (reader.Name) {
-				case Xml.ElemCustomField: {
+				case DriverXmlNames.ElemCustomField: {
 					ReadCustomField(reader, type.CustomFields);
 					break;
 				}
@@ -538,10 +538,10 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="intf">The <see cref="IviComInterface"/> containing the IVI-COM method to read.</param>
 		protected virtual void ReadIviComMethod(XmlReader reader, IviComInterface intf) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (intf == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameIntf);
+				throw new ArgumentNullException(ArgumentNames.ArgNameIntf);
 			}
 
 			IviComMethod meth = new IviComMethod();
@@ -562,26 +562,26 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="meth">The <see cref="IviComMethod"/> into which to read the element information.</param>
 		protected virtual void ReadIviComMethodAttributes(XmlReader reader, IviComMethod meth) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (meth == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameMeth);
+				throw new ArgumentNullException(ArgumentNames.ArgNameMeth);
 			}
 
 			ReadIviComMethodAndPropertyBaseAttributes(reader, meth);
 			// ReturnValueIsArray, Kind, IdlIndex, UseStandardPreamble and InitRequired are
 			// required. A missing attribute makes Parse or Enum.Parse throw.
-			meth.ReturnValueIsArray = Boolean.Parse(reader.GetAttribute(Xml.AttrReturnValueIsArray));
+			meth.ReturnValueIsArray = Boolean.Parse(reader.GetAttribute(DriverXmlNames.AttrReturnValueIsArray));
 			// Enum.Parse here is case-sensitive and also accepts numeric strings. A name that is
 			// not a FunctionKind member throws ArgumentException.
-			meth.Kind = (FunctionKind) Enum.Parse(typeof(FunctionKind), reader.GetAttribute(Xml.AttrKind));
-			meth.IdlIndex = Int32.Parse(reader.GetAttribute(Xml.AttrIdlIndex), CultureInfo.InvariantCulture);
-			meth.UseStandardPreamble = Boolean.Parse(reader.GetAttribute(Xml.AttrUseStandardPreamble));
-			meth.InitRequired = Boolean.Parse(reader.GetAttribute(Xml.AttrInitRequired));
-			meth.ReturnValueHelpSummary = reader.GetAttribute(Xml.AttrReturnValueHelpSummary);
+			meth.Kind = (FunctionKind) Enum.Parse(typeof(FunctionKind), reader.GetAttribute(DriverXmlNames.AttrKind));
+			meth.IdlIndex = Int32.Parse(reader.GetAttribute(DriverXmlNames.AttrIdlIndex), CultureInfo.InvariantCulture);
+			meth.UseStandardPreamble = Boolean.Parse(reader.GetAttribute(DriverXmlNames.AttrUseStandardPreamble));
+			meth.InitRequired = Boolean.Parse(reader.GetAttribute(DriverXmlNames.AttrInitRequired));
+			meth.ReturnValueHelpSummary = reader.GetAttribute(DriverXmlNames.AttrReturnValueHelpSummary);
 
 			// If the return value type is specified, then create an IVI-COM type for it
-			string returnValueTypeName = reader.GetAttribute(Xml.AttrReturnValueType);
+			string returnValueTypeName = reader.GetAttribute(DriverXmlNames.AttrReturnValueType);
 			// Unlike the interface placeholders, an empty string counts as absent here, so
 			// ReturnValueType stays null for both a missing and an empty attribute.
 			if (!String.IsNullOrEmpty(returnValueTypeName)) {
@@ -591,7 +591,7 @@ namespace ZennoVex.Nimbus.Serialization {
 			}
 			
 			// If the IVI-C function is specified, then create an IVI-C function object for it
-			string iviCFunctionName = reader.GetAttribute(Xml.AttrIviCFunction);
+			string iviCFunctionName = reader.GetAttribute(DriverXmlNames.AttrIviCFunction);
 			// The linked C function is a name-only placeholder. Its other members are left unset
 			// here.
 			if (!String.IsNullOrEmpty(iviCFunctionName)) {
@@ -600,7 +600,7 @@ namespace ZennoVex.Nimbus.Serialization {
 			}
 
 			// If the IVI-C return type is specified, then create an IVI-C type for it
-			string iviCReturnValueParameterName = reader.GetAttribute(Xml.AttrReturnValueIviCParameter);
+			string iviCReturnValueParameterName = reader.GetAttribute(DriverXmlNames.AttrReturnValueIviCParameter);
 			if (!String.IsNullOrEmpty(iviCReturnValueParameterName)) {
 				meth.ReturnValueIviCParameter = new IviCFunctionParameter();
 				meth.ReturnValueIviCParameter.Name = iviCReturnValueParameterName;
@@ -615,25 +615,25 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="methOrProp">The method or property to update based on the attributes from the serialized file.</param>
 		protected virtual void ReadIviComMethodAndPropertyBaseAttributes(XmlReader reader, IviComMethodAndPropertyBase methOrProp) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (methOrProp == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameMethOrProp);
+				throw new ArgumentNullException(ArgumentNames.ArgNameMethOrProp);
 			}
 
 			// Id is required for methods and properties alike, because Guid(string) throws on
 			// null.
-			methOrProp.Name = reader.GetAttribute(Xml.AttrName);
-			methOrProp.Id = new Guid(reader.GetAttribute(Xml.AttrId));
-			methOrProp.HelpSummary = reader.GetAttribute(Xml.AttrHelpSummary);
-			string helpContextId = reader.GetAttribute(Xml.AttrHelpContextId);
+			methOrProp.Name = reader.GetAttribute(DriverXmlNames.AttrName);
+			methOrProp.Id = new Guid(reader.GetAttribute(DriverXmlNames.AttrId));
+			methOrProp.HelpSummary = reader.GetAttribute(DriverXmlNames.AttrHelpSummary);
+			string helpContextId = reader.GetAttribute(DriverXmlNames.AttrHelpContextId);
 			// HelpContextId is optional. It is parsed only when present, and then invariantly.
 			if (helpContextId  != null) {
 				methOrProp.HelpContextId = Int32.Parse(helpContextId, CultureInfo.InvariantCulture);
 			}
 
 			// If the RepCap is specified, then create a repeated capability object for it
-			string repCap = reader.GetAttribute(Xml.AttrAssociatedRepeatedCapability);
+			string repCap = reader.GetAttribute(DriverXmlNames.AttrAssociatedRepeatedCapability);
 			// The repeated capability and the capability group are name-only placeholders. An
 			// empty string leaves them null.
 			if (!String.IsNullOrEmpty(repCap)) {
@@ -642,14 +642,14 @@ namespace ZennoVex.Nimbus.Serialization {
 			}
 
 			// If a cap group is specified, then create a capability group object for it
-			string capGroup = reader.GetAttribute(Xml.AttrCapabilityGroup);
+			string capGroup = reader.GetAttribute(DriverXmlNames.AttrCapabilityGroup);
 			if (!String.IsNullOrEmpty(capGroup)) {
 				methOrProp.CapabilityGroup = new CapabilityGroup();
 				methOrProp.CapabilityGroup.Name = capGroup;
 			}
 
 			// If the implementation style is specified, then use that value to create the enum
-			string implStyle = reader.GetAttribute(Xml.AttrImplementationStyle);
+			string implStyle = reader.GetAttribute(DriverXmlNames.AttrImplementationStyle);
 			if (!String.IsNullOrEmpty(implStyle)) {
 				// ImplementationStyle is optional. An unknown name throws, while a missing or
 				// empty one leaves the default value in place.
@@ -665,10 +665,10 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="meth">The <see cref="IviComMethod"/> into which to read the element information.</param>
 		protected virtual void ReadIviComMethodElements(XmlReader reader, IviComMethod meth) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (meth == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameMeth);
+				throw new ArgumentNullException(ArgumentNames.ArgNameMeth);
 			}
 
 			// The Method element can be empty, in which case there won't be any child elements for it
@@ -677,10 +677,10 @@ namespace ZennoVex.Nimbus.Serialization {
 				reader.Read();
 				return;
 			}
-			reader.ReadStartElement(Xml.ElemIviComMethod, Namespace);
+			reader.ReadStartElement(DriverXmlNames.ElemIviComMethod, Namespace);
 
 			// Process the child elements
-			while (reader.Name != Xml.ElemIviComMethod) {
+			while (reader.Name != DriverXmlNames.ElemIviComMethod) {
 				ReadIviComMethodElement(reader, meth);
 			}
 			reader.ReadEndElement();
@@ -694,14 +694,14 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="meth">The <see cref="IviComMethod"/> into which to read the element information.</param>
 		protected virtual void ReadIviComMethodElement(XmlReader reader, IviComMethod meth) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (meth == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameMeth);
+				throw new ArgumentNullException(ArgumentNames.ArgNameMeth);
 			}
 			
 			switch (reader.Name) {
-				case Xml.ElemMethodInstrumentCommand: {
+				case DriverXmlNames.ElemMethodInstrumentCommand: {
 					// InstrumentCommand elements exist only on methods. Everything else goes to
 					// the reader shared with properties.
 					ReadMethodInstrumentCommand(reader, meth.InstrumentCommandMap);
@@ -722,22 +722,22 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="methOrProp">The method or property to update based on the information from the metadata file.</param>
 		protected virtual void ReadIviComMethodAndPropertyBaseElement(XmlReader reader, IviComMethodAndPropertyBase methOrProp) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (methOrProp == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameMethOrProp);
+				throw new ArgumentNullException(ArgumentNames.ArgNameMethOrProp);
 			}
 
 			switch (reader.Name) {
-				case Xml.ElemIviComParameter: {
+				case DriverXmlNames.ElemIviComParameter: {
 					ReadIviComParameter(reader, methOrProp);
 					break;
 				}
-				case Xml.ElemCustomField: {
+				case DriverXmlNames.ElemCustomField: {
 					ReadCustomField(reader, methOrProp.CustomFields);
 					break;
 				}
-				case Xml.ElemSupported: {
+				case DriverXmlNames.ElemSupported: {
 					ReadSupported(reader, methOrProp.SupportedMap);
 					break;
 				}
@@ -757,10 +757,10 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="parentMethodOrProperty">The <see cref="IviComMethod"/> containing the IVI-COM Parameter to read.</param>
 		protected virtual void ReadIviComParameter(XmlReader reader, IviComMethodAndPropertyBase parentMethodOrProperty) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (parentMethodOrProperty == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameParentMethodOrProperty);
+				throw new ArgumentNullException(ArgumentNames.ArgNameParentMethodOrProperty);
 			}
 
 			IviComParameter param = new IviComParameter();
@@ -780,24 +780,24 @@ namespace ZennoVex.Nimbus.Serialization {
 		/// <param name="param">The <see cref="IviComParameter"/> into which to read the element information.</param>
 		protected virtual void ReadIviComParameterAttributes(XmlReader reader, IviComParameter param) {
 			if (reader == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameReader);
+				throw new ArgumentNullException(ArgumentNames.ArgNameReader);
 			}
 			if (param == null) {
-				throw new ArgumentNullException(AppStrings.ArgNameParam);
+				throw new ArgumentNullException(ArgumentNames.ArgNameParam);
 			}
 
-			param.Name = reader.GetAttribute(Xml.AttrName);
+			param.Name = reader.GetAttribute(DriverXmlNames.AttrName);
 			// IsArray, Direction, Kind, AllowNull and Id are required. Each Parse or Guid call
 			// throws when its attribute is missing.
-			param.IsArray = Boolean.Parse(reader.GetAttribute(Xml.AttrIsArray));
-			param.Direction = (ParameterDirection) Enum.Parse(typeof(ParameterDirection), reader.GetAttribute(Xml.AttrDirection));
-			param.Kind = (ParameterKind) Enum.Parse(typeof(ParameterKind), reader.GetAttribute(Xml.AttrKind));
-			param.AllowNull = Boolean.Parse(reader.GetAttribute(Xml.AttrAllowNull));
-			param.Id = new Guid(reader.GetAttribute(Xml.AttrId));
-			param.HelpSummary = reader.GetAttribute(Xml.AttrHelpSummary);
+			param.IsArray = Boolean.Parse(reader.GetAttribute(DriverXmlNames.AttrIsArray));
+			param.Direction = (ParameterDirection) Enum.Parse(typeof(ParameterDirection), reader.GetAttribute(DriverXmlNames.AttrDirection));
+			param.Kind = (ParameterKind) Enum.Parse(typeof(ParameterKind), reader.GetAttribute(DriverXmlNames.AttrKind));
+			param.AllowNull = Boolean.Parse(reader.GetAttribute(DriverXmlNames.AttrAllowNull));
+			param.Id = new Guid(reader.GetAttribute(DriverXmlNames.AttrId));
+			param.HelpSummary = reader.GetAttribute(DriverXmlNames.AttrHelpSummary);
 
 			// If the IVI-C parameter is specified, then create an IVI-C function parameter object for it
-			string iviCParameterName = reader.GetAttribute(Xml.AttrIviCParameter);
+			string iviCParameterName = reader.GetAttribute(DriverXmlNames.AttrIviCParameter);
 			// The three C-side parameter links are independent, name-only placeholders. Any subset
 			// can be present, and an empty string leaves that link null.
 			if (!String.IsNullOrEmpty(iviCParameterName)) {
@@ -806,21 +806,21 @@ namespace ZennoVex.Nimbus.Serialization {
 			}
 
 			// If the IVI-C getter parameter is specified, then create an IVI-C function parameter object for it
-			string iviCGetterParameterName = reader.GetAttribute(Xml.AttrIviCGetterParameter);
+			string iviCGetterParameterName = reader.GetAttribute(DriverXmlNames.AttrIviCGetterParameter);
 			if (!String.IsNullOrEmpty(iviCGetterParameterName)) {
 				param.IviCGetterParameter = new IviCFunctionParameter();
 				param.IviCGetterParameter.Name = iviCGetterParameterName;
 			}
 			
 			// If the IVI-C setter parameter is specified, then create an IVI-C function parameter object for it
-			string iviCSetterParameterName = reader.GetAttribute(Xml.AttrIviCSetterParameter);
+			string iviCSetterParameterName = reader.GetAttribute(DriverXmlNames.AttrIviCSetterParameter);
 			if (!String.IsNullOrEmpty(iviCSetterParameterName)) {
 				param.IviCSetterParameter = new IviCFunctionParameter();
 				param.IviCSetterParameter.Name = iviCSetterParameterName;
 			}
 			
 			// If the type attribute is present, then this parameter is an enum or an enum array, so create an IVI-COM enum for it
-			string enumName = reader.GetAttribute(Xml.AttrType);
+			string enumName = reader.GetAttribute(DriverXmlNames.AttrType);
 			// When the type attribute is present, the parameter type is always an IviComEnum. When
 			// it is absent or empty, Type is not set.
 			if (!String.IsNullOrEmpty(enumName)) {

@@ -189,16 +189,16 @@ namespace ZennoVex.Nimbus.Serialization
             {
                 switch (reader.Name)
                 {
-                    case Scxml.ProjectSettingsElementName:
+                    case ProjectXmlNames.ProjectSettingsElementName:
                         ReadProjectSettings(reader);
                         break;
-                    case Scxml.IviNetDriverElementName:
+                    case ProjectXmlNames.IviNetDriverElementName:
                         ReadIviNetDriver(reader, Driver);
                         break;
-                    case Scxml.IviComDriverElementName:
+                    case ProjectXmlNames.IviComDriverElementName:
                         ReadIviComDriver(reader, Driver);
                         break;
-                    case Scxml.IviCDriverElementName:
+                    case ProjectXmlNames.IviCDriverElementName:
                         ReadIviCDriver(reader, Driver);
                         break;
                 }
@@ -227,45 +227,45 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("reader");
             }
 
-            Driver.Name = reader.GetAttribute(Scxml.ProjectNameAttribute);
+            Driver.Name = reader.GetAttribute(ProjectXmlNames.ProjectNameAttribute);
             // Guid parsing accepts the standard formats; an empty or malformed id throws and
             // aborts the import.
-            Driver.Id = new Guid(reader.GetAttribute(Scxml.IdAttribute));
-            Driver.Vendor = reader.GetAttribute(Scxml.VendorAttribute);
+            Driver.Id = new Guid(reader.GetAttribute(ProjectXmlNames.IdAttribute));
+            Driver.Vendor = reader.GetAttribute(ProjectXmlNames.VendorAttribute);
             Driver.InstrumentManufacturer =
-                reader.GetAttribute(Scxml.InstrumentManufacturerAttribute);
-            Driver.Copyright = reader.GetAttribute(Scxml.CopyrightAttribute);
+                reader.GetAttribute(ProjectXmlNames.InstrumentManufacturerAttribute);
+            Driver.Copyright = reader.GetAttribute(ProjectXmlNames.CopyrightAttribute);
             Driver.DefaultInstrumentModel =
-                reader.GetAttribute(Scxml.DefaultInstrumentModelAttribute);
+                reader.GetAttribute(ProjectXmlNames.DefaultInstrumentModelAttribute);
             // bool.Parse accepts only "True" or "False" in any case, not the XML forms "1" and
             // "0".
             Driver.ScpiCompliant =
-                bool.Parse(reader.GetAttribute(Scxml.ScpiCompliantAttribute));
+                bool.Parse(reader.GetAttribute(ProjectXmlNames.ScpiCompliantAttribute));
             Driver.GenerateSimulationCode =
-                bool.Parse(reader.GetAttribute(Scxml.GenerateSimulationCodeAttribute));
-            Driver.HelpSupportEmail = reader.GetAttribute(Scxml.HelpSupportEmailAttribute);
+                bool.Parse(reader.GetAttribute(ProjectXmlNames.GenerateSimulationCodeAttribute));
+            Driver.HelpSupportEmail = reader.GetAttribute(ProjectXmlNames.HelpSupportEmailAttribute);
 
             // Signing mode attribute
             Driver.AssemblySigning = (AssemblySigningMode)Enum.Parse(
-                typeof(AssemblySigningMode), reader.GetAttribute(Scxml.AssemblyScxmlAttribute));
+                typeof(AssemblySigningMode), reader.GetAttribute(ProjectXmlNames.AssemblySigningAttribute));
 
-            Driver.PublicKeyFilePath = reader.GetAttribute(Scxml.PublicKeyFileAttribute);
-            Driver.PrivateKeyFilePath = reader.GetAttribute(Scxml.PrivateKeyFileAttribute);
+            Driver.PublicKeyFilePath = reader.GetAttribute(ProjectXmlNames.PublicKeyFileAttribute);
+            Driver.PrivateKeyFilePath = reader.GetAttribute(ProjectXmlNames.PrivateKeyFileAttribute);
 
             Driver.CommandDefaultIntegerSpecifier =
-                reader.GetAttribute(Scxml.CommandDefaultIntegerSpecifierAttribute);
+                reader.GetAttribute(ProjectXmlNames.CommandDefaultIntegerSpecifierAttribute);
             Driver.CommandDefaultFloatSpecifier =
-                reader.GetAttribute(Scxml.CommandDefaultFloatSpecifierAttribute);
+                reader.GetAttribute(ProjectXmlNames.CommandDefaultFloatSpecifierAttribute);
             Driver.CommandDefaultBooleanTrue =
-                reader.GetAttribute(Scxml.CommandDefaultBooleanTrueAttribute);
+                reader.GetAttribute(ProjectXmlNames.CommandDefaultBooleanTrueAttribute);
             Driver.CommandDefaultBooleanFalse =
-                reader.GetAttribute(Scxml.CommandDefaultBooleanFalseAttribute);
+                reader.GetAttribute(ProjectXmlNames.CommandDefaultBooleanFalseAttribute);
             Driver.ResponseDefaultIntegerSpecifier =
-                reader.GetAttribute(Scxml.ResponseDefaultIntegerSpecifierAttribute);
+                reader.GetAttribute(ProjectXmlNames.ResponseDefaultIntegerSpecifierAttribute);
             Driver.ResponseDefaultFloatSpecifier =
-                reader.GetAttribute(Scxml.ResponseDefaultFloatSpecifierAttribute);
+                reader.GetAttribute(ProjectXmlNames.ResponseDefaultFloatSpecifierAttribute);
             Driver.ResponseDefaultStringSpecifier =
-                reader.GetAttribute(Scxml.ResponseDefaultStringSpecifierAttribute);
+                reader.GetAttribute(ProjectXmlNames.ResponseDefaultStringSpecifierAttribute);
         }
 
         protected virtual void ReadProjectSettingsElements(XmlReader reader)
@@ -281,11 +281,11 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement(Scxml.ProjectSettingsElementName, Namespace);
+            reader.ReadStartElement(ProjectXmlNames.ProjectSettingsElementName, Namespace);
 
             // Each child handler must leave the reader on the next sibling or on the closing
             // settings tag.
-            while (reader.Name != Scxml.ProjectSettingsElementName)
+            while (reader.Name != ProjectXmlNames.ProjectSettingsElementName)
             {
                 ReadProjectSettingsElement(reader);
             }
@@ -302,22 +302,22 @@ namespace ZennoVex.Nimbus.Serialization
 
             switch (reader.Name)
             {
-                case Scxml.SourceCodeControlElementName:
+                case ProjectXmlNames.SourceCodeControlElementName:
                     ReadSourceCodeControl(reader, Driver.Scc);
                     break;
-                case Scxml.InstrumentFamilyElementName:
+                case ProjectXmlNames.InstrumentFamilyElementName:
                     ReadInstrumentFamily(reader);
                     break;
-                case Scxml.CustomCodeElementName:
-                    ReadCustomCode(reader);
+                case ProjectXmlNames.LxiElementName:
+                    ReadLxi(reader);
                     break;
-                case Scxml.IviInstrumentClassElementName:
+                case ProjectXmlNames.IviInstrumentClassElementName:
                     ReadIviInstrumentClass(reader);
                     break;
-                case Scxml.RepeatedCapabilitiesElementName:
+                case ProjectXmlNames.RepeatedCapabilitiesElementName:
                     ReadRepeatedCapability(reader, Driver.RepeatedCapabilities);
                     break;
-                case Scxml.DesignValidationElementName:
+                case ProjectXmlNames.DesignValidationElementName:
                     ReadDesignValidation(reader, Driver.DesignValidation);
                     break;
 
@@ -336,10 +336,10 @@ namespace ZennoVex.Nimbus.Serialization
             }
 
             // Attributes are captured before the reader advances; missing ones are stored as null.
-            scc.Provider = reader.GetAttribute(Scxml.ProviderAttribute);
-            scc.ProjectName = reader.GetAttribute(Scxml.ProjectNameAttribute);
-            scc.LocalPath = reader.GetAttribute(Scxml.LocalPathAttribute);
-            scc.AuxPath = reader.GetAttribute(Scxml.AuxPathAttribute);
+            scc.Provider = reader.GetAttribute(ProjectXmlNames.ProviderAttribute);
+            scc.ProjectName = reader.GetAttribute(ProjectXmlNames.ProjectNameAttribute);
+            scc.LocalPath = reader.GetAttribute(ProjectXmlNames.LocalPathAttribute);
+            scc.AuxPath = reader.GetAttribute(ProjectXmlNames.AuxPathAttribute);
 
             if (reader.IsEmptyElement)
             {
@@ -349,7 +349,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // Any content of a non-empty element is not expected; ReadEndElement throws if a child
             // is present.
-            reader.ReadStartElement(Scxml.SourceCodeControlElementName, Namespace);
+            reader.ReadStartElement(ProjectXmlNames.SourceCodeControlElementName, Namespace);
             reader.ReadEndElement();
         }
 
@@ -361,7 +361,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
 
             InstrumentFamily instrumentFamily = new InstrumentFamily();
-            instrumentFamily.Name = reader.GetAttribute(Scxml.NameAttribute);
+            instrumentFamily.Name = reader.GetAttribute(ProjectXmlNames.NameAttribute);
 
             if (reader.IsEmptyElement)
             {
@@ -369,24 +369,24 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement(Scxml.InstrumentFamilyElementName, Namespace);
+                reader.ReadStartElement(ProjectXmlNames.InstrumentFamilyElementName, Namespace);
 
                 // Each child is taken as a model by its name attribute, whatever its element name,
                 // and empty and non-empty forms add the same entry.
-                while (reader.Name != Scxml.InstrumentFamilyElementName)
+                while (reader.Name != ProjectXmlNames.InstrumentFamilyElementName)
                 {
                     if (reader.IsEmptyElement)
                     {
-                        string model = reader.GetAttribute(Scxml.NameAttribute);
+                        string model = reader.GetAttribute(ProjectXmlNames.NameAttribute);
                         instrumentFamily.Models.Add(model);
                         reader.Read();
                     }
                     else
                     {
-                        string model = reader.GetAttribute(Scxml.NameAttribute);
+                        string model = reader.GetAttribute(ProjectXmlNames.NameAttribute);
                         instrumentFamily.Models.Add(model);
 
-                        reader.ReadStartElement(Scxml.ModelElementName, Namespace);
+                        reader.ReadStartElement(ProjectXmlNames.ModelElementName, Namespace);
                         reader.ReadEndElement();
                     }
                 }
@@ -397,7 +397,7 @@ namespace ZennoVex.Nimbus.Serialization
             Driver.InstrumentFamilies.Add(instrumentFamily);
         }
 
-        private void ReadCustomCode(XmlReader reader)
+        private void ReadLxi(XmlReader reader)
         {
             if (reader.IsEmptyElement)
             {
@@ -405,19 +405,19 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement(Scxml.CustomCodeElementName);
+            reader.ReadStartElement(ProjectXmlNames.LxiElementName);
 
             // Unmatched children fall through to continue without moving the reader, so progress
-            // depends on the schema allowing only the using and member elements here.
-            while (reader.Name != Scxml.CustomCodeElementName)
+            // depends on the schema allowing only the LXICapabilities and IviLxiSync elements here.
+            while (reader.Name != ProjectXmlNames.LxiElementName)
             {
                 switch (reader.Name)
                 {
-                    case Scxml.CustomCodeUsingElementName:
-                        ReadCustomCodeUsingElement(reader );
+                    case ProjectXmlNames.LxiCapabilitiesElementName:
+                        ReadLxiCapabilities(reader );
                         continue;
-                    case Scxml.CustomCodeMemberElementName:
-                        ReadCustomCodeMemberElement(reader );
+                    case ProjectXmlNames.IviLxiSyncElementName:
+                        ReadIviLxiSync(reader );
                         continue;
                     default:
                         continue;
@@ -427,14 +427,14 @@ namespace ZennoVex.Nimbus.Serialization
             reader.ReadEndElement();
         }
 
-        private void ReadCustomCodeUsingElement(XmlReader reader )
+        private void ReadLxiCapabilities(XmlReader reader )
         {
             // Enum.Parse is case-sensitive here and also accepts comma-separated flag names, which
             // are combined.
             LxiCapabilities capability = (LxiCapabilities)Enum.Parse(
-                typeof(LxiCapabilities), reader.GetAttribute(Scxml.NameAttribute));
+                typeof(LxiCapabilities), reader.GetAttribute(ProjectXmlNames.NameAttribute));
 
-            bool supported = bool.Parse(reader.GetAttribute(Scxml.IsSupportedAttribute));
+            bool supported = bool.Parse(reader.GetAttribute(ProjectXmlNames.IsSupportedAttribute));
             // Capabilities are only ever ORed in, so a false value never clears a flag set
             // earlier.
             if (supported)
@@ -448,11 +448,11 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement(Scxml.CustomCodeUsingElementName, Namespace);
+            reader.ReadStartElement(ProjectXmlNames.LxiCapabilitiesElementName, Namespace);
             reader.ReadEndElement();
         }
 
-        private void ReadCustomCodeMemberElement(XmlReader reader )
+        private void ReadIviLxiSync(XmlReader reader )
         {
             LxiSyncSpecificationInfo syncSpecInfo = new LxiSyncSpecificationInfo();
             ReadIviLxiSyncAttributes(reader, syncSpecInfo);
@@ -463,27 +463,27 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement(Scxml.CustomCodeMemberElementName, Namespace);
+                reader.ReadStartElement(ProjectXmlNames.IviLxiSyncElementName, Namespace);
 
                 // Unknown child names are not skipped; the reader must already be positioned on
                 // one of the four handled elements or the loop never ends.
-                while (reader.Name != Scxml.CustomCodeMemberElementName)
+                while (reader.Name != ProjectXmlNames.IviLxiSyncElementName)
                 {
                     switch (reader.Name)
                     {
-                        case Scxml.CustomCodeMemberNetClassElementName:
+                        case ProjectXmlNames.IviNetInstrumentClassElementName:
                             syncSpecInfo.IviNet = new IviNetInstrumentClassInfo();
                             ReadIviNetInstrumentClass(reader, syncSpecInfo.IviNet);
                             continue;
-                        case Scxml.CustomCodeMemberComClassElementName:
+                        case ProjectXmlNames.IviComInstrumentClassElementName:
                             syncSpecInfo.IviCom = new IviComInstrumentClassInfo();
                             ReadIviComInstrumentClass(reader, syncSpecInfo.IviCom);
                             continue;
-                        case Scxml.CustomCodeMemberCClassElementName:
+                        case ProjectXmlNames.IviCInstrumentClassElementName:
                             syncSpecInfo.IviC = new IviCInstrumentClassInfo();
                             ReadIviCInstrumentClass(reader, syncSpecInfo.IviC);
                             continue;
-                        case Scxml.CustomCodeMemberCapabilitiesGroupElementName:
+                        case ProjectXmlNames.IviCapabilityGroupElementName:
                             ReadCapabilityGroup(reader, syncSpecInfo);
                             continue;
                         default:
@@ -509,10 +509,10 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("info");
             }
 
-            info.Name = reader.GetAttribute(Scxml.NameAttribute);
+            info.Name = reader.GetAttribute(ProjectXmlNames.NameAttribute);
             // Version needs at least major.minor, for example "1.0"; a single number like "1"
             // throws.
-            info.Version = new Version(reader.GetAttribute(Scxml.VersionAttribute));
+            info.Version = new Version(reader.GetAttribute(ProjectXmlNames.VersionAttribute));
         }
 
         protected virtual void ReadIviNetInstrumentClass(
@@ -527,9 +527,9 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("info");
             }
 
-            info.AssemblyName = reader.GetAttribute(Scxml.AssemblyNameAttribute);
+            info.AssemblyName = reader.GetAttribute(ProjectXmlNames.AssemblyNameAttribute);
 
-            string rootInterfaceName = reader.GetAttribute(Scxml.RootInterfaceAttribute);
+            string rootInterfaceName = reader.GetAttribute(ProjectXmlNames.RootInterfaceAttribute);
             // An absent or empty root interface leaves RootInterface unchanged.
             if (!string.IsNullOrEmpty(rootInterfaceName))
             {
@@ -545,7 +545,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement(Scxml.CustomCodeMemberNetClassElementName,
+                reader.ReadStartElement(ProjectXmlNames.IviNetInstrumentClassElementName,
                     Namespace);
                 reader.ReadEndElement();
             }
@@ -563,10 +563,10 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("info");
             }
 
-            info.TypeLibName = reader.GetAttribute(Scxml.TypeLibNameAttribute);
-            info.CategoryId = new Guid(reader.GetAttribute(Scxml.CategoryIdAttribute));
+            info.TypeLibName = reader.GetAttribute(ProjectXmlNames.TypeLibNameAttribute);
+            info.CategoryId = new Guid(reader.GetAttribute(ProjectXmlNames.CategoryIdAttribute));
 
-            string rootInterfaceName = reader.GetAttribute(Scxml.RootInterfaceAttribute);
+            string rootInterfaceName = reader.GetAttribute(ProjectXmlNames.RootInterfaceAttribute);
             if (!string.IsNullOrEmpty(rootInterfaceName))
             {
                 info.RootInterface = new IviComInterface {Name=rootInterfaceName};
@@ -579,7 +579,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement(Scxml.CustomCodeMemberComClassElementName,
+                reader.ReadStartElement(ProjectXmlNames.IviComInstrumentClassElementName,
                     Namespace);
                 reader.ReadEndElement();
             }
@@ -597,18 +597,18 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("info");
             }
 
-            info.Prefix = reader.GetAttribute(Scxml.PrefixAttribute);
+            info.Prefix = reader.GetAttribute(ProjectXmlNames.PrefixAttribute);
 
             // Invariant culture keeps parsing independent of the machine locale; values outside
             // the long range throw OverflowException.
             info.AttributeIdBase = long.Parse(
-                    reader.GetAttribute(Scxml.AttributeIdBaseAttribute),
+                    reader.GetAttribute(ProjectXmlNames.AttributeIdBaseAttribute),
                     CultureInfo.InvariantCulture);
             info.ErrorCodeBase = long.Parse(
-                    reader.GetAttribute(Scxml.ErrorCodeBaseAttribute),
+                    reader.GetAttribute(ProjectXmlNames.ErrorCodeBaseAttribute),
                     CultureInfo.InvariantCulture);
             info.WarningCodeBase = long.Parse(
-                    reader.GetAttribute(Scxml.WarningCodeBaseAttribute),
+                    reader.GetAttribute(ProjectXmlNames.WarningCodeBaseAttribute),
                     CultureInfo.InvariantCulture);
 
             if (reader.IsEmptyElement)
@@ -618,7 +618,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement(Scxml.CustomCodeMemberCClassElementName, Namespace);
+                reader.ReadStartElement(ProjectXmlNames.IviCInstrumentClassElementName, Namespace);
                 reader.ReadEndElement();
             }
         }
@@ -636,10 +636,10 @@ namespace ZennoVex.Nimbus.Serialization
 
             CapabilityGroup subSystem = new CapabilityGroup
             {
-                Name =  reader.GetAttribute(Scxml.NameAttribute),
+                Name =  reader.GetAttribute(ProjectXmlNames.NameAttribute),
                 ParentInstrumentClassName = info.Name,
-                Description = reader.GetAttribute(Scxml.DescriptionAttribute),
-                IsSupported = bool.Parse(reader.GetAttribute(Scxml.IsSupportedAttribute))
+                Description = reader.GetAttribute(ProjectXmlNames.DescriptionAttribute),
+                IsSupported = bool.Parse(reader.GetAttribute(ProjectXmlNames.IsSupportedAttribute))
             };
 
             if (reader.IsEmptyElement)
@@ -648,7 +648,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement(Scxml.CustomCodeMemberCapabilitiesGroupElementName,
+                reader.ReadStartElement(ProjectXmlNames.IviCapabilityGroupElementName,
                     Namespace);
                 reader.ReadEndElement();
             }
@@ -668,34 +668,34 @@ namespace ZennoVex.Nimbus.Serialization
             }
             else
             {
-                reader.ReadStartElement(Scxml.IviInstrumentClassElementName,
+                reader.ReadStartElement(ProjectXmlNames.IviInstrumentClassElementName,
                     Namespace);
 
                 // No default branch advances the reader, so an element name outside these four
                 // would stop this loop from ending.
-                while (reader.Name != Scxml.IviInstrumentClassElementName)
+                while (reader.Name != ProjectXmlNames.IviInstrumentClassElementName)
                 {
                     switch (reader.Name)
                     {
-                        case Scxml.CustomCodeMemberNetClassElementName:
+                        case ProjectXmlNames.IviNetInstrumentClassElementName:
                             instrumentClassInfo.IviNet =
                                 new IviNetInstrumentClassInfo();
                             ReadIviNetInstrumentClass(
                                 reader, instrumentClassInfo.IviNet);
                             continue;
-                        case Scxml.CustomCodeMemberComClassElementName:
+                        case ProjectXmlNames.IviComInstrumentClassElementName:
                             instrumentClassInfo.IviCom =
                                 new IviComInstrumentClassInfo();
                             ReadIviComInstrumentClass(
                                 reader, instrumentClassInfo.IviCom);
                             continue;
-                        case Scxml.CustomCodeMemberCClassElementName:
+                        case ProjectXmlNames.IviCInstrumentClassElementName:
                             instrumentClassInfo.IviC =
                                 new IviCInstrumentClassInfo();
                             ReadIviCInstrumentClass(
                                 reader, instrumentClassInfo.IviC);
                             continue;
-                        case Scxml.CustomCodeMemberCapabilitiesGroupElementName:
+                        case ProjectXmlNames.IviCapabilityGroupElementName:
                             ReadCapabilityGroup(reader, instrumentClassInfo);
                             continue;
                     }
@@ -719,8 +719,8 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("info");
             }
 
-            info.Name = reader.GetAttribute(Scxml.NameAttribute);
-            info.Version = new Version(reader.GetAttribute(Scxml.VersionAttribute));
+            info.Name = reader.GetAttribute(ProjectXmlNames.NameAttribute);
+            info.Version = new Version(reader.GetAttribute(ProjectXmlNames.VersionAttribute));
         }
 
         protected virtual void ReadDesignValidation(XmlReader reader,
@@ -737,7 +737,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // Enabled is read before the reader moves past the start tag.
             designValidation.Enabled =
-                bool.Parse(reader.GetAttribute(Scxml.EnabledAttribute));
+                bool.Parse(reader.GetAttribute(ProjectXmlNames.EnabledAttribute));
 
             if (reader.IsEmptyElement)
             {
@@ -745,9 +745,9 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement(Scxml.DesignValidationElementName, Namespace);
+            reader.ReadStartElement(ProjectXmlNames.DesignValidationElementName, Namespace);
 
-            while (reader.Name != Scxml.DesignValidationElementName)
+            while (reader.Name != ProjectXmlNames.DesignValidationElementName)
             {
                 ReadDesignValidationExcludedRule(reader, designValidation);
             }
@@ -768,7 +768,7 @@ namespace ZennoVex.Nimbus.Serialization
             }
 
             // The rule name is added as read, with no duplicate check in this method.
-            designValidation.ExcludedRules.Add(reader.GetAttribute(Scxml.NameAttribute));
+            designValidation.ExcludedRules.Add(reader.GetAttribute(ProjectXmlNames.NameAttribute));
 
             if (reader.IsEmptyElement)
             {
@@ -776,7 +776,7 @@ namespace ZennoVex.Nimbus.Serialization
                 return;
             }
 
-            reader.ReadStartElement(Scxml.ExcludeRuleElementName, Namespace);
+            reader.ReadStartElement(ProjectXmlNames.ExcludeRuleElementName, Namespace);
             reader.ReadEndElement();
         }
 

@@ -3,10 +3,10 @@ namespace ZennoVex.Nimbus.Serialization
     /// <summary>
     /// Element and attribute names of the project part of a design file, as XmlExporter writes them.
     /// </summary>
-    internal static class Scxml
+    internal static class ProjectXmlNames
     {
         public const string AssemblyNameAttribute = "AssemblyName";
-        public const string AssemblyScxmlAttribute = "AssemblySigning";
+        public const string AssemblySigningAttribute = "AssemblySigning";
         public const string AttributeIdBaseAttribute = "AttributeIdBase";
         public const string AuxPathAttribute = "AuxPath";
         public const string CategoryIdAttribute = "CategoryId";
@@ -15,13 +15,13 @@ namespace ZennoVex.Nimbus.Serialization
         public const string CommandDefaultFloatSpecifierAttribute = "CommandDefaultFloatSpecifier";
         public const string CommandDefaultIntegerSpecifierAttribute = "CommandDefaultIntegerSpecifier";
         public const string CopyrightAttribute = "Copyright";
-        public const string CustomCodeElementName = "LXI";
-        public const string CustomCodeMemberCClassElementName = "IviCInstrumentClass";
-        public const string CustomCodeMemberCapabilitiesGroupElementName = "IviCapabilityGroup";
-        public const string CustomCodeMemberComClassElementName = "IviComInstrumentClass";
-        public const string CustomCodeMemberElementName = "IviLxiSync";
-        public const string CustomCodeMemberNetClassElementName = "IviNetInstrumentClass";
-        public const string CustomCodeUsingElementName = "LXICapabilities";
+        public const string LxiElementName = "LXI";
+        public const string IviCInstrumentClassElementName = "IviCInstrumentClass";
+        public const string IviCapabilityGroupElementName = "IviCapabilityGroup";
+        public const string IviComInstrumentClassElementName = "IviComInstrumentClass";
+        public const string IviLxiSyncElementName = "IviLxiSync";
+        public const string IviNetInstrumentClassElementName = "IviNetInstrumentClass";
+        public const string LxiCapabilitiesElementName = "LXICapabilities";
         public const string DefaultInstrumentModelAttribute = "DefaultInstrumentModel";
         public const string DescriptionAttribute = "Description";
         public const string DesignValidationElementName = "DesignValidation";
@@ -63,7 +63,7 @@ namespace ZennoVex.Nimbus.Serialization
     /// <summary>
     /// Element and attribute names of the driver parts of a design file, as XmlExporter writes them.
     /// </summary>
-    internal static class Xml
+    internal static class DriverXmlNames
     {
         public const string AttrAllowNull = "AllowNull";
         public const string AttrAssemblyFileName = "AssemblyFileName";
@@ -122,7 +122,7 @@ namespace ZennoVex.Nimbus.Serialization
     /// <summary>
     /// Argument names given to ArgumentNullException.
     /// </summary>
-    internal static class AppStrings
+    internal static class ArgumentNames
     {
         public const string ArgNameClass = "class";
         public const string ArgNameInfo = "info";
