@@ -45,7 +45,7 @@ namespace ZennoVex.Nimbus.Properties
         internal static class ObjectModel
         {
             /// <summary>The XML namespace of an instrument-class design.</summary>
-            internal const string InstrumentClassHelpFilename = "http://www.example.example/schemas/InstrumentClassDriver";
+            internal const string InstrumentClassNamespace = "http://www.example.example/schemas/InstrumentClassDriver";
         }
     }
 }

@@ -20,7 +20,7 @@ namespace ZennoVex.Nimbus.Serialization
         /// Initializes a new instance of the <see cref="InstrumentClassXmlExporter"/> class.
         /// </summary>
         public InstrumentClassXmlExporter()
-            : base(EmbeddedResources.Common.InstrumentClassSchemaFilename, EmbeddedResources.ObjectModel.InstrumentClassHelpFilename)
+            : base(EmbeddedResources.Common.InstrumentClassSchemaFilename, EmbeddedResources.ObjectModel.InstrumentClassNamespace)
 		{
 		}
 
@@ -156,8 +156,8 @@ namespace ZennoVex.Nimbus.Serialization
 		/// </param>
 		private static void WriteCapabilityGroup(XmlWriter writer, CapabilityGroup group)
 		{
-            // The namespace passed here is the help filename resource, not a schema URI.
-            writer.WriteStartElement(EmbeddedResources.Common.CapabilityGroupElement, EmbeddedResources.ObjectModel.InstrumentClassHelpFilename);
+            // The namespace passed here is the target namespace of the instrument-class schema.
+            writer.WriteStartElement(EmbeddedResources.Common.CapabilityGroupElement, EmbeddedResources.ObjectModel.InstrumentClassNamespace);
 			writer.WriteAttributeString(EmbeddedResources.Common.CapabilityGroupNameAttribute, group.Name);
 			writer.WriteAttributeString(EmbeddedResources.Common.CapabilityGroupDescriptionAttribute, group.Description);
 			writer.WriteEndElement();
