@@ -1868,7 +1868,7 @@ namespace ZennoVex.Nimbus
             else if (prop.Type == IviNetPrimitiveType.Boolean)
             {
                 // Booleans always get FalseInvariant, whatever the range checking says.
-                newValue = GetValueWithinRangeCheckingLimits(newValue);
+                newValue = GetBooleanValueWithinRangeCheckingLimits(newValue);
             }
             else
             {
@@ -1926,7 +1926,7 @@ namespace ZennoVex.Nimbus
             }
             else if (prop.Type == IviComPrimitiveType.Boolean)
             {
-                newValue = GetValueWithinRangeCheckingLimits(newValue);
+                newValue = GetBooleanValueWithinRangeCheckingLimits(newValue);
             }
 
             return newValue;
@@ -1957,7 +1957,7 @@ namespace ZennoVex.Nimbus
             }
 
             // Unlike the other two overloads, a Boolean here gets an empty string through
-            // GetValueWithinRangeCheckingLimits2. Types not listed also return empty.
+            // GetIviCBooleanValueWithinRangeCheckingLimits. Types not listed also return empty.
             var newValue = string.Empty;
 
             if (attr.Type == IviCPrimitiveType.String)
@@ -1980,7 +1980,7 @@ namespace ZennoVex.Nimbus
             }
             else if (attr.Type == IviCPrimitiveType.Boolean)
             {
-                newValue = GetValueWithinRangeCheckingLimits2(newValue);
+                newValue = GetIviCBooleanValueWithinRangeCheckingLimits(newValue);
             }
 
             return newValue;
@@ -1995,7 +1995,7 @@ namespace ZennoVex.Nimbus
         /// <returns>
         /// The Boolean value.
         /// </returns>
-        private static string GetValueWithinRangeCheckingLimits(string newValue)
+        private static string GetBooleanValueWithinRangeCheckingLimits(string newValue)
         {
             // The argument is ignored; the result is always FalseInvariant.
             newValue = IviRangeCheckingConstants.FalseInvariant;
@@ -2011,7 +2011,7 @@ namespace ZennoVex.Nimbus
         /// <returns>
         /// The Boolean value.
         /// </returns>
-        private static string GetValueWithinRangeCheckingLimits2(string newValue)
+        private static string GetIviCBooleanValueWithinRangeCheckingLimits(string newValue)
         {
             // The argument is ignored; the result is always empty.
             newValue = string.Empty;

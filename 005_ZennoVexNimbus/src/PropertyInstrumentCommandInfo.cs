@@ -10,7 +10,7 @@ namespace ZennoVex.Nimbus
 [DebuggerDisplay("\\{SetterCommand = {SetterCommand} GetterCommand = {GetterCommand} GetterResponse= {GetterResponse}}")]
 public class PropertyInstrumentCommandInfo : ICloneable
 {
-    private string myStterCommand;
+    private string mySetterCommand;
     private string myGetterCommand;
     private string myGetterResponse;
     private NamedItemCollection<EnumMemberInstrumentCommandInfo> myEnumMemberCommands;
@@ -51,7 +51,7 @@ public class PropertyInstrumentCommandInfo : ICloneable
     {
         get
         {
-            return myStterCommand;
+            return mySetterCommand;
         }
 
         set
@@ -63,7 +63,7 @@ public class PropertyInstrumentCommandInfo : ICloneable
                 throw new ArgumentNullException(StringDecoder.Decode("ᓟᓊᓕᓞᓎ"));
             }
 
-            myStterCommand = value;
+            mySetterCommand = value;
         }
     }
 

@@ -115,64 +115,64 @@ namespace ZennoVex.Nimbus.IviCom {
 
 			// These members are collected separately so that only the three added here, not errors
 			// already in the enum, get IVI-C twins below.
-			List<IviComEnumMember> lovelyErrors = new List<IviComEnumMember>();
+			List<IviComEnumMember> addedErrors = new List<IviComEnumMember>();
 
-			IviComEnumMember lodMember;
+			IviComEnumMember errorMember;
 
-			lodMember = new IviComEnumMember();
+			errorMember = new IviComEnumMember();
 			// The upper-case prefix is put into each name format, so the names depend on the
 			// caller's prefix; the members are added without checking for existing ones, so a
 			// second call adds duplicates.
-			lodMember.Name = String.Format(CultureInfo.InvariantCulture, Resources.StandardError1NameFormat, namePrefixUpper);
-			lodMember.ErrorMessage = Resources.StandardError1Message;
-			lodMember.HelpSummary = Resources.StandardError1HelpSummary;
-			lodMember.ParentEnum = errorEnum;
+			errorMember.Name = String.Format(CultureInfo.InvariantCulture, Resources.StandardError1NameFormat, namePrefixUpper);
+			errorMember.ErrorMessage = Resources.StandardError1Message;
+			errorMember.HelpSummary = Resources.StandardError1HelpSummary;
+			errorMember.ParentEnum = errorEnum;
 			// All three use the same base code and the consecutive offsets 532, 533 and 534; the
 			// IVI-C offset is later read back from this Value, so the two must convert back and
 			// forth consistently.
-			lodMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 532);
-			errorEnum.Members.Add(lodMember);
-			lovelyErrors.Add(lodMember);
+			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 532);
+			errorEnum.Members.Add(errorMember);
+			addedErrors.Add(errorMember);
 
-			lodMember = new IviComEnumMember();
-			lodMember.Name = String.Format(CultureInfo.InvariantCulture, Resources.StandardError2NameFormat, namePrefixUpper);
-			lodMember.ErrorMessage = Resources.StandardError2Message;
-			lodMember.HelpSummary = Resources.StandardError2HelpSummary;
-			lodMember.ParentEnum = errorEnum;
-			lodMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 533);
-			errorEnum.Members.Add(lodMember);
-			lovelyErrors.Add(lodMember);
+			errorMember = new IviComEnumMember();
+			errorMember.Name = String.Format(CultureInfo.InvariantCulture, Resources.StandardError2NameFormat, namePrefixUpper);
+			errorMember.ErrorMessage = Resources.StandardError2Message;
+			errorMember.HelpSummary = Resources.StandardError2HelpSummary;
+			errorMember.ParentEnum = errorEnum;
+			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 533);
+			errorEnum.Members.Add(errorMember);
+			addedErrors.Add(errorMember);
 
-			lodMember = new IviComEnumMember();
-			lodMember.Name = String.Format(CultureInfo.InvariantCulture, Resources.StandardError3NameFormat, namePrefixUpper);
-			lodMember.ErrorMessage = Resources.StandardError3Message;
-			lodMember.HelpSummary = Resources.StandardError3HelpSummary;
-			lodMember.ParentEnum = errorEnum;
-			lodMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 534);
-			errorEnum.Members.Add(lodMember);
-			lovelyErrors.Add(lodMember);
+			errorMember = new IviComEnumMember();
+			errorMember.Name = String.Format(CultureInfo.InvariantCulture, Resources.StandardError3NameFormat, namePrefixUpper);
+			errorMember.ErrorMessage = Resources.StandardError3Message;
+			errorMember.HelpSummary = Resources.StandardError3HelpSummary;
+			errorMember.ParentEnum = errorEnum;
+			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 534);
+			errorEnum.Members.Add(errorMember);
+			addedErrors.Add(errorMember);
 
 			/* ===== Update IVI-C ===== */
 			if (driver.IviC != null) {
 	
 				/* Driver has an IVI-C model. Keep the IviC library errors in sync with the IviCom errors. */
-				foreach (IviComEnumMember lovelyError in lovelyErrors) {
+				foreach (IviComEnumMember addedError in addedErrors) {
 					// Each COM member and its IVI-C error point at each other, which lets later
 					// edits to one be carried over to the other.
-					lovelyError.IviCError = new ZennoVex.Nimbus.IviC.IviCError();
-					lovelyError.IviCError.ParentLibrary = driver.IviC.Library;
+					addedError.IviCError = new ZennoVex.Nimbus.IviC.IviCError();
+					addedError.IviCError.ParentLibrary = driver.IviC.Library;
 					// The name is built from the COM member, so Name and Value have to be set
 					// before this loop runs.
-					lovelyError.IviCError.Name = ZennoVex.Nimbus.IviC.IviCError.GetSynchronizedName(lovelyError);
+					addedError.IviCError.Name = ZennoVex.Nimbus.IviC.IviCError.GetSynchronizedName(addedError);
 					// The offset is recovered from the full code rather than copied from the
 					// literal, so the IVI-C side always matches whatever Value holds.
-					lovelyError.IviCError.ErrorCodeOffset = IviComEnumMember.ErrorCodeOffsetFromErrorCode(lovelyError.Value);
-					lovelyError.IviCError.ErrorMessage = lovelyError.ErrorMessage;
-					lovelyError.IviCError.HelpSummary = lovelyError.HelpSummary;
-					lovelyError.IviCError.IviComEnumMember = lovelyError;
+					addedError.IviCError.ErrorCodeOffset = IviComEnumMember.ErrorCodeOffsetFromErrorCode(addedError.Value);
+					addedError.IviCError.ErrorMessage = addedError.ErrorMessage;
+					addedError.IviCError.HelpSummary = addedError.HelpSummary;
+					addedError.IviCError.IviComEnumMember = addedError;
 					// If the driver has no IVI-C model this loop is skipped and the members keep a
 					// null IviCError.
-					driver.IviC.Library.Errors.Add(lovelyError.IviCError);
+					driver.IviC.Library.Errors.Add(addedError.IviCError);
 				}
 			}
 		}

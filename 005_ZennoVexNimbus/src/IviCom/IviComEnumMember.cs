@@ -285,14 +285,14 @@ namespace ZennoVex.Nimbus.IviCom
 
                 if (IsError && ParentEnum != null && ParentEnum.TypeLibrary != null)
                 {
-                    string tln = ParentEnum.TypeLibrary.TypeNamePrefix.ToUpper(CultureInfo.InvariantCulture);
+                    string upperPrefix = ParentEnum.TypeLibrary.TypeNamePrefix.ToUpper(CultureInfo.InvariantCulture);
 
                     // Matches the exact names "E_<PREFIX>_..." with the prefix upper-cased. Any
                     // other spelling does not count as required.
                     result =
-                        Name == "E_" + tln + "_ATTRIBUTE_NOT_SUPPORTED" ||
-                        Name == "E_" + tln + "_INVALID_VALUE" ||
-                        Name == "E_" + tln + "_FUNCTION_NOT_SUPPORTED";
+                        Name == "E_" + upperPrefix + "_ATTRIBUTE_NOT_SUPPORTED" ||
+                        Name == "E_" + upperPrefix + "_INVALID_VALUE" ||
+                        Name == "E_" + upperPrefix + "_FUNCTION_NOT_SUPPORTED";
                 }
 
                 return result;

@@ -639,10 +639,10 @@ namespace ZennoVex.Nimbus.IviCom
             return iviComParameter;
         }
 
-        private static IviComType AssignType(IviComTypeLibrary iviComTypeLibrary, ITypeInfo typeInfo, TYPEDESC typeDesceScriptor, Dictionary<Guid, IviComTypeLibrary> importedTypeLibraries, out bool isArray)
+        private static IviComType AssignType(IviComTypeLibrary iviComTypeLibrary, ITypeInfo typeInfo, TYPEDESC typeDescriptor, Dictionary<Guid, IviComTypeLibrary> importedTypeLibraries, out bool isArray)
         {
             isArray = false;
-            var vt = typeDesceScriptor.vt;
+            var vt = typeDescriptor.vt;
             // The array flag is removed first, so the base-type switch below sees only the element
             // type.
             if ((vt & (short)VarEnum.VT_ARRAY) != 0)
@@ -719,22 +719,22 @@ namespace ZennoVex.Nimbus.IviCom
                     // A SAFEARRAY points to its element TYPEDESC; the element is resolved
                     // recursively, and the array flag is set here regardless of what the element
                     // reports.
-                    typeDesceScriptor = (TYPEDESC)Marshal.PtrToStructure(typeDesceScriptor.lpValue, typeof(TYPEDESC));
+                    typeDescriptor = (TYPEDESC)Marshal.PtrToStructure(typeDescriptor.lpValue, typeof(TYPEDESC));
                     bool tempIsArray;
-                    iviComType = AssignType(iviComTypeLibrary, typeInfo, typeDesceScriptor, importedTypeLibraries, out tempIsArray);
+                    iviComType = AssignType(iviComTypeLibrary, typeInfo, typeDescriptor, importedTypeLibraries, out tempIsArray);
                     break;
                 case VarEnum.VT_PTR:
                     // A pointer is looked through to the type it points to; an out parameter such
                     // as a pointer to a SAFEARRAY of double still comes out as an array of Double.
-                    typeDesceScriptor = (TYPEDESC)Marshal.PtrToStructure(typeDesceScriptor.lpValue, typeof(TYPEDESC));
+                    typeDescriptor = (TYPEDESC)Marshal.PtrToStructure(typeDescriptor.lpValue, typeof(TYPEDESC));
                     bool isSpecialArray;
-                    iviComType = AssignType(iviComTypeLibrary, typeInfo, typeDesceScriptor, importedTypeLibraries, out isSpecialArray);
+                    iviComType = AssignType(iviComTypeLibrary, typeInfo, typeDescriptor, importedTypeLibraries, out isSpecialArray);
                     isArray |= isSpecialArray;
                     break;
                 case VarEnum.VT_USERDEFINED:
                     // For a user-defined type, lpValue carries an href handle rather than an
                     // address, and it is resolved through the containing type info.
-                    var refTypeHandle = typeDesceScriptor.lpValue.ToInt32();
+                    var refTypeHandle = typeDescriptor.lpValue.ToInt32();
                     ITypeInfo refTypeInfo;
                     typeInfo.GetRefTypeInfo(refTypeHandle, out refTypeInfo);
                     // May return null for records, aliases and other kinds that AssignTypes skips.

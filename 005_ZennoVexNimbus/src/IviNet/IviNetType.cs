@@ -1908,37 +1908,37 @@ namespace ZennoVex.Nimbus.IviNet
                 return this;
             }
 
-            IviNetType throwAwayConstructedType = null;
+            IviNetType constructedType = null;
 
             if (IsImported)
             {
                 if (typeArguments.All(q => q.IsImported))
                 {
                     string key = GetNameForList(this, false, false) + CreateGenericArgumentList(typeArguments);
-                    throwAwayConstructedType = IviNetTypeCache.GetImportedType(key);
+                    constructedType = IviNetTypeCache.GetImportedType(key);
                     // The mscorlib lookup result is overwritten on the next line, so the importer
                     // always decides the constructed type for all-imported arguments; the key and
                     // lookup have no effect on the return value.
-                    throwAwayConstructedType = IviNetAssemblyImporter.ImportType(this.ImportedType.MakeGenericType(typeArguments.Select(q => q.ImportedType).ToArray()));
-                    return throwAwayConstructedType;
+                    constructedType = IviNetAssemblyImporter.ImportType(this.ImportedType.MakeGenericType(typeArguments.Select(q => q.ImportedType).ToArray()));
+                    return constructedType;
                 }
             }
 
-            throwAwayConstructedType = typeCache.LookupClosedConstructedType(this, typeArguments);
-            if (throwAwayConstructedType != null)
+            constructedType = typeCache.LookupClosedConstructedType(this, typeArguments);
+            if (constructedType != null)
             {
-                return throwAwayConstructedType;
+                return constructedType;
             }
 
             // The clone starts as a copy of the definition, including its generic parameters;
             // those cloned parameters are the keys of the map built below, so the clone must come
             // before the map.
-            throwAwayConstructedType = (IviNetType)this.Clone(typeCache, IviNetTypeCloneOptions.None);
+            constructedType = (IviNetType)this.Clone(typeCache, IviNetTypeCloneOptions.None);
 
             createdNew = true;
 
-            throwAwayConstructedType.GenericTypeDefinition = this;
-            throwAwayConstructedType.Published = false;
+            constructedType.GenericTypeDefinition = this;
+            constructedType.Published = false;
 
             //// Replace generic parameters of same names with our passed in type arguments.
 
@@ -1949,10 +1949,10 @@ namespace ZennoVex.Nimbus.IviNet
                 // Generic arguments are matched by position, not by name: the i-th cloned
                 // parameter maps to the i-th supplied argument. The count check above guarantees
                 // both lists are the same length.
-                typeMap.Add((IviNetGenericParameter)throwAwayConstructedType.GenericArguments[i], typeArguments[i]);
+                typeMap.Add((IviNetGenericParameter)constructedType.GenericArguments[i], typeArguments[i]);
             }
 
-            throwAwayConstructedType.ReplaceGenericParameters(typeMap, new HashSet<IviNetType>(), typeCache);
+            constructedType.ReplaceGenericParameters(typeMap, new HashSet<IviNetType>(), typeCache);
 
             //// If this type is nested within an outer generic type then we need to make a constructed outer type as well.
 
@@ -1961,14 +1961,14 @@ namespace ZennoVex.Nimbus.IviNet
                 // A nested generic type carries its parent's parameters first, so the leading
                 // arguments are reused for the parent. For a parent with 1 parameter and a nested
                 // type with 3 in all, the parent is built from typeArguments[0] only.
-                throwAwayConstructedType.parentType = ParentType.MakeGenericType(typeCache, typeArguments.Take(ParentType.GenericArguments.Count).ToList());
+                constructedType.parentType = ParentType.MakeGenericType(typeCache, typeArguments.Take(ParentType.GenericArguments.Count).ToList());
             }
 
             // The constructed type is registered only after substitution and parent construction,
             // so the key it is stored under reflects the final arguments.
-            typeCache.AddNonImportedType(throwAwayConstructedType, false);
+            typeCache.AddNonImportedType(constructedType, false);
 
-            return throwAwayConstructedType;
+            return constructedType;
         }
 
         internal virtual void ReplaceGenericParameters(IDictionary<IviNetGenericParameter, IviNetType> argMap, HashSet<IviNetType> visitedTypes, IviNetTypeCache typeCache)
