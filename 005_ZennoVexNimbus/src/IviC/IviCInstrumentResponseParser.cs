@@ -174,10 +174,10 @@ namespace ZennoVex.Nimbus.IviC {
                     // The string tokens are built with a null match, presumably to get their
                     // default settings, and unlike the numeric cases they ignore the caller's
                     // default formats.
-                    return new PrintfStringListToken((Match) null);
+                    return new PrintfStringListToken(null);
                 }
                 else {
-                    return new PrintfStringToken((Match) null);
+                    return new PrintfStringToken(null);
                 }
             }
             else {
@@ -418,7 +418,7 @@ namespace ZennoVex.Nimbus.IviC {
                 // A scalar enum, string or boolean takes a clone of the caller's default string
                 // format, so later size and width updates never alter the shared default. Arrays
                 // always get a fresh string list token.
-                return isArray ? new ScanfStringListToken((Match) null) : (ScanfToken) defaultStringFormat.Clone();
+                return isArray ? new ScanfStringListToken(null) : (ScanfToken) defaultStringFormat.Clone();
             }
             else {
                 IviCPrimitiveType primitiveType = (IviCPrimitiveType) type;

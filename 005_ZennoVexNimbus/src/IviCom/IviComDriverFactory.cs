@@ -65,7 +65,7 @@ namespace ZennoVex.Nimbus.IviCom
          driver.DefaultInstrumentModel = instrumentModel;
          driver.Vendor = driverVendor;
          driver.InstrumentManufacturer = instrumentManufacturer;
-         driver.Copyright = String.Format( Resources.GeneralUi_DefaultValue_Copyright, ( object )DateTime.Now.Year, ( object )driverVendor );
+         driver.Copyright = String.Format( Resources.GeneralUi_DefaultValue_Copyright, DateTime.Now.Year, driverVendor );
 
          // Now initialize IVI-COM-specific part
          driver.IviCom = new IviComInfo( driver );
@@ -81,7 +81,7 @@ namespace ZennoVex.Nimbus.IviCom
          // named "FooRoot", the name by which the class "Foo" below is the root class.
          driver.IviCom.TypeLib.Name = newProjectName + "Root";
          driver.IviCom.TypeLib.FileName = newProjectName + ".dll";
-         driver.IviCom.TypeLib.HelpSummary = String.Format( Resources.IviComTypeLibrary_DefaultHelpSummary, ( object )newProjectName, driver.IviCom.TypeLib.VersionMajor, driver.IviCom.TypeLib.VersionMinor );
+         driver.IviCom.TypeLib.HelpSummary = String.Format( Resources.IviComTypeLibrary_DefaultHelpSummary, newProjectName, driver.IviCom.TypeLib.VersionMajor, driver.IviCom.TypeLib.VersionMinor );
          // Help context ids are drawn from the type library one by one, so each object built below
          // gets its own id in creation order.
          driver.IviCom.TypeLib.HelpContextId = driver.IviCom.TypeLib.GetUniqueHelpContextId();
@@ -141,7 +141,7 @@ namespace ZennoVex.Nimbus.IviCom
          var comClass = new IviComClass
          {
          Guid = Guid.NewGuid(),
-         ProgId = String.Format( Resources.IviComDriverFactory_CreateDriver_ClassProgId, ( object )newProjectName ),
+         ProgId = String.Format( Resources.IviComDriverFactory_CreateDriver_ClassProgId, newProjectName ),
          Name = newProjectName,
          DefaultInterface = primaryInterface,
          TypeLibrary = driver.IviCom.TypeLib,

@@ -30,7 +30,7 @@ namespace ZennoVex.Nimbus.IviCom
         /// <param name="tag">String param tag to copy.</param>
         /// <exception cref="System.ArgumentNullException">tag paramter cannot be null</exception>
         public IviComInstrumentCommandStringParamTag(IviComInstrumentCommandStringParamTag tag)
-            : base((IviComInstrumentCommandOrResponseStringParamTag)tag)
+            : base(tag)
         {
             // The base constructor has already run with the tag by the time this check is made.
             if (tag == null)

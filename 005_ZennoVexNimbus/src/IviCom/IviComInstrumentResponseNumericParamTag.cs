@@ -21,7 +21,7 @@ namespace ZennoVex.Nimbus.IviCom
         /// </summary>
         /// <param name="tag">The tag to copy.</param>
         public IviComInstrumentResponseNumericParamTag(IviComInstrumentResponseNumericParamTag tag)
-            : base((IviComInstrumentCommandOrResponseNumericParamTag)tag)
+            : base(tag)
         {
         }
 

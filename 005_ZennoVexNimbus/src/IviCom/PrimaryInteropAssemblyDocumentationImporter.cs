@@ -131,7 +131,7 @@ namespace ZennoVex.Nimbus.IviCom
                 }
 
                 // extract the return value help text if not void
-                if ((object)method.ReturnValueType != (object)IviComPrimitiveType.Void)
+                if (method.ReturnValueType != IviComPrimitiveType.Void)
                 {
                     helpSummary = GetReturnValueHelpText(methodNode);
                     if (helpSummary.Length > 0)

@@ -221,7 +221,7 @@ namespace ZennoVex.Nimbus.IviNet
 			base.ReplaceGenericParameters(argMap, visitedTypes, typeCache);
 
 			if(BaseClass != null)
-				BaseClass = (IviNetClass)((IviNetType) BaseClass).ReplaceGenericParametersInType(argMap, visitedTypes, typeCache);
+				BaseClass = (IviNetClass)BaseClass.ReplaceGenericParametersInType(argMap, visitedTypes, typeCache);
 		}
 
 		protected override void ReplaceTypeReferences(IviNetType oldType, IviNetType newType, HashSet<IviNetType> visitedTypes, IviNetTypeCache typeCache, out bool replacedType)

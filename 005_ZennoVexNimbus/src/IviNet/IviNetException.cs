@@ -10,7 +10,7 @@ namespace ZennoVex.Nimbus.IviNet
     public sealed class IviNetException : IviNetClass
     {
         public IviNetException()
-            : this((Type)null)
+            : this(null)
         {
         }
 

@@ -176,7 +176,7 @@ namespace ZennoVex.Nimbus.IviNet
             IviNetType elementType = IviNetInstrumentParamTagUtility.GetValueType(type, out isArray);
             if (IviNetInstrumentParamTagUtility.IsTextType(elementType))
             {
-                return isArray ? new PrintfStringListToken((Match)null) : new PrintfStringToken((Match)null);
+                return isArray ? new PrintfStringListToken(null) : new PrintfStringToken(null);
             }
 
             PrintfNumericToken defaultFormat = IviNetInstrumentParamTagUtility.IsFloatType(elementType) ? defaultFloatFormat : defaultIntegerFormat;
@@ -341,7 +341,7 @@ namespace ZennoVex.Nimbus.IviNet
             IviNetType elementType = IviNetInstrumentParamTagUtility.GetValueType(type, out isArray);
             if (IviNetInstrumentParamTagUtility.IsTextType(elementType))
             {
-                return isArray ? new ScanfStringListToken((Match)null) : (ScanfToken)defaultStringFormat.Clone();
+                return isArray ? new ScanfStringListToken(null) : (ScanfToken)defaultStringFormat.Clone();
             }
 
             ScanfNumericToken defaultFormat = IviNetInstrumentParamTagUtility.IsFloatType(elementType) ? defaultFloatFormat : defaultIntegerFormat;

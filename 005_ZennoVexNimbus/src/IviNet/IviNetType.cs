@@ -1692,8 +1692,8 @@ namespace ZennoVex.Nimbus.IviNet
             {
                 arrayType.assembly = Assembly;
                 arrayType._baseClass = IviNetPrimitiveType.Array;
-                ((IviNetType)arrayType).ElementType = this;
-                ((IviNetType)arrayType).ArrayRank = rank;
+                arrayType.ElementType = this;
+                arrayType.ArrayRank = rank;
             }
         }
 
@@ -1776,7 +1776,7 @@ namespace ZennoVex.Nimbus.IviNet
             else
             {
                 pointer.assembly = Assembly;
-                ((IviNetType)pointer).ElementType = this;
+                pointer.ElementType = this;
                 pointer.IsPointer = true;
             }
         }
@@ -1851,7 +1851,7 @@ namespace ZennoVex.Nimbus.IviNet
             else
             {
                 byRef.assembly = Assembly;
-                ((IviNetType)byRef).ElementType = this;
+                byRef.ElementType = this;
                 byRef.IsByRef = true;
             }
         }

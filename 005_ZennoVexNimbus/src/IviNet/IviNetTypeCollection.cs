@@ -113,11 +113,11 @@ namespace ZennoVex.Nimbus.IviNet
 
 				if(this.TypeCacheIsNull)
 				{
-					IviNetTypeCache.AddImportedType((IviNetType)item, false);
+					IviNetTypeCache.AddImportedType(item, false);
 				}
 				else
 				{
-					this.TypeCache.AddNonImportedType((IviNetType)item, false);
+					this.TypeCache.AddNonImportedType(item, false);
 				}
 			}
 		}
@@ -153,7 +153,7 @@ namespace ZennoVex.Nimbus.IviNet
 			{
 				// The item is taken out of the cache before it leaves the list, so a failure here
 				// leaves the collection unchanged.
-				this.TypeCache.RemoveNonImportedType((IviNetType)this[index], false);
+				this.TypeCache.RemoveNonImportedType(this[index], false);
 
 				base.RemoveItem(index);
 			}

@@ -504,7 +504,7 @@ namespace ZennoVex.Nimbus.IviNet
 
 			// SingleOrDefault throws InvalidOperationException if more than one member implements
 			// the same interface member.
-			return (T)GetAllMembers(false).SingleOrDefault(cMem => cMem.IsImplementingInterfaceMember((IviNetTypeMember)member));
+			return (T)GetAllMembers(false).SingleOrDefault(cMem => cMem.IsImplementingInterfaceMember(member));
 		}
 	}
 }

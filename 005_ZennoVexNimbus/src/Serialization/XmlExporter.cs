@@ -309,7 +309,7 @@ namespace ZennoVex.Nimbus.Serialization
         {
             // The LXI element is written when at least one capability flag is set, the driver is
             // conformant, or an IVI LXI sync specification is present.
-            if (((int) lxi.Capabilities != 0) || lxi.IsConformant || (lxi.IviLxiSync != null)) {
+            if ((lxi.Capabilities != 0) || lxi.IsConformant || (lxi.IviLxiSync != null)) {
                 writer.WriteStartElement("LXI", Namespace);
 
                 WriteLxiCapabilities(writer, lxi);

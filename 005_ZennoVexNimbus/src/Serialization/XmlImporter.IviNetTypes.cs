@@ -640,7 +640,7 @@ namespace ZennoVex.Nimbus.Serialization
             // Parsing uses the invariant culture, so the value does not depend on the machine
             // locale; for example "-5" reads as -5. A value outside the Int64 range throws
             // OverflowException, and a missing value throws ArgumentNullException.
-            member.Value = (Int64)Int64.Parse(reader.GetAttribute("Value"), CultureInfo.InvariantCulture);
+            member.Value = Int64.Parse(reader.GetAttribute("Value"), CultureInfo.InvariantCulture);
             member.Id = new Guid(reader.GetAttribute("Id"));
             member.HelpSummary = reader.GetAttribute("HelpSummary");
 
