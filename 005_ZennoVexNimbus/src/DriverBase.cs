@@ -1998,8 +1998,7 @@ namespace ZennoVex.Nimbus
         private static string GetBooleanValueWithinRangeCheckingLimits(string newValue)
         {
             // The argument is ignored; the result is always FalseInvariant.
-            newValue = IviRangeCheckingConstants.FalseInvariant;
-            return newValue;
+            return IviRangeCheckingConstants.FalseInvariant;
         }
 
         /// <summary>
@@ -2014,8 +2013,7 @@ namespace ZennoVex.Nimbus
         private static string GetIviCBooleanValueWithinRangeCheckingLimits(string newValue)
         {
             // The argument is ignored; the result is always empty.
-            newValue = string.Empty;
-            return newValue;
+            return string.Empty;
         }
 
         /// <summary>

@@ -99,19 +99,17 @@ namespace ZennoVex.Nimbus
         public override DriverBase LoadFromXml(string xml)
         {
             var instrumentClassXmlImporter = new InstrumentClassXmlImporter();
-            InstrumentClass instrumentClass = instrumentClassXmlImporter.Import(
+            return instrumentClassXmlImporter.Import(
                 xml,
                 this.IviNetTypeCache,
                 this.IviComTypeCache,
                 DriverTypes.IviNet | DriverTypes.IviCom | DriverTypes.IviC);
-            return instrumentClass;
         }
 
         public override string SaveToXml()
         {
             var instrumentClassXmlExporter = new InstrumentClassXmlExporter();
-            string result = instrumentClassXmlExporter.Export(this);
-            return result;
+            return instrumentClassXmlExporter.Export(this);
         }
 
         public NamedItemCollection<CapabilityGroup> CapabilityGroups

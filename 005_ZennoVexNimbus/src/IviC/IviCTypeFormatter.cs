@@ -130,11 +130,9 @@ namespace ZennoVex.Nimbus.IviC {
 				return "ViInt32";
 			}
 
-			String typeName = type.Name;
-
 			// This mirrors GetCppName without the Return Status case, so a Return Status attribute
 			// throws; a new type name has to be added to both switches.
-			switch (typeName) {
+			switch (type.Name) {
 				case "Int32":
 					return "ViInt32";
 

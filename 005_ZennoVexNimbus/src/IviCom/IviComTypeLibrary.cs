@@ -551,10 +551,9 @@ namespace ZennoVex.Nimbus.IviCom
         public IviComType ParseMethodReturnTypeName(string typeName)
         {
             if (typeName == null) throw new ArgumentNullException("typeName");
-            IviComType type = this.ParseTypeName(typeName);
             // Unlike the property and parameter variants, Void passes through here so a method can
             // have no return value.
-            return type;
+            return this.ParseTypeName(typeName);
         }
 
         public IviComEnum FindEnumByName(string name, bool ignoreCase)

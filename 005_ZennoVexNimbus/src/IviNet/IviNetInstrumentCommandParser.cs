@@ -122,8 +122,7 @@ namespace ZennoVex.Nimbus.IviNet
 				}
 			}
 
-			string typeName = nonArrayType.NamespaceQualifiedName;
-			switch(typeName)
+			switch(nonArrayType.NamespaceQualifiedName)
 			{
 				case "System.Byte":
 				case "System.SByte":

@@ -747,8 +747,7 @@ namespace ZennoVex.Nimbus.IviNet
       {
          base.CopyImplementationFrom(member);
 
-         IviNetMethod method = (IviNetMethod)member;
-         this.InstrumentCommandMap = (ModelSpecificCollection<MethodInstrumentCommandInfo>)method.InstrumentCommandMap.Clone();
+         this.InstrumentCommandMap = (ModelSpecificCollection<MethodInstrumentCommandInfo>)((IviNetMethod)member).InstrumentCommandMap.Clone();
       }
 
       /// <summary>

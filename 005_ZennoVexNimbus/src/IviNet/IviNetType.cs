@@ -1916,11 +1916,10 @@ namespace ZennoVex.Nimbus.IviNet
                 {
                     string key = GetNameForList(this, false, false) + CreateGenericArgumentList(typeArguments);
                     constructedType = IviNetTypeCache.GetImportedType(key);
-                    // The mscorlib lookup result is overwritten on the next line, so the importer
-                    // always decides the constructed type for all-imported arguments; the key and
-                    // lookup have no effect on the return value.
-                    constructedType = IviNetAssemblyImporter.ImportType(this.ImportedType.MakeGenericType(typeArguments.Select(q => q.ImportedType).ToArray()));
-                    return constructedType;
+                    // The mscorlib lookup result is not used: the next line returns the importer's
+                    // type, so the importer always decides the constructed type for all-imported
+                    // arguments; the key and lookup have no effect on the return value.
+                    return IviNetAssemblyImporter.ImportType(this.ImportedType.MakeGenericType(typeArguments.Select(q => q.ImportedType).ToArray()));
                 }
             }
 

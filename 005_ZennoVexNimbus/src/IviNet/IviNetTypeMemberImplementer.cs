@@ -413,8 +413,7 @@ namespace ZennoVex.Nimbus.IviNet
 						{
 							// Anything that is not a method or property is assumed to be an event.
 							// Any other member kind would throw InvalidCastException here.
-							var evt = (IviNetEvent)member;
-							Events.Remove(evt);
+							Events.Remove((IviNetEvent)member);
 						}
 					}
 				}

@@ -99,8 +99,6 @@ namespace ZennoVex.Nimbus.Serialization
             // returned string.
             settings.OmitXmlDeclaration = true;
 
-            string xmlText;
-
             StringBuilder builder = new StringBuilder();
             // The writer has to be disposed before the builder is read. Disposing flushes buffered
             // output and closes the root element, so ToString is called only after the using block
@@ -108,9 +106,7 @@ namespace ZennoVex.Nimbus.Serialization
             using (XmlWriter writer = XmlWriter.Create(builder, settings)) {
                 WriteProject(writer, driver);
             }
-            xmlText = builder.ToString();                        
-
-            return xmlText;
+            return builder.ToString();
         }
       
         #endregion // export

@@ -825,8 +825,7 @@ namespace ZennoVex.Nimbus.Serialization
 			if (typeRef == null)
 				return type;
 
-			string reference = typeRef.Reference;
-			return this.ResolveIviNetTypeReference(reference, declaringType, declaringMethod);
+			return this.ResolveIviNetTypeReference(typeRef.Reference, declaringType, declaringMethod);
 		}
 
 		/// <summary>
