@@ -115,7 +115,7 @@ namespace ZennoVex.Nimbus.IviC
           // Only the attribute that counts its repeated capability's channels, named exactly
           // "CHANNEL_COUNT", uses this fixed base. Renaming it or changing its Kind moves its ID
           // onto the library or specification base.
-          return 1050000L;
+          return IviCLibrary.InherentAttributeIdBase;
         }
         else if (IsIviFunctionOrAttribute)
         {

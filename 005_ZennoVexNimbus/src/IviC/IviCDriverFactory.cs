@@ -57,12 +57,12 @@ namespace ZennoVex.Nimbus.IviC
             driver.IviC.Library.RootNode.DisplayName = projectName;
             // Attribute IDs for instrument-specific attributes are allocated as offsets from this
             // base.
-            driver.IviC.Library.AttributeIdBase = 1150000;
+            driver.IviC.Library.AttributeIdBase = IviCLibrary.SpecificDriverAttributeIdBase;
             // Error codes have the high bit set and warning codes do not; the two bases share the
             // same low bits, 0x3FFA4000, so a code's offset from its base means the same in both
             // ranges.
-            driver.IviC.Library.ErrorCodeBase = 0xBFFA4000;
-            driver.IviC.Library.WarningCodeBase = 0x3FFA4000;
+            driver.IviC.Library.ErrorCodeBase = IviCLibrary.SpecificDriverErrorCodeBase;
+            driver.IviC.Library.WarningCodeBase = IviCLibrary.SpecificDriverWarningCodeBase;
             // Standard errors are added after the code bases are set, so that they can be placed
             // relative to those bases.
             IviCDriver.AddStandardErrors(driver);

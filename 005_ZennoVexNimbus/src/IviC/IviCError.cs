@@ -131,12 +131,12 @@ namespace ZennoVex.Nimbus.IviC
                 // specification or library base.
                 if (this.IsInherent)
                 {
-                    return 0xBFFA0000L;
+                    return IviCLibrary.InherentErrorCodeBase;
                 }
 
                 if (this.IsCrossClassError)
                 {
-                    return 0xBFFA1000L;
+                    return IviCLibrary.CrossClassErrorCodeBase;
                 }
 
                 if (this.IsIviError)

@@ -224,7 +224,7 @@ namespace ZennoVex.Nimbus.IviC
                 // The cross-class flag is checked first, so it takes precedence even when an
                 // IviSpecification is also set.
                 if (this.IsCrossClassWarning)
-                    return 1073352704L;
+                    return IviCLibrary.CrossClassWarningCodeBase;
                 else if (this.IsIviWarning)
                     return this.IviSpecification.IviC.WarningCodeBase;
 

@@ -130,7 +130,7 @@ namespace ZennoVex.Nimbus.IviCom {
 			// All three use the same base code and the consecutive offsets 532, 533 and 534; the
 			// IVI-C offset is later read back from this Value, so the two must convert back and
 			// forth consistently.
-			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 532);
+			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(IviComTypeLibrary.SpecificDriverErrorCodeBase, 532);
 			errorEnum.Members.Add(errorMember);
 			addedErrors.Add(errorMember);
 
@@ -139,7 +139,7 @@ namespace ZennoVex.Nimbus.IviCom {
 			errorMember.ErrorMessage = Resources.StandardError2Message;
 			errorMember.HelpSummary = Resources.StandardError2HelpSummary;
 			errorMember.ParentEnum = errorEnum;
-			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 533);
+			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(IviComTypeLibrary.SpecificDriverErrorCodeBase, 533);
 			errorEnum.Members.Add(errorMember);
 			addedErrors.Add(errorMember);
 
@@ -148,7 +148,7 @@ namespace ZennoVex.Nimbus.IviCom {
 			errorMember.ErrorMessage = Resources.StandardError3Message;
 			errorMember.HelpSummary = Resources.StandardError3HelpSummary;
 			errorMember.ParentEnum = errorEnum;
-			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(0x80044000, 534);
+			errorMember.Value = IviComEnumMember.ErrorCodeFromErrorCodeOffset(IviComTypeLibrary.SpecificDriverErrorCodeBase, 534);
 			errorEnum.Members.Add(errorMember);
 			addedErrors.Add(errorMember);
 

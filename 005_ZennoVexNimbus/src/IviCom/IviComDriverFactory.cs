@@ -93,8 +93,8 @@ namespace ZennoVex.Nimbus.IviCom
 
          // The COM error base sets the high bit and the warning base leaves it clear, with the
          // same low bits, so errors and warnings share offsets and differ only in severity.
-         driver.IviCom.TypeLib.ErrorCodeBase = 0x80044000L;
-         driver.IviCom.TypeLib.WarningCodeBase = 0x00044000L;
+         driver.IviCom.TypeLib.ErrorCodeBase = IviComTypeLibrary.SpecificDriverErrorCodeBase;
+         driver.IviCom.TypeLib.WarningCodeBase = IviComTypeLibrary.SpecificDriverWarningCodeBase;
 
          // Add instrument-class capabilities
          var driverType = DriverTypes.IviCom;
@@ -106,9 +106,9 @@ namespace ZennoVex.Nimbus.IviCom
             driver.IviC = new IviCInfo( driver );
             driver.IviC.Library.Prefix = iviCPrefix;
             driver.IviC.Library.RootNode.DisplayName = newProjectName;
-            driver.IviC.Library.AttributeIdBase = 1150000L;
-            driver.IviC.Library.ErrorCodeBase = 0xBFFA4000L;
-            driver.IviC.Library.WarningCodeBase = 0x3FFA4000L;
+            driver.IviC.Library.AttributeIdBase = IviCLibrary.SpecificDriverAttributeIdBase;
+            driver.IviC.Library.ErrorCodeBase = IviCLibrary.SpecificDriverErrorCodeBase;
+            driver.IviC.Library.WarningCodeBase = IviCLibrary.SpecificDriverWarningCodeBase;
             // With a C wrapper, the COM DLL file name follows the C prefix, for example prefix
             // "abc" gives "abc.dll", not the project name.
             driver.IviCom.TypeLib.FileName = driver.IviC.Library.Prefix + ".dll";

@@ -276,9 +276,9 @@ namespace ZennoVex.Nimbus.IviNet
                 // instrument-specific branch below uses the fixed default name.
                 driver.IviC.Library.RootNode.DisplayName = newProjectName;
                 // These three bases are fixed starting values and do not depend on any argument.
-                driver.IviC.Library.AttributeIdBase = 1150000L;
-                driver.IviC.Library.ErrorCodeBase = 3220848640L;
-                driver.IviC.Library.WarningCodeBase = 1073364992L;
+                driver.IviC.Library.AttributeIdBase = IviCLibrary.SpecificDriverAttributeIdBase;
+                driver.IviC.Library.ErrorCodeBase = IviCLibrary.SpecificDriverErrorCodeBase;
+                driver.IviC.Library.WarningCodeBase = IviCLibrary.SpecificDriverWarningCodeBase;
 
                 var instrumentSpecificBranch = new IviCBranchNode();
                 instrumentSpecificBranch.DisplayName =
