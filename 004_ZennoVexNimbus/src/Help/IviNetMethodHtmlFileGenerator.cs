@@ -41,7 +41,7 @@ namespace ZennoVex.Nimbus.Help
             // Insert all of the common pieces...
             this.ReplaceHeader(driver, fileContent, design);
             this.ReplaceFooter(driver, fileContent);
-            this.ReplaceCustomFields(driver, meth.CustomFields, fileContent, Resources.b());
+            this.ReplaceCustomFields(driver, meth.CustomFields, fileContent, Resources.MethodCustomFieldType());
 
             // Insert method-specific items next...
             ReplaceGenericMethodArgumentDescriptions(driver, fileContent, meth);
@@ -49,22 +49,22 @@ namespace ZennoVex.Nimbus.Help
             // The title name takes meth.IsOverloaded into account, so overloads can get names that
             // tell them apart. The qualified name on the next line passes false for both flags, so
             // every overload shares it.
-            fileContent.Replace(Resources.cr(), Resources.bi().GetName(meth, false, meth.IsOverloaded));
-            fileContent.Replace(Resources.ddm(), String.Format(Resources.cl(), Resources.bi().GetNamespaceQualifiedName(meth.ParentType), Resources.bi().GetName(meth, false, false)));
-            fileContent.Replace(Resources.cnc(), meth.ParentType.Namespace);
-            fileContent.Replace(Resources.cfc(), IviNetDriverHtmlFileGenerator.GetLink(meth.ParentType.Assembly));
-            fileContent.Replace(Resources.ckn(), meth.ParentType.Assembly.Name);
-            fileContent.Replace(Resources.cnn(), meth.ParentType.Assembly.FileName);
-            fileContent.Replace(Resources.clb(), Resources.bi().GetName(meth.ParentType));
-            fileContent.Replace(Resources.dib(), IviNetDriverHtmlFileGenerator.GetLink(meth.ParentType));
+            fileContent.Replace(Resources.MethodNameTag(), Resources.QualifiedNameFormatter().GetName(meth, false, meth.IsOverloaded));
+            fileContent.Replace(Resources.MethodQualifiedNameTag(), String.Format(Resources.QualifiedMemberNameFormat(), Resources.QualifiedNameFormatter().GetNamespaceQualifiedName(meth.ParentType), Resources.QualifiedNameFormatter().GetName(meth, false, false)));
+            fileContent.Replace(Resources.NamespaceTag(), meth.ParentType.Namespace);
+            fileContent.Replace(Resources.AssemblyLinkTag(), IviNetDriverHtmlFileGenerator.GetLink(meth.ParentType.Assembly));
+            fileContent.Replace(Resources.AssemblyNameTag(), meth.ParentType.Assembly.Name);
+            fileContent.Replace(Resources.AssemblyFileNameTag(), meth.ParentType.Assembly.FileName);
+            fileContent.Replace(Resources.TypeNameTag(), Resources.QualifiedNameFormatter().GetName(meth.ParentType));
+            fileContent.Replace(Resources.TypeLinkTag(), IviNetDriverHtmlFileGenerator.GetLink(meth.ParentType));
             fileContent.Replace(Resources.MethodSyntaxTag(), this.GetSyntaxContentElement(meth, design));
-            fileContent.Replace(Resources.cld(), ReplaceDesignTags(meth.HelpSummary.TextToHtmlAttribute(), Resources.evg(), design));
-            fileContent.Replace(Resources.ckh(), this.GetMethodReturnsElement(meth, design));
-            fileContent.Replace(Resources.cre(), this.GetParameterDescriptionsElement(meth, design, driver));
-            fileContent.Replace(Resources.dld(), this.GetMethodRemarksElement(meth));
-            fileContent.Replace(Resources.cie(), GetMethodCommands(meth, driver));
-            fileContent.Replace(Resources.cir(), GetMethodRequirements(meth, driver));
-            fileContent.Replace(Resources.ctm(), GetParentTypeKind(meth));
+            fileContent.Replace(Resources.SummaryTag(), ReplaceDesignTags(meth.HelpSummary.TextToHtmlAttribute(), Resources.MethodSummaryDesignId(), design));
+            fileContent.Replace(Resources.ReturnsTag(), this.GetMethodReturnsElement(meth, design));
+            fileContent.Replace(Resources.ParameterDescriptionsTag(), this.GetParameterDescriptionsElement(meth, design, driver));
+            fileContent.Replace(Resources.RemarksTag(), this.GetMethodRemarksElement(meth));
+            fileContent.Replace(Resources.CommandsTag(), GetMethodCommands(meth, driver));
+            fileContent.Replace(Resources.RequirementsTag(), GetMethodRequirements(meth, driver));
+            fileContent.Replace(Resources.ParentTypeKindTag(), GetParentTypeKind(meth));
 
             return fileContent.ToString();
         }
@@ -82,8 +82,8 @@ namespace ZennoVex.Nimbus.Help
                 foreach (IviNetGenericParameter genMethArg in meth.GenericArguments)
                 {
                     StringBuilder genericMethArgDescription = new StringBuilder(this.Template.CommonTypeParameterDescription);
-                    genericMethArgDescription.Replace(Resources.cll(), genMethArg.Name);
-                    genericMethArgDescription.Replace(Resources.clm(), genMethArg.HelpSummary.TextToHtmlAttribute());
+                    genericMethArgDescription.Replace(Resources.GenericArgumentNameTag(), genMethArg.Name);
+                    genericMethArgDescription.Replace(Resources.GenericArgumentSummaryTag(), genMethArg.HelpSummary.TextToHtmlAttribute());
                     genericMethArgsDescriptions.AppendLine(genericMethArgDescription.ToString());
                 }
 
@@ -91,13 +91,13 @@ namespace ZennoVex.Nimbus.Help
                 // template in one step. A generic method with no arguments therefore still gets an
                 // empty section.
                 StringBuilder genericMethArgDescriptions = new StringBuilder(this.Template.CommonTypeParameterDescriptions);
-                genericMethArgDescriptions.Replace(Resources.clo(), genericMethArgsDescriptions.ToString());
+                genericMethArgDescriptions.Replace(Resources.GenericArgumentListTag(), genericMethArgsDescriptions.ToString());
 
-                fileContent.Replace(Resources.clp(), genericMethArgDescriptions.ToString());
+                fileContent.Replace(Resources.GenericArgumentsSectionTag(), genericMethArgDescriptions.ToString());
             }
             else
             {
-                fileContent.Replace(Resources.clp(), string.Empty); 
+                fileContent.Replace(Resources.GenericArgumentsSectionTag(), string.Empty); 
             }
         }
 
@@ -127,9 +127,9 @@ namespace ZennoVex.Nimbus.Help
                 IviNetMethod methodOlWithSupportedMap = (ifce != null) && ifce.IsImplementationType ? driver.IviNet.Assembly.FindMembersImplementingInterfaceMember<IviNetMethod>(meth).FirstOrDefault<IviNetMethod>() : meth;
 
                 if (methodOlWithSupportedMap != null)
-                    requirementsElementContent.Replace(Resources.cmk(), GetSupportedModels(methodOlWithSupportedMap.SupportedMap, driver));
+                    requirementsElementContent.Replace(Resources.SupportedModelsTag(), GetSupportedModels(methodOlWithSupportedMap.SupportedMap, driver));
                 else
-                    requirementsElementContent.Replace(Resources.cmk(), GetSupportedModels(meth.SupportedMap, driver));
+                    requirementsElementContent.Replace(Resources.SupportedModelsTag(), GetSupportedModels(meth.SupportedMap, driver));
             }
             return requirementsElementContent.ToString();
         }
@@ -187,7 +187,7 @@ namespace ZennoVex.Nimbus.Help
         private string GetMethodCommandsElementTable(IviNetMethod meth, DriverBase driver)
         {
             StringBuilder commandElementContent = new StringBuilder(Template.IviNetMethodCommandsTable);
-            commandElementContent.Replace(Resources.clr(), GetMethodCommandsElementTableEntries(meth, driver));
+            commandElementContent.Replace(Resources.CommandTableRowsTag(), GetMethodCommandsElementTableEntries(meth, driver));
             return commandElementContent.ToString();
         }
 
@@ -231,8 +231,8 @@ namespace ZennoVex.Nimbus.Help
         /// </summary>
         private void AppendMethodInstrumentCommandInfo(IviNetMethod meth, string model, MethodInstrumentCommandInfo scpiCmdInfo, StringBuilder commandsElement, DriverBase driver)
         {
-            commandsElement.Replace(Resources.clc(), model);
-            commandsElement.Replace(Resources.cls(), this.GetGeneratedMethodCommands(meth, scpiCmdInfo, model, driver));
+            commandsElement.Replace(Resources.ModelTag(), model);
+            commandsElement.Replace(Resources.GeneratedCommandsTag(), this.GetGeneratedMethodCommands(meth, scpiCmdInfo, model, driver));
         }
 
         private string GetGeneratedMethodCommands(IviNetMethod meth, MethodInstrumentCommandInfo scpiCmdInfo, string model, DriverBase driver)
@@ -260,7 +260,7 @@ namespace ZennoVex.Nimbus.Help
             if (meth.ReturnValueType != IviNetPrimitiveType.Void)
             {
                 returnsElementContent.Append(Template.IviNetMethodReturns);
-                returnsElementContent.Replace(Resources.ctb(), ReplaceDesignTags(meth.ReturnValueHelpSummary.TextToHtmlAttribute(), Resources.brk(), design));
+                returnsElementContent.Replace(Resources.ReturnValueSummaryTag(), ReplaceDesignTags(meth.ReturnValueHelpSummary.TextToHtmlAttribute(), Resources.MethodReturnValueSummaryDesignId(), design));
             }
             return returnsElementContent.ToString();
         }
@@ -302,26 +302,26 @@ namespace ZennoVex.Nimbus.Help
             if (meth.ReturnValueType !=  IviNetPrimitiveType.Void)
             {
                 syntaxElementContent.Append(Template.IviNetMethodSyntaxVisualBasicFunction);
-                syntaxElementContent.Replace(Resources.dli(), GetSyntaxVisualBasicType(meth.ReturnValueType, meth.ReturnValueType.IsArray));
+                syntaxElementContent.Replace(Resources.ReturnTypeTag(), GetSyntaxVisualBasicType(meth.ReturnValueType, meth.ReturnValueType.IsArray));
             }
             else
             {
                 syntaxElementContent.Append(Template.IviNetMethodSyntaxVisualBasicSub);
             }
 
-            syntaxElementContent.Replace(Resources.cr(), Resources.bg().GetName(meth, false, false));
-            syntaxElementContent.Replace(Resources.cut(), GetSyntaxVisualBasicParameters(meth));
+            syntaxElementContent.Replace(Resources.MethodNameTag(), Resources.VisualBasicNameFormatter().GetName(meth, false, false));
+            syntaxElementContent.Replace(Resources.SyntaxParametersTag(), GetSyntaxVisualBasicParameters(meth));
 
             // For static methods, only the static keyword tag is filled in. For instance methods,
             // both tags are removed so that neither stays in the page.
             if (meth.IsStatic)
             {
-                syntaxElementContent.Replace(Resources.cuo(), Template.CommonSyntaxVisualBasicStaticKeyword);
+                syntaxElementContent.Replace(Resources.StaticKeywordTag(), Template.CommonSyntaxVisualBasicStaticKeyword);
             }
             else
             {
                 syntaxElementContent.Replace(Resources.dmp(), string.Empty);
-                syntaxElementContent.Replace(Resources.cuo(), string.Empty);
+                syntaxElementContent.Replace(Resources.StaticKeywordTag(), string.Empty);
             }
 
             return syntaxElementContent.ToString();
@@ -333,26 +333,26 @@ namespace ZennoVex.Nimbus.Help
 
             if (meth.ReturnValueType != IviNetPrimitiveType.Void)
             {
-                syntaxElementContent.Replace(Resources.dli(), GetSyntaxCSharpType(meth.ReturnValueType, meth.ReturnValueType.IsArray));
+                syntaxElementContent.Replace(Resources.ReturnTypeTag(), GetSyntaxCSharpType(meth.ReturnValueType, meth.ReturnValueType.IsArray));
             }
             else
             {
                 // C# always uses the same template. A void method fills the return type slot with
                 // the void keyword instead of a type.
-                syntaxElementContent.Replace(Resources.dli(), GetSyntaxCSharpTypeVoid());
+                syntaxElementContent.Replace(Resources.ReturnTypeTag(), GetSyntaxCSharpTypeVoid());
             }
 
-            syntaxElementContent.Replace(Resources.cr(), Resources.bih().GetName(meth, false, false));
-            syntaxElementContent.Replace(Resources.cut(), GetSyntaxCSharpParameters(meth));
+            syntaxElementContent.Replace(Resources.MethodNameTag(), Resources.CSharpNameFormatter().GetName(meth, false, false));
+            syntaxElementContent.Replace(Resources.SyntaxParametersTag(), GetSyntaxCSharpParameters(meth));
             
             if (meth.IsStatic)
             {
-                syntaxElementContent.Replace(Resources.cuo(), Template.CommonSyntaxCSharpStaticKeyword);
+                syntaxElementContent.Replace(Resources.StaticKeywordTag(), Template.CommonSyntaxCSharpStaticKeyword);
             }
             else
             {
                 syntaxElementContent.Replace(Resources.dmp(), string.Empty);
-                syntaxElementContent.Replace(Resources.cuo(), string.Empty);
+                syntaxElementContent.Replace(Resources.StaticKeywordTag(), string.Empty);
             }
             
             return syntaxElementContent.ToString();
@@ -384,18 +384,18 @@ namespace ZennoVex.Nimbus.Help
             // Insert all of the common pieces...
             this.ReplaceHeader(driver, fileContent, design);
             this.ReplaceFooter(driver, fileContent);
-            this.ReplaceCustomFields(driver, meth.CustomFields, fileContent, Resources.b());
+            this.ReplaceCustomFields(driver, meth.CustomFields, fileContent, Resources.MethodCustomFieldType());
 
-            fileContent.Replace(Resources.cnc(), meth.ParentType.Namespace);
-            fileContent.Replace(Resources.cfc(), IviNetDriverHtmlFileGenerator.GetLink(meth.ParentType.Assembly));
-            fileContent.Replace(Resources.cue(), Resources.bi().GetName(meth, false, false));
-            fileContent.Replace(Resources.cuj(), string.Format(Resources.cl(), Resources.bi().GetNamespaceQualifiedName(meth.ParentType), Resources.bi().GetName(meth, false, false)));
-            fileContent.Replace(Resources.ckn(), meth.ParentType.Assembly.Name);
-            fileContent.Replace(Resources.cnn(), meth.ParentType.Assembly.FileName);
-            fileContent.Replace(Resources.clb(), Resources.bi().GetName(meth.ParentType));
-            fileContent.Replace(Resources.dib(), IviNetDriverHtmlFileGenerator.GetLink(meth.ParentType));
+            fileContent.Replace(Resources.NamespaceTag(), meth.ParentType.Namespace);
+            fileContent.Replace(Resources.AssemblyLinkTag(), IviNetDriverHtmlFileGenerator.GetLink(meth.ParentType.Assembly));
+            fileContent.Replace(Resources.OverloadNameTag(), Resources.QualifiedNameFormatter().GetName(meth, false, false));
+            fileContent.Replace(Resources.OverloadQualifiedNameTag(), string.Format(Resources.QualifiedMemberNameFormat(), Resources.QualifiedNameFormatter().GetNamespaceQualifiedName(meth.ParentType), Resources.QualifiedNameFormatter().GetName(meth, false, false)));
+            fileContent.Replace(Resources.AssemblyNameTag(), meth.ParentType.Assembly.Name);
+            fileContent.Replace(Resources.AssemblyFileNameTag(), meth.ParentType.Assembly.FileName);
+            fileContent.Replace(Resources.TypeNameTag(), Resources.QualifiedNameFormatter().GetName(meth.ParentType));
+            fileContent.Replace(Resources.TypeLinkTag(), IviNetDriverHtmlFileGenerator.GetLink(meth.ParentType));
             
-            fileContent.Replace(Resources.cug(), GetOverloadedMethodsElement(meth));
+            fileContent.Replace(Resources.OverloadListTag(), GetOverloadedMethodsElement(meth));
 
             return fileContent.ToString();
         }
@@ -433,7 +433,7 @@ namespace ZennoVex.Nimbus.Help
                     methodsElementContent.Replace(Resources.StructMethodListTag(), tableEntries);
                 }
 
-                methodsElementContent.Replace(Resources.MethodListSectionTitleTag(), Resources.e());
+                methodsElementContent.Replace(Resources.MethodListSectionTitleTag(), Resources.MethodsSectionTitle());
             }
 
             return methodsElementContent.ToString();
@@ -470,23 +470,23 @@ namespace ZennoVex.Nimbus.Help
             if (meth.ParentType is IviNetClass)
             {
                 tableEntryContent.Append(meth.IsStatic ? Template.IviNetClassStaticMethod : Template.IviNetClassMethod);
-                tableEntryContent.Replace(Resources.ClassNameTag(), Resources.bi().GetName(meth.ParentType as IviNetClass));
+                tableEntryContent.Replace(Resources.ClassNameTag(), Resources.QualifiedNameFormatter().GetName(meth.ParentType as IviNetClass));
             }    
             else if (meth.ParentType is IviNetInterface)
             {
                 tableEntryContent.Append(Template.IviNetInterfaceMethod);
-                tableEntryContent.Replace(Resources.InterfaceNameTag(), Resources.bi().GetName(meth.ParentType as IviNetInterface));
+                tableEntryContent.Replace(Resources.InterfaceNameTag(), Resources.QualifiedNameFormatter().GetName(meth.ParentType as IviNetInterface));
             }
             else if (meth.ParentType is IviNetStruct)
             {
                 tableEntryContent.Append(meth.IsStatic ? Template.IviNetStructStaticMethod : Template.IviNetStructMethod);
-                tableEntryContent.Replace(Resources.StructNameTag(), Resources.bi().GetName(meth.ParentType as IviNetStruct));
+                tableEntryContent.Replace(Resources.StructNameTag(), Resources.QualifiedNameFormatter().GetName(meth.ParentType as IviNetStruct));
             }
 
             // The row name passes true as the last flag, unlike the page title on the overview
             // page, so the overload rows can be told apart.
-            tableEntryContent.Replace(Resources.cr(), Resources.bi().GetName(meth, false, true));
-            tableEntryContent.Replace(Resources.cld(), meth.HelpSummary.TextToHtmlAttribute());
+            tableEntryContent.Replace(Resources.MethodNameTag(), Resources.QualifiedNameFormatter().GetName(meth, false, true));
+            tableEntryContent.Replace(Resources.SummaryTag(), meth.HelpSummary.TextToHtmlAttribute());
             tableEntryContent.Replace(Resources.MethodLinkTag(), IviNetDriverHtmlFileGenerator.GetLink(meth, false));
 
             ReplaceTypeMemberInterfaceElement(tableEntryContent, meth, false); 
@@ -510,15 +510,15 @@ namespace ZennoVex.Nimbus.Help
                 IviNetInterface ifce = typeMember.ImplementedInterfaceMembers.First().ParentType as IviNetInterface;
 
                 if (ifce != null && !IsIviNetInterfaceType(ifce))
-                    interfaceName = Resources.bi().GetName(ifce) + ". ";
+                    interfaceName = Resources.QualifiedNameFormatter().GetName(ifce) + ". ";
             }
 
-            tableEntryContent.Replace(Resources.ddg(), interfaceName);
+            tableEntryContent.Replace(Resources.InterfacePrefixTag(), interfaceName);
         }
 
         private bool IsIviNetInterfaceType(IviNetInterface ifce)
         {
-            return (ifce.NamespaceQualifiedName == Resources.cyp());
+            return (ifce.NamespaceQualifiedName == Resources.IviDriverInterfaceName());
         }
 
         private string GetOverloadedMethodTableEntryLinked(IviNetMethod meth)
@@ -530,16 +530,16 @@ namespace ZennoVex.Nimbus.Help
             if (meth.ParentType is IviNetClass)
             {
                 tableEntryContent.Append(Template.IviNetClassInheritedMethod);
-                tableEntryContent.Replace(Resources.ClassNameTag(), Resources.bi().GetName(meth.ParentType as IviNetClass));
+                tableEntryContent.Replace(Resources.ClassNameTag(), Resources.QualifiedNameFormatter().GetName(meth.ParentType as IviNetClass));
             }
             else if (meth.ParentType is IviNetInterface)
             {
                 tableEntryContent.Append(Template.IviNetInterfaceInheritedMethod);
-                tableEntryContent.Replace(Resources.InterfaceNameTag(), Resources.bi().GetName(meth.ParentType as IviNetInterface));
+                tableEntryContent.Replace(Resources.InterfaceNameTag(), Resources.QualifiedNameFormatter().GetName(meth.ParentType as IviNetInterface));
             }
 
-            tableEntryContent.Replace(Resources.cr(), Resources.bi().GetName(meth, false, true));
-            tableEntryContent.Replace(Resources.cld(), meth.HelpSummary.TextToHtmlAttribute());
+            tableEntryContent.Replace(Resources.MethodNameTag(), Resources.QualifiedNameFormatter().GetName(meth, false, true));
+            tableEntryContent.Replace(Resources.SummaryTag(), meth.HelpSummary.TextToHtmlAttribute());
             tableEntryContent.Replace(Resources.MethodLinkTag(), IviNetDriverHtmlFileGenerator.GetLink(meth, false));
 
             ReplaceTypeMemberInterfaceElement(tableEntryContent, meth, false); 
