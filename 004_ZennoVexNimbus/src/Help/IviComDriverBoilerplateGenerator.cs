@@ -23,14 +23,14 @@ namespace ZennoVex.Nimbus.Help
 
         public byte[] GetBinaryFileContent(string name)
         {
-            if (string.IsNullOrEmpty(name)) throw new ArgumentNullException(key7);
+            if (string.IsNullOrEmpty(name)) throw new ArgumentNullException(NameArgument);
             return Template.GetBinaryFileContent(name);
         }
 
         public string GetHtmlFileContent(string name, DriverBase driver)
         {
-            if (string.IsNullOrEmpty(name)) throw new ArgumentNullException(key7);
-            if (driver == null) throw new ArgumentNullException(key8);
+            if (string.IsNullOrEmpty(name)) throw new ArgumentNullException(NameArgument);
+            if (driver == null) throw new ArgumentNullException(DriverArgument);
 
             StringBuilder content = new StringBuilder(Template.GetHtmlFileContent(name));
             ReplaceHeader(driver, content);
@@ -44,7 +44,7 @@ namespace ZennoVex.Nimbus.Help
 
         public string GetIviComHierarchy(DriverBase driver)
         {
-            if (driver == null) throw new ArgumentException(key8);
+            if (driver == null) throw new ArgumentException(DriverArgument);
 
             StringBuilder content = new StringBuilder(Template.IviComHierarchyFileContent);
             ReplaceHeader(driver, content);
@@ -53,7 +53,7 @@ namespace ZennoVex.Nimbus.Help
 
             // Any exception while building the hierarchy is swallowed, so the placeholder stays in
             // the page unreplaced and the page is still returned.
-            try { content.Replace(key9, GetIviComHierarchyInformation(driver)); }
+            try { content.Replace(IviComHierarchyListToken, GetIviComHierarchyInformation(driver)); }
             catch { }
 
             return content.ToString();
@@ -70,13 +70,13 @@ namespace ZennoVex.Nimbus.Help
             builder.Append(GetIviComHierarchyInterfaceInformation(driver.IviCom.TypeLib.RootInterface));
             // Assumes the driver type library references a library under this key; a missing entry
             // throws, which the caller swallows.
-            builder.Append(GetIviComHierarchyInterfaceInformation(driver.IviCom.TypeLib.ReferencedTypeLibraries[key10].RootInterface));
+            builder.Append(GetIviComHierarchyInterfaceInformation(driver.IviCom.TypeLib.ReferencedTypeLibraries[IviDriverLibName].RootInterface));
 
             foreach (InstrumentClassInfo ic in driver.IviInstrumentClasses)
             {
                 // Skips the class whose type library is the one already listed above, so it does
                 // not appear twice.
-                if (ic.IviCom.TypeLibName == key10) continue;
+                if (ic.IviCom.TypeLibName == IviDriverLibName) continue;
                 builder.Append(GetIviComHierarchyInterfaceInformation(ic.IviCom.RootInterface));
             }
 
@@ -90,14 +90,14 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviComHierarchyInterfaceInformation(IviComInterface iface)
         {
             var section = new StringBuilder(Template.IviComHierarchyRootInterface);
-            section.Replace(key11, iface.Name);
-            section.Replace(key12, GetLink(iface));
+            section.Replace(IviComRootInterfaceNameToken, iface.Name);
+            section.Replace(IviComRootInterfaceLinkToken, GetLink(iface));
             return section.ToString();
         }
 
         public string GetIviComFlat(DriverBase driver)
         {
-            if (driver == null) throw new ArgumentException(key8);
+            if (driver == null) throw new ArgumentException(DriverArgument);
 
             StringBuilder content = new StringBuilder(Template.IviComFlatFileContent);
             ReplaceHeader(driver, content);
@@ -106,7 +106,7 @@ namespace ZennoVex.Nimbus.Help
 
             // Any exception while building the namespace list is swallowed, so the placeholder
             // stays in the page unreplaced and the page is still returned.
-            try { content.Replace(key13, GetIviComFlatInformation(driver)); }
+            try { content.Replace(FlatNamespaceListToken, GetIviComFlatInformation(driver)); }
             catch { }
 
             return content.ToString();
@@ -117,12 +117,12 @@ namespace ZennoVex.Nimbus.Help
             var builder = new StringBuilder();
 
             builder.Append(GetIviComFlatNamespaceInformation(driver.IviCom.TypeLib));
-            builder.Append(GetIviComFlatNamespaceInformation(driver.IviCom.TypeLib.ReferencedTypeLibraries[key10]));
+            builder.Append(GetIviComFlatNamespaceInformation(driver.IviCom.TypeLib.ReferencedTypeLibraries[IviDriverLibName]));
 
             foreach (InstrumentClassInfo ic in driver.IviInstrumentClasses)
             {
                 // Same skip as in the hierarchy, keeping each namespace listed once.
-                if (ic.IviCom.TypeLibName == key10) continue;
+                if (ic.IviCom.TypeLibName == IviDriverLibName) continue;
                 // The root interface is cast to reach its type library; a root that is not a
                 // user-defined type throws, and the caller swallows it.
                 builder.Append(GetIviComFlatNamespaceInformation(((IviComUserDefinedType)ic.IviCom.RootInterface).TypeLibrary));
@@ -137,8 +137,8 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviComFlatNamespaceInformation(IviComTypeLibrary iface)
         {
             var section = new StringBuilder(Template.IviComFlatNamespace);
-            section.Replace(key14, iface.Namespace);
-            section.Replace(key72, GetLink(iface));
+            section.Replace(NamespaceNameToken, iface.Namespace);
+            section.Replace(NamespaceLinkToken, GetLink(iface));
             return section.ToString();
         }
 
@@ -152,44 +152,44 @@ namespace ZennoVex.Nimbus.Help
             {
                 // The installation text is inserted before the prefix placeholders are replaced,
                 // so prefixes inside that text are filled too.
-                content.Replace(key15, Template.InstallationIviCFiles);
-                content.Replace(key16, driver.IviC.Library.Prefix);
-                content.Replace(key17, driver.IviC.Library.Prefix.ToUpper());
-                content.Replace(key18, driver.IviC.Library.Prefix.ToLower());
+                content.Replace(InstallIviCFilesToken, Template.InstallationIviCFiles);
+                content.Replace(IviCPrefixToken, driver.IviC.Library.Prefix);
+                content.Replace(IviCPrefixUpperToken, driver.IviC.Library.Prefix.ToUpper());
+                content.Replace(IviCPrefixLowerToken, driver.IviC.Library.Prefix.ToLower());
             }
-            else content.Replace(key15, string.Empty);
+            else content.Replace(InstallIviCFilesToken, string.Empty);
 
-            content.Replace(key19, driver.Copyright);
-            content.Replace(key20, driver.Name);
-            content.Replace(key21, System.IO.Path.GetFileNameWithoutExtension(driver.IviCom.TypeLib.AssemblyFileName));
-            content.Replace(key22, System.IO.Path.GetFileNameWithoutExtension(driver.IviCom.TypeLib.FileName));
-            content.Replace(key23, driver.IviCom.TypeLib.Namespace);
-            content.Replace(key24, driver.Vendor);
-            content.Replace(key25, driver.IviCom.Description);
-            content.Replace(key26, driver.Name);
-            content.Replace(key27, driver.DefaultInstrumentModel);
-            content.Replace(key28, string.Format(key29, driver.IviCom.Version.Major, driver.IviCom.Version.Minor));
-            content.Replace(key30, string.Format(key31, driver.IviCom.Version.Major, driver.IviCom.Version.Minor, driver.IviCom.Version.Build));
-            content.Replace(key32, string.Format(key33, driver.IviCom.Version.Major, driver.IviCom.Version.Minor, driver.IviCom.Version.Build, driver.IviCom.Version.Revision));
-            content.Replace(key34, driver.IviCom.Version.Major.ToString());
-            content.Replace(key35, driver.IviCom.Version.Minor.ToString());
+            content.Replace(CopyrightToken, driver.Copyright);
+            content.Replace(DriverNameToken, driver.Name);
+            content.Replace(IviComAssemblyNameToken, System.IO.Path.GetFileNameWithoutExtension(driver.IviCom.TypeLib.AssemblyFileName));
+            content.Replace(IviComDllNameToken, System.IO.Path.GetFileNameWithoutExtension(driver.IviCom.TypeLib.FileName));
+            content.Replace(IviComNamespaceToken, driver.IviCom.TypeLib.Namespace);
+            content.Replace(VendorToken, driver.Vendor);
+            content.Replace(DriverDescriptionToken, driver.IviCom.Description);
+            content.Replace(DriverDocumentationFileNameToken, driver.Name);
+            content.Replace(DefaultModelToken, driver.DefaultInstrumentModel);
+            content.Replace(DriverVersionMajorDotMinorToken, string.Format(TwoPartVersionFormat, driver.IviCom.Version.Major, driver.IviCom.Version.Minor));
+            content.Replace(DriverVersionMajorDotMinorDotBuildToken, string.Format(ThreePartVersionFormat, driver.IviCom.Version.Major, driver.IviCom.Version.Minor, driver.IviCom.Version.Build));
+            content.Replace(DriverVersionMajorDotMinorDotBuildDotRevisionToken, string.Format(FourPartVersionFormat, driver.IviCom.Version.Major, driver.IviCom.Version.Minor, driver.IviCom.Version.Build, driver.IviCom.Version.Revision));
+            content.Replace(DriverVersionMajorToken, driver.IviCom.Version.Major.ToString());
+            content.Replace(DriverVersionMinorToken, driver.IviCom.Version.Minor.ToString());
             // Separators inside the supported models string are rewritten for display.
-            content.Replace(key36, driver.SupportedModels.Replace(key37, key38));
+            content.Replace(SupportedModelsToken, driver.SupportedModels.Replace(ModelSeparator, HtmlModelSeparator));
 
             // The check re-renders the whole buffer to a string each time, but it skips building
             // the command list when the page has no such placeholder; removing it would walk every
             // interface of the type library for every page.
-            if (content.ToString().Contains(key39))
-                content.Replace(key39, GetIviComCommandReferenceValues(driver));
+            if (content.ToString().Contains(SupportedCapabilitiesListToken))
+                content.Replace(SupportedCapabilitiesListToken, GetIviComCommandReferenceValues(driver));
 
-            if (content.ToString().Contains(key40))
-                content.Replace(key40, GetRepeatedCapabilityListInformation(driver));
+            if (content.ToString().Contains(RepCapListToken))
+                content.Replace(RepCapListToken, GetRepeatedCapabilityListInformation(driver));
 
-            if (content.ToString().Contains(key41))
-                content.Replace(key41, GetIviComAccessingRepCapsInformation(driver));
+            if (content.ToString().Contains(RepCapDetailsTableToken))
+                content.Replace(RepCapDetailsTableToken, GetIviComAccessingRepCapsInformation(driver));
 
-            if (content.ToString().Contains(key42))
-                content.Replace(key42, GetIviCAccessingRepCapsInformation(driver));
+            if (content.ToString().Contains(IviCRepCapDetailsTableToken))
+                content.Replace(IviCRepCapDetailsTableToken, GetIviCAccessingRepCapsInformation(driver));
 
             // With no default instrument class the page falls back to the custom-driver compliance
             // text and a fixed class name.
@@ -198,31 +198,31 @@ namespace ZennoVex.Nimbus.Help
             if (ic != null)
             {
                 if (driver.IviC != null)
-                    content.Replace(key43, Template.ComplianceNameIviComAndIviCSpecificDriver);
-                else content.Replace(key43, Template.ComplianceNameIviComAndIviCSpecificDriver);
+                    content.Replace(ComplianceNameToken, Template.ComplianceNameIviComAndIviCSpecificDriver);
+                else content.Replace(ComplianceNameToken, Template.ComplianceNameIviComAndIviCSpecificDriver);
 
-                content.Replace(key44, ic.Name);
-                content.Replace(key45, ic.Name.ToUpper());
-                content.Replace(key46, ic.Name.ToLower());
-                content.Replace(key47, string.Format(key29, ic.Version.Major, ic.Version.Minor));
+                content.Replace(InstrumentClassNameToken, ic.Name);
+                content.Replace(InstrumentClassNameUpperToken, ic.Name.ToUpper());
+                content.Replace(InstrumentClassNameLowerToken, ic.Name.ToLower());
+                content.Replace(SpecVersionToken, string.Format(TwoPartVersionFormat, ic.Version.Major, ic.Version.Minor));
 
                 var builder = new StringBuilder();
 
                 // Classes marked as the generic IVI driver are left out; the rest are ordered by
                 // name so the list is stable.
                 foreach (InstrumentClassInfo aic in driver.IviInstrumentClasses.Where(instrumentClass => !instrumentClass.IsIviDriver).OrderBy(instrumentClass => instrumentClass.Name))
-                    builder.AppendLine(string.Format(key50, aic.Name));
+                    builder.AppendLine(string.Format(ListItemFormat, aic.Name));
 
                 // Here Lxi is dereferenced without the null check used in the hierarchy and flat
                 // lists.
                 if (driver.Lxi.RequiresLxiSync && driver.Lxi.IviLxiSync != null)
-                    builder.AppendLine(string.Format(key50, driver.Lxi.IviLxiSync.Name));
+                    builder.AppendLine(string.Format(ListItemFormat, driver.Lxi.IviLxiSync.Name));
 
                 // This placeholder is replaced even when the builder is empty, which removes it
                 // from the page.
-                content.Replace(key73, builder.ToString());
+                content.Replace(SupportedInstrumentClassesListToken, builder.ToString());
 
-                if (content.ToString().Contains(key51))
+                if (content.ToString().Contains(CommandsSupportedByClassListToken))
                 {
                     var referenceBuilder = new StringBuilder();
 
@@ -232,15 +232,15 @@ namespace ZennoVex.Nimbus.Help
                     if (driver.Lxi.RequiresLxiSync && driver.Lxi.IviLxiSync != null)
                         referenceBuilder.AppendLine(GetCapabilityGroupsInformation(driver, driver.Lxi.IviLxiSync));
 
-                    content.Replace(key51, referenceBuilder.ToString());
+                    content.Replace(CommandsSupportedByClassListToken, referenceBuilder.ToString());
                 }
             }
             else
             {
-                content.Replace(key44, key54);
+                content.Replace(InstrumentClassNameToken, CustomClassName);
                 if (driver.IviC != null)
-                    content.Replace(key43, Template.ComplianceNameIviComAndIviCCustomSpecificDriver);
-                else content.Replace(key43, Template.ComplianceNameIviComAndIviCCustomSpecificDriver);
+                    content.Replace(ComplianceNameToken, Template.ComplianceNameIviComAndIviCCustomSpecificDriver);
+                else content.Replace(ComplianceNameToken, Template.ComplianceNameIviComAndIviCCustomSpecificDriver);
             }
         }
 
@@ -261,10 +261,10 @@ namespace ZennoVex.Nimbus.Help
         private string GetCapabilityGroupsInformation(DriverBase driver, CapabilityGroup capabilityGroup)
         {
             var capabilityGroupListEntry = new StringBuilder(Template.SupportedGroupCapabilityListEntry);
-            capabilityGroupListEntry.Replace(key56, capabilityGroup.Name);
-            capabilityGroupListEntry.Replace(key57, capabilityGroup.Description);
+            capabilityGroupListEntry.Replace(GroupNameToken, capabilityGroup.Name);
+            capabilityGroupListEntry.Replace(GroupDescriptionToken, capabilityGroup.Description);
 
-            capabilityGroupListEntry.Replace(key58,
+            capabilityGroupListEntry.Replace(GroupSupportedToken,
                 capabilityGroup.IsSupported ? Template.SupportedGroupCapabilityListEntrySupported :
                     Template.SupportedGroupCapabilityListEntryNotSupported);
 
@@ -287,7 +287,7 @@ namespace ZennoVex.Nimbus.Help
         private string GetRepeatedCapabilityListInformation(DriverBase driver, RepeatedCapability repeatedCapability)
         {
             var repeatedCapabilityListItem = new StringBuilder(Template.AccessingRepCapsRepCapListItem);
-            repeatedCapabilityListItem.Replace(key59, GetRepCapQualifiedNameFromDriver(driver, repeatedCapability));
+            repeatedCapabilityListItem.Replace(RepCapNameToken, GetRepCapQualifiedNameFromDriver(driver, repeatedCapability));
             return repeatedCapabilityListItem.ToString();
         }
 
@@ -304,14 +304,14 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviComAccessingRepCapsInformation(DriverBase driver, RepeatedCapability repeatedCapability)
         {
             var repeatedCapabilityDetailTableRow = new StringBuilder(Template.IviComAccessingRepCapsRepCapDetailsTableRow);
-            repeatedCapabilityDetailTableRow.Replace(key59, GetRepCapQualifiedNameFromDriver(driver, repeatedCapability));
-            repeatedCapabilityDetailTableRow.Replace(key60, GetRepCapAnchorFromDriver(driver, repeatedCapability));
-            repeatedCapabilityDetailTableRow.Replace(key61, GetRepeatedCapabilityDynamicInformation(repeatedCapability));
+            repeatedCapabilityDetailTableRow.Replace(RepCapNameToken, GetRepCapQualifiedNameFromDriver(driver, repeatedCapability));
+            repeatedCapabilityDetailTableRow.Replace(RepCapNameAnchorToken, GetRepCapAnchorFromDriver(driver, repeatedCapability));
+            repeatedCapabilityDetailTableRow.Replace(RepCapDynamicToken, GetRepeatedCapabilityDynamicInformation(repeatedCapability));
 
-            repeatedCapabilityDetailTableRow.Replace(key62,
+            repeatedCapabilityDetailTableRow.Replace(RepCapIviComStyleToken,
                 GetRepeatedCapabilityAccessingStyleInformation(repeatedCapability));
 
-            repeatedCapabilityDetailTableRow.Replace(key63,
+            repeatedCapabilityDetailTableRow.Replace(RepCapPhysicalNamesToken,
                 GetRepCapDetailsPhysicalNameListContentIviCom(repeatedCapability));
 
             return repeatedCapabilityDetailTableRow.ToString();
@@ -330,15 +330,15 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviCAccessingRepCapsInformation(DriverBase driver, RepeatedCapability repeatedCapability)
         {
             var repeatedCapabilityDetailTableRow = new StringBuilder(Template.IviCAccessingRepCapsRepCapDetailsTableRow);
-            repeatedCapabilityDetailTableRow.Replace(key59, GetRepCapQualifiedNameFromDriver(driver, repeatedCapability));
-            repeatedCapabilityDetailTableRow.Replace(key60, GetRepCapAnchorFromDriver(driver, repeatedCapability));
-            repeatedCapabilityDetailTableRow.Replace(key61, GetRepeatedCapabilityDynamicInformation(repeatedCapability));
+            repeatedCapabilityDetailTableRow.Replace(RepCapNameToken, GetRepCapQualifiedNameFromDriver(driver, repeatedCapability));
+            repeatedCapabilityDetailTableRow.Replace(RepCapNameAnchorToken, GetRepCapAnchorFromDriver(driver, repeatedCapability));
+            repeatedCapabilityDetailTableRow.Replace(RepCapDynamicToken, GetRepeatedCapabilityDynamicInformation(repeatedCapability));
 
-            repeatedCapabilityDetailTableRow.Replace(key64,
+            repeatedCapabilityDetailTableRow.Replace(RepCapIviCStyleToken,
                 GetRepeatedCapabilityAccessingStyleIviCInformation(repeatedCapability));
 
             // The C table row reuses the COM physical name list content.
-            repeatedCapabilityDetailTableRow.Replace(key63,
+            repeatedCapabilityDetailTableRow.Replace(RepCapPhysicalNamesToken,
                 GetRepCapDetailsPhysicalNameListContentIviCom(repeatedCapability));
 
             return repeatedCapabilityDetailTableRow.ToString();
@@ -387,14 +387,14 @@ namespace ZennoVex.Nimbus.Help
         private string GetRepCapDetailsPhysicalNameListContentIviCom(string physicalName)
         {
             var builder = new StringBuilder(Template.AccessingRepCapsRepCapDetailsPhysicalName);
-            builder.Replace(key65, physicalName);
+            builder.Replace(RepCapPhysicalNameToken, physicalName);
             return builder.ToString();
         }
 
         private string GetIviComCommandReferenceValues(DriverBase driver)
         {
             var content = new StringBuilder(Template.IviComCommandReferenceValues);
-            content.Replace(key66, GetIviComCommandReferenceValuesContentIviCom(driver));
+            content.Replace(BoilerplateReferenceValuesToken, GetIviComCommandReferenceValuesContentIviCom(driver));
             return content.ToString();
         }
 
@@ -486,8 +486,8 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviComCommandReferenceValueIviCom(string commandName, System.Collections.Generic.List<IviComMethodAndPropertyBase> commandOwners)
         {
             StringBuilder builder = new StringBuilder(Template.IviComCommandReferenceValue);
-            builder.Replace(key67, commandName);
-            builder.Replace(key68, GetIviComCommandReferenceValueOwnersContentIviCom(commandOwners));
+            builder.Replace(BoilerplateCommandToken, commandName);
+            builder.Replace(BoilerplateUseReferencesToken, GetIviComCommandReferenceValueOwnersContentIviCom(commandOwners));
             return builder.ToString();
         }
 
@@ -510,16 +510,16 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviComCommandReferenceValueFirstReferenceContentIviCom(IviComMethodAndPropertyBase commandOwner)
         {
             StringBuilder builder = new StringBuilder(Template.IviComCommandReferenceValueFirstReference);
-            builder.Replace(key69, GetLink(commandOwner));
-            builder.Replace(key70, commandOwner.Interface.Name + key71 + commandOwner.Name);
+            builder.Replace(LinkHrefToken, GetLink(commandOwner));
+            builder.Replace(BoilerplateCapabilityToken, commandOwner.Interface.Name + MemberSeparator + commandOwner.Name);
             return builder.ToString();
         }
 
         private string GetIviComCommandReferenceValueNextReferenceContentIviCom(IviComMethodAndPropertyBase commandOwner)
         {
             StringBuilder builder = new StringBuilder(Template.IviComCommandReferenceValueNextReference);
-            builder.Replace(key69, GetLink(commandOwner));
-            builder.Replace(key70, commandOwner.Interface.Name + key71 + commandOwner.Name);
+            builder.Replace(LinkHrefToken, GetLink(commandOwner));
+            builder.Replace(BoilerplateCapabilityToken, commandOwner.Interface.Name + MemberSeparator + commandOwner.Name);
             return builder.ToString();
         }
 
