@@ -48,7 +48,7 @@ namespace ZennoVex.Nimbus.Help
             // are still replaced by the steps below.
             ReplaceHeader(driver, fileContent, design);
             ReplaceFooter(driver, fileContent);
-            ReplaceCustomFields(driver, ctor.CustomFields, fileContent, NimbusParameterParameterizedString.HelpConstructorPageTitle);
+            ReplaceCustomFields(driver, ctor.CustomFields, fileContent, IviNetCustomFieldTypes.ConstructorPage);
             // ctor.IsOverloaded is passed only here, so this page's own name can differ from the
             // full name, syntax and list names, which all pass false for it.
             fileContent.Replace("{ctorName}", Environment.GetNimbusCSharp().GetName(ctor, false, ctor.IsOverloaded));
@@ -155,7 +155,7 @@ namespace ZennoVex.Nimbus.Help
 
             ReplaceHeader(driver, fileContent, design);
             ReplaceFooter(driver, fileContent);
-            ReplaceCustomFields(driver, ctor.CustomFields, fileContent, NimbusParameterParameterizedString.HelpConstructorPageTitle);
+            ReplaceCustomFields(driver, ctor.CustomFields, fileContent, IviNetCustomFieldTypes.ConstructorPage);
             fileContent.Replace("{typeNamespace}", ctor.ParentType.Namespace);
             fileContent.Replace("{typeAssemblyLink}", GetLink(ctor.ParentType.Assembly));
             fileContent.Replace("{ctorNameWithGenericArguments}", Environment.GetNimbusCSharp().GetName(ctor, false, false));

@@ -45,7 +45,7 @@ namespace ZennoVex.Nimbus.Help
 
             ReplaceHeader(driver, fileContent, design);
             ReplaceFooter(driver, fileContent);
-            ReplaceCustomFields(driver, del.CustomFields, fileContent, NimbusParameterParameterizedString.HelpDelegatePageTitle);
+            ReplaceCustomFields(driver, del.CustomFields, fileContent, IviNetCustomFieldTypes.DelegatePage);
             // Type parameters are replaced right after the shared header, footer and custom field
             // steps, before the delegate's own placeholders.
             ReplaceTypeParameters(driver, fileContent, del);

@@ -246,7 +246,7 @@ namespace ZennoVex.Nimbus.Help
         {
             // Signatures are compared as displayed C# text, so a member of a constructed type
             // matches the definition's member only if both format to the same string.
-            FormatOptions formatOptions = IviNetAssemblyLinkFormatter.DisplayableOptions;
+            FormatOptions formatOptions = IviNetSignatureFormat.DisplayableOptions;
             string referenceMethodSignature = meth.GetCSharpSignature(formatOptions);
 
             return collection.FirstOrDefault(method => (method.GetCSharpSignature(formatOptions) == referenceMethodSignature));
@@ -315,7 +315,7 @@ namespace ZennoVex.Nimbus.Help
         /// </returns>
         private static IviNetProperty MatchSignatureOrNull(NamedItemCollection<IviNetProperty> collection, IviNetProperty prop)
         {
-            FormatOptions formatOptions = IviNetAssemblyLinkFormatter.DisplayableOptions;
+            FormatOptions formatOptions = IviNetSignatureFormat.DisplayableOptions;
             string referencePropertySignature = prop.GetCSharpSignature(formatOptions);
 
             return collection.FirstOrDefault(property => (property.GetCSharpSignature(formatOptions) == referencePropertySignature));

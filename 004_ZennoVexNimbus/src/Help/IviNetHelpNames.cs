@@ -7,16 +7,16 @@ namespace ZennoVex.Nimbus.Help
     /// The custom field types of the IVI.NET constructor and delegate pages: a help template
     /// manifest declares a page's custom fields under these names.
     /// </summary>
-    public static class NimbusParameterParameterizedString
+    public static class IviNetCustomFieldTypes
     {
-        public const string HelpConstructorPageTitle = "Constructor";
-        public const string HelpDelegatePageTitle = "Delegate";
+        public const string ConstructorPage = "Constructor";
+        public const string DelegatePage = "Delegate";
     }
 
     /// <summary>
     /// The format of the member signatures that the IVI.NET pages compare and show.
     /// </summary>
-    public static class IviNetAssemblyLinkFormatter
+    public static class IviNetSignatureFormat
     {
         public const FormatOptions DisplayableOptions = FormatOptions.All;
     }
