@@ -77,7 +77,7 @@ namespace ZennoVex.Nimbus.Help
 			return sb.ToString();
 		}
 
-		private string GetPropertySupportedModels(IviComProperty o)
+		private string GetPropertySupportedModels(IviComProperty prop)
 		{
 			return string.Empty;
 		}
@@ -110,27 +110,27 @@ namespace ZennoVex.Nimbus.Help
 			return sb.ToString();
 		}
 
-		private string GetPropertyCommandsSingle(IviComProperty o)
+		private string GetPropertyCommandsSingle(IviComProperty prop)
 		{
 			StringBuilder sb = new StringBuilder(Template.IviComPropertyCommandsSingle);
 
 			// With exactly one map entry, that entry is read under the empty key. A single entry
 			// stored under any other key makes the indexer throw.
-			AppendCommandTableRow(o, string.Empty, o.InstrumentCommandMap[string.Empty], sb);
+			AppendCommandTableRow(prop, string.Empty, prop.InstrumentCommandMap[string.Empty], sb);
 
 			return sb.ToString();
 		}
 
-		private string GetPropertyCommandsTable(IviComProperty o, DriverBase driver)
+		private string GetPropertyCommandsTable(IviComProperty prop, DriverBase driver)
 		{
 			var sb = new StringBuilder(Template.IviComPropertyCommandsTable);
 
-			sb.Replace("$property_commands_rows$", GetPropertyCommandsTableRows(o, driver));
+			sb.Replace("$property_commands_rows$", GetPropertyCommandsTableRows(prop, driver));
 
 			return sb.ToString();
 		}
 
-        private string GetPropertyCommandsTableRows(IviComProperty o, DriverBase driver)
+        private string GetPropertyCommandsTableRows(IviComProperty prop, DriverBase driver)
         {
             var theRows = new StringBuilder();
 
@@ -139,36 +139,36 @@ namespace ZennoVex.Nimbus.Help
             // Commands are resolved per supported model, so a model without its own entry still
             // gets the command it inherits. SortedList sorts the rows by model name and throws if
             // the same model name is listed twice.
-            foreach (var modelName in driver.InstrumentFamilies.SelectMany(f => f.Models).Where(m => driver.GetEffectiveItemSupported(o.SupportedMap, m)))
+            foreach (var modelName in driver.InstrumentFamilies.SelectMany(f => f.Models).Where(m => driver.GetEffectiveItemSupported(prop.SupportedMap, m)))
             {
-                var effectiveCommand = driver.GetEffectivePropertyInstrumentCommand(o.InstrumentCommandMap, modelName);
+                var effectiveCommand = driver.GetEffectivePropertyInstrumentCommand(prop.InstrumentCommandMap, modelName);
 
                 effectiveCommands.Add(modelName, effectiveCommand);
             }
 
             foreach (string modelName in effectiveCommands.Keys)
             {
-                theRows.Append(GetPropertyCommandsTableRow(o, modelName, effectiveCommands[modelName]));
+                theRows.Append(GetPropertyCommandsTableRow(prop, modelName, effectiveCommands[modelName]));
             }
 
             return theRows.ToString();
         }
 
-        private string GetPropertyCommandsTableRow(IviComProperty o, string modelName, PropertyInstrumentCommandInfo command)
+        private string GetPropertyCommandsTableRow(IviComProperty prop, string modelName, PropertyInstrumentCommandInfo command)
         {
             var sb = new StringBuilder(Template.IviComPropertyCommandsTableEntry);
 
-            AppendCommandTableRow(o, modelName, command, sb);
+            AppendCommandTableRow(prop, modelName, command, sb);
 
             return sb.ToString();
         }
 
-        private void AppendCommandTableRow(IviComProperty o, string modelName, PropertyInstrumentCommandInfo command, StringBuilder sb)
+        private void AppendCommandTableRow(IviComProperty prop, string modelName, PropertyInstrumentCommandInfo command, StringBuilder sb)
         {
             // A direction the property cannot perform gets empty text, even if the command info
             // holds a command for it.
-            string setter = o.IsWritable ? GetSetterCommand(o, command) : string.Empty;
-            string getter = o.IsReadable ? GetGetterCommand(o, command) : string.Empty;
+            string setter = prop.IsWritable ? GetSetterCommand(prop, command) : string.Empty;
+            string getter = prop.IsReadable ? GetGetterCommand(prop, command) : string.Empty;
 
             sb.Replace("$property_commands_model$", modelName);
             sb.Replace("$property_commands_setter$", setter);
@@ -178,7 +178,7 @@ namespace ZennoVex.Nimbus.Help
             sb.Replace("$property_commands_separator$", getter.Length > 0 && setter.Length > 0 ? Template.IviComPropertyCommandsSeparator : string.Empty);
         }
 
-        private string GetGetterCommand(IviComProperty o, PropertyInstrumentCommandInfo command)
+        private string GetGetterCommand(IviComProperty prop, PropertyInstrumentCommandInfo command)
         {
             StringBuilder commandSb = new StringBuilder(command.GetterCommand);
 
@@ -188,13 +188,13 @@ namespace ZennoVex.Nimbus.Help
 
             if (cmdSpec != null)
             {
-                ReplaceCommandParamTags(o.Parameters, o.Type, o.IsArray, command.EnumMemberCommands, commandSb, cmdSpec);
-                ReplaceCommandRepCapTags(o, commandSb, cmdSpec);
+                ReplaceCommandParamTags(prop.Parameters, prop.Type, prop.IsArray, command.EnumMemberCommands, commandSb, cmdSpec);
+                ReplaceCommandRepCapTags(prop, commandSb, cmdSpec);
             }
             return commandSb.ToString();
         }
 
-        private string GetSetterCommand(IviComProperty o, PropertyInstrumentCommandInfo command)
+        private string GetSetterCommand(IviComProperty prop, PropertyInstrumentCommandInfo command)
         {
             StringBuilder commandSb = new StringBuilder(command.SetterCommand);
 
@@ -202,8 +202,8 @@ namespace ZennoVex.Nimbus.Help
 
             if (cmdSpec != null)
             {
-                ReplaceCommandParamTags(o.Parameters, o.Type, o.IsArray, command.EnumMemberCommands, commandSb, cmdSpec);
-                ReplaceCommandRepCapTags(o, commandSb, cmdSpec);
+                ReplaceCommandParamTags(prop.Parameters, prop.Type, prop.IsArray, command.EnumMemberCommands, commandSb, cmdSpec);
+                ReplaceCommandRepCapTags(prop, commandSb, cmdSpec);
             }
             return commandSb.ToString();
         }
@@ -267,27 +267,27 @@ namespace ZennoVex.Nimbus.Help
             return sb.ToString();
         }
 
-        private string GetPropertyRangesSingle(IviComProperty o)
+        private string GetPropertyRangesSingle(IviComProperty prop)
         {
             StringBuilder sb = new StringBuilder(Template.IviComPropertyRangesSingle);
 
             // The single-entry form reads the empty key, so a lone range stored under a model name
             // makes the indexer throw.
-            AppendRangesTableRow(o, string.Empty, o.RangeCheck.DataMap[string.Empty], sb);
+            AppendRangesTableRow(prop, string.Empty, prop.RangeCheck.DataMap[string.Empty], sb);
 
             return sb.ToString();
         }
 
-        private string GetPropertyRangesTable(IviComProperty o, DriverBase driver)
+        private string GetPropertyRangesTable(IviComProperty prop, DriverBase driver)
         {
             var sb = new StringBuilder(Template.IviComPropertyRangesTable);
 
-            sb.Replace("$property_ranges_rows$", GetPropertyRangesTableRows(o, driver));
+            sb.Replace("$property_ranges_rows$", GetPropertyRangesTableRows(prop, driver));
 
             return sb.ToString();
         }
 
-        private string GetPropertyRangesTableRows(IviComProperty o, DriverBase driver)
+        private string GetPropertyRangesTableRows(IviComProperty prop, DriverBase driver)
         {
             var theRows = new StringBuilder();
 
@@ -295,9 +295,9 @@ namespace ZennoVex.Nimbus.Help
 
             // Only models where the property is supported get a row. Each row uses the range data
             // that is effective for that model, not the raw per-key map.
-            foreach (var modelName in driver.InstrumentFamilies.SelectMany(f => f.Models).Where(m => driver.GetEffectiveItemSupported(o.SupportedMap, m)))
+            foreach (var modelName in driver.InstrumentFamilies.SelectMany(f => f.Models).Where(m => driver.GetEffectiveItemSupported(prop.SupportedMap, m)))
             {
-                var effectiveRange = driver.GetEffectiveRangeCheckData(o.RangeCheck, modelName);
+                var effectiveRange = driver.GetEffectiveRangeCheckData(prop.RangeCheck, modelName);
 
                 // SortedList.Add throws on a duplicate key, so a model name that appears in two
                 // families stops page generation.
@@ -308,28 +308,28 @@ namespace ZennoVex.Nimbus.Help
             // family order.
             foreach (string modelName in effectiveRanges.Keys)
             {
-                theRows.Append(GetPropertyRangesTableRow(o, modelName, effectiveRanges[modelName]));
+                theRows.Append(GetPropertyRangesTableRow(prop, modelName, effectiveRanges[modelName]));
             }
 
             return theRows.ToString();
         }
 
-        private string GetPropertyRangesTableRow(IviComProperty o, string modelName, RangeCheckData rangeCheckData)
+        private string GetPropertyRangesTableRow(IviComProperty prop, string modelName, RangeCheckData rangeCheckData)
         {
             var sb = new StringBuilder(Template.IviComPropertyRangesTableEntry);
 
-            AppendRangesTableRow(o, modelName, rangeCheckData, sb);
+            AppendRangesTableRow(prop, modelName, rangeCheckData, sb);
 
             return sb.ToString();
         }
 
-        private void AppendRangesTableRow(IviComProperty o, string modelName, RangeCheckData rangeCheckData, StringBuilder sb)
+        private void AppendRangesTableRow(IviComProperty prop, string modelName, RangeCheckData rangeCheckData, StringBuilder sb)
         {
             sb.Replace("$property_ranges_model$", modelName);
-            sb.Replace("$property_ranges_range$", GetRangeText(o, rangeCheckData));
+            sb.Replace("$property_ranges_range$", GetRangeText(prop, rangeCheckData));
         }
 
-        private string GetRangeText(IviComProperty o, RangeCheckData rangeCheckData)
+        private string GetRangeText(IviComProperty prop, RangeCheckData rangeCheckData)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -395,26 +395,26 @@ namespace ZennoVex.Nimbus.Help
             return sb.ToString();
         }
 
-        private string GetPropertyDiscreteValuesSingle(IviComProperty o, bool useIviCEnumMemberNames)
+        private string GetPropertyDiscreteValuesSingle(IviComProperty prop, bool useIviCEnumMemberNames)
         {
             StringBuilder sb = new StringBuilder(Template.IviComPropertyDiscreteValuesSingle);
 
             // As with ranges, a lone discrete entry is expected under the empty key.
-            AppendDiscreteValuesTableRow(o, string.Empty, o.RangeCheck.DataMap[string.Empty], sb, useIviCEnumMemberNames);
+            AppendDiscreteValuesTableRow(prop, string.Empty, prop.RangeCheck.DataMap[string.Empty], sb, useIviCEnumMemberNames);
 
             return sb.ToString();
         }
 
-        private string GetPropertyDiscreteValuesTable(IviComProperty o, DriverBase driver, bool useIviCEnumMemberNames)
+        private string GetPropertyDiscreteValuesTable(IviComProperty prop, DriverBase driver, bool useIviCEnumMemberNames)
         {
             var sb = new StringBuilder(Template.IviComPropertyDiscreteValuesTable);
 
-            sb.Replace("$property_discrete_values_rows$", GetPropertyDiscreteValuesTableRows(o, driver, useIviCEnumMemberNames));
+            sb.Replace("$property_discrete_values_rows$", GetPropertyDiscreteValuesTableRows(prop, driver, useIviCEnumMemberNames));
 
             return sb.ToString();
         }
 
-        private string GetPropertyDiscreteValuesTableRows(IviComProperty o, DriverBase driver, bool useIviCEnumMemberNames)
+        private string GetPropertyDiscreteValuesTableRows(IviComProperty prop, DriverBase driver, bool useIviCEnumMemberNames)
         {
             var theRows = new StringBuilder();
 
@@ -422,41 +422,41 @@ namespace ZennoVex.Nimbus.Help
 
             // The same per-model resolution as the ranges table, so discrete values and ranges
             // list the same set of models.
-            foreach (var modelName in driver.InstrumentFamilies.SelectMany(f => f.Models).Where(m => driver.GetEffectiveItemSupported(o.SupportedMap, m)))
+            foreach (var modelName in driver.InstrumentFamilies.SelectMany(f => f.Models).Where(m => driver.GetEffectiveItemSupported(prop.SupportedMap, m)))
             {
-                var effectiveDiscreteValue = driver.GetEffectiveRangeCheckData(o.RangeCheck, modelName);
+                var effectiveDiscreteValue = driver.GetEffectiveRangeCheckData(prop.RangeCheck, modelName);
 
                 effectiveDiscreteValues.Add(modelName, effectiveDiscreteValue);
             }
 
             foreach (string modelName in effectiveDiscreteValues.Keys)
             {
-                theRows.Append(GetPropertyDiscreteValuesTableRow(o, modelName, effectiveDiscreteValues[modelName], useIviCEnumMemberNames));
+                theRows.Append(GetPropertyDiscreteValuesTableRow(prop, modelName, effectiveDiscreteValues[modelName], useIviCEnumMemberNames));
             }
 
             return theRows.ToString();
         }
 
-        private string GetPropertyDiscreteValuesTableRow(IviComProperty o, string modelName, RangeCheckData rangeCheckData, bool useIviCEnumMemberNames)
+        private string GetPropertyDiscreteValuesTableRow(IviComProperty prop, string modelName, RangeCheckData rangeCheckData, bool useIviCEnumMemberNames)
         {
             var sb = new StringBuilder(Template.IviComPropertyDiscreteValuesTableEntry);
 
-            AppendDiscreteValuesTableRow(o, modelName, rangeCheckData, sb, useIviCEnumMemberNames);
+            AppendDiscreteValuesTableRow(prop, modelName, rangeCheckData, sb, useIviCEnumMemberNames);
 
             return sb.ToString();
         }
 
-        private void AppendDiscreteValuesTableRow(IviComProperty o, string modelName, RangeCheckData rangeCheckData, StringBuilder sb, bool useIviCEnumMemberNames)
+        private void AppendDiscreteValuesTableRow(IviComProperty prop, string modelName, RangeCheckData rangeCheckData, StringBuilder sb, bool useIviCEnumMemberNames)
         {
             sb.Replace("$property_discrete_values_model$", modelName);
-            sb.Replace("$property_discrete_values_discrete_value$", GetDiscreteValuesText(o, rangeCheckData.AllowedValues, useIviCEnumMemberNames));
+            sb.Replace("$property_discrete_values_discrete_value$", GetDiscreteValuesText(prop, rangeCheckData.AllowedValues, useIviCEnumMemberNames));
         }
 
         /// <summary>
         /// Builds a comma-separated list of allowed values. For example, a string property with
         /// allowed values a and b gives "a", "b". An empty sequence gives an empty string.
         /// </summary>
-        private string GetDiscreteValuesText(IviComProperty o, IEnumerable<string> allowedValues, bool useIviCEnumMemberNames)
+        private string GetDiscreteValuesText(IviComProperty prop, IEnumerable<string> allowedValues, bool useIviCEnumMemberNames)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -466,7 +466,7 @@ namespace ZennoVex.Nimbus.Help
 
                 // String values are HTML-encoded before quoting, so quotes or angle brackets in
                 // the value cannot break the page markup.
-                if (o.Type == IviComPrimitiveType.String)
+                if (prop.Type == IviComPrimitiveType.String)
                 {
                     valueText = StringUtility.TextToHtmlAttribute(valueText);
 
@@ -474,7 +474,7 @@ namespace ZennoVex.Nimbus.Help
                 }
                 else
                 {
-                    IviComEnum enumType = o.Type as IviComEnum;
+                    IviComEnum enumType = prop.Type as IviComEnum;
 
                     if (enumType != null)
                     {
@@ -520,20 +520,20 @@ namespace ZennoVex.Nimbus.Help
 
         #region Supporting functions
 
-        private string GetParameterDescriptions(IviComProperty o, bool design, DriverBase driver)
+        private string GetParameterDescriptions(IviComProperty prop, bool design, DriverBase driver)
         {
             var sb = new StringBuilder();
 
-            if (o.Parameters.Count > 0)
+            if (prop.Parameters.Count > 0)
             {
                 sb.Append(Template.IviComPropertyParameterDescriptions);
-                sb.Replace("$property_parameter_description_entries$", GetParameterDescriptionEntries(o, design, driver));
+                sb.Replace("$property_parameter_description_entries$", GetParameterDescriptionEntries(prop, design, driver));
             }
 
             return sb.ToString();
         }
 
-        private string GetSyntax(IviComProperty o, bool design)
+        private string GetSyntax(IviComProperty prop, bool design)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -541,48 +541,48 @@ namespace ZennoVex.Nimbus.Help
             // final help.
             if (!design)
             {
-                sb.Append(GetSyntaxVisualBasic(o));
+                sb.Append(GetSyntaxVisualBasic(prop));
             }
 
-            sb.Append(GetSyntaxCSharp(o));
+            sb.Append(GetSyntaxCSharp(prop));
 
             if (!design)
             {
-                sb.Append(GetSyntaxCpp(o));
+                sb.Append(GetSyntaxCpp(prop));
             }
 
             return sb.ToString();
         }
 
-        private string GetSyntaxVisualBasic(IviComProperty o)
+        private string GetSyntaxVisualBasic(IviComProperty prop)
         {
             StringBuilder sb = new StringBuilder();
 
             // Indexed properties use a separate template that carries the parameter list. Both
             // forms still receive the type, name and access text.
-            if (o.Parameters.Count > 0)
+            if (prop.Parameters.Count > 0)
             {
                 sb.Append(Template.IviComPropertySyntaxVisualBasicWithParams);
-                sb.Replace("$syntax_visual_basic_property_parameters$", GetSyntaxVisualBasicParameters(o));
+                sb.Replace("$syntax_visual_basic_property_parameters$", GetSyntaxVisualBasicParameters(prop));
             }
             else
             {
                 sb.Append(Template.IviComPropertySyntaxVisualBasicNoParam);
             }
 
-            sb.Replace("$syntax_visual_basic_property_type$", GetSyntaxVisualBasicType(o.Type, o.IsArray));
-            sb.Replace("$syntax_visual_basic_property_name$", o.Name);
-            sb.Replace("$syntax_visual_basic_access$", GetSyntaxVisualBasicAccess(o.Access));
+            sb.Replace("$syntax_visual_basic_property_type$", GetSyntaxVisualBasicType(prop.Type, prop.IsArray));
+            sb.Replace("$syntax_visual_basic_property_name$", prop.Name);
+            sb.Replace("$syntax_visual_basic_access$", GetSyntaxVisualBasicAccess(prop.Access));
 
             return sb.ToString();
         }
 
-        private string GetSyntaxVisualBasicAccess(PropertyAccess o)
+        private string GetSyntaxVisualBasicAccess(PropertyAccess access)
         {
             string s = string.Empty;
 
             // An access value outside the three cases leaves the access text empty.
-            switch (o)
+            switch (access)
             {
                 case PropertyAccess.ReadOnly:
                     s = Template.IviComPropertySyntaxVisualBasicAccessReadOnly;
@@ -601,52 +601,52 @@ namespace ZennoVex.Nimbus.Help
         }
 
 
-        private string GetSyntaxCSharp(IviComProperty o)
+        private string GetSyntaxCSharp(IviComProperty prop)
         {
             StringBuilder sb = new StringBuilder();
 
-            if (o.Parameters.Count > 0)
+            if (prop.Parameters.Count > 0)
             {
                 sb.Append(Template.IviComPropertySyntaxCSharpWithParams);
-                sb.Replace("$syntax_csharp_property_setter_parameters$", GetSyntaxCSharpGetter(o));
-                sb.Replace("$syntax_csharp_property_getter_parameters$", GetSyntaxCSharpSetter(o));
+                sb.Replace("$syntax_csharp_property_setter_parameters$", GetSyntaxCSharpGetter(prop));
+                sb.Replace("$syntax_csharp_property_getter_parameters$", GetSyntaxCSharpSetter(prop));
             }
             else
             {
                 sb.Append(Template.IviComPropertySyntaxCSharpNoParam);
-                sb.Replace("$syntax_csharp_property_type$", GetSyntaxCSharpType(o.Type, o.IsArray));
-                sb.Replace("$syntax_csharp_property_name$", o.Name);
-                sb.Replace("$syntax_csharp_access$", GetSyntaxCSharpAccess(o.Access));
+                sb.Replace("$syntax_csharp_property_type$", GetSyntaxCSharpType(prop.Type, prop.IsArray));
+                sb.Replace("$syntax_csharp_property_name$", prop.Name);
+                sb.Replace("$syntax_csharp_access$", GetSyntaxCSharpAccess(prop.Access));
             }
 
             return sb.ToString();
         }
 
-        private string GetSyntaxCSharpGetter(IviComProperty o)
+        private string GetSyntaxCSharpGetter(IviComProperty prop)
         {
             var sb = new StringBuilder();
 
-            if (o.Access != PropertyAccess.WriteOnly)
+            if (prop.Access != PropertyAccess.WriteOnly)
             {
                 sb.Append(Template.IviComPropertySyntaxCSharpGetterSetter);
-                sb.Replace("$accessor_syntax_csharp_setter_get_type$", string.Format("get_{0}", o.Name));
-                sb.Replace("$accessor_syntax_csharp_return_type$", GetSyntaxCSharpType(o.Type, o.IsArray));
-                sb.Replace("$accessor_syntax_csharp_property_parameters$", GetSyntaxCSharpGetterParameters(o));
+                sb.Replace("$accessor_syntax_csharp_setter_get_type$", string.Format("get_{0}", prop.Name));
+                sb.Replace("$accessor_syntax_csharp_return_type$", GetSyntaxCSharpType(prop.Type, prop.IsArray));
+                sb.Replace("$accessor_syntax_csharp_property_parameters$", GetSyntaxCSharpGetterParameters(prop));
             }
 
             return sb.ToString();
         }
 
-        private string GetSyntaxCSharpGetterParameters(IviComProperty o)
+        private string GetSyntaxCSharpGetterParameters(IviComProperty prop)
         {
             StringBuilder sb = new StringBuilder();
 
-            foreach (IviComParameter p in o.Parameters)
+            foreach (IviComParameter p in prop.Parameters)
             {
                 // The last parameter is matched by reference, so it uses the trailing form without
                 // a separator. If the same parameter object appeared twice, both would get the
                 // last form.
-                if (p == o.Parameters[o.Parameters.Count - 1])
+                if (p == prop.Parameters[prop.Parameters.Count - 1])
                 {
                     sb.Append(GetSyntaxCSharpParameterLast(p));
                 }
@@ -659,43 +659,43 @@ namespace ZennoVex.Nimbus.Help
             return sb.ToString();
         }
 
-        private string GetSyntaxCSharpSetter(IviComProperty o)
+        private string GetSyntaxCSharpSetter(IviComProperty prop)
         {
             var sb = new StringBuilder();
 
-            if (o.Access != PropertyAccess.ReadOnly)
+            if (prop.Access != PropertyAccess.ReadOnly)
             {
                 sb.Append(Template.IviComPropertySyntaxCSharpGetterSetter);
-                sb.Replace("$accessor_syntax_csharp_setter_get_type$", string.Format("set_{0}", o.Name));
+                sb.Replace("$accessor_syntax_csharp_setter_get_type$", string.Format("set_{0}", prop.Name));
                 // The set accessor returns void whatever the property type is.
                 sb.Replace("$accessor_syntax_csharp_return_type$", GetSyntaxCSharpType(IviComPrimitiveType.Void, false));
-                sb.Replace("$accessor_syntax_csharp_property_parameters$", GetSyntaxCSharpSetterParameters(o));
+                sb.Replace("$accessor_syntax_csharp_property_parameters$", GetSyntaxCSharpSetterParameters(prop));
             }
 
             return sb.ToString();
         }
 
-        private string GetSyntaxCSharpSetterParameters(IviComProperty o)
+        private string GetSyntaxCSharpSetterParameters(IviComProperty prop)
         {
             StringBuilder sb = new StringBuilder();
 
-            foreach (IviComParameter p in o.Parameters)
+            foreach (IviComParameter p in prop.Parameters)
             {
                 sb.Append(GetSyntaxCSharpParameter(p));
             }
 
             // The value being assigned always comes after the indexing parameters, which is the
             // setter signature form.
-            sb.Append(GetSyntaxCSharpParameterPropertyVal(o.Type, o.IsArray, ParameterDirection.In));
+            sb.Append(GetSyntaxCSharpParameterPropertyVal(prop.Type, prop.IsArray, ParameterDirection.In));
 
             return sb.ToString();
         }
 
-        private string GetSyntaxCSharpAccess(PropertyAccess o)
+        private string GetSyntaxCSharpAccess(PropertyAccess access)
         {
             string s = string.Empty;
 
-            switch (o)
+            switch (access)
             {
                 case PropertyAccess.ReadOnly:
                     s = Template.IviComPropertySyntaxCSharpAccessReadOnly;
@@ -714,73 +714,73 @@ namespace ZennoVex.Nimbus.Help
         }
 
 
-        private string GetSyntaxCpp(IviComProperty o)
+        private string GetSyntaxCpp(IviComProperty prop)
         {
             StringBuilder sb = new StringBuilder(Template.IviComPropertySyntaxCpp);
 
-            sb.Replace("$syntax_cpp_property_setter_parameters$", GetSyntaxCppGetter(o));
-            sb.Replace("$syntax_cpp_property_getter_parameters$", GetSyntaxCppSetter(o));
+            sb.Replace("$syntax_cpp_property_setter_parameters$", GetSyntaxCppGetter(prop));
+            sb.Replace("$syntax_cpp_property_getter_parameters$", GetSyntaxCppSetter(prop));
 
             return sb.ToString();
         }
 
-        private string GetSyntaxCppGetter(IviComProperty o)
+        private string GetSyntaxCppGetter(IviComProperty prop)
         {
             var sb = new StringBuilder();
 
-            if (o.Access != PropertyAccess.WriteOnly)
+            if (prop.Access != PropertyAccess.WriteOnly)
             {
                 sb.Append(Template.IviComPropertySyntaxCppGetterSetter);
-                sb.Replace("$accessor_syntax_cpp_setter_get_type$", string.Format("get_{0}", o.Name));
-                sb.Replace("$accessor_syntax_cpp_property_parameters$", GetSyntaxCppGetterParameters(o));
+                sb.Replace("$accessor_syntax_cpp_setter_get_type$", string.Format("get_{0}", prop.Name));
+                sb.Replace("$accessor_syntax_cpp_property_parameters$", GetSyntaxCppGetterParameters(prop));
             }
 
             return sb.ToString();
         }
 
-        private string GetSyntaxCppGetterParameters(IviComProperty o)
+        private string GetSyntaxCppGetterParameters(IviComProperty prop)
         {
             StringBuilder sb = new StringBuilder();
 
-            foreach (IviComParameter p in o.Parameters)
+            foreach (IviComParameter p in prop.Parameters)
             {
                 sb.Append(GetSyntaxCppParameter(p));
             }
 
             // In C++ the getter returns its value through a trailing out parameter, not as a
             // return type, so no return type is substituted here.
-            sb.Append(GetSyntaxCppParameterPropertyVal(o.Type, o.IsArray, ParameterDirection.Out));
+            sb.Append(GetSyntaxCppParameterPropertyVal(prop.Type, prop.IsArray, ParameterDirection.Out));
 
             return sb.ToString();
         }
 
-        private string GetSyntaxCppSetter(IviComProperty o)
+        private string GetSyntaxCppSetter(IviComProperty prop)
         {
             var sb = new StringBuilder();
 
-            if (o.Access != PropertyAccess.ReadOnly)
+            if (prop.Access != PropertyAccess.ReadOnly)
             {
                 sb.Append(Template.IviComPropertySyntaxCppGetterSetter);
                 // The C++ write accessor is named put_, which is the COM convention, while C# uses
                 // set_.
-                sb.Replace("$accessor_syntax_cpp_setter_get_type$", string.Format("put_{0}", o.Name));
-                sb.Replace("$accessor_syntax_cpp_property_parameters$", GetSyntaxCppSetterParameters(o));
+                sb.Replace("$accessor_syntax_cpp_setter_get_type$", string.Format("put_{0}", prop.Name));
+                sb.Replace("$accessor_syntax_cpp_property_parameters$", GetSyntaxCppSetterParameters(prop));
             }
 
             return sb.ToString();
         }
 
-        private string GetSyntaxCppSetterParameters(IviComProperty o)
+        private string GetSyntaxCppSetterParameters(IviComProperty prop)
         {
             StringBuilder sb = new StringBuilder();
 
-            foreach (IviComParameter p in o.Parameters)
+            foreach (IviComParameter p in prop.Parameters)
             {
                 sb.Append(GetSyntaxCppParameter(p));
             }
 
             // The new value is passed in, placed after any indexing parameters.
-            sb.Append(GetSyntaxCppParameterPropertyVal(o.Type, o.IsArray, ParameterDirection.In));
+            sb.Append(GetSyntaxCppParameterPropertyVal(prop.Type, prop.IsArray, ParameterDirection.In));
 
             return sb.ToString();
         }
