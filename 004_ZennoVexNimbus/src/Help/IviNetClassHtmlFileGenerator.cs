@@ -110,14 +110,14 @@ namespace ZennoVex.Nimbus.Help
     /// "ZalraTix.IVIDriverBaseClass" is always hidden; NCL types are hidden only when a driver has
     /// been set, because the check needs that driver's type cache.
     /// </summary>
-    private bool ShouldShowBaseClass(IviNetClass l)
+    private bool ShouldShowBaseClass(IviNetClass cls)
     {
         if (Driver_ != null)
         {
-            return l.NamespaceQualifiedName != "ZalraTix.IVIDriverBaseClass" && !l.IsNclType(Driver_.IviNetTypeCache);
+            return cls.NamespaceQualifiedName != "ZalraTix.IVIDriverBaseClass" && !cls.IsNclType(Driver_.IviNetTypeCache);
         }
 
-        return l.NamespaceQualifiedName != "ZalraTix.IVIDriverBaseClass";
+        return cls.NamespaceQualifiedName != "ZalraTix.IVIDriverBaseClass";
     }
     
     /// <summary>
@@ -125,16 +125,16 @@ namespace ZennoVex.Nimbus.Help
     /// the base class is hidden, or when it is not linkable. Unlike the syntax blocks, it has no
     /// unlinked fallback.
     /// </summary>
-    private string GetSeeAlsoBaseClass(IviNetClass l)
+    private string GetSeeAlsoBaseClass(IviNetClass cls)
     {
-      if(l.BaseClass == null || !ShouldShowBaseClass(l.BaseClass) || !IviNetDriverHtmlFileGenerator.ShouldLinkType(l.BaseClass))
+      if(cls.BaseClass == null || !ShouldShowBaseClass(cls.BaseClass) || !IviNetDriverHtmlFileGenerator.ShouldLinkType(cls.BaseClass))
       {
         return String.Empty;
       }
 
       StringBuilder sb = new StringBuilder(Template.IviNetClassSeeAlsoBaseClass);
-      sb.Replace("$$类基类链接$$", IviNetDriverHtmlFileGenerator.GetLink((IviNetType) l.BaseClass));
-      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.Instance.GetNamespaceQualifiedName(l.BaseClass));
+      sb.Replace("$$类基类链接$$", IviNetDriverHtmlFileGenerator.GetLink((IviNetType) cls.BaseClass));
+      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.Instance.GetNamespaceQualifiedName(cls.BaseClass));
 
       return sb.ToString();
     }
@@ -153,13 +153,13 @@ namespace ZennoVex.Nimbus.Help
       return sb.ToString();
     }
     
-    private string GetVisualBasicTypeNameQualifier(IviNetClass l)
+    private string GetVisualBasicTypeNameQualifier(IviNetClass cls)
     {
       StringBuilder sb = new StringBuilder(Template.IviNetClassSyntaxVisualBasic);
       
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName((IviNetType) l));
-      sb.Replace("$$类修饰符$$", GetVisualBasicClassModifiers(l));
-      sb.Replace("$$类基类$$", GetVisualBasicBaseType(l));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName((IviNetType) cls));
+      sb.Replace("$$类修饰符$$", GetVisualBasicClassModifiers(cls));
+      sb.Replace("$$类基类$$", GetVisualBasicBaseType(cls));
       
       return sb.ToString();
     }
@@ -168,18 +168,18 @@ namespace ZennoVex.Nimbus.Help
     /// Inserts the base-class part of the Visual Basic declaration. A base class that cannot be
     /// linked still appears, using the unlinked template and an empty link.
     /// </summary>
-    private string GetVisualBasicClassModifiers(IviNetClass l)
+    private string GetVisualBasicClassModifiers(IviNetClass cls)
     {
-      if(l.BaseClass == null || !ShouldShowBaseClass(l.BaseClass))
+      if(cls.BaseClass == null || !ShouldShowBaseClass(cls.BaseClass))
       {
         return String.Empty;
       }
 
-      bool hasLink = IviNetDriverHtmlFileGenerator.ShouldLinkType(l.BaseClass);
+      bool hasLink = IviNetDriverHtmlFileGenerator.ShouldLinkType(cls.BaseClass);
       
       StringBuilder sb = new StringBuilder(hasLink ? Template.IviNetClassSyntaxVisualBasicBaseClassLinked : Template.IviNetClassSyntaxVisualBasicBaseClass);
-      sb.Replace("$$类基类链接$$", hasLink ? IviNetDriverHtmlFileGenerator.GetLink((IviNetType) l.BaseClass) : String.Empty);
-      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName((IviNetType) l.BaseClass));
+      sb.Replace("$$类基类链接$$", hasLink ? IviNetDriverHtmlFileGenerator.GetLink((IviNetType) cls.BaseClass) : String.Empty);
+      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName((IviNetType) cls.BaseClass));
 
       return sb.ToString();
     }
@@ -188,9 +188,9 @@ namespace ZennoVex.Nimbus.Help
     /// Builds the interface list for the Visual Basic declaration. With no interfaces the result is
     /// empty, even when a base class exists.
     /// </summary>
-    private string GetVisualBasicBaseType(IviNetClass l)
+    private string GetVisualBasicBaseType(IviNetClass cls)
     {
-      if(l.BaseInterfaces.Count <= 0)
+      if(cls.BaseInterfaces.Count <= 0)
       {
         return String.Empty;
       }
@@ -199,7 +199,7 @@ namespace ZennoVex.Nimbus.Help
 
       bool first = true;
 
-      foreach(IviNetInterface inf in l.BaseInterfaces)
+      foreach(IviNetInterface inf in cls.BaseInterfaces)
       {
         bool hasLink = IviNetDriverHtmlFileGenerator.ShouldLinkType(inf);
         string template;
@@ -209,7 +209,7 @@ namespace ZennoVex.Nimbus.Help
         if(first)
         {
           first = false;
-          if(l.BaseClass != null && ShouldShowBaseClass(l.BaseClass))
+          if(cls.BaseClass != null && ShouldShowBaseClass(cls.BaseClass))
           {
             // When a base class is shown, the choice between the linked and unlinked variant here
             // follows the interface's linkability.
@@ -240,13 +240,13 @@ namespace ZennoVex.Nimbus.Help
       return sb.ToString();
     }
     
-    private string GetCSharpTypeNameQualifier(IviNetClass l)
+    private string GetCSharpTypeNameQualifier(IviNetClass cls)
     {
       StringBuilder sb = new StringBuilder(Template.IviNetClassSyntaxCSharp);
       
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName((IviNetType) l));
-      sb.Replace("$$类修饰符$$", GetCSharpClassModifiers(l));
-      sb.Replace("$$类基类$$", GetCSharpBaseType(l));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName((IviNetType) cls));
+      sb.Replace("$$类修饰符$$", GetCSharpClassModifiers(cls));
+      sb.Replace("$$类基类$$", GetCSharpBaseType(cls));
       
       return sb.ToString();
     }
@@ -255,18 +255,18 @@ namespace ZennoVex.Nimbus.Help
     /// The C# counterpart of GetVisualBasicClassModifiers, with the same hiding and link fallback
     /// rules.
     /// </summary>
-    private string GetCSharpClassModifiers(IviNetClass l)
+    private string GetCSharpClassModifiers(IviNetClass cls)
     {
-      if(l.BaseClass == null || !ShouldShowBaseClass(l.BaseClass))
+      if(cls.BaseClass == null || !ShouldShowBaseClass(cls.BaseClass))
       {
         return String.Empty;
       }
 
-      bool hasLink = IviNetDriverHtmlFileGenerator.ShouldLinkType(l.BaseClass);
+      bool hasLink = IviNetDriverHtmlFileGenerator.ShouldLinkType(cls.BaseClass);
       
       StringBuilder sb = new StringBuilder(hasLink ? Template.IviNetClassSyntaxCSharpBaseClassLinked : Template.IviNetClassSyntaxCSharpBaseClass);
-      sb.Replace("$$类基类链接$$", hasLink ? IviNetDriverHtmlFileGenerator.GetLink((IviNetType) l.BaseClass) : String.Empty);
-      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName((IviNetType) l.BaseClass));
+      sb.Replace("$$类基类链接$$", hasLink ? IviNetDriverHtmlFileGenerator.GetLink((IviNetType) cls.BaseClass) : String.Empty);
+      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName((IviNetType) cls.BaseClass));
 
       return sb.ToString();
     }
@@ -275,9 +275,9 @@ namespace ZennoVex.Nimbus.Help
     /// The C# counterpart of GetVisualBasicBaseType, with the same first and next template
     /// selection and the same per-entry replacement order.
     /// </summary>
-    private string GetCSharpBaseType(IviNetClass l)
+    private string GetCSharpBaseType(IviNetClass cls)
     {
-      if(l.BaseInterfaces.Count <= 0)
+      if(cls.BaseInterfaces.Count <= 0)
       {
         return String.Empty;
       }
@@ -286,14 +286,14 @@ namespace ZennoVex.Nimbus.Help
 
       bool first = true;
 
-      foreach(IviNetInterface inf in l.BaseInterfaces)
+      foreach(IviNetInterface inf in cls.BaseInterfaces)
       {
         bool hasLink = IviNetDriverHtmlFileGenerator.ShouldLinkType(inf);
         string template;
         if(first)
         {
           first = false;
-          if(l.BaseClass != null&& ShouldShowBaseClass(l.BaseClass))
+          if(cls.BaseClass != null&& ShouldShowBaseClass(cls.BaseClass))
           {
             template = hasLink ? Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClassLinked : Template.IviNetClassSyntaxCSharpFirstBaseInterfaceWithBaseClass;
           }
@@ -321,10 +321,10 @@ namespace ZennoVex.Nimbus.Help
     /// Returns an empty string when the class yields no method entries. This makes the whole
     /// methods section disappear from the page instead of leaving an empty heading.
     /// </summary>
-    private string GetMethodsNode(IviNetClass l)
+    private string GetMethodsNode(IviNetClass cls)
     {
       StringBuilder sb = new StringBuilder();
-      string methodEntries = GetMethodEntries(l);
+      string methodEntries = GetMethodEntries(cls);
       if(methodEntries.Length > 0)
       {
         sb.Append(Template.IviNetClassMethods);
@@ -338,10 +338,10 @@ namespace ZennoVex.Nimbus.Help
     /// Returns an empty string when there are no constructor entries, so the constructors section
     /// is omitted.
     /// </summary>
-    private string GetConstructorsNode(IviNetClass l)
+    private string GetConstructorsNode(IviNetClass cls)
     {
       StringBuilder sb = new StringBuilder();
-      string constructorEntries = GetConstructorEntries(l);
+      string constructorEntries = GetConstructorEntries(cls);
       if(constructorEntries.Length > 0)
       {
         sb.Append(Template.IviNetClassConstructors);
@@ -355,10 +355,10 @@ namespace ZennoVex.Nimbus.Help
     /// Returns an empty string when there are no event entries. Unlike methods and constructors,
     /// this section has no anchor placeholder to fill.
     /// </summary>
-    private string GetEventsNode(IviNetClass l)
+    private string GetEventsNode(IviNetClass cls)
     {
       StringBuilder sb = new StringBuilder();
-      string eventEntries = GetEventEntries(l);
+      string eventEntries = GetEventEntries(cls);
       if(eventEntries.Length > 0)
       {
         sb.Append(Template.IviNetClassEvents);
@@ -371,10 +371,10 @@ namespace ZennoVex.Nimbus.Help
     /// Returns an empty string when there are no property entries, so the properties section is
     /// omitted.
     /// </summary>
-    private string GetPropertiesNode(IviNetClass l)
+    private string GetPropertiesNode(IviNetClass cls)
     {
       StringBuilder sb = new StringBuilder();
-      string propertyEntries = GetPropertyEntries(l);
+      string propertyEntries = GetPropertyEntries(cls);
       if(propertyEntries.Length > 0)
       {
         sb.Append(Template.IviNetClassProperties);
