@@ -391,48 +391,48 @@ namespace ZennoVex.Nimbus.Help
 		/// Fills one row template with the type's name, escaped help summary and link. The template
 		/// is a parameter so classes and exceptions can share this method.
 		/// </summary>
-		private string GetClassInner(IviNetClass v, string templ)
+		private string GetClassInner(IviNetClass type, string templ)
 		{
 			StringBuilder sb = new StringBuilder(templ);
-			sb.Replace("{name}", ModelUtilities.Instance.GetName(v));
-			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(v.HelpSummary));
-			sb.Replace("{link}", GetLink(v));
+			sb.Replace("{name}", ModelUtilities.Instance.GetName(type));
+			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(type.HelpSummary));
+			sb.Replace("{link}", GetLink(type));
 			return sb.ToString();
 		}
 
-		private string GetInterfaceInner(IviNetInterface v)
+		private string GetInterfaceInner(IviNetInterface type)
 		{
 			StringBuilder sb = new StringBuilder(Template.IviNetAssemblyInterface);
-			sb.Replace("{name}", ModelUtilities.Instance.GetName(v));
-			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(v.HelpSummary));
-			sb.Replace("{link}", GetLink(v));
+			sb.Replace("{name}", ModelUtilities.Instance.GetName(type));
+			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(type.HelpSummary));
+			sb.Replace("{link}", GetLink(type));
 			return sb.ToString();
 		}
 
-		private string GetEnumInner(IviNetEnum v)
+		private string GetEnumInner(IviNetEnum type)
 		{
 			StringBuilder sb = new StringBuilder(Template.IviNetAssemblyEnum);
-			sb.Replace("{name}", ModelUtilities.Instance.GetName(v));
-			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(v.HelpSummary));
-			sb.Replace("{link}", GetLink(v));
+			sb.Replace("{name}", ModelUtilities.Instance.GetName(type));
+			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(type.HelpSummary));
+			sb.Replace("{link}", GetLink(type));
 			return sb.ToString();
 		}
 
-		private string GetStructInner(IviNetStruct v)
+		private string GetStructInner(IviNetStruct type)
 		{
 			StringBuilder sb = new StringBuilder(Template.IviNetAssemblyStruct);
-			sb.Replace("{name}", ModelUtilities.Instance.GetName(v));
-			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(v.HelpSummary));
-			sb.Replace("{link}", GetLink(v));
+			sb.Replace("{name}", ModelUtilities.Instance.GetName(type));
+			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(type.HelpSummary));
+			sb.Replace("{link}", GetLink(type));
 			return sb.ToString();
 		}
 
-		private string GetDelegateInner(IviNetDelegate v)
+		private string GetDelegateInner(IviNetDelegate type)
 		{
 			StringBuilder sb = new StringBuilder(Template.IviNetAssemblyDelegate);
-			sb.Replace("{name}", ModelUtilities.Instance.GetName(v));
-			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(v.HelpSummary));
-			sb.Replace("{link}", GetLink(v));
+			sb.Replace("{name}", ModelUtilities.Instance.GetName(type));
+			sb.Replace("{helpsummary}", StringUtility.TextToHtmlAttribute(type.HelpSummary));
+			sb.Replace("{link}", GetLink(type));
 			return sb.ToString();
 		}
 
@@ -442,11 +442,11 @@ namespace ZennoVex.Nimbus.Help
 		/// negate it. With no driver set it returns false, which makes every typed overload keep
 		/// the type.
 		/// </summary>
-		private bool IsExternalToBase(IviNetType t)
+		private bool IsExternalToBase(IviNetType type)
 		{
 			if (_driver == null)
 				return false;
-			return t.IsNclType(_driver.IviNetTypeCache);
+			return type.IsNclType(_driver.IviNetTypeCache);
 		}
 
 		/// <summary>
@@ -454,34 +454,34 @@ namespace ZennoVex.Nimbus.Help
 		/// a method group matching the element type. The cast to IviNetType forces the base
 		/// overload; without it the call would resolve back to this one and recurse without end.
 		/// </summary>
-		private bool IsExternalToBase(IviNetClass c)
+		private bool IsExternalToBase(IviNetClass type)
 		{
-			return !IsExternalToBase(c as IviNetType);
+			return !IsExternalToBase(type as IviNetType);
 		}
 
-		private bool IsExternalToBase(IviNetException c)
+		private bool IsExternalToBase(IviNetException type)
 		{
-			return !IsExternalToBase(c as IviNetType);
+			return !IsExternalToBase(type as IviNetType);
 		}
 
-		private bool IsExternalToBase(IviNetInterface c)
+		private bool IsExternalToBase(IviNetInterface type)
 		{
-			return !IsExternalToBase(c as IviNetType);
+			return !IsExternalToBase(type as IviNetType);
 		}
 
-		private bool IsExternalToBase(IviNetEnum c)
+		private bool IsExternalToBase(IviNetEnum type)
 		{
-			return !IsExternalToBase(c as IviNetType);
+			return !IsExternalToBase(type as IviNetType);
 		}
 
-		private bool IsExternalToBase(IviNetStruct c)
+		private bool IsExternalToBase(IviNetStruct type)
 		{
-			return !IsExternalToBase(c as IviNetType);
+			return !IsExternalToBase(type as IviNetType);
 		}
 
-		private bool IsExternalToBase(IviNetDelegate c)
+		private bool IsExternalToBase(IviNetDelegate type)
 		{
-			return !IsExternalToBase(c as IviNetType);
+			return !IsExternalToBase(type as IviNetType);
 		}
 	}
 }
