@@ -16,7 +16,7 @@ namespace ZennoVex.Nimbus.DriverProject {
 		/// Supplies the XML fragments for new PublishedAPI, PublishedAPI reference and PhysicalName
 		/// entries.
 		/// </summary>
-		private ConfigStoreXmlFileGenerator gs = new ConfigStoreXmlFileGenerator();
+		private ConfigStoreXmlFileGenerator generator = new ConfigStoreXmlFileGenerator();
 
 		/// <summary>
 		/// Replaces the whole model list with the given text. An empty string clears it.
@@ -209,7 +209,7 @@ namespace ZennoVex.Nimbus.DriverProject {
 					// Computed after any qualifying, and before the append, so each new entry gets
 					// max+1 of the IDs present then.
 					int id = this.GetNextPhysicalNameId(configStore);
-					string physicalNameXml = this.gs.GetPhysicalName(id, repCapName, name, isNonUnique);
+					string physicalNameXml = this.generator.GetPhysicalName(id, repCapName, name, isNonUnique);
 					physicalNamesElement.InnerXml = physicalNamesElement.InnerXml + Environment.NewLine + physicalNameXml;
 				}
 			}
@@ -326,7 +326,7 @@ namespace ZennoVex.Nimbus.DriverProject {
 				id = this.GetNextObjectId(configStore);
 				XmlElement objectsElement = configStore.SelectSingleNode("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PublishedAPIs") as XmlElement;
 				if (objectsElement != null) {
-					objectsElement.InnerXml += this.gs.GetPublishedApi(id, instrClass.Name, instrClass.Version.Major, instrClass.Version.Minor, prefix);
+					objectsElement.InnerXml += this.generator.GetPublishedApi(id, instrClass.Name, instrClass.Version.Major, instrClass.Version.Minor, prefix);
 					// Queried again because the append through InnerXml replaced every child node.
 					publishedApiElement = configStore.SelectSingleNode(string.Format("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PublishedAPIs/PublishedAPI[Name='{0}' and MajorVersion='{1}' and MinorVersion='{2}' and Type='{3}']", instrClass.Name, instrClass.Version.Major, instrClass.Version.Minor, prefix)) as XmlElement;
 				}
@@ -343,7 +343,7 @@ namespace ZennoVex.Nimbus.DriverProject {
 			if (publishedApiElement != null) {
 				XmlElement publishedApiReferencesElement = configStore.SelectSingleNode("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PublishedAPIFunctions") as XmlElement;
 				if (publishedApiReferencesElement != null) {
-					publishedApiReferencesElement.InnerXml += this.gs.GetPublishedApiRef(id);
+					publishedApiReferencesElement.InnerXml += this.generator.GetPublishedApiRef(id);
 				}
 			}
 			#endregion
