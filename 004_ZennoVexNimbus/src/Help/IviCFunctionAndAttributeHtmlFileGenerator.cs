@@ -229,7 +229,7 @@ namespace ZennoVex.Nimbus.Help
         /// </summary>
         /// <param name="driver">The driver to target.</param>
         /// <returns>The entry to use for the boolean tags.</returns>
-        /// <remarks>The result comes in the form TrueTap|FalseTap, using the first
+        /// <remarks>The result comes in the form TrueWord|FalseWord, using the first
         /// entry of each comma-separated list.</remarks>
         string GetBooleanCommand(DriverBase driver)
         {
@@ -237,14 +237,14 @@ namespace ZennoVex.Nimbus.Help
 
             // Only the first non-empty entry of the comma list is used; empty entries are dropped,
             // so ",ON,1" yields "ON". If no entry remains, no true word is written.
-            var tap = driver.CommandDefaultBooleanTrue.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault();
-            if (!string.IsNullOrEmpty(tap))
+            var booleanWord = driver.CommandDefaultBooleanTrue.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault();
+            if (!string.IsNullOrEmpty(booleanWord))
             {
-                result.Append(tap);
+                result.Append(booleanWord);
             }
 
-            tap = driver.CommandDefaultBooleanFalse.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault();
-            if (!string.IsNullOrEmpty(tap))
+            booleanWord = driver.CommandDefaultBooleanFalse.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault();
+            if (!string.IsNullOrEmpty(booleanWord))
             {
                 // The separator goes in only when a true word was written, so a driver with only a
                 // false word gets "OFF" rather than "|OFF". With both, the result is like
@@ -254,7 +254,7 @@ namespace ZennoVex.Nimbus.Help
                     result.Append('|');
                 }
 
-                result.Append(tap);
+                result.Append(booleanWord);
             }
 
             return result.ToString();
