@@ -210,8 +210,8 @@ namespace ZennoVex.Nimbus.Help
 
                 // Classes marked as the generic IVI driver are left out; the rest are ordered by
                 // name so the list is stable.
-                foreach (InstrumentClassInfo aic in driver.IviInstrumentClasses.Where(instrumentClass => !instrumentClass.IsIviDriver).OrderBy(instrumentClass => instrumentClass.Name))
-                    builder.AppendLine(string.Format(ListItemFormat, aic.Name));
+                foreach (InstrumentClassInfo supportedClass in driver.IviInstrumentClasses.Where(instrumentClass => !instrumentClass.IsIviDriver).OrderBy(instrumentClass => instrumentClass.Name))
+                    builder.AppendLine(string.Format(ListItemFormat, supportedClass.Name));
 
                 // Here Lxi is dereferenced without the null check used in the hierarchy and flat
                 // lists.
@@ -226,8 +226,8 @@ namespace ZennoVex.Nimbus.Help
                 {
                     var referenceBuilder = new StringBuilder();
 
-                    foreach (InstrumentClassInfo aic in driver.IviInstrumentClasses.Where(instrumentClass => !instrumentClass.IsIviDriver).OrderBy(instrumentClass => instrumentClass.Name))
-                        referenceBuilder.AppendLine(GetCapabilityGroupsInformation(driver, aic));
+                    foreach (InstrumentClassInfo supportedClass in driver.IviInstrumentClasses.Where(instrumentClass => !instrumentClass.IsIviDriver).OrderBy(instrumentClass => instrumentClass.Name))
+                        referenceBuilder.AppendLine(GetCapabilityGroupsInformation(driver, supportedClass));
 
                     if (driver.Lxi.RequiresLxiSync && driver.Lxi.IviLxiSync != null)
                         referenceBuilder.AppendLine(GetCapabilityGroupsInformation(driver, driver.Lxi.IviLxiSync));
