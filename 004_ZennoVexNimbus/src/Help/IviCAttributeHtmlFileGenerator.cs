@@ -1134,15 +1134,15 @@ namespace ZennoVex.Nimbus.Help
 		private String
 		GetSyntaxParameterEntry
 		(
-			IviCFunctionParameter	pram
+			IviCFunctionParameter	param
 		)
 		{
 
 			StringBuilder	result;
 
 			result = new StringBuilder( Template.IviCFunctionSyntaxParameterEntry );
-			result.Replace( "%PARAMETER-NAME%",		pram.Name );
-			result.Replace( "%PARAMETER-TYPE%",		GetSyntaxType( pram ) );
+			result.Replace( "%PARAMETER-NAME%",		param.Name );
+			result.Replace( "%PARAMETER-TYPE%",		GetSyntaxType( param ) );
 
 			return result.ToString();
 
