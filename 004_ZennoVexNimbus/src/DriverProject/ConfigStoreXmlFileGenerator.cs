@@ -52,7 +52,7 @@ namespace ZennoVex.Nimbus.DriverProject
 
 		private string GetIviNetAssemblyFullyQualifiedName(DriverBase driver, DriverType driverType)
 		{
-			return (driverType != DriverType.IviNet) ? String.Empty : ((IviNetType)driver.IviNet.Assembly.RootClass).AssemblyQualifiedName;
+			return (driverType != DriverType.IviNet) ? String.Empty : driver.IviNet.Assembly.RootClass.AssemblyQualifiedName;
 		}
 
 		private string GetNativeDriverPrefix(DriverBase driver, DriverType driverType)

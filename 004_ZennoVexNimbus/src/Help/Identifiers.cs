@@ -80,12 +80,12 @@ namespace ZennoVex.Nimbus.Help
 
         public static string GetIviNetHtmlFileName(IviNetProperty property)
         {
-            return IviNetHelpFileNames.HtmlFile((IviNetTypeMember)property);
+            return IviNetHelpFileNames.HtmlFile(property);
         }
 
         public static string GetIviNetHtmlFileName(IviNetEvent evt)
         {
-            return IviNetHelpFileNames.HtmlFile((IviNetTypeMember)evt);
+            return IviNetHelpFileNames.HtmlFile(evt);
         }
 
         public static string GetMethodsNodeFilename(IviNetTypeMemberContainer type)

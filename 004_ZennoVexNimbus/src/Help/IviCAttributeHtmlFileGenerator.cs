@@ -829,7 +829,7 @@ namespace ZennoVex.Nimbus.Help
 				// 1 as the repeated capability identifier, 2 as the attribute ID, and 3 onward as
 				// the value. String getters take one extra parameter, so for them the value is at
 				// index 4 rather than 3.
-				f = (attr as IviCNode).Library.FindAttributeGetter( attr );
+				f = attr.Library.FindAttributeGetter( attr );
 
 				result.Append( this.CreateParameterDescriptionEntry(f.Parameters[0].Name,							this.GetDescription(f.Parameters[0])) );
 				result.Append( this.CreateParameterDescriptionEntry(f.Parameters[1].Name,							this.GetRepCapIdentifierDescription(attr, driver) ));
@@ -867,7 +867,7 @@ namespace ZennoVex.Nimbus.Help
 					IviCFunction	s;
 
 
-					s = (attr as IviCNode).Library.FindAttributeSetter( attr );
+					s = attr.Library.FindAttributeSetter( attr );
 
 					result.Append( this.CreateParameterDescriptionEntry(s.Parameters[3].Name + " (set/in)", this.GetDescription(s.Parameters[3]) ));
 
@@ -882,7 +882,7 @@ namespace ZennoVex.Nimbus.Help
 
 				// Write-only attributes are described from the setter, whose value is always at
 				// index 3.
-				f = (attr as IviCNode).Library.FindAttributeSetter( attr );
+				f = attr.Library.FindAttributeSetter( attr );
 
 				result.Append( this.CreateParameterDescriptionEntry(f.Parameters[0].Name,							this.GetDescription(f.Parameters[0])) );
 				result.Append( this.CreateParameterDescriptionEntry(f.Parameters[1].Name,							this.GetRepCapIdentifierDescription(attr, driver)) );
@@ -1071,7 +1071,7 @@ namespace ZennoVex.Nimbus.Help
 			StringBuilder result = new StringBuilder();
 			if ( attr.IsReadable )
 			{
-				IviCFunction getter = (attr as IviCNode).Library.FindAttributeGetter(attr);
+				IviCFunction getter = attr.Library.FindAttributeGetter(attr);
 				// If no accessor function is found, that prototype is left empty rather than
 				// failing.
 				if (getter != null)
@@ -1093,7 +1093,7 @@ namespace ZennoVex.Nimbus.Help
 			StringBuilder result = new StringBuilder();
 			if ( attr.IsWritable )
 			{
-				IviCFunction setter = (attr as IviCNode).Library.FindAttributeSetter(attr);
+				IviCFunction setter = attr.Library.FindAttributeSetter(attr);
 				if (setter != null)
 				{
 					result.Append(Template.IviCAttributeSyntaxAccessor);

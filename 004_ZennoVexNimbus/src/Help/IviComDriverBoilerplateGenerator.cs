@@ -125,11 +125,11 @@ namespace ZennoVex.Nimbus.Help
                 if (ic.IviCom.TypeLibName == IviDriverLibName) continue;
                 // The root interface is cast to reach its type library; a root that is not a
                 // user-defined type throws, and the caller swallows it.
-                builder.Append(GetIviComFlatNamespaceInformation(((IviComUserDefinedType)ic.IviCom.RootInterface).TypeLibrary));
+                builder.Append(GetIviComFlatNamespaceInformation(ic.IviCom.RootInterface.TypeLibrary));
             }
 
             if (driver.Lxi != null && driver.Lxi.RequiresLxiSync)
-                builder.Append(GetIviComFlatNamespaceInformation(((IviComUserDefinedType)driver.Lxi.IviLxiSync.IviCom.RootInterface).TypeLibrary));
+                builder.Append(GetIviComFlatNamespaceInformation(driver.Lxi.IviLxiSync.IviCom.RootInterface.TypeLibrary));
 
             return builder.ToString();
         }

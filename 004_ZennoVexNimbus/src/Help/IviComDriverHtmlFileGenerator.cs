@@ -147,7 +147,7 @@ namespace ZennoVex.Nimbus.Help
                 var parts = hrefAttrValue.Split('.');
                 // The driver's own type library is searched before every referenced one, so the
                 // first interface with that name wins.
-                var member = ((IEnumerable<IviComTypeLibrary>)(new[] { driver.IviCom.TypeLib })).Concat(driver.IviCom.TypeLib.GetAllReferencedTypeLibraries())
+                var member = (new[] { driver.IviCom.TypeLib }).Concat(driver.IviCom.TypeLib.GetAllReferencedTypeLibraries())
                                            .SelectMany(tl => tl.Interfaces)
                                            .FirstOrDefault(i => i.Name == parts[0])
                                            ?.GetAllMembers(false)
@@ -165,7 +165,7 @@ namespace ZennoVex.Nimbus.Help
             {
                 // Materialized once because it is enumerated three times below, for interfaces,
                 // classes and enums.
-                var typeLibs = ((IEnumerable<IviComTypeLibrary>)(new[] { driver.IviCom.TypeLib })).Concat(driver.IviCom.TypeLib.GetAllReferencedTypeLibraries()).ToList();
+                var typeLibs = (new[] { driver.IviCom.TypeLib }).Concat(driver.IviCom.TypeLib.GetAllReferencedTypeLibraries()).ToList();
                 var type = typeLibs.SelectMany(tl => tl.Interfaces)
                                         .FirstOrDefault(i => i.Name == hrefAttrValue);
                 // When names collide, interfaces take precedence over classes, and classes over

@@ -51,7 +51,7 @@ namespace ZennoVex.Nimbus.Help
 
       sb.Replace("$$类命名空间$$", cls.Namespace);
       sb.Replace("$$类程序集链接$$", IviNetDriverHtmlFileGenerator.GetLink(cls.Assembly));
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName((IviNetType) cls));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName(cls));
       sb.Replace("$$类命名空间限定名称$$", GlobalNimbusObjectModel.Instance.GetNamespaceQualifiedName(cls));
       sb.Replace("$$类名称修饰符$$", GetTypeNameQualifier(cls, design));
       sb.Replace("$$类程序集名称$$", cls.Assembly.Name);
@@ -94,7 +94,7 @@ namespace ZennoVex.Nimbus.Help
 
       sb.Replace("$$类命名空间$$", cls.Namespace);
       sb.Replace("$$类程序集链接$$", IviNetDriverHtmlFileGenerator.GetLink(cls.Assembly));
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName((IviNetType) cls));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName(cls));
       sb.Replace("$$类命名空间限定名称$$", GlobalNimbusObjectModel.Instance.GetNamespaceQualifiedName(cls));
       sb.Replace("$$类名称修饰符$$", GetTypeNameQualifier(cls, design));
       sb.Replace("$$类程序集名称$$", cls.Assembly.Name);
@@ -133,7 +133,7 @@ namespace ZennoVex.Nimbus.Help
       }
 
       StringBuilder sb = new StringBuilder(Template.IviNetClassSeeAlsoBaseClass);
-      sb.Replace("$$类基类链接$$", IviNetDriverHtmlFileGenerator.GetLink((IviNetType) cls.BaseClass));
+      sb.Replace("$$类基类链接$$", IviNetDriverHtmlFileGenerator.GetLink(cls.BaseClass));
       sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.Instance.GetNamespaceQualifiedName(cls.BaseClass));
 
       return sb.ToString();
@@ -157,7 +157,7 @@ namespace ZennoVex.Nimbus.Help
     {
       StringBuilder sb = new StringBuilder(Template.IviNetClassSyntaxVisualBasic);
       
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName((IviNetType) cls));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName(cls));
       sb.Replace("$$类修饰符$$", GetVisualBasicClassModifiers(cls));
       sb.Replace("$$类基类$$", GetVisualBasicBaseType(cls));
       
@@ -178,8 +178,8 @@ namespace ZennoVex.Nimbus.Help
       bool hasLink = IviNetDriverHtmlFileGenerator.ShouldLinkType(cls.BaseClass);
       
       StringBuilder sb = new StringBuilder(hasLink ? Template.IviNetClassSyntaxVisualBasicBaseClassLinked : Template.IviNetClassSyntaxVisualBasicBaseClass);
-      sb.Replace("$$类基类链接$$", hasLink ? IviNetDriverHtmlFileGenerator.GetLink((IviNetType) cls.BaseClass) : String.Empty);
-      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName((IviNetType) cls.BaseClass));
+      sb.Replace("$$类基类链接$$", hasLink ? IviNetDriverHtmlFileGenerator.GetLink(cls.BaseClass) : String.Empty);
+      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName(cls.BaseClass));
 
       return sb.ToString();
     }
@@ -232,9 +232,9 @@ namespace ZennoVex.Nimbus.Help
         // left as the chosen template has it.
         if(hasLink)
         {
-          sb.Replace("$$类接口引用链接$$", IviNetDriverHtmlFileGenerator.GetLink((IviNetType) inf));
+          sb.Replace("$$类接口引用链接$$", IviNetDriverHtmlFileGenerator.GetLink(inf));
         }
-        sb.Replace("$$类接口引用$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName((IviNetType) inf));
+        sb.Replace("$$类接口引用$$", GlobalNimbusObjectModel.VisualBasicRepresentation.GetName(inf));
       }
       
       return sb.ToString();
@@ -244,7 +244,7 @@ namespace ZennoVex.Nimbus.Help
     {
       StringBuilder sb = new StringBuilder(Template.IviNetClassSyntaxCSharp);
       
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName((IviNetType) cls));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName(cls));
       sb.Replace("$$类修饰符$$", GetCSharpClassModifiers(cls));
       sb.Replace("$$类基类$$", GetCSharpBaseType(cls));
       
@@ -265,8 +265,8 @@ namespace ZennoVex.Nimbus.Help
       bool hasLink = IviNetDriverHtmlFileGenerator.ShouldLinkType(cls.BaseClass);
       
       StringBuilder sb = new StringBuilder(hasLink ? Template.IviNetClassSyntaxCSharpBaseClassLinked : Template.IviNetClassSyntaxCSharpBaseClass);
-      sb.Replace("$$类基类链接$$", hasLink ? IviNetDriverHtmlFileGenerator.GetLink((IviNetType) cls.BaseClass) : String.Empty);
-      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName((IviNetType) cls.BaseClass));
+      sb.Replace("$$类基类链接$$", hasLink ? IviNetDriverHtmlFileGenerator.GetLink(cls.BaseClass) : String.Empty);
+      sb.Replace("$$类基类命名空间限定名称$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName(cls.BaseClass));
 
       return sb.ToString();
     }
@@ -309,9 +309,9 @@ namespace ZennoVex.Nimbus.Help
         sb.Append(template);
         if(hasLink)
         {
-          sb.Replace("$$类接口引用链接$$", IviNetDriverHtmlFileGenerator.GetLink((IviNetType) inf));
+          sb.Replace("$$类接口引用链接$$", IviNetDriverHtmlFileGenerator.GetLink(inf));
         }
-        sb.Replace("$$类接口引用$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName((IviNetType) inf));
+        sb.Replace("$$类接口引用$$", GlobalNimbusObjectModel.CSharpRepresentation.GetName(inf));
       }
       
       return sb.ToString();
@@ -469,7 +469,7 @@ namespace ZennoVex.Nimbus.Help
 
       sb.Replace("$$类命名空间$$", cls.Namespace);
       sb.Replace("$$类程序集链接$$", IviNetDriverHtmlFileGenerator.GetLink(cls.Assembly));
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName((IviNetType) cls));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName(cls));
       sb.Replace("$$类命名空间限定名称$$", GlobalNimbusObjectModel.Instance.GetNamespaceQualifiedName(cls));
       sb.Replace("$$类名称修饰符$$", GetTypeNameQualifier(cls, design));
       sb.Replace("$$类程序集名称$$", cls.Assembly.Name);
@@ -505,7 +505,7 @@ namespace ZennoVex.Nimbus.Help
 
       sb.Replace("$$类命名空间$$", cls.Namespace);
       sb.Replace("$$类程序集链接$$", IviNetDriverHtmlFileGenerator.GetLink(cls.Assembly));
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName((IviNetType) cls));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName(cls));
       sb.Replace("$$类命名空间限定名称$$", GlobalNimbusObjectModel.Instance.GetNamespaceQualifiedName(cls));
       sb.Replace("$$类名称修饰符$$", GetTypeNameQualifier(cls, design));
       sb.Replace("$$类程序集名称$$", cls.Assembly.Name);
@@ -541,7 +541,7 @@ namespace ZennoVex.Nimbus.Help
 
       sb.Replace("$$类命名空间$$", cls.Namespace);
       sb.Replace("$$类程序集链接$$", IviNetDriverHtmlFileGenerator.GetLink(cls.Assembly));
-      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName((IviNetType) cls));
+      sb.Replace("$$类名称$$", GlobalNimbusObjectModel.Instance.GetName(cls));
       sb.Replace("$$类命名空间限定名称$$", GlobalNimbusObjectModel.Instance.GetNamespaceQualifiedName(cls));
       sb.Replace("$$类名称修饰符$$", GetTypeNameQualifier(cls, design));
       sb.Replace("$$类程序集名称$$", cls.Assembly.Name);

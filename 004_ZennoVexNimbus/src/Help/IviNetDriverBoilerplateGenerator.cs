@@ -511,7 +511,7 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviNetCommandReferenceValueFirstReference(IviNetMethodAndPropertyBase member)
         {
             StringBuilder content = new StringBuilder(this.Template.IviNetCommandReferenceValueFirstReference);
-            content.Replace("@@IVINET_COMMAND_REFERENCE_VALUE_MEMBER_NAME@@", Identifiers.GetIviNetHtmlFileName((IviNetTypeMember)member));
+            content.Replace("@@IVINET_COMMAND_REFERENCE_VALUE_MEMBER_NAME@@", Identifiers.GetIviNetHtmlFileName(member));
             // The displayed name is the parent type's name and the member name joined by a dot,
             // for example "Class.Member".
             content.Replace("@@IVINET_COMMAND_REFERENCE_VALUE_REFERENCE_NAME@@", member.ParentType.Name + "." + member.Name);
@@ -521,7 +521,7 @@ namespace ZennoVex.Nimbus.Help
         private string GetIviNetCommandReferenceValueNextReference(IviNetMethodAndPropertyBase member)
         {
             StringBuilder content = new StringBuilder(this.Template.IviNetCommandReferenceValueNextReference);
-            content.Replace("@@IVINET_COMMAND_REFERENCE_VALUE_MEMBER_NAME@@", Identifiers.GetIviNetHtmlFileName((IviNetTypeMember)member));
+            content.Replace("@@IVINET_COMMAND_REFERENCE_VALUE_MEMBER_NAME@@", Identifiers.GetIviNetHtmlFileName(member));
             content.Replace("@@IVINET_COMMAND_REFERENCE_VALUE_REFERENCE_NAME@@", member.ParentType.Name + "." + member.Name);
             return content.ToString();
         }

@@ -227,10 +227,10 @@ namespace ZennoVex.Nimbus.Help
     void WriteType<T>(DriverBase driver, IviNetDriverHelpTopicGenerator g, string outputFolderPath, List<HelpTopic> topics, T type, IviNetTypeHtmlFileGenerator<T> generator) where T : IviNetTypeMemberContainer
       {
       // Write type node or implementer node to output folder and create HelpTopic for .hhc generation
-      string name = Identifiers.GetIviNetHtmlFileName((IviNetType)type);
+      string name = Identifiers.GetIviNetHtmlFileName(type);
       string content = generator.GetFileContent(type, driver);
       File.WriteAllText(Path.Combine(outputFolderPath, name), content);
-      topics.Add(new HelpTopic(name, content, NameFormatters.Topic().GetName((IviNetType)type), GetGlossaryId()));
+      topics.Add(new HelpTopic(name, content, NameFormatters.Topic().GetName(type), GetGlossaryId()));
 
       // Write member nodes or implementer member nodes to output folder and create HelpTopic for .hhc generation
       var implementer = type as IviNetTypeMemberImplementer;
@@ -511,7 +511,7 @@ namespace ZennoVex.Nimbus.Help
         HelpTableOfContentsNode classesNode = new HelpTableOfContentsNode("Exceptions", Identifiers.GetIviNetAssemblyExceptionsNodeFilename(assembly), assemblyNode);
         assemblyNode.ChildNodes.Add(classesNode);
         foreach (IviNetException e in exceptions)
-          AddClassMembers((IviNetClass)e, classesNode);
+          AddClassMembers(e, classesNode);
         }
 
       var interfaces = assembly.Interfaces.Where(c => IsNclType(driver, c)).OrderBy(c => c.NameWithGenericArguments);

@@ -89,21 +89,21 @@ namespace ZennoVex.Nimbus.Help {
             // The parent type is cast to IviNetType here and in the lines below; a parent of
             // another type fails with InvalidCastException.
             fileContent.Replace ("<!--EvtContainingClassNamespace-->",
-                ((IviNetType) evt.ParentType).Namespace);
+                evt.ParentType.Namespace);
             fileContent.Replace ("<!--EvtContainingClassAssemblyFileLink-->",
-                IviNetDriverHtmlFileGenerator.GetLink (((IviNetType) evt.ParentType).Assembly));
+                IviNetDriverHtmlFileGenerator.GetLink (evt.ParentType.Assembly));
             fileContent.Replace ("<!--EvtContainingClassAssemblyFileName-->",
-                ((IviNetType) evt.ParentType).Assembly.Name);
+                evt.ParentType.Assembly.Name);
             fileContent.Replace ("<!--EvtContainingClassAssemblyFullyQualifiedAssemblyName-->",
-                ((IviNetType) evt.ParentType).Assembly.FileName);
+                evt.ParentType.Assembly.FileName);
             // getContainingClassName always returns an empty string, so this marker is removed
             // from the page.
             fileContent.Replace ("<!--EvtContainingClassName-->",
                 getContainingClassName (evt));
             fileContent.Replace ("<!--EvtContainingClassTypeName-->",
-                Cache.Instance.GetName ((IviNetType) evt.ParentType));
+                Cache.Instance.GetName (evt.ParentType));
             fileContent.Replace ("<!--EvtContainingClassFileLink-->",
-                IviNetDriverHtmlFileGenerator.GetLink ((IviNetType) evt.ParentType));
+                IviNetDriverHtmlFileGenerator.GetLink (evt.ParentType));
             // The summary is converted for HTML attribute use before ReplaceDesignTags, which also
             // receives the "*" marker and the design flag.
             fileContent.Replace ("<!--EvtSummary-->",

@@ -62,11 +62,11 @@ namespace ZennoVex.Nimbus.Help {
             // step.
             ReplaceTypeParameters (driver, fileContent, intf);
             fileContent.Replace ("<!--IntfTypeNamespaceName-->",
-                ((IviNetType) intf).Namespace);
+                intf.Namespace);
             fileContent.Replace ("<!--IntfTypeAssemblyFileLink-->",
-                IviNetDriverHtmlFileGenerator.GetLink (((IviNetType) intf).Assembly));
+                IviNetDriverHtmlFileGenerator.GetLink (intf.Assembly));
             fileContent.Replace ("<!--IntfTypeName-->",
-                Cache.Instance.GetName ((IviNetType) intf));
+                Cache.Instance.GetName (intf));
             fileContent.Replace ("<!--IntfTypeQualifiedName-->",
                 Cache.Instance.GetNamespaceQualifiedName (intf));
             // Remarks contain both the Visual Basic and the C# layout whatever the design flag;
@@ -74,9 +74,9 @@ namespace ZennoVex.Nimbus.Help {
             fileContent.Replace ("<!--IntfRemarks-->",
                 getRemarks (intf, design));
             fileContent.Replace ("<!--IntfTypeAssemblyFileName-->",
-                ((IviNetType) intf).Assembly.Name);
+                intf.Assembly.Name);
             fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
-                ((IviNetType) intf).Assembly.FileName);
+                intf.Assembly.FileName);
             // On this page the property, method and event lists all fill their markers. Each node
             // page below fills only its own subset.
             fileContent.Replace ("<!--IntfPropertyNodeFileName-->",
@@ -129,19 +129,19 @@ namespace ZennoVex.Nimbus.Help {
             // standard fields
             ReplaceCustomFields (driver, intf.CustomFields, fileContent, "INTF");
             fileContent.Replace ("<!--IntfTypeNamespaceName-->",
-                ((IviNetType) intf).Namespace);
+                intf.Namespace);
             fileContent.Replace ("<!--IntfTypeAssemblyFileLink-->",
-                IviNetDriverHtmlFileGenerator.GetLink (((IviNetType) intf).Assembly));
+                IviNetDriverHtmlFileGenerator.GetLink (intf.Assembly));
             fileContent.Replace ("<!--IntfTypeName-->",
-                Cache.Instance.GetName ((IviNetType) intf));
+                Cache.Instance.GetName (intf));
             fileContent.Replace ("<!--IntfTypeQualifiedName-->",
                 Cache.Instance.GetNamespaceQualifiedName (intf));
             fileContent.Replace ("<!--IntfRemarks-->",
                 getRemarks (intf, design));
             fileContent.Replace ("<!--IntfTypeAssemblyFileName-->",
-                ((IviNetType) intf).Assembly.Name);
+                intf.Assembly.Name);
             fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
-                ((IviNetType) intf).Assembly.FileName);
+                intf.Assembly.FileName);
             fileContent.Replace ("<!--IntfPropertyNodeFileName-->",
                 getPropertyEntries (intf));
             fileContent.Replace ("<!--IntfMethodNodeFileName-->",
@@ -188,19 +188,19 @@ namespace ZennoVex.Nimbus.Help {
             // standard fields
             ReplaceCustomFields (driver, intf.CustomFields, fileContent, "INTF");
             fileContent.Replace ("<!--IntfTypeNamespaceName-->",
-                ((IviNetType) intf).Namespace);
+                intf.Namespace);
             fileContent.Replace ("<!--IntfTypeAssemblyFileLink-->",
-                IviNetDriverHtmlFileGenerator.GetLink (((IviNetType) intf).Assembly));
+                IviNetDriverHtmlFileGenerator.GetLink (intf.Assembly));
             fileContent.Replace ("<!--IntfTypeName-->",
-                Cache.Instance.GetName ((IviNetType) intf));
+                Cache.Instance.GetName (intf));
             fileContent.Replace ("<!--IntfTypeQualifiedName-->",
                 Cache.Instance.GetNamespaceQualifiedName (intf));
             fileContent.Replace ("<!--IntfRemarks-->",
                 getRemarks (intf, design));
             fileContent.Replace ("<!--IntfTypeAssemblyFileName-->",
-                ((IviNetType) intf).Assembly.Name);
+                intf.Assembly.Name);
             fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
-                ((IviNetType) intf).Assembly.FileName);
+                intf.Assembly.FileName);
             fileContent.Replace ("<!--IntfPropertyNodeFileName-->",
                 getPropertyEntries (intf));
             fileContent.Replace ("<!--IntfSummary-->",
@@ -245,19 +245,19 @@ namespace ZennoVex.Nimbus.Help {
             // standard fields
             ReplaceCustomFields (driver, intf.CustomFields, fileContent, "INTF");
             fileContent.Replace ("<!--IntfTypeNamespaceName-->",
-                ((IviNetType) intf).Namespace);
+                intf.Namespace);
             fileContent.Replace ("<!--IntfTypeAssemblyFileLink-->",
-                IviNetDriverHtmlFileGenerator.GetLink (((IviNetType) intf).Assembly));
+                IviNetDriverHtmlFileGenerator.GetLink (intf.Assembly));
             fileContent.Replace ("<!--IntfTypeName-->",
-                Cache.Instance.GetName ((IviNetType) intf));
+                Cache.Instance.GetName (intf));
             fileContent.Replace ("<!--IntfTypeQualifiedName-->",
                 Cache.Instance.GetNamespaceQualifiedName (intf));
             fileContent.Replace ("<!--IntfRemarks-->",
                 getRemarks (intf, design));
             fileContent.Replace ("<!--IntfTypeAssemblyFileName-->",
-                ((IviNetType) intf).Assembly.Name);
+                intf.Assembly.Name);
             fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
-                ((IviNetType) intf).Assembly.FileName);
+                intf.Assembly.FileName);
             fileContent.Replace ("<!--IntfEventNodeFileName-->",
                 getEventEntries (intf));
             fileContent.Replace ("<!--IntfSummary-->",
@@ -286,7 +286,7 @@ namespace ZennoVex.Nimbus.Help {
         private string getLayoutVisualBasic (IviNetInterface intf) {
             // Visual Basic layout
             var syntaxVB = new StringBuilder (Template.IviNetInterfaceSyntaxVisualBasic);
-            syntaxVB.Replace ("<!--IntfTypeName-->", Cache.VisualBasic.GetName ((IviNetType) intf));
+            syntaxVB.Replace ("<!--IntfTypeName-->", Cache.VisualBasic.GetName (intf));
             syntaxVB.Replace ("<!--IntfExtendsList-->",
                 getLayoutVisualBasicBaseInterfaces (intf));
 
@@ -299,7 +299,7 @@ namespace ZennoVex.Nimbus.Help {
         /// "next" template; that split is what lets separators appear only between items.
         /// </summary>
         private string getLayoutVisualBasicBaseInterfaces (IviNetInterface intf) {
-            if (((IviNetTypeMemberContainer) intf).BaseInterfaces.Count <= 0) {
+            if (intf.BaseInterfaces.Count <= 0) {
                 return String.Empty;
             }
 
@@ -307,7 +307,7 @@ namespace ZennoVex.Nimbus.Help {
             var first = true;
             // Every item in BaseInterfaces is cast to IviNetInterface, so an entry of any other
             // type throws InvalidCastException.
-            foreach (IviNetInterface baseInterface in ((IviNetTypeMemberContainer) intf).BaseInterfaces) {
+            foreach (IviNetInterface baseInterface in intf.BaseInterfaces) {
                 var linkNeeded = IviNetDriverHtmlFileGenerator.ShouldLinkType (baseInterface);
                 string template;
                 if (first) {
@@ -332,12 +332,12 @@ namespace ZennoVex.Nimbus.Help {
                     // passes, so just the newly appended template still holds them. A name or link
                     // that itself contained a marker would be rewritten on the next pass.
                     baseInterfaces.Replace ("<!--IntfExtendsItemFileLink-->",
-                                            IviNetDriverHtmlFileGenerator.GetLink ((IviNetType) baseInterface));
+                                            IviNetDriverHtmlFileGenerator.GetLink (baseInterface));
                 }
 
                 // add the interface name
                 baseInterfaces.Replace ("<!--IntfExtendsItemName-->",
-                             Cache.VisualBasic.GetName ((IviNetType) baseInterface));
+                             Cache.VisualBasic.GetName (baseInterface));
             }
 
             return baseInterfaces.ToString ();
@@ -347,7 +347,7 @@ namespace ZennoVex.Nimbus.Help {
             var syntax = new StringBuilder (Template.IviNetInterfaceSyntaxCSharp);
 
             // name
-            syntax.Replace ("<!--IntfTypeName-->", Cache.CSharp.GetName ((IviNetType) intf));
+            syntax.Replace ("<!--IntfTypeName-->", Cache.CSharp.GetName (intf));
 
             // Base interfaces, etc.
             syntax.Replace ("<!--IntfExtendsList-->",
@@ -359,13 +359,13 @@ namespace ZennoVex.Nimbus.Help {
         private string getLayoutCSharpBaseInterfaces (IviNetInterface intf) {
             // Mirrors the Visual Basic version: empty when there are no base interfaces, a "first"
             // template then "next" templates, with names taken from the C# cache.
-            if (((IviNetTypeMemberContainer) intf).BaseInterfaces.Count <= 0) {
+            if (intf.BaseInterfaces.Count <= 0) {
                 return String.Empty;
             }
 
             var baseInterfaces = new StringBuilder ();
             var first = true;
-            foreach (IviNetInterface baseInterface in ((IviNetTypeMemberContainer) intf).BaseInterfaces) {
+            foreach (IviNetInterface baseInterface in intf.BaseInterfaces) {
                 var linkNeeded = IviNetDriverHtmlFileGenerator.ShouldLinkType (baseInterface);
                 string template;
                 if (first) {
@@ -386,12 +386,12 @@ namespace ZennoVex.Nimbus.Help {
                     // The same accumulated-builder replacement as the Visual Basic list, which
                     // relies on each appended template's markers being consumed in the same pass.
                     baseInterfaces.Replace ("<!--IntfExtendsItemFileLink-->",
-                                            IviNetDriverHtmlFileGenerator.GetLink ((IviNetType) baseInterface));
+                                            IviNetDriverHtmlFileGenerator.GetLink (baseInterface));
                 }
 
                 // add the interface name
                 baseInterfaces.Replace ("<!--IntfExtendsItemName-->",
-                             Cache.CSharp.GetName ((IviNetType) baseInterface));
+                             Cache.CSharp.GetName (baseInterface));
             }
 
             return baseInterfaces.ToString ();

@@ -244,7 +244,7 @@ namespace ZennoVex.Nimbus.Help
             // parses as a specifier. Otherwise the command text is emitted unchanged.
             if (IviNetInstrumentCommandSpecifier.TryParse(scpiCmdInfo.Command, out cmdSpec))
             {
-                ReplaceCommandParamTags(meth.Parameters, meth.ReturnValueType, meth.ReturnValueType.IsArray, commandsElementContent, cmdSpec, model, driver as DriverBase);
+                ReplaceCommandParamTags(meth.Parameters, meth.ReturnValueType, meth.ReturnValueType.IsArray, commandsElementContent, cmdSpec, model, driver);
                 ReplaceCommandRepCapTags(meth, commandsElementContent, cmdSpec);   
             }
 

@@ -340,7 +340,7 @@ namespace ZennoVex.Nimbus.Help
         /// </summary>
         protected Boolean ShouldIgnoreImplementedInterface(IviNetInterface intf)
         {
-            return ((IviNetType)intf).NamespaceQualifiedName == MagicStrings.SystemRuntimeInteropServicesNamespace + "._AssemblyBuilder";
+            return intf.NamespaceQualifiedName == MagicStrings.SystemRuntimeInteropServicesNamespace + "._AssemblyBuilder";
         }
 
         #endregion
