@@ -135,7 +135,7 @@ internal static class NameFormatters
             {
                 // Replaces a fixed token in a constructor's signature with the declaring type's
                 // BaseName. The cast throws if ParentType is not an IviNetType.
-                name = name.Replace(StringDecoder.Decode("ᒗᓌᓝᓘᓛ"), ((IviNetType)meth.ParentType).BaseName);
+                name = name.Replace(StringDecoder.Decode("ᒗᓌᓝᓘᓛ"), meth.ParentType.BaseName);
             }
             return QualifyImplementedInterfaceMember(meth, name);
         }
@@ -149,7 +149,7 @@ internal static class NameFormatters
             if (member.IsImplementingAnyInterfaceMember)
             {
                 IviNetTypeMemberContainer interfaceType = member.ImplementedInterfaceMembers.First().ParentType;
-                string interfaceName = GetName((IviNetType)interfaceType);
+                string interfaceName = GetName(interfaceType);
                 formattedMemberName = String.Format("{0}.{1}", interfaceName, formattedMemberName);
             }
             return formattedMemberName;
@@ -196,7 +196,7 @@ internal static class NameFormatters
             string name = meth.GetCSharpSignature(options).Replace('<', '(').Replace('>', ')');
             if (meth.IsConstructor)
             {
-                name = name.Replace(StringDecoder.Decode("ᒗᓌᓝᓘᓛ"), ((IviNetType)meth.ParentType).BaseName);
+                name = name.Replace(StringDecoder.Decode("ᒗᓌᓝᓘᓛ"), meth.ParentType.BaseName);
             }
             return name;
         }
@@ -273,7 +273,7 @@ internal static class NameFormatters
                 .Replace(StringDecoder.Decode("ᒧ"), StringDecoder.Decode("ᒏᓐᓝᒤ"));
             if (meth.IsConstructor)
             {
-                name = name.Replace(StringDecoder.Decode("ᒗᓌᓝᓘᓛ"), ((IviNetType)meth.ParentType).BaseName);
+                name = name.Replace(StringDecoder.Decode("ᒗᓌᓝᓘᓛ"), meth.ParentType.BaseName);
             }
             return name;
         }
@@ -393,21 +393,21 @@ internal static class NameFormatters
             // The key omits the declaring type, so identical signatures on different types share
             // one id. The type-name prefix keeps the full names apart.
             string qualified = QualifyWithTypeName(evt.ImplementedInterfaceMembers.FirstOrDefault(), signature);
-            return GetName((IviNetType)evt.ParentType) + StringDecoder.Decode("ᒗ") + GetId(qualified);
+            return GetName(evt.ParentType) + StringDecoder.Decode("ᒗ") + GetId(qualified);
         }
 
         public string GetName(IviNetProperty prop)
         {
             string signature = prop.GetCSharpSignature(FormatOptions.All);
             string qualified = QualifyWithTypeName(prop.ImplementedInterfaceMembers.FirstOrDefault(), signature);
-            return GetName((IviNetType)prop.ParentType) + StringDecoder.Decode("ᒗ") + GetId(qualified);
+            return GetName(prop.ParentType) + StringDecoder.Decode("ᒗ") + GetId(qualified);
         }
 
         public string GetName(IviNetMethod meth, bool includeParams, bool includeParamTypes)
         {
             string signature = GetSignatureWithOptions(meth, includeParams, includeParamTypes);
             string qualified = QualifyWithTypeName(meth.ImplementedInterfaceMembers.FirstOrDefault(), signature);
-            return GetName((IviNetType)meth.ParentType) + StringDecoder.Decode("ᒗ") + GetId(qualified);
+            return GetName(meth.ParentType) + StringDecoder.Decode("ᒗ") + GetId(qualified);
         }
 
         public string QualifyWithTypeName(IviNetTypeMember interfaceMember, string signature)
@@ -416,7 +416,7 @@ internal static class NameFormatters
             // different keys, and therefore different ids.
             if (interfaceMember != null)
             {
-                return ((IviNetType)interfaceMember.ParentType).GetCSharpName(FormatOptions.All) + StringDecoder.Decode("ᒗ") + signature;
+                return interfaceMember.ParentType.GetCSharpName(FormatOptions.All) + StringDecoder.Decode("ᒗ") + signature;
             }
             return signature;
         }
