@@ -265,9 +265,7 @@ namespace ZennoVex.Nimbus
             ValidationHelper.ValidateNotNull(attr, "attr");
 
             // The setter call template does not depend on the attribute's type.
-            string builder = IviCTypeTemplate.ATTRIBUTE_SETTER_VOID_DECLARATION;
-
-            return builder;
+            return IviCTypeTemplate.ATTRIBUTE_SETTER_VOID_DECLARATION;
         }
     }
 }

@@ -130,9 +130,7 @@ namespace ZennoVex.Nimbus.Help
 		{
 			// This always returns an empty string, so %FunctionModifiers% is removed from the
 			// page.
-			string retval = string.Empty;
-
-			return retval;
+			return string.Empty;
 		}
 
 

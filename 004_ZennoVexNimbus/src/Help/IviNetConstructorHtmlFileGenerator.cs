@@ -77,9 +77,7 @@ namespace ZennoVex.Nimbus.Help
         private string GetConditionalExceptions(IviNetMethod ctor)
         {
             // Always empty, so the exceptions placeholder is always removed from the page.
-            var description = string.Empty;
-
-            return description;
+            return string.Empty;
         }
 
         private string GetConditionalParametersDescriptions(IviNetMethod ctor, bool design, DriverBase driver)
