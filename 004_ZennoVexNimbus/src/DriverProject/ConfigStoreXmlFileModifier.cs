@@ -352,7 +352,7 @@ namespace ZennoVex.Nimbus.DriverProject {
 		private int GetNextObjectId(XmlDocument configStore) {
       			// Object IDs start at 50 when none exist, and otherwise are max+1. For example,
       			// existing IDs p50 and p57 give 58.
-      			int next = 49;
+      			int next = ConfigStoreXmlFileGenerator.PublishedApiIndexBase - 1;
 			foreach (XmlElement publishedApiElement in configStore.SelectNodes("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PublishedAPIs/PublishedAPI")) {
 				string idString = publishedApiElement.GetAttribute("ID");
 				int id = this.GetIdFromIdString(idString);
@@ -365,7 +365,7 @@ namespace ZennoVex.Nimbus.DriverProject {
 
 		private int GetNextPhysicalNameId(XmlDocument configStore) {
 			// Physical name IDs start at 100 when none exist, and otherwise are max+1.
-			int next = 99;
+			int next = ConfigStoreXmlFileGenerator.PhysicalNameIndexBase - 1;
 			foreach (XmlElement physicalNameElement in configStore.SelectNodes("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PhysicalNames/PhysicalName")) {
 				string idString = physicalNameElement.GetAttribute("ID");
 				int id = this.GetIdFromIdString(idString);
