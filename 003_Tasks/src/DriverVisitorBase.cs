@@ -6,12 +6,12 @@ using Microsoft.Cci;
 /// </summary>
 internal abstract class DriverVisitorBase : MetadataTraverser
 {
-    private IDriverContext _cgh;
+    private IDriverContext _host;
 
     protected IDriverContext Host
     {
-        get { return _cgh; }
-        private set { _cgh = value; }
+        get { return _host; }
+        private set { _host = value; }
     }
 
 
