@@ -64,9 +64,9 @@ namespace ZennoVex.Nimbus.Build.Tasks
 
                 return true;
             }
-            catch (Exception y)
+            catch (Exception ex)
             {
-                Log.LogErrorFromException(y, true, true, "An exception has been caught while creating cabinet file.");
+                Log.LogErrorFromException(ex, true, true, "An exception has been caught while creating cabinet file.");
                 return false;
             }
         }

@@ -129,9 +129,9 @@ namespace ZennoVex.Nimbus.Build.Tasks
                     Log.LogMessage("Successfully installed ZennoVex Core help file 3.X mshProj into HelpViewer.");
                     return true;
                 }
-                catch (Exception y)
+                catch (Exception ex)
                 {
-                    Log.LogErrorFromException(y, true, true, "An exception has been caught while installing HelpViewer mshProj.");
+                    Log.LogErrorFromException(ex, true, true, "An exception has been caught while installing HelpViewer mshProj.");
                     return false;
                 }
             }

@@ -97,9 +97,9 @@ namespace ZennoVex.Nimbus.Build.Tasks
 
                 return signSucceeded;
             }
-            catch (Exception y)
+            catch (Exception ex)
             {
-                Log.LogErrorFromException(y, true, true, "An exception has been caught while signing file.");
+                Log.LogErrorFromException(ex, true, true, "An exception has been caught while signing file.");
                 return false;
             }
         }

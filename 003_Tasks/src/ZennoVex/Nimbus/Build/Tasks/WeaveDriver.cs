@@ -100,9 +100,9 @@ namespace ZennoVex.Nimbus.Build.Tasks
                 
                 return true;
             }
-            catch (Exception y)
+            catch (Exception ex)
             {
-                Log.LogErrorFromException(y);
+                Log.LogErrorFromException(ex);
                 return false;
             }
         }

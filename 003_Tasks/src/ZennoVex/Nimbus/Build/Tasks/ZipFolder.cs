@@ -48,9 +48,9 @@ namespace ZennoVex.Nimbus.Build.Tasks
 
                 return true;
             }
-            catch (Exception y)
+            catch (Exception ex)
             {
-                Log.LogErrorFromException(y, true, true, "An exception has been caught while zipping folder.");
+                Log.LogErrorFromException(ex, true, true, "An exception has been caught while zipping folder.");
                 return false;
             }
         }
