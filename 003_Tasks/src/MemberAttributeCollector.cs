@@ -50,25 +50,25 @@ internal class MemberAttributeCollector : DriverVisitorBase
 
     private void AddDefinition(ITypeDefinitionMember definition, IEnumerable<ICustomAttribute> attributes)
     {
-        List<string> beans;
+        List<string> names;
         // A member visited twice shares one list; names are appended, not replaced.
-        if (!MemberAttributeNames.TryGetValue(definition, out beans))
+        if (!MemberAttributeNames.TryGetValue(definition, out names))
         {
-            beans = new List<string>();
-            MemberAttributeNames.Add(definition, beans);
+            names = new List<string>();
+            MemberAttributeNames.Add(definition, names);
         }
 
         foreach (var attr in attributes)
         {
-            var sf = new StringListAttributeView(attr);
-            foreach (var bean in sf.Items)
+            var view = new StringListAttributeView(attr);
+            foreach (var name in view.Items)
             {
                 // Keeps each member's names unique while preserving first-seen order, e.g.
                 // attributes ["A","B"] and ["B","C"] give ["A","B","C"]. Contains is linear, so
                 // cost grows with the square of the name count.
-                if (!beans.Contains(bean))
+                if (!names.Contains(name))
                 {
-                    beans.Add(bean);
+                    names.Add(name);
                 }
             }
         }

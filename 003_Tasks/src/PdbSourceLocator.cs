@@ -35,13 +35,13 @@ internal class PdbSourceLocator
             // location.
             if (sourceLocation != null && !string.IsNullOrEmpty(sourceLocation.Document.Location))
             {
-                var r = new SourceSpan();
-                r.FilePath = sourceLocation.Document.Location;
-                r.StartLine = sourceLocation.StartLine;
-                r.EndLine = sourceLocation.EndLine;
-                r.StartColumn = sourceLocation.StartColumn;
-                r.EndColumn = sourceLocation.EndColumn;
-                result = r;
+                var span = new SourceSpan();
+                span.FilePath = sourceLocation.Document.Location;
+                span.StartLine = sourceLocation.StartLine;
+                span.EndLine = sourceLocation.EndLine;
+                span.StartColumn = sourceLocation.StartColumn;
+                span.EndColumn = sourceLocation.EndColumn;
+                result = span;
             }
         }
 

@@ -54,10 +54,10 @@ internal sealed class PropertyGetterRewriter : CodeGeneratorBase
         get { return Host.CciDriverTypes.TargetDriverType(); }
     }
 
-    private bool HasValueType(ITypeDefinition o)
+    private bool HasValueType(ITypeDefinition type)
     {
         // Value types need boxing before being passed where an object is expected.
-        return !o.IsReferenceType;
+        return !type.IsReferenceType;
     }
 
 

@@ -117,17 +117,17 @@ namespace ZennoVex.Nimbus.Build.Tasks
                               CertificateThumbprint, TimeURL, FileUtil.TrimQuotes(SigningTarget));
         }
 
-        private string CleanupStandardErrorOutput(string s)
+        private string CleanupStandardErrorOutput(string output)
         {
             //Signtool writes this weird sequence at the end of its output and there is no way to stop it (it's not a standard UTF BOM...or everyone
             //is doing it wrong, although apparently it IS possible - http://stackoverflow.com/questions/7553891/how-to-disable-signtool-exe-beep)
-            if (s.EndsWith("​​​"))
+            if (output.EndsWith("​​​"))
             {
                 // Removes the three trailing characters that SignTool appends, so only its message
                 // text is logged.
-                return s.Substring(0, s.Length - 3);
+                return output.Substring(0, output.Length - 3);
             }
-            return s;
+            return output;
         }
     }
 }
