@@ -47,9 +47,9 @@ namespace ZennoVex.Utility
     {
         private string name;
 
-        private string nameWithGeneticArguments;
+        private string nameWithGenericArguments;
 
-        private string nameWithGeneticArgumentsNNS;
+        private string nameWithGenericArgumentsNNS;
 
         private string namespaceQualifiedName;
 
@@ -290,9 +290,9 @@ namespace ZennoVex.Utility
 
         private string GetGenericArgumentList()
         {
-            if (this.nameWithGeneticArguments == null)
+            if (this.nameWithGenericArguments == null)
             {
-                this.nameWithGeneticArguments = string.Empty;
+                this.nameWithGenericArguments = string.Empty;
                 foreach (ClrTypeReference typeName in this.GenericArguments)
                 {
                     // Arguments that carry an assembly are wrapped in their own brackets so the
@@ -301,47 +301,47 @@ namespace ZennoVex.Utility
                     if (typeName.AssemblyName != null)
                     {
                         // Add type-name
-                        this.nameWithGeneticArguments = this.nameWithGeneticArguments + "[" + typeName.AssemblyQualifiedNameWithGenericArguments + "]";
+                        this.nameWithGenericArguments = this.nameWithGenericArguments + "[" + typeName.AssemblyQualifiedNameWithGenericArguments + "]";
                     }
                     else
                     {
                         // Add type name
-                        this.nameWithGeneticArguments = this.nameWithGeneticArguments + typeName.NamespaceQualifiedNameWithGenericArguments;
+                        this.nameWithGenericArguments = this.nameWithGenericArguments + typeName.NamespaceQualifiedNameWithGenericArguments;
                     }
 
-                    this.nameWithGeneticArguments = this.nameWithGeneticArguments + ",";
+                    this.nameWithGenericArguments = this.nameWithGenericArguments + ",";
                 }
 
                 // With no generic arguments the list stays empty, so no "[]" is added to the name.
-                if (this.nameWithGeneticArguments.Length > 0)
+                if (this.nameWithGenericArguments.Length > 0)
                 {
                     // TrimEnd removes the trailing separator left by the loop before the list is
                     // bracketed.
-                    this.nameWithGeneticArguments = "[" + this.nameWithGeneticArguments.TrimEnd(',') + "]";
+                    this.nameWithGenericArguments = "[" + this.nameWithGenericArguments.TrimEnd(',') + "]";
                 }
             }
 
-            return this.nameWithGeneticArguments;
+            return this.nameWithGenericArguments;
         }
 
         private string GetNameWithGenericArgumentsAndNoNamespaces()
         {
-            if (this.nameWithGeneticArgumentsNNS == null)
+            if (this.nameWithGenericArgumentsNNS == null)
             {
-                this.nameWithGeneticArgumentsNNS = string.Empty;
+                this.nameWithGenericArgumentsNNS = string.Empty;
                 foreach (ClrTypeReference typeName in this.GenericArguments)
                 {
-                    this.nameWithGeneticArgumentsNNS += typeName.NameWithGenericArgumentsAndNoNamespaces + ",";
+                    this.nameWithGenericArgumentsNNS += typeName.NameWithGenericArgumentsAndNoNamespaces + ",";
                 }
 
                 // As in GetGenericArgumentList, an empty argument list adds nothing to the name.
-                if (this.nameWithGeneticArgumentsNNS.Length > 0)
+                if (this.nameWithGenericArgumentsNNS.Length > 0)
                 {
-                    this.nameWithGeneticArgumentsNNS = "[" + this.nameWithGeneticArgumentsNNS.TrimEnd(',') + "]";
+                    this.nameWithGenericArgumentsNNS = "[" + this.nameWithGenericArgumentsNNS.TrimEnd(',') + "]";
                 }
             }
 
-            return this.nameWithGeneticArgumentsNNS;
+            return this.nameWithGenericArgumentsNNS;
         }
 
         /// <summary>
