@@ -255,10 +255,10 @@ namespace Microsoft.Cci
             {
                 foreach (var candidate in implemented.Methods.Where(m => m.Name.Value == method.Name.Value))
                 {
-                    var a = method.Parameters.ToList();
-                    var b = candidate.Parameters.ToList();
-                    if (a.Count == b.Count && TypeHelper.TypesAreEquivalent(method.Type, candidate.Type, false)
-                        && a.Zip(b, (x, y) => TypeHelper.TypesAreEquivalent(x.Type, y.Type, false) && x.IsByReference == y.IsByReference).All(m => m))
+                    var methodParameters = method.Parameters.ToList();
+                    var candidateParameters = candidate.Parameters.ToList();
+                    if (methodParameters.Count == candidateParameters.Count && TypeHelper.TypesAreEquivalent(method.Type, candidate.Type, false)
+                        && methodParameters.Zip(candidateParameters, (x, y) => TypeHelper.TypesAreEquivalent(x.Type, y.Type, false) && x.IsByReference == y.IsByReference).All(m => m))
                     {
                         result.Add(candidate);
                     }
