@@ -130,7 +130,7 @@ internal sealed class AttributeInjectingRewriter : MetadataRewriter , IDriverCon
         }
 
         // Rewriting works on a mutable deep copy, so the loaded assembly itself is never changed.
-        CciDriverAssembly = ( IAssembly ) new MetadataDeepCopier( this.host ).Copy( CciDriverAssembly );
+        CciDriverAssembly = new MetadataDeepCopier( this.host ).Copy( CciDriverAssembly );
 
         CciDriverTypes = new DriverTypeLocator( CciDriverAssembly );
 

@@ -10,7 +10,7 @@ internal static class NamedTypeExtensions
 {
     internal static string GetNamespaceName(this INamedTypeDefinition @this)
     {
-        return TypeHelper.GetNamespaceName((IUnitNamespaceReference)TypeHelper.GetDefiningNamespace(@this), NameFormattingOptions.None);
+        return TypeHelper.GetNamespaceName(TypeHelper.GetDefiningNamespace(@this), NameFormattingOptions.None);
     }
 }
 

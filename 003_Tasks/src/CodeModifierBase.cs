@@ -22,7 +22,7 @@ internal abstract partial class CodeModifierBase
 
 		// Both lookups run once per generator instance, so every later rewrite reuses the same
 		// resolved definitions.
-		SyncLockInstrument_TypeDef = (ITypeDefinition)CodeGeneratorHost.MsCorLib.ResolveTypeReference(new[]
+		SyncLockInstrument_TypeDef = CodeGeneratorHost.MsCorLib.ResolveTypeReference(new[]
 			{
 				ShiftedTextInterner.ShiftCharsAndIntern("ᒼᓢᓜᓝᓎᓖ"),
 				ShiftedTextInterner.ShiftCharsAndIntern("ᒻᓎᓏᓕᓎᓌᓝᓒᓘᓗ"),

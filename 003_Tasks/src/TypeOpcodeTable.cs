@@ -13,23 +13,23 @@ internal class TypeOpcodeTable
 		// The ten numeric element types that ContainsType and HasType accept.
 		this.NumericTypes = new List<ITypeDefinition>()
 		{
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt8.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt8.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt16.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt16.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt32.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt32.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt64.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt64.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemFloat32.ResolvedType, 
-			(ITypeDefinition)codeGeneratorHost.MsCorLib.SystemFloat64.ResolvedType
+			codeGeneratorHost.MsCorLib.SystemInt8.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemUInt8.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemInt16.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemUInt16.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemInt32.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemUInt32.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemInt64.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemUInt64.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemFloat32.ResolvedType, 
+			codeGeneratorHost.MsCorLib.SystemFloat64.ResolvedType
 		};
 		// Keys are the resolved definitions, and GetOpcodeSet matches on the dictionary's key
 		// equality rather than InternedKey, so it can miss a type that ContainsType accepts.
 		this.OpcodeMap = new Dictionary<ITypeDefinition, ConversionOpcodeSet>();
 		// The float converter never returns null: out-of-range doubles become infinity instead of
 		// failing.
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemFloat32.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemFloat32.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_R4,
 			StoreOpcode = OperationCode.Stelem_R4,
@@ -43,7 +43,7 @@ internal class TypeOpcodeTable
 			BranchGreaterEqualUn = OperationCode.Bge_Un,
 			Converter = (double valueRaw) => (float)valueRaw
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemFloat64.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemFloat64.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_R8,
 			StoreOpcode = OperationCode.Stelem_R8,
@@ -57,7 +57,7 @@ internal class TypeOpcodeTable
 			BranchGreaterEqualUn = OperationCode.Bge_Un,
 			Converter = (double valueRaw) => valueRaw
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt8.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemInt8.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_I4,
 			StoreOpcode = OperationCode.Stelem_I1,
@@ -78,7 +78,7 @@ internal class TypeOpcodeTable
 						// The checked sbyte cast rejects values outside -128..127, and the result
 						// is widened to int because every type narrower than 32 bits loads through
 						// Ldc_I4. Fractions truncate toward zero, so 3.7 gives 3.
-						result = (int)(sbyte)valueRaw;
+						result = (sbyte)valueRaw;
 					}
 				}
 				catch
@@ -88,7 +88,7 @@ internal class TypeOpcodeTable
 				return result;
 			}
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt8.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemUInt8.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_I4,
 			StoreOpcode = OperationCode.Stelem_I1,
@@ -108,7 +108,7 @@ internal class TypeOpcodeTable
 					{
 						// The checked byte cast rejects values outside 0..255, including
 						// negatives, before the value is widened to int for Ldc_I4.
-						result = (int)(byte)valueRaw;
+						result = (byte)valueRaw;
 					}
 				}
 				catch
@@ -118,7 +118,7 @@ internal class TypeOpcodeTable
 				return result;
 			}
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt16.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemInt16.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_I4,
 			StoreOpcode = OperationCode.Stelem_I2,
@@ -136,7 +136,7 @@ internal class TypeOpcodeTable
 				{
 					checked
 					{
-						result = (int)(short)valueRaw;
+						result = (short)valueRaw;
 					}
 				}
 				catch
@@ -146,7 +146,7 @@ internal class TypeOpcodeTable
 				return result;
 			}
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt32.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemInt32.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_I4,
 			StoreOpcode = OperationCode.Stelem_I4,
@@ -176,7 +176,7 @@ internal class TypeOpcodeTable
 				return result;
 			}
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemInt64.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemInt64.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_I8,
 			StoreOpcode = OperationCode.Stelem_I8,
@@ -204,7 +204,7 @@ internal class TypeOpcodeTable
 				return result;
 			}
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt16.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemUInt16.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_I4,
 			StoreOpcode = OperationCode.Stelem_I2,
@@ -224,7 +224,7 @@ internal class TypeOpcodeTable
 					{
 						// The checked ushort cast limits the value to 0..65535, and it is stored
 						// with the same Stelem_I2 as Int16.
-						result = (int)(ushort)valueRaw;
+						result = (ushort)valueRaw;
 					}
 				}
 				catch
@@ -234,7 +234,7 @@ internal class TypeOpcodeTable
 				return result;
 			}
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt32.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemUInt32.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_I4,
 			StoreOpcode = OperationCode.Stelem_I4,
@@ -262,7 +262,7 @@ internal class TypeOpcodeTable
 				return result;
 			}
 		});
-		this.OpcodeMap.Add((ITypeDefinition)codeGeneratorHost.MsCorLib.SystemUInt64.ResolvedType, new ConversionOpcodeSet()
+		this.OpcodeMap.Add(codeGeneratorHost.MsCorLib.SystemUInt64.ResolvedType, new ConversionOpcodeSet()
 		{
 			LoadOpcode = OperationCode.Ldc_I8,
 			StoreOpcode = OperationCode.Stelem_I8,
