@@ -17,9 +17,8 @@ namespace ZennoVex.Utility
         /// <returns>true if equal within precision, else false.</returns>
         public static bool AlmostEquals(this float value1, float value2, int digitsOfPrecision)
         {
-            // Widened to double so both float overloads share the same comparison; the cast of an
-            // int to int has no effect.
-            return AlmostEquals((double)value1, (double)value2, (int)digitsOfPrecision);
+            // Widened to double so both float overloads share the same comparison.
+            return AlmostEquals((double)value1, (double)value2, digitsOfPrecision);
         }
 
         /// <summary>
