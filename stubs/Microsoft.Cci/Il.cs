@@ -535,7 +535,7 @@ namespace Microsoft.Cci
             switch (opCode.OperandType)
             {
                 case C.Cil.OperandType.ShortInlineI:
-                    return opCode.Code == C.Cil.Code.Ldc_I4_S ? (object)Convert.ToSByte(value) : Convert.ToByte(value);
+                    return opCode.Code == C.Cil.Code.Ldc_I4_S ? Convert.ToSByte(value) : Convert.ToByte(value);
                 case C.Cil.OperandType.InlineI:
                     return Convert.ToInt32(value);
                 case C.Cil.OperandType.InlineI8:
@@ -677,7 +677,7 @@ namespace Microsoft.Cci.MutableCodeModel
                 C.Cil.SequencePoint point;
                 ILocation location = points.TryGetValue(instruction.Offset, out point)
                     ? new PrimarySourceLocation(point.Document, point.StartLine, point.StartColumn, point.EndLine, point.EndColumn)
-                    : (ILocation)new ILLocation((uint)instruction.Offset);
+                    : new ILLocation((uint)instruction.Offset);
                 Operations.Add(new Operation
                 {
                     OperationCode = Cil.CodeOf(instruction.OpCode),

@@ -86,7 +86,7 @@ namespace Microsoft.Cci.MutableCodeModel
             get
             {
                 var resolved = host.Resolve(cecil);
-                return resolved == null ? null : (IUnit)host.LoadUnitFrom(resolved.MainModule.FileName);
+                return resolved == null ? null : host.LoadUnitFrom(resolved.MainModule.FileName);
             }
         }
 
