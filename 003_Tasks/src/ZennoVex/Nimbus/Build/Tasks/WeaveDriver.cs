@@ -41,10 +41,9 @@ namespace ZennoVex.Nimbus.Build.Tasks
                     PdbReader pdbReader = null;
                     foreach (var item in ResolvedReferences)
                     {
-                        var path = item.ItemSpec;
                         // Every resolved reference is loaded into the host before the driver is
                         // read, so types the driver uses can be resolved during rewriting.
-                        host.LoadUnitFrom(path);
+                        host.LoadUnitFrom(item.ItemSpec);
                     }
 
                     var pdbFile = Path.ChangeExtension(InputAssemblyPath, "pdb");
@@ -70,8 +69,7 @@ namespace ZennoVex.Nimbus.Build.Tasks
                         {
                             var collector = new MemberAttributeCollector(driver);
                             collector.Traverse(driver.CciDriverAssembly);
-                            var memberAttributeNames = collector.MemberAttributeNames;
-                            var assembly = driver.RewriteAssemblyWithCache(memberAttributeNames);
+                            var assembly = driver.RewriteAssemblyWithCache(collector.MemberAttributeNames);
 
                             using (var fileStream = File.Create(Path.Combine(outputDirectory, Path.GetFileName(InputAssemblyPath))))
                             {
