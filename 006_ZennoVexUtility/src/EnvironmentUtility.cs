@@ -54,11 +54,9 @@ namespace ZennoVex.Utility
 
             // Then, expand the registry variables, which might have uncovered further environment variables in
             //  the environment expansion (such as in a Program Files registry value)
-            string registryExpansion = ExpandRegistryVariables(environmentExpansion);
-
             // Registry values are expanded after environment variables, so a %VAR% inside a
             // registry value is returned literally and not expanded again.
-            return registryExpansion;
+            return ExpandRegistryVariables(environmentExpansion);
         }
 
         /// <summary>
@@ -169,9 +167,7 @@ namespace ZennoVex.Utility
 
                             // A missing value name yields an empty string, not the placeholder;
                             // ToString turns numbers and string arrays into their default text.
-                            string regValue = regKey.GetValue(regKeyName, string.Empty).ToString();
-
-                            return regValue;
+                            return regKey.GetValue(regKeyName, string.Empty).ToString();
                         }
                     }
                 }

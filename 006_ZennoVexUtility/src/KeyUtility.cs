@@ -91,8 +91,7 @@ namespace ZennoVex.Utility
             // still throw.
             if (File.Exists(keyFilePath))
             {
-                byte[] publicKey = CreateTokenFromPublicKey(File.ReadAllBytes(keyFilePath));
-                return publicKey;
+                return CreateTokenFromPublicKey(File.ReadAllBytes(keyFilePath));
             }
 
             return null;
@@ -118,8 +117,7 @@ namespace ZennoVex.Utility
             if (File.Exists(keyFilePath))
             {
                 // The key file may hold a key pair; its public part is taken out before hashing.
-                byte[] privateKey = CreateTokenFromPrivateKey(File.ReadAllBytes(keyFilePath));
-                return privateKey;
+                return CreateTokenFromPrivateKey(File.ReadAllBytes(keyFilePath));
             }
 
             return null;

@@ -41,8 +41,7 @@ namespace ZennoVex.Utility
 			}
 			// With no tags registered the pattern is empty, matching at every position without
 			// changing the text.
-			string result = Regex.Replace (inputText, pattern.ToString (), MatchEvaluator, RegexOptions.IgnoreCase | RegexOptions.Multiline);
-			return result;
+			return Regex.Replace (inputText, pattern.ToString (), MatchEvaluator, RegexOptions.IgnoreCase | RegexOptions.Multiline);
 		}
 
 		private string MatchEvaluator (Match match)
@@ -54,8 +53,7 @@ namespace ZennoVex.Utility
 				if (match.Groups [tag].Success)
 				{
 					TagInfo info = m_tags [tag];
-					string value = info.Handler (match.Groups [tag + "Value"].Value, info.State);
-					return value;
+					return info.Handler (match.Groups [tag + "Value"].Value, info.State);
 				}
 			}
 			return match.Value;
