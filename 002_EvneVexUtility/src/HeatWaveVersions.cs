@@ -40,8 +40,7 @@ namespace EvneVex.Utility
             // 12 and (12-1)/12 = 0.
             var month = (monthsSinceBase - 1) % 12 + 1;
             var year = 2013 + ((monthsSinceBase - 1) / 12);
-            var releaseDate = new DateTime(year, month, day);
-            return releaseDate; 
+            return new DateTime(year, month, day);
         }
     }
 }
