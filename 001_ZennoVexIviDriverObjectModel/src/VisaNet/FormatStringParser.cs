@@ -124,7 +124,7 @@ namespace ZennoVex.Nimbus.VisaNet
             Match match)
             : base(type, match)
         {
-            this.Length = -2;
+            this.Length = FormatStringToken.UnspecifiedFieldValue;
         }
 
         public override string ToSpecifier()
@@ -184,9 +184,9 @@ namespace ZennoVex.Nimbus.VisaNet
         /// length.</remarks>
         public long Length { get; set; }
 
-        public bool LengthIsUnspecified { get { return this.Length == -2; } }
+        public bool LengthIsUnspecified { get { return this.Length == FormatStringToken.UnspecifiedFieldValue; } }
 
-        public bool LengthIsVariable { get { return this.Length == -1; } }
+        public bool LengthIsVariable { get { return this.Length == FormatStringToken.VariableFieldValue; } }
 
         #endregion // IPrintfArrayTokenMembers
     }
@@ -199,7 +199,7 @@ namespace ZennoVex.Nimbus.VisaNet
             Match match)
             : base(type, match)
         {
-            this.Length = -2;
+            this.Length = FormatStringToken.UnspecifiedFieldValue;
             this.SizeModifier = string.Empty;
 
             this.ByteOrder = ByteOrder.BigEndian;
@@ -221,7 +221,7 @@ namespace ZennoVex.Nimbus.VisaNet
         {
             get
             {
-                return this.Length == -2;
+                return this.Length == FormatStringToken.UnspecifiedFieldValue;
             }
         }
 
@@ -229,7 +229,7 @@ namespace ZennoVex.Nimbus.VisaNet
         {
             get
             {
-                return this.Length == -1;
+                return this.Length == FormatStringToken.VariableFieldValue;
             }
         }
 
@@ -399,7 +399,7 @@ namespace ZennoVex.Nimbus.VisaNet
             Match match)
             : base(type, match)
         {
-            this.Width = -2;
+            this.Width = FormatStringToken.UnspecifiedFieldValue;
             this.Ieee488Format = FormatString488NumericFormat.None;
             this.SizeModifier = string.Empty;
         }
@@ -432,9 +432,9 @@ namespace ZennoVex.Nimbus.VisaNet
         /// </summary>
         public Type DataType { get; internal set; }
 
-        public bool WidthIsUnspecified { get { return this.Width == -2; } }
+        public bool WidthIsUnspecified { get { return this.Width == FormatStringToken.UnspecifiedFieldValue; } }
 
-        public bool WidthIsVariable { get { return this.Width == -1; } }
+        public bool WidthIsVariable { get { return this.Width == FormatStringToken.VariableFieldValue; } }
 
         public bool SizeModifierIsUnspecified { get { return this.SizeModifier.Length == 0; } }
 
@@ -532,7 +532,7 @@ namespace ZennoVex.Nimbus.VisaNet
         public ScanfNumericListToken(Match match)
             : base(ScanfTokenType.NumericList, match)
         {
-            this.Length = -2;
+            this.Length = FormatStringToken.UnspecifiedFieldValue;
         }
 
         public override string ToSpecifier()
@@ -599,9 +599,9 @@ namespace ZennoVex.Nimbus.VisaNet
         /// </summary>
         public long Length { get; set; }
 
-        public bool LengthIsUnspecified { get { return this.Length == -2; } }
+        public bool LengthIsUnspecified { get { return this.Length == FormatStringToken.UnspecifiedFieldValue; } }
 
-        public bool LengthIsVariable { get { return this.Length == -1; } }
+        public bool LengthIsVariable { get { return this.Length == FormatStringToken.VariableFieldValue; } }
 
         #endregion // IScanfArrayTokenMembers
     }
