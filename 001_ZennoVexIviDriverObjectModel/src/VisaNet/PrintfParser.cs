@@ -183,7 +183,7 @@ namespace ZennoVex.Nimbus.VisaNet
                 // OverflowException.
                 if (match.Groups["I4488H"].Value == "*")
                 {
-                    token.Length = -1;
+                    token.Length = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -266,7 +266,7 @@ namespace ZennoVex.Nimbus.VisaNet
                 // another argument.
                 if (match.Groups["width"].Value == "*")
                 {
-                    token.Width = -1;
+                    token.Width = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -278,7 +278,7 @@ namespace ZennoVex.Nimbus.VisaNet
             {
                 if (match.Groups["precision"].Value == "*")
                 {
-                    token.Precision = -1;
+                    token.Precision = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -389,7 +389,7 @@ namespace ZennoVex.Nimbus.VisaNet
             {
                 if (match.Groups["I4488H"].Value == "*")
                 {
-                    token.Length = -1;
+                    token.Length = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -474,7 +474,7 @@ namespace ZennoVex.Nimbus.VisaNet
             {
                 if (match.Groups["I4488H"].Value == "*")
                 {
-                    token.Length = -1;
+                    token.Length = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -544,7 +544,7 @@ namespace ZennoVex.Nimbus.VisaNet
             {
                 if (match.Groups["width"].Value == "*")
                 {
-                    token.Width = -1;
+                    token.Width = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -556,7 +556,7 @@ namespace ZennoVex.Nimbus.VisaNet
             {
                 if (match.Groups["precision"].Value == "*")
                 {
-                    token.Precision = -1;
+                    token.Precision = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -593,7 +593,7 @@ namespace ZennoVex.Nimbus.VisaNet
             {
                 if (match.Groups["I4488H"].Value == "*")
                 {
-                    token.Length = -1;
+                    token.Length = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -622,7 +622,7 @@ namespace ZennoVex.Nimbus.VisaNet
             {
                 if (match.Groups["width"].Value == "*")
                 {
-                    token.Width = -1;
+                    token.Width = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
@@ -634,7 +634,7 @@ namespace ZennoVex.Nimbus.VisaNet
             {
                 if (match.Groups["precision"].Value == "*")
                 {
-                    token.Precision = -1;
+                    token.Precision = FormatStringToken.VariableFieldValue;
                 }
                 else
                 {
