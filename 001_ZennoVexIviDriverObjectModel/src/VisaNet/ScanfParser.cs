@@ -98,7 +98,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 			if (m.Groups["length"].Success) { 
 				if (m.Groups["length"].Value == "*") {
 					// Minus one marks a length supplied at run time by "*".
-					token.Length = -1; // unspecified
+					token.Length = FormatStringToken.VariableFieldValue;
 				} else {
 					token.Length = int.Parse(m.Groups["length"].Value, CultureInfo.InvariantCulture);
 				}
@@ -125,7 +125,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 			}
 			if (m.Groups["width"].Success) { 
 				if (m.Groups["width"].Value == "*") {
-					token.Width = -1; // unspecified
+					token.Width = FormatStringToken.VariableFieldValue;
 				} else {
 					// The regex limits width to digits starting 1-9, but a very long run overflows
 					// int and int.Parse throws OverflowException.
@@ -185,7 +185,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 			// Parse.
 			if (m.Groups["length"].Success) {
 				if (m.Groups["length"].Value == "*") {
-					token.Length = -1; // unspecified
+					token.Length = FormatStringToken.VariableFieldValue;
 				} else {
 					token.Length = int.Parse(m.Groups["length"].Value, CultureInfo.InvariantCulture);
 				}
@@ -222,7 +222,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 			// built from Parse.
 			if (m.Groups["length"].Success) {
 				if (m.Groups["length"].Value == "*") {
-					token.Length = -1; // unspecified
+					token.Length = FormatStringToken.VariableFieldValue;
 				} else {
 					token.Length = int.Parse(m.Groups["length"].Value, CultureInfo.InvariantCulture);
 				}
@@ -271,7 +271,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 
 			if (m.Groups["width"].Success) {
 				if (m.Groups["width"].Value == "*") {
-					token.Width = -1; // unspecified
+					token.Width = FormatStringToken.VariableFieldValue;
 				} else {
 					token.Width = int.Parse(m.Groups["width"].Value, CultureInfo.InvariantCulture);
 				}
@@ -292,7 +292,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 
 			if (m.Groups["width"].Success) {
 				if (m.Groups["width"].Value == "*") {
-					token.Width = -1; // unspecified
+					token.Width = FormatStringToken.VariableFieldValue;
 				} else {
 					token.Width = int.Parse(m.Groups["width"].Value, CultureInfo.InvariantCulture);
 				}
@@ -309,7 +309,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 			#pragma  warning restore 618
 			if (m.Groups["length"].Success) {
 				if (m.Groups["length"].Value == "*") {
-					token.Length = -1; // unspecified
+					token.Length = FormatStringToken.VariableFieldValue;
 				} else {
 					token.Length = int.Parse(m.Groups["length"].Value, CultureInfo.InvariantCulture);
 				}
@@ -323,7 +323,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 
 			if (m.Groups["width"].Success) {
 				if (m.Groups["width"].Value == "*") {
-					token.Width = -1; // unspecified
+					token.Width = FormatStringToken.VariableFieldValue;
 				} else {
 					token.Width = int.Parse(m.Groups["width"].Value, CultureInfo.InvariantCulture);
 				}
