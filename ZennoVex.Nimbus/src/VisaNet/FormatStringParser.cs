@@ -190,7 +190,7 @@ namespace ZennoVex.Nimbus.VisaNet
 
         #endregion // IPrintfArrayTokenMembers
     }
-    // ScanfToken is built from 005 (VisaNet/ScanfToken.cs).
+    // ScanfToken is built from VisaNet/ScanfToken.cs.
 
     public abstract class ScanfBinaryToken : ScanfToken, IScanfArrayToken
     {
@@ -282,7 +282,7 @@ namespace ZennoVex.Nimbus.VisaNet
         }
     }
 
-    // ScanfStringToken is built from 005 (VisaNet/ScanfStringToken.cs).
+    // ScanfStringToken is built from VisaNet/ScanfStringToken.cs.
 
     /// <summary>
     /// Represents a C-style format specifier which appears in an IVI-COM format string in the
