@@ -183,8 +183,7 @@ namespace ZennoVex.Nimbus.Serialization
             reader.ReadStartElement(ProjectElementName, Namespace);
 
             // The loop ends only when the reader sits on the project end tag, so each handler must
-            // consume its whole element; an unmatched child name is never advanced past, so a
-            // schema-valid document is what keeps this loop from spinning.
+            // consume its whole element; an unmatched child name is skipped.
             while (reader.Name != ProjectElementName)
             {
                 switch (reader.Name)
@@ -200,6 +199,9 @@ namespace ZennoVex.Nimbus.Serialization
                         break;
                     case ProjectXmlNames.IviCDriverElementName:
                         ReadIviCDriver(reader, Driver);
+                        break;
+                    default:
+                        reader.Skip();
                         break;
                 }
             }
@@ -320,6 +322,9 @@ namespace ZennoVex.Nimbus.Serialization
                 case ProjectXmlNames.DesignValidationElementName:
                     ReadDesignValidation(reader, Driver.DesignValidation);
                     break;
+                default:
+                    reader.Skip();
+                    break;
 
             }
         }
@@ -407,8 +412,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             reader.ReadStartElement(ProjectXmlNames.LxiElementName);
 
-            // Unmatched children fall through to continue without moving the reader, so progress
-            // depends on the schema allowing only the LXICapabilities and IviLxiSync elements here.
+            // Children other than the LXICapabilities and IviLxiSync elements are skipped.
             while (reader.Name != ProjectXmlNames.LxiElementName)
             {
                 switch (reader.Name)
@@ -420,6 +424,7 @@ namespace ZennoVex.Nimbus.Serialization
                         ReadIviLxiSync(reader );
                         continue;
                     default:
+                        reader.Skip();
                         continue;
                 }
             }
@@ -465,8 +470,7 @@ namespace ZennoVex.Nimbus.Serialization
             {
                 reader.ReadStartElement(ProjectXmlNames.IviLxiSyncElementName, Namespace);
 
-                // Unknown child names are not skipped; the reader must already be positioned on
-                // one of the four handled elements or the loop never ends.
+                // Child names other than the four handled elements are skipped.
                 while (reader.Name != ProjectXmlNames.IviLxiSyncElementName)
                 {
                     switch (reader.Name)
@@ -487,6 +491,7 @@ namespace ZennoVex.Nimbus.Serialization
                             ReadCapabilityGroup(reader, syncSpecInfo);
                             continue;
                         default:
+                            reader.Skip();
                             continue;
                     }
                 }
@@ -671,8 +676,7 @@ namespace ZennoVex.Nimbus.Serialization
                 reader.ReadStartElement(ProjectXmlNames.IviInstrumentClassElementName,
                     Namespace);
 
-                // No default branch advances the reader, so an element name outside these four
-                // would stop this loop from ending.
+                // An element name outside these four is skipped by the default branch.
                 while (reader.Name != ProjectXmlNames.IviInstrumentClassElementName)
                 {
                     switch (reader.Name)
@@ -697,6 +701,9 @@ namespace ZennoVex.Nimbus.Serialization
                             continue;
                         case ProjectXmlNames.IviCapabilityGroupElementName:
                             ReadCapabilityGroup(reader, instrumentClassInfo);
+                            continue;
+                        default:
+                            reader.Skip();
                             continue;
                     }
                 }
