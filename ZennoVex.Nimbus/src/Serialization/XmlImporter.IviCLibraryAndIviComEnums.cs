@@ -398,6 +398,7 @@ namespace ZennoVex.Nimbus.Serialization
 
         protected virtual void ReadIviComParameterElement(XmlReader reader, IviComParameter param)
         {
+            reader.Skip();
         }
 
         #endregion  // IviCom Parameter
@@ -752,6 +753,7 @@ namespace ZennoVex.Nimbus.Serialization
 
         protected virtual void ReadIviComEnumMemberElement(XmlReader reader, IviComEnumMember member)
         {
+            reader.Skip();
         }
 
         #endregion  // IviCom Enum
