@@ -208,13 +208,16 @@ namespace ZennoVex.Nimbus.Serialization
             // The name is captured once so that every comparison below tests the same node.
             string elementName = reader.Name;
 
-            // Only these two child elements are handled. Any other name falls through without
-            // moving the reader, so the caller's loop gets no progress from this call.
+            // Only these two child elements are handled. Any other name is skipped, so the
+            // caller's loop still moves on.
             if (elementName == StringDecoder.Decode("ᒼᓞᓙᓙᓘᓛᓝᓎᓍ"))
                 ReadSupported(reader, funcOrAttr.SupportedMap);
 
             else if (elementName == StringDecoder.Decode("ᒬᓞᓜᓝᓘᓖᒯᓒᓎᓕᓍ"))
                 ReadCustomField(reader, funcOrAttr.CustomFields);
+
+            else
+                reader.Skip();
         }
 
         /// <summary>
@@ -421,8 +424,8 @@ namespace ZennoVex.Nimbus.Serialization
             // thrown.
             reader.ReadStartElement(StringDecoder.Decode("ᒲᓟᓒᒬᒯᓞᓗᓌᓝᓒᓘᓗᒹᓊᓛᓊᓖᓎᓝᓎᓛ"), Namespace);
             
-            // The base per-child handler does nothing and does not advance the reader. A parameter
-            // with any child element needs an override that consumes it, or this loop never ends.
+            // The base per-child handler skips each child element. An override that reads one
+            // must consume it, or this loop never ends.
             while (reader.Name != StringDecoder.Decode("ᒲᓟᓒᒬᒯᓞᓗᓌᓝᓒᓘᓗᒹᓊᓛᓊᓖᓎᓝᓎᓛ")) // Do until the IviCFunctionParameter end tag
                 ReadIviCFunctionParameterElement(reader, param);
             
@@ -431,7 +434,7 @@ namespace ZennoVex.Nimbus.Serialization
 
         /// <summary>
         ///   Reads an XML element that is a child of an IVI-specific function parameter.
-        ///   The base implementation does nothing.
+        ///   The base implementation skips it.
         /// </summary>
         /// <param name="reader">
         ///   A reader connected to the input stream containing the object model metadata.
@@ -449,6 +452,7 @@ namespace ZennoVex.Nimbus.Serialization
         /// </remarks>
         protected virtual void ReadIviCFunctionParameterElement(XmlReader reader, IviCFunctionParameter param)
         {
+            reader.Skip();
         }
 
         /// <summary>
@@ -753,8 +757,8 @@ namespace ZennoVex.Nimbus.Serialization
 
             reader.ReadStartElement(StringDecoder.Decode("ᒲᓟᓒᒬᒮᓗᓞᓖ"), Namespace);
             
-            // Each child must be consumed by ReadIviCEnumElement. An unknown child name is not
-            // consumed.
+            // Each child must be consumed by ReadIviCEnumElement. An unknown child name is
+            // skipped.
             while (reader.Name != StringDecoder.Decode("ᒲᓟᓒᒬᒮᓗᓞᓖ")) // Do until the IviCEnum end tag
                 ReadIviCEnumElement(reader, enm);
 
@@ -791,12 +795,15 @@ namespace ZennoVex.Nimbus.Serialization
             string elementName = reader.Name;
 
             // Members and custom fields are the only children handled here. Any other element is
-            // left where it is.
+            // skipped.
             if (elementName == StringDecoder.Decode("ᒲᓟᓒᒬᒮᓗᓞᓖᒶᓎᓖᓋᓎᓛ"))
                 ReadIviCEnumMember(reader, enm);
 
             else if (elementName == StringDecoder.Decode("ᒬᓞᓜᓝᓘᓖᒯᓒᓎᓕᓍ"))
                 ReadCustomField(reader, enm.CustomFields);
+
+            else
+                reader.Skip();
         }
 
         /// <summary>
@@ -955,10 +962,11 @@ namespace ZennoVex.Nimbus.Serialization
             if (member == null)
                 throw new ArgumentNullException(StringDecoder.Decode("ᓖᓎᓖᓋᓎᓛ"));
 
-            // Only the instrument command child is handled. Any other child is not consumed, so
-            // the caller's loop sees it again.
+            // Only the instrument command child is handled. Any other child is skipped.
             if (reader.Name == StringDecoder.Decode("ᒮᓗᓞᓖᒶᓎᓖᓋᓎᓛᒲᓗᓜᓝᓛᓞᓖᓎᓗᓝᒬᓘᓖᓖᓊᓗᓍ"))
                 ReadEnumMemberInstrumentCommand(reader, member.InstrumentCommandMap);
+            else
+                reader.Skip();
         }
 
         /// <summary>
@@ -1086,8 +1094,8 @@ namespace ZennoVex.Nimbus.Serialization
 
             reader.ReadStartElement(StringDecoder.Decode("ᒲᓟᓒᒬᒮᓛᓛᓘᓛ"), Namespace);
             
-            // The base per-child handler for errors does nothing. An error element with children
-            // needs an override that consumes them.
+            // The base per-child handler for errors skips each child. An override that reads
+            // children must consume them.
             while (reader.Name != StringDecoder.Decode("ᒲᓟᓒᒬᒮᓛᓛᓘᓛ")) // Do until the IviCError end tag
                 ReadIviCErrorElement(reader, err);
             
@@ -1096,7 +1104,7 @@ namespace ZennoVex.Nimbus.Serialization
 
         /// <summary>
         ///   Reads an XML element that is a child of an IVI-specific error.
-        ///   The base implementation does nothing.
+        ///   The base implementation skips it.
         /// </summary>
         /// <param name="reader">
         ///   A reader connected to the input stream containing the object model metadata.
@@ -1114,6 +1122,7 @@ namespace ZennoVex.Nimbus.Serialization
         /// </remarks>
         protected virtual void ReadIviCErrorElement(XmlReader reader, IviCError err)
         {
+            reader.Skip();
         }
         
         /// <summary>
@@ -1241,8 +1250,8 @@ namespace ZennoVex.Nimbus.Serialization
 
             reader.ReadStartElement(StringDecoder.Decode("ᒲᓟᓒᒬᓀᓊᓛᓗᓒᓗᓐ"), Namespace);
             
-            // The base per-child handler for warnings does nothing. Child elements need an
-            // override that reads them.
+            // The base per-child handler for warnings skips each child. An override that reads
+            // children must consume them.
             while (reader.Name != StringDecoder.Decode("ᒲᓟᓒᒬᓀᓊᓛᓗᓒᓗᓐ")) // Do until the IviCWarning end tag
                 ReadIviCWarningElement(reader, warn);
             
@@ -1251,7 +1260,7 @@ namespace ZennoVex.Nimbus.Serialization
 
         /// <summary>
         ///   Reads an XML element that is a child of an IVI-specific warning.
-        ///   The base implementation does nothing.
+        ///   The base implementation skips it.
         /// </summary>
         /// <param name="reader">
         ///   A reader connected to the input stream containing the object model metadata.
@@ -1269,6 +1278,7 @@ namespace ZennoVex.Nimbus.Serialization
         /// </remarks>
         protected virtual void ReadIviCWarningElement(XmlReader reader, IviCWarning warn)
         {
+            reader.Skip();
         }
         
         /// <summary>
