@@ -92,9 +92,7 @@ namespace ZennoVex.Nimbus.Serialization
         }
 
         /// <summary>
-        /// Dispatches one child element by name. The reader is advanced only when a handler claims
-        /// the name. An element with any other name is neither read nor skipped, so callers must
-        /// not pass one in.
+        /// Dispatches one child element by name. An element with any other name is skipped.
         /// </summary>
         protected virtual void ReadIviNetTypeMemberElement(XmlReader reader, IviNetTypeMember member)
         {
@@ -119,6 +117,10 @@ namespace ZennoVex.Nimbus.Serialization
             else if ("CustomField" == name)
             {
                 ReadCustomField(reader, member.CustomFields);
+            }
+            else
+            {
+                reader.Skip();
             }
         }
 
@@ -294,9 +296,9 @@ namespace ZennoVex.Nimbus.Serialization
                 throw new ArgumentNullException("param");
             }
 
-            // Child reading goes through ReadIviNetParameterElement, which does nothing here. A
-            // derived reader that adds subelements must consume each one fully, or this loop never
-            // reaches the end tag.
+            // Child reading goes through ReadIviNetParameterElement, which skips each child here.
+            // A derived reader that adds subelements must consume each one fully, or this loop
+            // never reaches the end tag.
             if (reader.IsEmptyElement)
             {
                 reader.Read();
@@ -317,7 +319,8 @@ namespace ZennoVex.Nimbus.Serialization
         /// <param name="param">The parameter to which the element adds data.</param>
         protected virtual void ReadIviNetParameterElement(XmlReader reader, IviNetParameter param)
         {
-            // no op in base class: derived services are free to choose their parameter subelements
+            // skipped in base class: derived services are free to choose their parameter subelements
+            reader.Skip();
         }
 
         /// <summary>Reads an element common to all methods and properties.</summary>
@@ -387,6 +390,10 @@ namespace ZennoVex.Nimbus.Serialization
                     if ("RangeCheckData" == name)
                     {
                         ReadRangeCheckData(reader, info.DataMap);
+                    }
+                    else
+                    {
+                        reader.Skip();
                     }
                 }
                 reader.ReadEndElement();
@@ -474,6 +481,10 @@ namespace ZennoVex.Nimbus.Serialization
                     {
                         ReadSimulationData(reader, info.DataMap);
                     }
+                    else
+                    {
+                        reader.Skip();
+                    }
                 }
                 reader.ReadEndElement();
             }
@@ -544,6 +555,10 @@ namespace ZennoVex.Nimbus.Serialization
                     else if ("StateCacheInvalidatorEntry" == name)
                     {
                         ReadStateCacheInvalidator(reader, info);
+                    }
+                    else
+                    {
+                        reader.Skip();
                     }
                 }
 
@@ -689,6 +704,10 @@ namespace ZennoVex.Nimbus.Serialization
                         // is a MethodInstrumentCommandInfo.
                         ReadEnumMemberInstrumentCommand(reader, info);
                     }
+                    else
+                    {
+                        reader.Skip();
+                    }
                 }
                 reader.ReadEndElement();
             }
@@ -800,6 +819,10 @@ namespace ZennoVex.Nimbus.Serialization
                     if ("EnumMemberInstrumentCommandMapEntry" == name)
                     {
                         ReadEnumMemberInstrumentCommand(reader, info);
+                    }
+                    else
+                    {
+                        reader.Skip();
                     }
                 }
                 reader.ReadEndElement();
