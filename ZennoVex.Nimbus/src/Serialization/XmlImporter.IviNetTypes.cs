@@ -698,6 +698,10 @@ namespace ZennoVex.Nimbus.Serialization
                 case "InstrumentCommandMap":
                     ReadEnumMemberInstrumentCommand(reader, member.InstrumentCommandMap);
                     break;
+
+                default:
+                    reader.Skip();
+                    break;
             }
         }
 

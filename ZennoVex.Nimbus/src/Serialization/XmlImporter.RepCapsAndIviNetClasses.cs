@@ -549,6 +549,9 @@ namespace ZennoVex.Nimbus.Serialization
                     // not to any type.
                     this.ReadCustomField(reader, asm.CustomFields);
                     break;
+                default:
+                    reader.Skip();
+                    break;
             }
         }
 
