@@ -2017,6 +2017,14 @@ namespace ZennoVex.Nimbus
         }
 
         /// <summary>
+        /// Returns whether a continuous range holds zero, minding whether each end is inclusive.
+        /// </summary>
+        private static bool ContinuousRangeContainsZero(RangeCheckData data)
+        {
+            return (data.MinInclusive ? data.Min <= 0 : data.Min < 0) && (data.MaxInclusive ? data.Max >= 0 : data.Max > 0);
+        }
+
+        /// <summary>
         /// Gets a numeric value which fits within the specified range constraints of the property: the first
         /// allowed discrete value, or a value within the continuous range.
         /// </summary>
@@ -2050,7 +2058,7 @@ namespace ZennoVex.Nimbus
                 // Max; then the midpoint of a finite range; then one step inside an infinite end.
                 // Examples: [5, 10] gives 5, (5, 10] gives 10, (5, 10) gives 7.5, (-inf, -3) gives
                 // -4, and (3, +inf) gives 4.
-                if ((data.MinInclusive ? data.Min <= 0 : data.Min < 0) && (data.MaxInclusive ? data.Max >= 0 : data.Max > 0))
+                if (ContinuousRangeContainsZero(data))
                 {
                     // Zero is in the range
                     newValueDouble = 0;
@@ -2125,7 +2133,7 @@ namespace ZennoVex.Nimbus
             {
                 var data = this.GetEffectiveRangeCheckData(prop.RangeCheck, modelOrFamily);
                 double newValueDouble = 0;
-                if ((data.MinInclusive ? data.Min <= 0 : data.Min < 0) && (data.MaxInclusive ? data.Max >= 0 : data.Max > 0))
+                if (ContinuousRangeContainsZero(data))
                 {
                     // Zero is in the range
                     newValueDouble = 0;
@@ -2198,7 +2206,7 @@ namespace ZennoVex.Nimbus
             {
                 var data = this.GetEffectiveRangeCheckData(attr.RangeCheck, modelOrFamily);
                 double newValueDouble = 0;
-                if ((data.MinInclusive ? data.Min <= 0 : data.Min < 0) && (data.MaxInclusive ? data.Max >= 0 : data.Max > 0))
+                if (ContinuousRangeContainsZero(data))
                 {
                     // Zero is in the range
                     newValueDouble = 0;
