@@ -794,17 +794,7 @@ namespace ZennoVex.Utility
                 typeName = Parse(name);
                 return true;
             }
-            catch(ArgumentException e)
-            {
-                message = e.Message;
-                return false;
-            }
-            catch(System.IO.FileLoadException e)
-            {
-                message = e.Message;
-                return false;
-            }
-            catch(OverflowException e)
+            catch(Exception e) when (e is ArgumentException || e is System.IO.FileLoadException || e is OverflowException)
             {
                 message = e.Message;
                 return false;
