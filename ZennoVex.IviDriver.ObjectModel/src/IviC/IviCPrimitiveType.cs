@@ -39,7 +39,7 @@ namespace ZennoVex.IviDriver.ObjectModel.IviC
 
         public override EntityType EntityType
         {
-            get { return EntityType.IviNetPrimitiveType; }
+            get { return EntityType.IviCPrimitiveType; }
         }
 
         public static IviCPrimitiveType Attr
