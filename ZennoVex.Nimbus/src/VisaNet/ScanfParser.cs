@@ -112,9 +112,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 			token.TypeCode = m.Groups["typeCode"].Value[0];
 			if (m.Groups["assignSuppress"].Success) { token.SuppressAssignment = true; }
 			if (m.Groups["ieee488Format"].Success) {
-				// Index 1 is read, but the ieee488Format group captures a single character, so for
-				// "%d1" its value is "1" and Value[1] is out of range.
-				switch (m.Groups["ieee488Format"].Value[1]) {
+				switch (m.Groups["ieee488Format"].Value[0]) {
 					case '1': token.Ieee488Format = FormatString488NumericFormat.NR1; break;
 					case '2': token.Ieee488Format = FormatString488NumericFormat.NR2; break;
 					case '3': token.Ieee488Format = FormatString488NumericFormat.NR3; break;

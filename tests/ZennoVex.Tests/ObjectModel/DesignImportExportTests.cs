@@ -141,5 +141,11 @@ namespace ZennoVex.Tests.ObjectModel
         {
             Assert.Equal("%!oly", PrintfParser.ParseSpecifier("%<b").ToSpecifier());
         }
+
+        [Fact]
+        public void ResponseSpecifierWithAnIeee488FormatIsParsed()
+        {
+            Assert.Equal(FormatString488NumericFormat.NR3, ((ScanfNumericToken)ScanfParser.ParseSpecifier("%f3")).Ieee488Format);
+        }
     }
 }
