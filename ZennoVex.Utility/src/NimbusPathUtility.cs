@@ -44,25 +44,10 @@ namespace ZennoVex.Utility
             if (currentFolder == null)
                 throw new ArgumentNullException(nameof(currentFolder));
 
-            string result = string.Empty;
-            // The process-wide current directory is saved so it can be restored afterwards.
-            string currentDirectory = Directory.GetCurrentDirectory();
-            try
-            {
-                // This changes the current directory for every thread in the process until the
-                // finally block runs, so concurrent callers can resolve paths against the wrong
-                // folder.
-                Directory.SetCurrentDirectory(currentFolder);
-                // A rooted relativePath ignores currentFolder, and ".." segments are resolved
-                // against it.
-                result = Path.GetFullPath(relativePath);
-            }
-            finally
-            {
-                // The finally block restores the directory even when SetCurrentDirectory or
-                // GetFullPath throws.
-                Directory.SetCurrentDirectory(currentDirectory);
-            }
+            // Combining with currentFolder, instead of switching the process-wide current
+            // directory, leaves other threads' paths alone. A rooted relativePath ignores
+            // currentFolder, and ".." segments are resolved against it.
+            string result = Path.GetFullPath(Path.Combine(currentFolder, relativePath));
             return result;
         }
     }

@@ -97,27 +97,9 @@ namespace ZennoVex.Utility
                 throw new ArgumentException(PathUtilityErrors.FilePathMissing, "currentFolder");
             }
 
-            string absolutePath = string.Empty;
-
-            // Path.GetFullPath resolves against the process-wide current directory, so that
-            // directory is switched briefly and put back.
-            string workingDirectory = Directory.GetCurrentDirectory();
-
-            // We need to make sure we reset the current directory afterwards, in case the caller
-            //  had a reference to it and was relying on it remaining static
-            try
-            {
-                // This changes state shared by the whole process; other threads resolving relative
-                // paths meanwhile see currentFolder.
-                Directory.SetCurrentDirectory(currentFolder);
-                absolutePath = Path.GetFullPath(relativePath);
-            }
-            finally
-            {
-                // Restored in finally, so an invalid currentFolder or relativePath still leaves
-                // the original directory in place.
-                Directory.SetCurrentDirectory(workingDirectory);
-            }
+            // Path.Combine keeps a rooted relativePath, and GetFullPath resolves the result
+            // without switching the process-wide current directory, which other threads share.
+            string absolutePath = Path.GetFullPath(Path.Combine(currentFolder, relativePath));
 
             return absolutePath;
         }
