@@ -83,7 +83,7 @@ namespace EvneVex.Utility
         /// </summary>
         public static bool IsEmpty(string folderPath)
         {
-            return 0 == Directory.GetFiles(folderPath).Length && 0 == Directory.GetDirectories(folderPath).Length;
+            return 0 == Directory.GetFiles(folderPath, "*", SearchOption.AllDirectories).Length;
         }
 
         public static void CopyFile(string sourceFilePath, string targetFilePath, bool overwrite)

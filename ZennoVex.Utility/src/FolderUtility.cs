@@ -94,10 +94,9 @@ namespace ZennoVex.Utility
         /// <returns>Returns true if emptry, else false</returns>
         public static bool IsEmpty(string folderPath)
         {
-            // Only the top level is checked: one subfolder, even an empty one, makes the folder
-            // non-empty. A missing folder throws.
-            return Directory.GetFiles(folderPath).Length == 0 &&
-                   Directory.GetDirectories(folderPath).Length == 0;
+            // Files are searched in every sub-folder, so empty sub-folders leave the folder
+            // empty. A missing folder throws.
+            return Directory.GetFiles(folderPath, "*", SearchOption.AllDirectories).Length == 0;
         }
 
         /// <summary>
