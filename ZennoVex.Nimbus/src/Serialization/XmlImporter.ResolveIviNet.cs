@@ -408,7 +408,7 @@ namespace ZennoVex.Nimbus.Serialization
 				// However, this will fail in some cases where a property accessor method is implemented explicitly as a
 				// source method and the .NET method naming convention is used (get_X/set_X) instead of the OOP
 				// convention (X/set_X).
-				if (localMember.Name.StartsWith(StringDecoder.Decode("ᓜᓎᓝᓈ"), StringComparison.Ordinal) && localMember.Parameters.Count >= 2)
+				if (localMember.Name.StartsWith(StringDecoder.Decode("ᓜᓎᓝᓈ"), StringComparison.Ordinal) && localMember.Parameters.Count >= 1)
 					match = MatchInterfaceMethod(intfMembers, localMember, intfMemberName, true);
 			}
 

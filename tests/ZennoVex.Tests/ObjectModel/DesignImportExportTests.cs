@@ -63,6 +63,20 @@ namespace ZennoVex.Tests.ObjectModel
         }
 
         [Fact]
+        public void ExplicitSetterImplementsANonIndexedInterfaceProperty()
+        {
+            string types = "<IviNetInterface Name=\"IExampleLevel\" Namespace=\"Example.IviNet\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a05\"><IviNetProperty Name=\"Level\" Type=\"System.Double\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a06\" /></IviNetInterface>"
+                + "<IviNetClass Name=\"ExampleLevel\" Namespace=\"Example.IviNet\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a07\"><IviNetBaseInterface Interface=\"Example.IviNet.IExampleLevel\" />"
+                + "<IviNetMethod Name=\"set_Level\" ReturnValueType=\"System.Void\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a08\"><IviNetParameter Name=\"value\" Type=\"System.Double\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a09\" />"
+                + "<IviNetImplementedInterfaceMember ImplementedInterfaceMember=\"Example.IviNet.IExampleLevel.Level\" /></IviNetMethod></IviNetClass>";
+            var driver = XmlImporter.Import<IviNetDriver>(IviNetDesignWith(types));
+
+            var assembly = driver.IviNet.Assembly;
+            Assert.Same(assembly.Interfaces.Single(i => i.Name == "IExampleLevel").Properties.Single(),
+                assembly.Classes.Single(c => c.Name == "ExampleLevel").Methods.Single().ImplementedInterfaceMembers.Single());
+        }
+
+        [Fact]
         public void IviComDesignRoundTrips()
         {
             var driver = RoundTrip<IviComDriver>("ExampleIviCom");
