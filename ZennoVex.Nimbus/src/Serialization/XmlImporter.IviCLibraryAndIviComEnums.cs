@@ -555,7 +555,7 @@ namespace ZennoVex.Nimbus.Serialization
             {
                 ReadSupported(reader, prop.SupportedMap);
             }
-            else if (elementName == "InstrumentCommands")
+            else if (elementName == "PropertyInstrumentCommandMapEntry")
             {
                 ReadPropertyInstrumentCommand(reader, prop.InstrumentCommandMap);
             }

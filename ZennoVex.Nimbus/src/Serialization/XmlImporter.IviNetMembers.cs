@@ -785,7 +785,7 @@ namespace ZennoVex.Nimbus.Serialization
 
         /// <summary>
         /// Reads one model's setter, getter and getter response for a property, plus any
-        /// enum-member commands. Attributes that are absent stay null.
+        /// enum-member commands. Attributes that are absent get the schema's empty default.
         /// </summary>
         protected virtual void ReadPropertyInstrumentCommand(XmlReader reader, ModelSpecificCollection<PropertyInstrumentCommandInfo> map)
         {

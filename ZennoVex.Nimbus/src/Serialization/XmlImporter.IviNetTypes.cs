@@ -125,8 +125,8 @@ namespace ZennoVex.Nimbus.Serialization
                     ReadSimulation(reader, prop.Simulation);
                     break;
 
-                case "InstrumentCommandMap":
-                    // Each InstrumentCommandMap element adds one model's entry to the map.
+                case "PropertyInstrumentCommandMapEntry":
+                    // Each PropertyInstrumentCommandMapEntry adds one model's entry to the map.
                     ReadPropertyInstrumentCommand(reader, prop.InstrumentCommandMap);
                     break;
 
@@ -692,10 +692,10 @@ namespace ZennoVex.Nimbus.Serialization
 
             #endregion
 
-            // Only InstrumentCommandMap children are recognised for enum members.
+            // Only EnumMemberInstrumentCommandMapEntry children are recognised for enum members.
             switch (reader.Name)
             {
-                case "InstrumentCommandMap":
+                case "EnumMemberInstrumentCommandMapEntry":
                     ReadEnumMemberInstrumentCommand(reader, member.InstrumentCommandMap);
                     break;
 
@@ -719,7 +719,7 @@ namespace ZennoVex.Nimbus.Serialization
 
             // All attributes are captured before the reader moves, because after Read or
             // ReadStartElement they are no longer available.
-            var modelName = reader.GetAttribute("ModelName");
+            var modelName = reader.GetAttribute("Model");
             var info = new EnumMemberInstrumentCommandInfo();
             info.Name = reader.GetAttribute("Name");
             info.Command = reader.GetAttribute("Command");
@@ -739,8 +739,8 @@ namespace ZennoVex.Nimbus.Serialization
                 reader.ReadEndElement();
             }
 
-            // The entry is keyed by model name, which may be null if the attribute is absent. This
-            // is one entry per model in the map.
+            // The entry is keyed by model name, which the schema makes empty if the attribute is
+            // absent. This is one entry per model in the map.
             map.Add(modelName, info);
         }
 

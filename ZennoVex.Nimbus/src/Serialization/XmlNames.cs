@@ -115,7 +115,7 @@ namespace ZennoVex.Nimbus.Serialization
         public const string ElemIviComProperty = "IviComProperty";
         public const string ElemIviComReferencedTypeLibrary = "IviComReferencedTypeLibrary";
         public const string ElemIviComTypeLibrary = "IviComTypeLibrary";
-        public const string ElemMethodInstrumentCommand = "MethodInstrumentCommand";
+        public const string ElemMethodInstrumentCommand = "MethodInstrumentCommandMapEntry";
         public const string ElemSupported = "Supported";
     }
 

@@ -63,6 +63,36 @@ namespace ZennoVex.Tests.ObjectModel
         }
 
         [Fact]
+        public void IviNetInstrumentCommandsSurviveARoundTrip()
+        {
+            // As XmlExporter writes them: empty Model, Name, Response and HelpSummary left out.
+            string types = "<IviNetEnum Name=\"ExampleMode\" Namespace=\"Example.IviNet\" UnderlyingType=\"System.Int32\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a03\">"
+                + "<IviNetEnumMember Name=\"On\" Value=\"1\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a04\"><EnumMemberInstrumentCommandMapEntry Command=\"ON\"></EnumMemberInstrumentCommandMapEntry></IviNetEnumMember></IviNetEnum>"
+                + "<IviNetInterface Name=\"IExampleLevel\" Namespace=\"Example.IviNet\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a05\"><IviNetProperty Name=\"Level\" Type=\"System.Double\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a06\">"
+                + "<PropertyInstrumentCommandMapEntry SetterCommand=\"LEV %f\" /></IviNetProperty></IviNetInterface>";
+            string design = IviNetDesignWith(types).Replace("<IviNetParameter Name=\"Range\"", "<MethodInstrumentCommandMapEntry Command=\"MEAS?\" /><IviNetParameter Name=\"Range\"");
+            var driver = XmlImporter.Import<IviNetDriver>(XmlImporter.Import<IviNetDriver>(design).SaveToXml());
+
+            var assembly = driver.IviNet.Assembly;
+            Assert.Equal("ON", assembly.Enums.Single().Members.Single().InstrumentCommandMap[string.Empty].Command);
+            Assert.Equal("LEV %f", assembly.Interfaces.Single(i => i.Name == "IExampleLevel").Properties.Single().InstrumentCommandMap[string.Empty].SetterCommand);
+            Assert.Equal("MEAS?", assembly.Interfaces.Single(i => i.Name == "IExampleMeasurement").Methods.Single().InstrumentCommandMap[string.Empty].Command);
+        }
+
+        [Fact]
+        public void IviComInstrumentCommandsSurviveARoundTrip()
+        {
+            string property = "<IviComProperty Name=\"ExampleLevel\" Type=\"double\" Id=\"8b2f4c6d-1e3a-4f50-9c7b-2d4e6f8a0b14\"><PropertyInstrumentCommandMapEntry SetterCommand=\"LEV %f\" /></IviComProperty>";
+            string design = Design("ExampleIviCom").Replace("</IviComMethod>", "</IviComMethod>" + property)
+                .Replace("<IviComParameter Name=\"Range\"", "<MethodInstrumentCommandMapEntry Command=\"MEAS?\" /><IviComParameter Name=\"Range\"");
+            var driver = XmlImporter.Import<IviComDriver>(XmlImporter.Import<IviComDriver>(design).SaveToXml());
+
+            var measurement = driver.IviCom.TypeLib.Interfaces["IExampleIviComMeasurement"];
+            Assert.Equal("MEAS?", measurement.Methods.Single().InstrumentCommandMap[string.Empty].Command);
+            Assert.Equal("LEV %f", measurement.Properties.Single().InstrumentCommandMap[string.Empty].SetterCommand);
+        }
+
+        [Fact]
         public void ExplicitSetterImplementsANonIndexedInterfaceProperty()
         {
             string types = "<IviNetInterface Name=\"IExampleLevel\" Namespace=\"Example.IviNet\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a05\"><IviNetProperty Name=\"Level\" Type=\"System.Double\" Id=\"3a0c6f1e-5b7d-4c2a-9e41-6d8f2b7c1a06\" /></IviNetInterface>"
