@@ -11,7 +11,7 @@ using System.ComponentModel;
 
 namespace ZennoVex.Nimbus.IviNet {
 	public static class IviNetAssemblyImporter {
-		private static Dictionary<MemberInfo, IviNetTypeMember> reflectionMemberToTypeMemberDictionary;
+		private static Dictionary<MemberInfo, IviNetTypeMember> reflectionMemberToTypeMemberDictionary = new Dictionary<MemberInfo, IviNetTypeMember>();
 
 		/// <summary>
 		/// Dispatch keys on the exact runtime type (d.GetType()), not on assignability. A model
@@ -44,11 +44,12 @@ namespace ZennoVex.Nimbus.IviNet {
 				throw new ArgumentNullException("asm");
 			}
 
-			// A cached assembly has already been imported and resolved, so it is returned as it is
-			// and the member map is left alone.
+			// A cached assembly has already been imported, but a single-type import leaves it
+			// unresolved, so it is resolved (once) and returned; the member map is left alone.
 			IviNetAssembly iviNetAssembly = IviNetTypeCache.GetImportedAssembly(asm);
 			if (iviNetAssembly != null) {
 				// This assembly has already been imported.
+				ResolveAssembly(iviNetAssembly);
 				return iviNetAssembly;
 			}
 
@@ -199,6 +200,9 @@ namespace ZennoVex.Nimbus.IviNet {
 				return null;
 			}
 
+			// The type's assembly is imported before the cache is checked. Importing it caches its
+			// exported types, so a single-type import finds the type there instead of adding it twice.
+			ImportAssembly(type.Assembly);
 			IviNetType iviNetType = IviNetTypeCache.GetImportedType(type);
 			if (iviNetType != null) {
 				return iviNetType;

@@ -191,5 +191,14 @@ namespace ZennoVex.Tests.ObjectModel
         {
             Assert.Equal(FormatString488NumericFormat.NR3, ((ScanfNumericToken)ScanfParser.ParseSpecifier("%f3")).Ieee488Format);
         }
+
+        [Fact]
+        public void OneTypeImportsBeforeItsAssemblyWhichIsResolvedWhenImportedInFull()
+        {
+            var asm = System.Reflection.Assembly.LoadFrom(Path.Combine(RepoPaths.Examples, "ExampleDriver", "bin", "Debug", "net10.0", "ExampleDriver.dll"));
+            var type = (IviNetClass)IviNetAssemblyImporter.ImportType(asm.GetType("ExampleDriver.ExampleInstrument"));
+            Assert.Contains(type.Methods, m => m.Name == "Measure");
+            Assert.True(IviNetAssemblyImporter.ImportAssembly(asm, false).IsResolved);
+        }
     }
 }
