@@ -124,12 +124,14 @@ namespace ZennoVex.Nimbus.IviNet
         }
 
         /// <summary>
-        /// Shallow copy: the clone shares the same InstrumentCommandMap instance, parent enum and C
+        /// The clone gets its own copy of the InstrumentCommandMap, and shares the parent enum and C
         /// enum member with the original.
         /// </summary>
         public object Clone()
         {
-            return this.MemberwiseClone();
+            var clone = (IviNetEnumMember)this.MemberwiseClone();
+            clone.InstrumentCommandMap = (ModelSpecificCollection<EnumMemberInstrumentCommandInfo>)this.InstrumentCommandMap.Clone();
+            return clone;
         }
     }
 }

@@ -200,5 +200,15 @@ namespace ZennoVex.Tests.ObjectModel
             Assert.Contains(type.Methods, m => m.Name == "Measure");
             Assert.True(IviNetAssemblyImporter.ImportAssembly(asm, false).IsResolved);
         }
+
+        [Fact]
+        public void EnumCloneHasItsOwnMemberCommandMaps()
+        {
+            var original = new IviNetEnum();
+            original.Members.Add(new IviNetEnumMember { Name = "A" });
+            var clone = (IviNetEnum)original.Clone(new IviNetTypeCache());
+            clone.Members["A"].InstrumentCommandMap.Add(string.Empty, new EnumMemberInstrumentCommandInfo { Command = "A" });
+            Assert.Equal(0, original.Members["A"].InstrumentCommandMap.Count);
+        }
     }
 }
