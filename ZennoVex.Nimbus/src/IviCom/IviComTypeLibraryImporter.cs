@@ -75,14 +75,13 @@ namespace ZennoVex.Nimbus.IviCom
                 // Some projects have self references, so we have to add the own type lib in the dictionary
                 // in case a new dependency with a reference to it is found.
                 var importedTypeLibraries = new Dictionary<Guid, IviComTypeLibrary>();
-                // The placeholder GUID only exists so the model has a key before the real library
-                // GUID is known; the import below overwrites LibraryUuid with the file's own GUID,
-                // while the dictionary entry stays under the placeholder.
-                var iviComTypeLibrary = new IviComTypeLibrary {LibraryUuid = Guid.NewGuid()};
-                importedTypeLibraries.Add(iviComTypeLibrary.LibraryUuid, iviComTypeLibrary);
                 // Loading straight from a file does not need the library to be registered, unlike
                 // the libid overloads, which query the registry first.
                 var typeLib = IviComTypeLibraryNativeMethods.LoadTypeLib(path);
+                // The entry is keyed by the file's own library GUID, the key under which a
+                // reference back to this library looks it up.
+                var iviComTypeLibrary = new IviComTypeLibrary {LibraryUuid = IviComTypeLibraryNativeMethods.GetTypeLibGuid(typeLib)};
+                importedTypeLibraries.Add(iviComTypeLibrary.LibraryUuid, iviComTypeLibrary);
                 Import(iviComTypeLibrary, typeLib, path, importedTypeLibraries);
                 return iviComTypeLibrary;
             }
