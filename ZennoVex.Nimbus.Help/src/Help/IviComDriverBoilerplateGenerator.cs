@@ -199,7 +199,7 @@ namespace ZennoVex.Nimbus.Help
             {
                 if (driver.IviC != null)
                     content.Replace(ComplianceNameToken, Template.ComplianceNameIviComAndIviCSpecificDriver);
-                else content.Replace(ComplianceNameToken, Template.ComplianceNameIviComAndIviCSpecificDriver);
+                else content.Replace(ComplianceNameToken, Template.ComplianceNameIviComSpecificDriver);
 
                 content.Replace(InstrumentClassNameToken, ic.Name);
                 content.Replace(InstrumentClassNameUpperToken, ic.Name.ToUpper());
@@ -240,7 +240,7 @@ namespace ZennoVex.Nimbus.Help
                 content.Replace(InstrumentClassNameToken, CustomClassName);
                 if (driver.IviC != null)
                     content.Replace(ComplianceNameToken, Template.ComplianceNameIviComAndIviCCustomSpecificDriver);
-                else content.Replace(ComplianceNameToken, Template.ComplianceNameIviComAndIviCCustomSpecificDriver);
+                else content.Replace(ComplianceNameToken, Template.ComplianceNameIviComCustomSpecificDriver);
             }
         }
 

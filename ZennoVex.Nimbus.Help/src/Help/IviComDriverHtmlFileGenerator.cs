@@ -91,7 +91,7 @@ namespace ZennoVex.Nimbus.Help
 
             var library = item as IviCLibrary;
             if (library != null)
-                return GetLink(library);
+                return GetLink(library, IviComDriverIviCLibraryHtmlFileGenerator.PageKind.FunctionsAndAttributes);
 
             return null;
         }

@@ -92,7 +92,7 @@ namespace ZennoVex.Nimbus.Help
             content.Replace("<!--%%PROPERTY_REQUIREMENTS_SECTION%%-->", this.GetPropertyRequirementsSectionContent(attr, driver));
             content.Replace("<!--%%PROPERTY_RANGES_SECTION%%-->", this.GetPropertyRangesSectionContent(attr, driver));
             content.Replace("<!--%%PROPERTY_DISCRETE_VALUES_SECTION%%-->", this.GetPropertyDiscreteValuesSectionContent(attr, driver));
-            content.Replace("<!--%%GROUP_COMMANDS_SECTION%%", this.GetGroupCommandsSectionContent(attr));
+            content.Replace("<!--%%GROUP_COMMANDS_SECTION%%-->", this.GetGroupCommandsSectionContent(attr));
             content.Replace("<!--%%GROUP_INFORMATION_SECTION%%-->", this.GetPropertyCommandsSectionContent(attr, driver));
             // The group name and link come from the parent branch, so every attribute must have a
             // parent branch.
