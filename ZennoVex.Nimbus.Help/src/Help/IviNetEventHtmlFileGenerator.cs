@@ -93,9 +93,9 @@ namespace ZennoVex.Nimbus.Help {
             fileContent.Replace ("<!--EvtContainingClassAssemblyFileLink-->",
                 IviNetDriverHtmlFileGenerator.GetLink (evt.ParentType.Assembly));
             fileContent.Replace ("<!--EvtContainingClassAssemblyFileName-->",
-                evt.ParentType.Assembly.Name);
-            fileContent.Replace ("<!--EvtContainingClassAssemblyFullyQualifiedAssemblyName-->",
                 evt.ParentType.Assembly.FileName);
+            fileContent.Replace ("<!--EvtContainingClassAssemblyFullyQualifiedAssemblyName-->",
+                evt.ParentType.Assembly.Name);
             // getContainingClassName always returns an empty string, so this marker is removed
             // from the page.
             fileContent.Replace ("<!--EvtContainingClassName-->",

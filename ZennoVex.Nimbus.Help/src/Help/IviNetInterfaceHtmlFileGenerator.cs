@@ -74,9 +74,9 @@ namespace ZennoVex.Nimbus.Help {
             fileContent.Replace ("<!--IntfRemarks-->",
                 getRemarks (intf, design));
             fileContent.Replace ("<!--IntfTypeAssemblyFileName-->",
-                intf.Assembly.Name);
-            fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
                 intf.Assembly.FileName);
+            fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
+                intf.Assembly.Name);
             // On this page the property, method and event lists all fill their markers. Each node
             // page below fills only its own subset.
             fileContent.Replace ("<!--IntfPropertyNodeFileName-->",
@@ -139,9 +139,9 @@ namespace ZennoVex.Nimbus.Help {
             fileContent.Replace ("<!--IntfRemarks-->",
                 getRemarks (intf, design));
             fileContent.Replace ("<!--IntfTypeAssemblyFileName-->",
-                intf.Assembly.Name);
-            fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
                 intf.Assembly.FileName);
+            fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
+                intf.Assembly.Name);
             fileContent.Replace ("<!--IntfPropertyNodeFileName-->",
                 getPropertyEntries (intf));
             fileContent.Replace ("<!--IntfMethodNodeFileName-->",
@@ -198,9 +198,9 @@ namespace ZennoVex.Nimbus.Help {
             fileContent.Replace ("<!--IntfRemarks-->",
                 getRemarks (intf, design));
             fileContent.Replace ("<!--IntfTypeAssemblyFileName-->",
-                intf.Assembly.Name);
-            fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
                 intf.Assembly.FileName);
+            fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
+                intf.Assembly.Name);
             fileContent.Replace ("<!--IntfPropertyNodeFileName-->",
                 getPropertyEntries (intf));
             fileContent.Replace ("<!--IntfSummary-->",
@@ -255,9 +255,9 @@ namespace ZennoVex.Nimbus.Help {
             fileContent.Replace ("<!--IntfRemarks-->",
                 getRemarks (intf, design));
             fileContent.Replace ("<!--IntfTypeAssemblyFileName-->",
-                intf.Assembly.Name);
-            fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
                 intf.Assembly.FileName);
+            fileContent.Replace ("<!--IntfTypeAssemblyFullyQualifiedAssemblyName-->",
+                intf.Assembly.Name);
             fileContent.Replace ("<!--IntfEventNodeFileName-->",
                 getEventEntries (intf));
             fileContent.Replace ("<!--IntfSummary-->",

@@ -1,5 +1,6 @@
 namespace ZennoVex.Tests.Help
 {
+    using System;
     using System.IO;
     using System.Linq;
     using System.Xml.Linq;
@@ -33,6 +34,21 @@ namespace ZennoVex.Tests.Help
             Assert.All(Directory.GetFiles(Path.Combine(output, "Help3", "Help"), "*.htm"), f => XDocument.Load(f));
             HelpPages.AssertNoTemplateToken(output);
             HelpPages.AssertStyleSheetBesidePages(output);
+        }
+
+        [Fact]
+        public void EventAndInterfacePagesShowTheAssemblyFileNameAndNameEachUnderItsOwnMarker()
+        {
+            var driver = Jobs.NewIviNetDriver(false, false, new string[0]);
+            var assembly = driver.IviNet.Assembly;
+            assembly.Name = "Acme.ExampleNet";
+            assembly.FileName = "Acme.ExampleNet.dll";
+            var evt = new IviNetEvent { Name = "Changed", ParentType = assembly.RootInterface, Delegate = new IviNetDelegate(typeof(EventHandler)) };
+            var template = new IviNetDriverHtmlTemplate(Directory.GetFiles(NimbusPaths.GetIviNetDriverHelpFolderPath("Standard")));
+
+            const string fileNameThenName = @"<div>Acme\.ExampleNet\.dll</div>\s*<div>Acme\.ExampleNet</div>";
+            Assert.Matches(fileNameThenName, new IviNetEventHtmlFileGenerator(template).GetFileContent(evt, driver, false));
+            Assert.Matches(fileNameThenName, new IviNetInterfaceHtmlFileGenerator(template).GetFileContent(assembly.RootInterface, driver, false));
         }
     }
 }
