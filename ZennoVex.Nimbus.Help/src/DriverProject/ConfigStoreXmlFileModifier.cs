@@ -216,8 +216,9 @@ namespace ZennoVex.Nimbus.DriverProject {
 		}
 
 		/// <summary>
-		/// Tries an exact RepCap and Name match first. The fallback needs a Description attribute,
-		/// and it is reached only when the first query found nothing.
+		/// Tries an exact RepCap and Name match first. The fallback matches the name qualified with
+		/// the entry's Description attribute ("Description!!name"), and it is reached only when the
+		/// first query found nothing.
 		/// </summary>
 		public void RemovePhysicalNames(XmlDocument configStore, string repCapName, string[] physicalNames) {
 			if (configStore == null) {
@@ -235,7 +236,7 @@ namespace ZennoVex.Nimbus.DriverProject {
 					physicalNameElement.ParentNode.RemoveChild(physicalNameElement);
 				}
 				else {
-					physicalNameElement = configStore.SelectSingleNode(string.Format("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PhysicalNames/PhysicalName[RepCap='{0}' and Name='{1}' and @Description]", repCapName, name)) as XmlElement;
+					physicalNameElement = configStore.SelectSingleNode(string.Format("IVI/Drivers/InstrumentizerDriver/DriverSetup/InstrumentizerDriver/PhysicalNames/PhysicalName[RepCap='{0}' and Name=concat(@Description, '!!', '{1}')]", repCapName, name)) as XmlElement;
 					if (physicalNameElement != null) {
 						physicalNameElement.ParentNode.RemoveChild(physicalNameElement);
 						// When exactly one entry is left with a qualified name for this base name,

@@ -96,6 +96,19 @@ namespace ZennoVex.Tests.ObjectModelJobs
         }
 
         [Fact]
+        public void RemovingAPhysicalNameRemovesItAlsoWhenItWasQualified()
+        {
+            XmlDocument configStore = Jobs.ConfigStoreFile(Jobs.NewIviCDriver(false, new string[0]), DriverType.IviC);
+            var modifier = new ConfigStoreXmlFileModifier();
+            modifier.AddPhysicalNames(configStore, "Channel", new[] { "CH1", "CH2" });
+            modifier.QualifyOrUnqualifyPhysicalNames(configStore, "Channel", true);
+
+            modifier.RemovePhysicalNames(configStore, "Channel", new[] { "CH1" });
+
+            Assert.Equal(new[] { "Channel!!CH2" }, configStore.SelectNodes(Setup + "PhysicalNames/PhysicalName/Name").Cast<XmlNode>().Select(n => n.InnerText));
+        }
+
+        [Fact]
         public void CDeclarationsNameParametersWithTheirCTypes()
         {
             IviCDriver driver = Jobs.NewIviCDriver(true, new string[0]);
