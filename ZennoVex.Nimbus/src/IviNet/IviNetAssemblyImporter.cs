@@ -89,6 +89,9 @@ namespace ZennoVex.Nimbus.IviNet {
 			// Create type.
 			//
 
+			// The type's assembly is imported first. Importing it caches its exported types, so
+			// the type is found there instead of being added twice.
+			ImportAssembly(type.Assembly);
 			IviNetType iviNetType = ImportTypeInternal(type);
 
 			ResolveType(iviNetType);
@@ -200,9 +203,6 @@ namespace ZennoVex.Nimbus.IviNet {
 				return null;
 			}
 
-			// The type's assembly is imported before the cache is checked. Importing it caches its
-			// exported types, so a single-type import finds the type there instead of adding it twice.
-			ImportAssembly(type.Assembly);
 			IviNetType iviNetType = IviNetTypeCache.GetImportedType(type);
 			if (iviNetType != null) {
 				return iviNetType;
