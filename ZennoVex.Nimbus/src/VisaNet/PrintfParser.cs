@@ -330,7 +330,7 @@ namespace ZennoVex.Nimbus.VisaNet
                 }
                 else if (token.SizeModifier == "h")
                 {
-                    token.DataType = IsSignedIntegerType(token.TypeCode) ? typeof(sbyte) : typeof(byte);
+                    token.DataType = IsSignedIntegerType(token.TypeCode) ? typeof(short) : typeof(ushort);
                 }
                 else if (token.SizeModifier == "t")
                 {

@@ -22,9 +22,9 @@ namespace ZennoVex.Nimbus.VisaNet {
 		|				 (?<formatBinaryBlock>				%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<partialSize>ll|l)?(?<typeCode>b))
 		|				 (?<formatRawBinary>				%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?\#(?<byteOrder>bLE|bBE)?(?<partialSize>ll|l)?(?<typeCode>y))
 		|				 (?<formatCharacter>				%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<typeCode>[cet]))
+		|				 (?<formatStringWithWhiteSpace>		%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<charSet>\[\^?-?\]?[^\]]*\]))
 		|				 (?<formatString>					%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<typeCode>s)?)
 		|				 (?<formatStringList>				%(?<width>\*|[1-9][0-9]*)(\#(?<length>\*|[1-9][0-9]*))?(?<partialSize>l)?(?<typeCode>h)?(?<typeCode2>t)?(?<quoteHandling>q|Q)?)
-		|				 (?<formatStringWithWhiteSpace>		%(?<assignSuppress>\*)?(?<width>[1-9][0-9]*)?(?<charSet>\[\^?-?\]?[^\]]*\]))
 		|				 (?<formatInvalid>					%(?<modifier>[-#hjltzqCEGHIOPQS0-9: ]+)(?<typeCode>.[hlt]?[kms]?|(?<charSet>\[.*?\])))
 		)
 		",
@@ -152,11 +152,11 @@ namespace ZennoVex.Nimbus.VisaNet {
 					// "%lld" gives long.
 					token.DataType = (IsSigned(token.TypeCode)) ? typeof(int) : typeof(uint);
 				} else if (token.SizeModifier == "h") { // %[widthqsmod]h{d|i|u|o|x}	
-					// An "h" modifier maps to the one-byte types here, and "hh" to the two-byte
-					// types below.
-					token.DataType = (IsSigned(token.TypeCode)) ? typeof(sbyte) : typeof(byte);
-				} else if (token.SizeModifier == "hh") { // %[widthqsmod]hh{d|i|u|o|x}	
+					// An "h" modifier maps to the two-byte types here, as ViInt16 takes "h", and
+					// "hh" to the one-byte types below.
 					token.DataType = (IsSigned(token.TypeCode)) ? typeof(short) : typeof(ushort);
+				} else if (token.SizeModifier == "hh") { // %[widthqsmod]hh{d|i|u|o|x}	
+					token.DataType = (IsSigned(token.TypeCode)) ? typeof(sbyte) : typeof(byte);
 				} else if (token.SizeModifier == "l") { // %[widthqsmod]l{d|i|u|o|x}	
 					token.DataType = (IsSigned(token.TypeCode)) ? typeof(int) : typeof(uint);
 				} else if (token.SizeModifier == "ll") { // %[widthqsmod]ll{d|u|o|x}
@@ -227,11 +227,10 @@ namespace ZennoVex.Nimbus.VisaNet {
 			}
 
 			if (m.Groups["byteOrder"].Success) {
-				// The byteOrder group captures only "bLE" or "bBE", without the '#', so neither
-				// comparison holds and ByteOrder keeps its default.
-				if (m.Groups["byteOrder"].Value == "#bLE") {
+				// The byteOrder group captures "bLE" or "bBE", without the '#'.
+				if (m.Groups["byteOrder"].Value == "bLE") {
 					token.ByteOrder = ByteOrder.LittleEndian;
-				} else if (m.Groups["byteOrder"].Value == "#bBE") {
+				} else if (m.Groups["byteOrder"].Value == "bBE") {
 					token.ByteOrder = ByteOrder.BigEndian;
 				}
 			}
@@ -259,8 +258,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 
 			if (m.Groups["assignSuppress"].Success) { token.SuppressAssignment = true; }
 
-			// The character pattern makes the type code optional, so a bare "%" or "%5" yields an
-			// empty value and Value[0] throws IndexOutOfRangeException.
+			// The character pattern requires its type code, so Value[0] always exists.
 			if (m.Groups["typeCode"].Value[0] == 't') {
 				token.StopCharacter = ScanfStopCharacter.EndOfInput;
 			} else if (m.Groups["typeCode"].Value[0] == 'T') {
@@ -367,7 +365,7 @@ namespace ZennoVex.Nimbus.VisaNet {
 		}
 
 		private static bool IsIntegerConversion(char c) {
-			return "di".IndexOf(c) >= 0;
+			return "diuoxX".IndexOf(c) >= 0;
 		}
 
 		#endregion

@@ -193,6 +193,17 @@ namespace ZennoVex.Tests.ObjectModel
         }
 
         [Fact]
+        public void SpecifiersOfEachKindParseToTheirTokensAndTypes()
+        {
+            // "h" is the ViInt16 modifier in commands and responses alike.
+            Assert.Equal(typeof(short), ((ScanfNumericToken)ScanfParser.ParseSpecifier("%hd")).DataType);
+            Assert.Equal(typeof(short), ((PrintfNumericToken)PrintfParser.ParseSpecifier("%hd")).DataType);
+            Assert.Equal(typeof(uint), ((ScanfNumericToken)ScanfParser.ParseSpecifier("%x")).DataType);
+            Assert.Equal("[^,]", ((ScanfStringWithWhiteSpaceToken)ScanfParser.ParseSpecifier("%[^,]")).CharacterSet);
+            Assert.Equal(ByteOrder.LittleEndian, ((ScanfRawBinaryToken)ScanfParser.ParseSpecifier("%#bLEy")).ByteOrder);
+        }
+
+        [Fact]
         public void OneTypeImportsBeforeItsAssemblyWhichIsResolvedWhenImportedInFull()
         {
             var asm = System.Reflection.Assembly.LoadFrom(Path.Combine(RepoPaths.Examples, "ExampleDriver", "bin", "Debug", "net10.0", "ExampleDriver.dll"));
