@@ -933,10 +933,10 @@ namespace ZennoVex.Nimbus.Help
 			StringBuilder	result;
 			RepeatedCapability repCap = attr.AssociatedRepeatedCapability;
 
-			// Only channel attributes are addressed by their own repeated capability. Every other
-			// kind is addressed through the parent of its associated repeated capability, which
-			// may be null, and null leads to the no-repcap description.
-			if ( repCap != null && attr.Kind != AttributeKind.RepCapSelector )
+			// Ordinary and selector attributes are addressed by their own repeated capability. Every
+			// other kind is addressed through the parent of its associated repeated capability,
+			// which may be null, and null leads to the no-repcap description.
+			if ( repCap != null && attr.Kind != AttributeKind.RepCapSelector && attr.Kind != AttributeKind.Normal )
 			{
 				repCap = repCap.Parent;
 			}

@@ -344,10 +344,10 @@ namespace ZennoVex.Nimbus.Help
 
             // Check whether the attribute uses a repeated capability.
             RepeatedCapability cap = attr.AssociatedRepeatedCapability;
-            // For an ordinary attribute the identifier parameter selects an instance of the parent
-            // of the associated repeated capability. Only an attribute of kind RepeatedCapability
-            // is described against its own capability.
-            if (cap != null && attr.Kind != AttributeKind.RepCapSelector)
+            // For a count or name attribute the identifier parameter selects an instance of the
+            // parent of the associated repeated capability. An ordinary or selector attribute is
+            // described against its own capability.
+            if (cap != null && attr.Kind != AttributeKind.RepCapSelector && attr.Kind != AttributeKind.Normal)
                 cap = cap.Parent;
             if (cap != null)
             {

@@ -59,6 +59,24 @@ namespace ZennoVex.Tests.Help
         }
 
         [Fact]
+        public void OrdinaryAttributeOfATopLevelRepeatedCapabilityNamesItForItsIdentifier()
+        {
+            var driver = Jobs.NewIviCDriver(true, new string[0]);
+            var channel = new RepeatedCapability { Name = "Channel" };
+            driver.RepeatedCapabilities.Add(channel);
+            driver.IviC.Library.GetAllAttributes().First(a => a.Kind == AttributeKind.Normal).AssociatedRepeatedCapability = channel;
+            // The attribute page and its parameter table show just the parameter descriptions.
+            var folder = Directory.CreateTempSubdirectory().FullName;
+            StandardTemplateFiles().ForEach(f => File.Copy(f, Path.Combine(folder, Path.GetFileName(f))));
+            File.WriteAllText(Path.Combine(folder, "IviCAttribute.htm"), "<html>%ATTRIBUTE-PARAMETER-DESCRIPTION-SECTION%</html>");
+            File.WriteAllText(Path.Combine(folder, "IviCFunctionParameterDescriptions.htm"), "<span>%ATTRIBUTE-PARAMETER-DESCRIPTIONS%</span>");
+            File.WriteAllText(Path.Combine(folder, "Common_ParameterDescription.htm"), "%PARAMETER-DESCRIPTION%");
+            var output = Generate(driver, Directory.GetFiles(folder).ToList());
+
+            Assert.Contains("<a href=\"Channel\">Channel</a>", string.Concat(Directory.GetFiles(output, "*.htm").Select(File.ReadAllText)));
+        }
+
+        [Fact]
         public void MissingTemplateFragmentEndsInFileNotFound()
         {
             var files = StandardTemplateFiles().Where(f => Path.GetFileName(f) != "IviCFunction.htm").ToList();

@@ -5,6 +5,7 @@ namespace ZennoVex.Tests.Help
     using System.Xml.Linq;
     using global::ObjectModelJobs;
     using Xunit;
+    using ZennoVex.Nimbus;
     using ZennoVex.Nimbus.Help;
     using ZennoVex.Nimbus.IviCom;
     using ZennoVex.Utility;
@@ -42,6 +43,28 @@ namespace ZennoVex.Tests.Help
             var exampleOutput = Directory.CreateTempSubdirectory().FullName;
             IviComDriverHelpGenerator.GenerateHelp(example, template, exampleOutput, "Help3", "ExampleIviCom", false, HelpFormats.All);
             Assert.Contains("HRESULT ExampleComMeasure(double Range, double* retVal);", HelpPages.Text(exampleOutput, "ExampleIviCom.IExampleIviComMeasurement.ExampleComMeasure.htm"));
+        }
+
+        [Fact]
+        public void OrdinaryIviCAttributeOfATopLevelRepeatedCapabilityNamesItForItsIdentifier()
+        {
+            var driver = Jobs.NewIviComDriver(true, false, new string[0]);
+            var root = driver.IviC.Library.RootNode;
+            root.Attributes.Add(IviComDriverFactory.CreateIOTimeoutAttribute(root));
+            var channel = new RepeatedCapability { Name = "Channel" };
+            driver.RepeatedCapabilities.Add(channel);
+            root.Attributes.Single().AssociatedRepeatedCapability = channel;
+            // The attribute page and its parameter table show just the parameter descriptions.
+            var folder = Directory.CreateTempSubdirectory().FullName;
+            foreach (var file in Directory.GetFiles(NimbusPaths.GetIviComDriverHelpFolderPath("Standard")))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            File.WriteAllText(Path.Combine(folder, "IviCAttribute.htm"), "<html><!--%%PARAMETER_DESCRIPTIONS_SECTION%%--></html>");
+            File.WriteAllText(Path.Combine(folder, "IviCFunctionParameterDescriptions.htm"), "<span><!--%%PARAMETER_DESCRIPTION_ENTRIES%%--></span>");
+            File.WriteAllText(Path.Combine(folder, "Common_ParameterDescription.htm"), "<!--%%PARAMETER_DESCRIPTION%%-->");
+            var output = Directory.CreateTempSubdirectory().FullName;
+            IviComDriverHelpGenerator.GenerateHelp(driver, new IviComDriverHtmlTemplate(Directory.GetFiles(folder)), output, "Help3", "ExCom", false, HelpFormats.Help1);
+
+            Assert.Contains("<span>Channel Channel</span>", File.ReadAllText(Path.Combine(output, Filenames.GetIviFcAttributeFileName(root.Attributes.Single()))));
         }
 
         [Fact]
