@@ -99,7 +99,7 @@ namespace EvneVex.Utility
         public void LogWarningFromException(Exception exception)
         {
             // Only the exception is stored and the message is formatted from null. At flush time
-            // only the exception's type, message, stack trace and inner chain are written.
+            // the exception's type, message, stack trace and inner chain are written in the entry.
             this.LogEntryList.Add(new LogEntry(OutputCollection.Warnings, exception));
         }
 
@@ -109,8 +109,8 @@ namespace EvneVex.Utility
         /// <param name="exception">Exception to dump</param>
         public void LogWarningFromException(Exception exception, string subcategory, string errorCode, string helpKeyword, SourceLocation sourceLocation, string message, params object[] messageArgs)
         {
-            // Because an exception is given, FlushTo writes only the exception details. The
-            // subcategory, code, keyword, location and message kept here never reach the output.
+            // FlushTo writes the location and message kept here, then the exception details. The
+            // subcategory, code and keyword never reach the output.
             this.LogEntryList.Add(new LogEntry(OutputCollection.Warnings, exception, subcategory, errorCode, helpKeyword, sourceLocation, message, messageArgs));
         }
 
@@ -150,7 +150,7 @@ namespace EvneVex.Utility
         public void LogErrorFromException(Exception exception, string subcategory, string errorCode, string helpKeyword, SourceLocation sourceLocation, string message, params object[] messageArgs)
         {
             // As with warnings, when an exception is present FlushTo writes the exception's
-            // details and drops the message and source location.
+            // details after the message and source location.
             this.LogEntryList.Add(new LogEntry(OutputCollection.Errors, exception, subcategory, errorCode, helpKeyword, sourceLocation, message, messageArgs));
         }
 
@@ -242,42 +242,39 @@ namespace EvneVex.Utility
             {
                 foreach (var logEntry in this.LogEntryList)
                 {
-                    if (null != logEntry.Exception)
+                    xmlWriter.WriteStartElement("LogEntry");
+
+                    try
                     {
-                        // Entries that carry an exception are written as a LogEntry with
-                        // private="true" and no import attribute.
-                        this.WriteExceptionAsXml(xmlWriter, "LogEntry", logEntry.Exception);
+                        // The import attribute holds the enum name of the collection, so the
+                        // entry kind can be read back from the XML.
+                        xmlWriter.WriteAttributeString("import", logEntry.OutputCollection.ToString());
+                        xmlWriter.WriteElementString("Message", logEntry.Message);
+
+                        if (logEntry.SourceLocation != null)
+                        {
+                            xmlWriter.WriteElementString("Source", logEntry.SourceLocation.SourceFile);
+
+                            // Numbers are written with the current culture, so the digits in
+                            // the output can differ between machines.
+                            xmlWriter.WriteElementString("Line", logEntry.SourceLocation.StartLine.ToString(CultureInfo.CurrentCulture));
+
+                            xmlWriter.WriteElementString("EndLine", logEntry.SourceLocation.EndLine.ToString(CultureInfo.CurrentCulture));
+
+                            xmlWriter.WriteElementString("Column", logEntry.SourceLocation.StartColumn.ToString(CultureInfo.CurrentCulture));
+
+                            xmlWriter.WriteElementString("EndColumn", logEntry.SourceLocation.EndColumn.ToString(CultureInfo.CurrentCulture));
+                        }
+
+                        // An entry with an exception also holds its exception chain.
+                        if (null != logEntry.Exception)
+                        {
+                            this.WriteExceptionAsXml(xmlWriter, "Exception", logEntry.Exception);
+                        }
                     }
-                    else
+                    finally
                     {
-                        xmlWriter.WriteStartElement("LogEntry");
-
-                        try
-                        {
-                            // The import attribute holds the enum name of the collection, so the
-                            // entry kind can be read back from the XML.
-                            xmlWriter.WriteAttributeString("import", logEntry.OutputCollection.ToString());
-                            xmlWriter.WriteElementString("Message", logEntry.Message);
-
-                            if (logEntry.SourceLocation != null)
-                            {
-                                xmlWriter.WriteElementString("Source", logEntry.SourceLocation.SourceFile);
-
-                                // Numbers are written with the current culture, so the digits in
-                                // the output can differ between machines.
-                                xmlWriter.WriteElementString("Line", logEntry.SourceLocation.StartLine.ToString(CultureInfo.CurrentCulture));
-
-                                xmlWriter.WriteElementString("EndLine", logEntry.SourceLocation.EndLine.ToString(CultureInfo.CurrentCulture));
-
-                                xmlWriter.WriteElementString("Column", logEntry.SourceLocation.StartColumn.ToString(CultureInfo.CurrentCulture));
-
-                                xmlWriter.WriteElementString("EndColumn", logEntry.SourceLocation.EndColumn.ToString(CultureInfo.CurrentCulture));
-                            }
-                        }
-                        finally
-                        {
-                            xmlWriter.WriteEndElement();
-                        }
+                        xmlWriter.WriteEndElement();
                     }
                 }
             }

@@ -194,7 +194,7 @@ namespace ZennoVex.Utility
         public void LogWarningFromException(Exception exception)
         {
             // This uses a constructor that is not defined in this part of the class. On output,
-            // any entry that carries an exception is written as an exception element.
+            // an entry that carries an exception holds an exception element.
             _entries.Add(new TaskLogEntry(OutputCollection.Warnings, exception));
         }
         
@@ -208,8 +208,8 @@ namespace ZennoVex.Utility
         /// <seealso href="http://msdn.microsoft.com/en-us/library/microsoft.build.utilities.taskloggingextensions.logwarningfromexception.aspx">Microsoft.Build.Utilities.TaskLoggingHelper.LogWarningFromException</seealso>
         public void LogWarningFromException(Exception exception, string subcategory, string errorCode, string helpKeyword, SourceLocation sourceLocation, string message, params object[] messageArgs)
         {
-            // The subcategory, error code, source location and message stored here are not written
-            // out. FlushTo writes only the exception details for entries that have an exception.
+            // FlushTo writes the message and source location stored here, then the exception
+            // details. The subcategory and error code are not written out.
             _entries.Add(new TaskLogEntry(OutputCollection.Warnings, exception, subcategory, errorCode, helpKeyword, sourceLocation, message, messageArgs));
         }
         
@@ -249,8 +249,7 @@ namespace ZennoVex.Utility
         /// <seealso href="http://msdn.microsoft.com/en-us/library/microsoft.build.utilities.taskloggingextensions.logerrorfromexception.aspx">Microsoft.Build.Utilities.TaskLoggingHelper.LogErrorFromException</seealso>
         public void LogErrorFromException(Exception exception)
         {
-            // The entry is stored under Errors, but its XML category comes out as "exception"
-            // rather than "Errors".
+            // The entry is stored under Errors, and its XML category comes out as "Errors".
             _entries.Add(new TaskLogEntry(OutputCollection.Errors, exception));
         }
         
@@ -299,14 +298,6 @@ namespace ZennoVex.Utility
             {
                 foreach (TaskLogEntry entry in _entries)
                 {
-                    // An entry with an exception is written only as its exception chain, and its
-                    // message and source location are skipped.
-                    if (entry.Exception != null)
-                    {
-                        WriteExceptionElement(xmlWriter, "entry", entry.Exception);
-                        continue;
-                    }
-
                     xmlWriter.WriteStartElement("entry");
 
                     try
@@ -325,6 +316,12 @@ namespace ZennoVex.Utility
                             xmlWriter.WriteElementString("endLine", entry.SourceLocation.EndLine.ToString(CultureInfo.CurrentCulture));
                             xmlWriter.WriteElementString("startColumn", entry.SourceLocation.StartColumn.ToString(CultureInfo.CurrentCulture));
                             xmlWriter.WriteElementString("endColumn", entry.SourceLocation.EndColumn.ToString(CultureInfo.CurrentCulture));
+                        }
+
+                        // An entry with an exception also holds its exception chain.
+                        if (entry.Exception != null)
+                        {
+                            WriteExceptionElement(xmlWriter, "exception", entry.Exception);
                         }
                     }
                     finally

@@ -1,5 +1,6 @@
 namespace ZennoVex.Tests.Utility
 {
+    using System;
     using System.IO;
     using System.Linq;
     using System.Resources;
@@ -41,6 +42,22 @@ namespace ZennoVex.Tests.Utility
         {
             // The token that the C# compiler gives an assembly signed with this key.
             Assert.Equal("1735B7FD96AE5A84", KeyUtility.CreateTokenStringFromPrivateKeyFile(Path.Combine(RepoPaths.Examples, "Example.snk")));
+        }
+
+        [Fact]
+        public void ExceptionEntriesKeepTheirCategoryMessageAndLocation()
+        {
+            var log = new MSBuildTaskLog();
+            log.LogWarningFromException(new InvalidOperationException("first"));
+            log.LogErrorFromException(new InvalidOperationException("second"), null, "E1", null, new SourceLocation { SourceFile = "a.xml" }, "Reading {0} failed.", "a.xml");
+            var text = new StringWriter();
+            log.FlushTo(new System.Xml.XmlTextWriter(text));
+
+            var entries = System.Xml.Linq.XElement.Parse(text.ToString()).Elements("entry").ToList();
+            Assert.Equal(new[] { "Warnings", "Errors" }, entries.Select(e => (string)e.Attribute("category")));
+            Assert.Equal("Reading a.xml failed.", (string)entries[1].Element("message"));
+            Assert.Equal("a.xml", (string)entries[1].Element("sourceFile"));
+            Assert.Equal("second", (string)entries[1].Element("exception").Element("message"));
         }
     }
 }
