@@ -38,7 +38,7 @@ namespace ZennoVex.IviDriver.ObjectModel.VisaNet
                 specifierBuilder.Append('+');
             }
 
-            if (this.Padding == PrintfPadding.Zeros)
+            if (this.Padding == PrintfPadding.Zeroes)
             {
                 specifierBuilder.Append('0');
             }

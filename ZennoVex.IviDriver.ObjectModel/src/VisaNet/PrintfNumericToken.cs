@@ -178,7 +178,7 @@ namespace ZennoVex.IviDriver.ObjectModel.VisaNet
 
             // '0' follows '-'; printf normally ignores zero padding when the field is
             // left-justified.
-            if (this.Padding == PrintfPadding.Zeros)
+            if (this.Padding == PrintfPadding.Zeroes)
             {
                 specifierBuilder.Append('0');
             }
