@@ -29,6 +29,14 @@ namespace ZennoVex.Tests.Help
             return Directory.GetFiles(NimbusPaths.GetIviCDriverHelpFolderPath("Standard")).ToList();
         }
 
+        /// <summary>A folder holding a copy of the Standard templates, for a test to change.</summary>
+        private static string CopyOfStandardTemplates()
+        {
+            var folder = Directory.CreateTempSubdirectory().FullName;
+            StandardTemplateFiles().ForEach(f => File.Copy(f, Path.Combine(folder, Path.GetFileName(f))));
+            return folder;
+        }
+
         private static string Generate(DriverBase driver, IList<string> templateFiles)
         {
             var output = Directory.CreateTempSubdirectory().FullName;
@@ -66,8 +74,7 @@ namespace ZennoVex.Tests.Help
             driver.RepeatedCapabilities.Add(channel);
             driver.IviC.Library.GetAllAttributes().First(a => a.Kind == AttributeKind.Normal).AssociatedRepeatedCapability = channel;
             // The attribute page and its parameter table show just the parameter descriptions.
-            var folder = Directory.CreateTempSubdirectory().FullName;
-            StandardTemplateFiles().ForEach(f => File.Copy(f, Path.Combine(folder, Path.GetFileName(f))));
+            var folder = CopyOfStandardTemplates();
             File.WriteAllText(Path.Combine(folder, "IviCAttribute.htm"), "<html>%ATTRIBUTE-PARAMETER-DESCRIPTION-SECTION%</html>");
             File.WriteAllText(Path.Combine(folder, "IviCFunctionParameterDescriptions.htm"), "<span>%ATTRIBUTE-PARAMETER-DESCRIPTIONS%</span>");
             File.WriteAllText(Path.Combine(folder, "Common_ParameterDescription.htm"), "%PARAMETER-DESCRIPTION%");
@@ -88,9 +95,8 @@ namespace ZennoVex.Tests.Help
         [Fact]
         public void TopicFileNameGivenTwiceInTheManifestIsRefused()
         {
-            var folder = Directory.CreateTempSubdirectory().FullName;
-            var files = StandardTemplateFiles().Select(f => Path.Combine(folder, Path.GetFileName(f))).ToList();
-            StandardTemplateFiles().ForEach(f => File.Copy(f, Path.Combine(folder, Path.GetFileName(f))));
+            var folder = CopyOfStandardTemplates();
+            var files = Directory.GetFiles(folder).ToList();
             var manifest = Path.Combine(folder, "Manifest.xml");
             File.WriteAllText(manifest, File.ReadAllText(manifest).Replace("<Topic File=\"Installation.htm\" />", "<Topic File=\"Overview.htm\" />"));
 
