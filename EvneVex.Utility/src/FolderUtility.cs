@@ -2,6 +2,7 @@ namespace EvneVex.Utility
 {
     using System;
     using System.IO;
+    using System.Linq;
 
     /// <summary>
     /// Utility for copying folders from one place to another.
@@ -83,7 +84,7 @@ namespace EvneVex.Utility
         /// </summary>
         public static bool IsEmpty(string folderPath)
         {
-            return 0 == Directory.GetFiles(folderPath, "*", SearchOption.AllDirectories).Length;
+            return !Directory.EnumerateFiles(folderPath, "*", SearchOption.AllDirectories).Any();
         }
 
         public static void CopyFile(string sourceFilePath, string targetFilePath, bool overwrite)

@@ -2,6 +2,7 @@ namespace ZennoVex.Utility
 {
     using System;
     using System.IO;
+    using System.Linq;
     using System.Security;
 
     /// <summary>
@@ -96,7 +97,7 @@ namespace ZennoVex.Utility
         {
             // Files are searched in every sub-folder, so empty sub-folders leave the folder
             // empty. A missing folder throws.
-            return Directory.GetFiles(folderPath, "*", SearchOption.AllDirectories).Length == 0;
+            return !Directory.EnumerateFiles(folderPath, "*", SearchOption.AllDirectories).Any();
         }
 
         /// <summary>
